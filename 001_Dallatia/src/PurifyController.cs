@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class PurifyController : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}
