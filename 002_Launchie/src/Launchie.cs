@@ -439,7 +439,7 @@ namespace Launchie
 			{
 				try
 				{
-					WebRequest req = WebRequest.Create (new Uri ("http://google.com"));
+					WebRequest req = WebRequest.Create (new Uri (ConnectivityUrl));
 					StreamReader reader = new StreamReader (req.GetResponse ().GetResponseStream ());
 
 					while (!reader.EndOfStream)
