@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ZENRELORSteamAchievements;
+using static ZENRELORSteamAchievements;
 
 public class AchievementList : MonoBehaviour
 {
@@ -41,7 +41,7 @@ public class AchievementList : MonoBehaviour
 
     void SendUnlock()
     {
-        if (SocketManagerV2.ZENRELORSockets.MyGamePlatform == SocketManagerV2.Platform.Steam)
+        if (SocketManagerV2.ZENRELORSockets.MyGamePlatform == SocketManagerV2.GamePlatforms.Steam)
         {
             SteamAchievements.UnlockAchievement(AchievementsToUnlock[0]);
         }

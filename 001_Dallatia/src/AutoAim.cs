@@ -141,9 +141,9 @@ public class AutoAim : MonoBehaviour {
 			//Less Look Angle
 			if(D < 20 && D > -20)
 			{
-				if(gameObject.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsLeft == HealWeaponOptions.OffensiveWeapon)
+				if(gameObject.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsLeft == MainCharacterSetupEquipment.HealOptions.None)
 					LeftWeapon.LookAt(new Vector3(Target.transform.position.x,LeftWeapon.position.y,Target.transform.position.z));
-				if(gameObject.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsRight == HealWeaponOptions.OffensiveWeapon)
+				if(gameObject.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsRight == MainCharacterSetupEquipment.HealOptions.None)
 					RightWeapon.LookAt(new Vector3(Target.transform.position.x,RightWeapon.position.y,Target.transform.position.z));
 				if (TargetImageHolder) 
 				{
@@ -182,9 +182,9 @@ public class AutoAim : MonoBehaviour {
 				{
 					Target = Rhit.collider.gameObject;
 					
-					if(gameObject.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsLeft == HealWeaponOptions.OffensiveWeapon)
+					if(gameObject.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsLeft == MainCharacterSetupEquipment.HealOptions.None)
 						LeftWeapon.LookAt(new Vector3(Target.transform.position.x,LeftWeapon.position.y,Target.transform.position.z));
-					if(gameObject.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsRight == HealWeaponOptions.OffensiveWeapon)
+					if(gameObject.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsRight == MainCharacterSetupEquipment.HealOptions.None)
 						RightWeapon.LookAt(new Vector3(Target.transform.position.x,RightWeapon.position.y,Target.transform.position.z));
 					
 					Found = true;
@@ -205,9 +205,9 @@ public class AutoAim : MonoBehaviour {
 				{
 					Target = Rhit.collider.gameObject;
 					
-					if(gameObject.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsLeft == HealWeaponOptions.OffensiveWeapon)
+					if(gameObject.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsLeft == MainCharacterSetupEquipment.HealOptions.None)
 						LeftWeapon.LookAt(new Vector3(Target.transform.position.x,LeftWeapon.position.y,Target.transform.position.z));
-					if(gameObject.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsRight == HealWeaponOptions.OffensiveWeapon)
+					if(gameObject.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsRight == MainCharacterSetupEquipment.HealOptions.None)
 						RightWeapon.LookAt(new Vector3(Target.transform.position.x,RightWeapon.position.y,Target.transform.position.z));
 					
 					Found = true;
@@ -228,9 +228,9 @@ public class AutoAim : MonoBehaviour {
 				{
 					Target = Rhit.collider.gameObject;
 					
-					if(gameObject.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsLeft == HealWeaponOptions.OffensiveWeapon)
+					if(gameObject.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsLeft == MainCharacterSetupEquipment.HealOptions.None)
 						LeftWeapon.LookAt(new Vector3(Target.transform.position.x,LeftWeapon.position.y,Target.transform.position.z));
-					if(gameObject.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsRight == HealWeaponOptions.OffensiveWeapon)
+					if(gameObject.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsRight == MainCharacterSetupEquipment.HealOptions.None)
 						RightWeapon.LookAt(new Vector3(Target.transform.position.x,RightWeapon.position.y,Target.transform.position.z));
 						
 					Found = true;
@@ -261,7 +261,7 @@ public class AutoAim : MonoBehaviour {
 		}
 		
 		//Fast Return
-		if(gameObject.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsLeft == HealWeaponOptions.OffensiveWeapon && gameObject.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsRight == HealWeaponOptions.OffensiveWeapon)
+		if(gameObject.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsLeft == MainCharacterSetupEquipment.HealOptions.None && gameObject.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsRight == MainCharacterSetupEquipment.HealOptions.None)
 		{
 			return;
 		}
@@ -289,17 +289,17 @@ public class AutoAim : MonoBehaviour {
 			{
 				// In the ally pass only non-offensive weapons are turned, so an offensive weapon
 				// keeps any enemy aim set above.
-				if(gameObject.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsLeft != HealWeaponOptions.OffensiveWeapon)
+				if(gameObject.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsLeft != MainCharacterSetupEquipment.HealOptions.None)
 					LeftWeapon.LookAt(new Vector3(TargetPlayer.transform.position.x,LeftWeapon.position.y,TargetPlayer.transform.position.z));
-				if(gameObject.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsRight != HealWeaponOptions.OffensiveWeapon)
+				if(gameObject.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsRight != MainCharacterSetupEquipment.HealOptions.None)
 					RightWeapon.LookAt(new Vector3(TargetPlayer.transform.position.x,RightWeapon.position.y,TargetPlayer.transform.position.z));
 			}
 			else
 			{
 				TargetPlayer = null;
-				if(gameObject.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsLeft != HealWeaponOptions.OffensiveWeapon)
+				if(gameObject.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsLeft != MainCharacterSetupEquipment.HealOptions.None)
 					LeftWeapon.localEulerAngles = LeftEulerAngles;
-				if(gameObject.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsRight != HealWeaponOptions.OffensiveWeapon)
+				if(gameObject.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsRight != MainCharacterSetupEquipment.HealOptions.None)
 					RightWeapon.localEulerAngles = RightEulerAngles;
 				return;
 			}
@@ -317,9 +317,9 @@ public class AutoAim : MonoBehaviour {
 				{
 					TargetPlayer = Rhit.collider.gameObject;
 					
-					if(gameObject.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsLeft != HealWeaponOptions.OffensiveWeapon)
+					if(gameObject.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsLeft != MainCharacterSetupEquipment.HealOptions.None)
 						LeftWeapon.LookAt(new Vector3(TargetPlayer.transform.position.x,LeftWeapon.position.y,TargetPlayer.transform.position.z));
-					if(gameObject.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsRight != HealWeaponOptions.OffensiveWeapon)
+					if(gameObject.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsRight != MainCharacterSetupEquipment.HealOptions.None)
 						RightWeapon.LookAt(new Vector3(TargetPlayer.transform.position.x,RightWeapon.position.y,TargetPlayer.transform.position.z));
 					Found = true;
 				}
@@ -331,9 +331,9 @@ public class AutoAim : MonoBehaviour {
 				{
 					TargetPlayer = Rhit.collider.gameObject;
 					
-					if(gameObject.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsLeft != HealWeaponOptions.OffensiveWeapon)
+					if(gameObject.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsLeft != MainCharacterSetupEquipment.HealOptions.None)
 						LeftWeapon.LookAt(new Vector3(TargetPlayer.transform.position.x,LeftWeapon.position.y,TargetPlayer.transform.position.z));
-					if(gameObject.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsRight != HealWeaponOptions.OffensiveWeapon)
+					if(gameObject.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsRight != MainCharacterSetupEquipment.HealOptions.None)
 						RightWeapon.LookAt(new Vector3(TargetPlayer.transform.position.x,RightWeapon.position.y,TargetPlayer.transform.position.z));
 					
 					Found = true;
@@ -346,9 +346,9 @@ public class AutoAim : MonoBehaviour {
 				{
 					TargetPlayer = Rhit.collider.gameObject;
 					
-					if(gameObject.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsLeft != HealWeaponOptions.OffensiveWeapon)
+					if(gameObject.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsLeft != MainCharacterSetupEquipment.HealOptions.None)
 						LeftWeapon.LookAt(new Vector3(TargetPlayer.transform.position.x,LeftWeapon.position.y,TargetPlayer.transform.position.z));
-					if(gameObject.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsRight != HealWeaponOptions.OffensiveWeapon)
+					if(gameObject.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsRight != MainCharacterSetupEquipment.HealOptions.None)
 						RightWeapon.LookAt(new Vector3(TargetPlayer.transform.position.x,RightWeapon.position.y,TargetPlayer.transform.position.z));
 						
 					Found = true;
@@ -357,9 +357,9 @@ public class AutoAim : MonoBehaviour {
 			//Reset
 			if(!Found)
 			{
-				if(gameObject.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsLeft != HealWeaponOptions.OffensiveWeapon)
+				if(gameObject.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsLeft != MainCharacterSetupEquipment.HealOptions.None)
 					LeftWeapon.localEulerAngles = LeftEulerAngles;
-				if(gameObject.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsRight != HealWeaponOptions.OffensiveWeapon)
+				if(gameObject.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsRight != MainCharacterSetupEquipment.HealOptions.None)
 					RightWeapon.localEulerAngles = RightEulerAngles;
 			}
 		}

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using Photon;
-using ControllerInputsV2;
+using static ControllerInputsV2;
 
 public class PlayerScript : Photon.MonoBehaviour 
 {
@@ -647,7 +647,7 @@ public class PlayerScript : Photon.MonoBehaviour
 				}
 				else if (PlayerPrefs.GetInt("UseController") ==1)
 				{
-					HoldingButton = ControllerInputs.IsInput("A", "Pressed");
+					HoldingButton = ControllerInputsV2.ControllerInputs.IsInput("A", "Pressed");
 
 				}
 
@@ -693,7 +693,7 @@ public class PlayerScript : Photon.MonoBehaviour
 				}
 				else if (PlayerPrefs.GetInt("UseController") ==1)
 				{
-					PressButton = ControllerInputs.IsInput("A", "Down");
+					PressButton = ControllerInputsV2.ControllerInputs.IsInput("A", "Down");
 
 				}
 
@@ -1912,7 +1912,7 @@ public class PlayerScript : Photon.MonoBehaviour
 		
 		if(PlayerPrefs.GetInt("UseController") ==1)
 		{
-			if(ControllerInputs.IsInput("B", "Down") && PlayerAnim.GetBool("Moving"))
+			if(ControllerInputsV2.ControllerInputs.IsInput("B", "Down") && PlayerAnim.GetBool("Moving"))
 			{
 				Dash (controllerDirection);
 			}
@@ -1924,7 +1924,7 @@ public class PlayerScript : Photon.MonoBehaviour
 		else
 			{
 				//Checking For Pad
-				if(ControllerInputs.IsInputSecret("A","Down"))
+				if(ControllerInputsV2.ControllerInputs.IsInputSecret("A","Down"))
 				{
 					PlayerPrefs.SetInt("UseController",1);
 					
@@ -1935,11 +1935,11 @@ public class PlayerScript : Photon.MonoBehaviour
 		//If player has an armor ability
 		if(GetComponent<MainCharacterSetupEquipment>().AbilityInUse && GameObject.Find("ITEM 5") && GameObject.Find("ITEM 5").GetComponent<EnergyBar>().valueCurrent == GameObject.Find("ITEM 5").GetComponent<EnergyBar>().valueMax )
 			{
-				if(PlayerPrefs.GetInt("UseController") ==0 && Input.GetMouseButton(0) || PlayerPrefs.GetInt("UseController") ==1 && ControllerInputs.IsInput("LT", "Pressed") )
+				if(PlayerPrefs.GetInt("UseController") ==0 && Input.GetMouseButton(0) || PlayerPrefs.GetInt("UseController") ==1 && ControllerInputsV2.ControllerInputs.IsInput("LT", "Pressed") )
 				{
 					RPCManager.RPCS.AddRPC(transform.name, PhotonTargets.All, "DisableInvisbility");
 				}
-				if(PlayerPrefs.GetInt("UseController") ==0 && Input.GetMouseButton(1) || PlayerPrefs.GetInt("UseController") ==1 && ControllerInputs.IsInput("RT", "Pressed") )
+				if(PlayerPrefs.GetInt("UseController") ==0 && Input.GetMouseButton(1) || PlayerPrefs.GetInt("UseController") ==1 && ControllerInputsV2.ControllerInputs.IsInput("RT", "Pressed") )
 				{
 					RPCManager.RPCS.AddRPC(transform.name, PhotonTargets.All, "DisableInvisbility");
 				}
@@ -2055,7 +2055,7 @@ public class PlayerScript : Photon.MonoBehaviour
 						{
 						
 								if(PlayerPrefs.GetInt("UseController") ==0 && Input.GetMouseButton(0) 
-									||(PlayerPrefs.GetInt("UseController") ==1 && (ControllerInputs.IsInput("LT", "Pressed") )|| (PlayerPrefs.GetInt("UseController") ==2 && ShootingLeftJoy))) 
+									||(PlayerPrefs.GetInt("UseController") ==1 && (ControllerInputsV2.ControllerInputs.IsInput("LT", "Pressed") )|| (PlayerPrefs.GetInt("UseController") ==2 && ShootingLeftJoy))) 
 
 									//Can shoot when: Press Left Click && more energy than the cost of that gun && is not already shooting (to prevent sending same RPC too many times)
 									{
@@ -2079,7 +2079,7 @@ public class PlayerScript : Photon.MonoBehaviour
 									}
 
 								if(PlayerPrefs.GetInt("UseController") ==0 && !Input.GetMouseButton(0) 
-									||(PlayerPrefs.GetInt("UseController") ==1 && !ControllerInputs.IsInput("LT", "Pressed") ) || (PlayerPrefs.GetInt("UseController") ==2 && !ShootingLeftJoy || CurEnergy < float.Parse(CharacterData.Data.Inv_Items.Item_Base_Energy[CharacterData.Data.Inv_Items.Item_Unigue_ID.IndexOf(CharacterData.Data.chara.Equiped_L_Weapon_Item_UID)]))) 
+									||(PlayerPrefs.GetInt("UseController") ==1 && !ControllerInputsV2.ControllerInputs.IsInput("LT", "Pressed") ) || (PlayerPrefs.GetInt("UseController") ==2 && !ShootingLeftJoy || CurEnergy < float.Parse(CharacterData.Data.Inv_Items.Item_Base_Energy[CharacterData.Data.Inv_Items.Item_Unigue_ID.IndexOf(CharacterData.Data.chara.Equiped_L_Weapon_Item_UID)]))) 
 									{
 										if(isShootingL)
 										{
@@ -2093,7 +2093,7 @@ public class PlayerScript : Photon.MonoBehaviour
 											StopShootingLeft();
 
 											if(PlayerPrefs.GetInt("UseController") ==0 && !Input.GetMouseButton(1) 
-												||(PlayerPrefs.GetInt("UseController") ==1 && !ControllerInputs.IsInput("RT", "Pressed")) || ((PlayerPrefs.GetInt("UseController") ==2) && !ShootingRightJoy || CurEnergy < float.Parse(CharacterData.Data.Inv_Items.Item_Base_Energy[CharacterData.Data.Inv_Items.Item_Unigue_ID.IndexOf(CharacterData.Data.chara.Equiped_R_Weapon_Item_UID)])))
+												||(PlayerPrefs.GetInt("UseController") ==1 && !ControllerInputsV2.ControllerInputs.IsInput("RT", "Pressed")) || ((PlayerPrefs.GetInt("UseController") ==2) && !ShootingRightJoy || CurEnergy < float.Parse(CharacterData.Data.Inv_Items.Item_Base_Energy[CharacterData.Data.Inv_Items.Item_Unigue_ID.IndexOf(CharacterData.Data.chara.Equiped_R_Weapon_Item_UID)])))
 			{
 				gameObject.SendMessage("StopShooting");
 
@@ -2105,7 +2105,7 @@ public class PlayerScript : Photon.MonoBehaviour
 					}
 				
 					if(PlayerPrefs.GetInt("UseController") ==0 && Input.GetMouseButton(1)  
-						||( PlayerPrefs.GetInt("UseController") ==1 &&(ControllerInputs.IsInput("RT", "Pressed")) || (PlayerPrefs.GetInt("UseController") ==2 && ShootingRightJoy)))
+						||( PlayerPrefs.GetInt("UseController") ==1 &&(ControllerInputsV2.ControllerInputs.IsInput("RT", "Pressed")) || (PlayerPrefs.GetInt("UseController") ==2 && ShootingRightJoy)))
 									{
 										if(CurEnergy >= float.Parse(CharacterData.Data.Inv_Items.Item_Base_Energy[CharacterData.Data.Inv_Items.Item_Unigue_ID.IndexOf(CharacterData.Data.chara.Equiped_R_Weapon_Item_UID)]) && !isShootingR)
 										{
@@ -2125,7 +2125,7 @@ public class PlayerScript : Photon.MonoBehaviour
 									}
 					
 					if(PlayerPrefs.GetInt("UseController") ==0 && !Input.GetMouseButton(1)  
-						||(PlayerPrefs.GetInt("UseController") ==1 && !ControllerInputs.IsInput("RT", "Pressed")) || (PlayerPrefs.GetInt("UseController") ==2 && !ShootingRightJoy || CurEnergy < float.Parse(CharacterData.Data.Inv_Items.Item_Base_Energy[CharacterData.Data.Inv_Items.Item_Unigue_ID.IndexOf(CharacterData.Data.chara.Equiped_R_Weapon_Item_UID)]))) 
+						||(PlayerPrefs.GetInt("UseController") ==1 && !ControllerInputsV2.ControllerInputs.IsInput("RT", "Pressed")) || (PlayerPrefs.GetInt("UseController") ==2 && !ShootingRightJoy || CurEnergy < float.Parse(CharacterData.Data.Inv_Items.Item_Base_Energy[CharacterData.Data.Inv_Items.Item_Unigue_ID.IndexOf(CharacterData.Data.chara.Equiped_R_Weapon_Item_UID)]))) 
 															{
 																if(isShootingR)
 																{
@@ -2138,7 +2138,7 @@ public class PlayerScript : Photon.MonoBehaviour
 																		photonView.RPC("ChangeFire",PhotonTargets.Others, theValue,Left);
 																	}
 																	if(PlayerPrefs.GetInt("UseController") ==0 && !Input.GetMouseButton(0)  
-																		||(PlayerPrefs.GetInt("UseController") ==1 && !ControllerInputs.IsInput("LT", "Pressed") ) || ((PlayerPrefs.GetInt("UseController") ==2) && !ShootingLeftJoy || CurEnergy < float.Parse(CharacterData.Data.Inv_Items.Item_Base_Energy[CharacterData.Data.Inv_Items.Item_Unigue_ID.IndexOf(CharacterData.Data.chara.Equiped_L_Weapon_Item_UID)])))
+																		||(PlayerPrefs.GetInt("UseController") ==1 && !ControllerInputsV2.ControllerInputs.IsInput("LT", "Pressed") ) || ((PlayerPrefs.GetInt("UseController") ==2) && !ShootingLeftJoy || CurEnergy < float.Parse(CharacterData.Data.Inv_Items.Item_Base_Energy[CharacterData.Data.Inv_Items.Item_Unigue_ID.IndexOf(CharacterData.Data.chara.Equiped_L_Weapon_Item_UID)])))
 			{
 				gameObject.SendMessage("StopShooting");
 
@@ -2365,7 +2365,7 @@ public class PlayerScript : Photon.MonoBehaviour
 				}
 			item.transform.position = PlaceEquipObj.transform.position;
 			
-			if(PlayerPrefs.GetInt("UseController") ==0 && Input.GetMouseButton(0)||PlayerPrefs.GetInt("UseController") ==1 && ControllerInputs.IsInput("LT", "Pressed") )
+			if(PlayerPrefs.GetInt("UseController") ==0 && Input.GetMouseButton(0)||PlayerPrefs.GetInt("UseController") ==1 && ControllerInputsV2.ControllerInputs.IsInput("LT", "Pressed") )
 			{
 				ItemResetTime(ItemSlot);
 
@@ -2376,7 +2376,7 @@ public class PlayerScript : Photon.MonoBehaviour
 				NoShootPlaceMode = false;
 				
 			}	
-			else if(PlayerPrefs.GetInt("UseController") ==0 && Input.GetMouseButton(1) || PlayerPrefs.GetInt("UseController") ==1 && ControllerInputs.IsInput("RT", "Pressed") )
+			else if(PlayerPrefs.GetInt("UseController") ==0 && Input.GetMouseButton(1) || PlayerPrefs.GetInt("UseController") ==1 && ControllerInputsV2.ControllerInputs.IsInput("RT", "Pressed") )
 			{
 				PhotonNetwork.Destroy(item);
 				item = null;
@@ -2394,7 +2394,7 @@ public class PlayerScript : Photon.MonoBehaviour
 				{
 					DungeonStats.DunStats.PlaceWindowPc.transform.parent.gameObject.SetActive(false);
 				}
-					if(PlayerPrefs.GetInt("UseController") ==0 && Input.GetKeyDown (KeyCode.Alpha1) || PlayerPrefs.GetInt("UseController") ==1 && ControllerInputs.IsInput("Up", "Pressed") )
+					if(PlayerPrefs.GetInt("UseController") ==0 && Input.GetKeyDown (KeyCode.Alpha1) || PlayerPrefs.GetInt("UseController") ==1 && ControllerInputsV2.ControllerInputs.IsInput("Up", "Pressed") )
 						{
 							if(!ItemEnabled[0] && CharacterData.Data.chara.Equiped_Offhand_1_Item_ID !=string.Empty)
 							{
@@ -2437,7 +2437,7 @@ public class PlayerScript : Photon.MonoBehaviour
 							}
 						}
 					
-							if(PlayerPrefs.GetInt("UseController") ==0 && Input.GetKeyDown (KeyCode.Alpha2) || PlayerPrefs.GetInt("UseController") ==1 && ControllerInputs.IsInput("Right", "Pressed") )
+							if(PlayerPrefs.GetInt("UseController") ==0 && Input.GetKeyDown (KeyCode.Alpha2) || PlayerPrefs.GetInt("UseController") ==1 && ControllerInputsV2.ControllerInputs.IsInput("Right", "Pressed") )
 							{
 								if(!ItemEnabled[1] && CharacterData.Data.chara.Equiped_Offhand_2_Item_ID !=string.Empty )
 								{
@@ -2479,7 +2479,7 @@ public class PlayerScript : Photon.MonoBehaviour
 								}
 							}
 					
-						if(PlayerPrefs.GetInt("UseController") ==0 && Input.GetKeyDown (KeyCode.Alpha3) || PlayerPrefs.GetInt("UseController") ==1 && ControllerInputs.IsInput("Down", "Pressed") )
+						if(PlayerPrefs.GetInt("UseController") ==0 && Input.GetKeyDown (KeyCode.Alpha3) || PlayerPrefs.GetInt("UseController") ==1 && ControllerInputsV2.ControllerInputs.IsInput("Down", "Pressed") )
 						{
 							if(!ItemEnabled[2] && CharacterData.Data.chara.Equiped_Offhand_3_Item_ID !=string.Empty)
 							{
@@ -2520,7 +2520,7 @@ public class PlayerScript : Photon.MonoBehaviour
 							}
 						}
 
-						if(PlayerPrefs.GetInt("UseController") ==0 && Input.GetKeyDown (KeyCode.Alpha4) || PlayerPrefs.GetInt("UseController") ==1 && ControllerInputs.IsInput("Left", "Pressed") )
+						if(PlayerPrefs.GetInt("UseController") ==0 && Input.GetKeyDown (KeyCode.Alpha4) || PlayerPrefs.GetInt("UseController") ==1 && ControllerInputsV2.ControllerInputs.IsInput("Left", "Pressed") )
 						{
 							if(!ItemEnabled[3] && CharacterData.Data.chara.Equiped_Offhand_4_Item_ID !=string.Empty )
 							{
@@ -2561,7 +2561,7 @@ public class PlayerScript : Photon.MonoBehaviour
 						}
 
 						
-						if(PlayerPrefs.GetInt("UseController") ==0 && Input.GetKeyDown (KeyCode.Alpha5) || PlayerPrefs.GetInt("UseController") ==1 && ControllerInputs.IsInput("Y", "Down") )
+						if(PlayerPrefs.GetInt("UseController") ==0 && Input.GetKeyDown (KeyCode.Alpha5) || PlayerPrefs.GetInt("UseController") ==1 && ControllerInputsV2.ControllerInputs.IsInput("Y", "Down") )
 						{
 							if(GameObject.Find("ITEM 5").GetComponent<EnergyBar>().valueCurrent == GameObject.Find("ITEM 5").GetComponent<EnergyBar>().valueMax && !CantUseSpecial)
 							{

@@ -54,7 +54,7 @@ public partial class SocketManagerV2 : MonoBehaviour
 
 			if(e.data.list[0].ToString().Substring(1,e.data.list[0].ToString().Length-2) == "No such player")
 			{
-				if(MyGamePlatform == GamePlatform.Standalone)
+				if(MyGamePlatform == GamePlatforms.Steam)
 				{
 					TestNickNameInput.text = SteamFriends.GetPersonaName();
 				}
@@ -212,7 +212,7 @@ public partial class SocketManagerV2 : MonoBehaviour
 				}
 				else
 				{
-					if(MyGamePlatform == GamePlatform.Standalone)
+					if(MyGamePlatform == GamePlatforms.Steam)
 					{
 						TestNickNameInput.text = SteamFriends.GetPersonaName();
 					}

@@ -152,7 +152,7 @@ public partial class SocketManagerV2 : MonoBehaviour {
 					
 					if(!AllStats)
 					{
-						if(MyGamePlatform == GamePlaforms.steam)
+						if(MyGamePlatform == GamePlatforms.Steam)
 						{
 							for(int i = 0; i < GameStats.AllTheStats.StatsCodeNames.Count; i++)
 							{
@@ -695,7 +695,7 @@ public partial class SocketManagerV2 : MonoBehaviour {
 				    UI_NEW_CONTROLLER.MyUI.PlayerPoints.text = myJson["user_seasonpts"].Value;
 				
 				// Leaderboard uploads to Steam happen only on the Steam platform.
-				if(MyGamePlatform == GamePlaforms.steam)
+				if(MyGamePlatform == GamePlatforms.Steam)
 				{
 					ZENRELORSteamLeaderboard.SteamLeaderboards.UploadPoints(int.Parse(myJson["user_seasonpts"].Value));
 				

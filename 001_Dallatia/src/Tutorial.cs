@@ -1,10 +1,10 @@
 using UnityEngine;
-using Loading;
+using static Loading;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using MovementEffects;
-using ControllerInputsV2;
+using static ControllerInputsV2;
 
 /// <summary>
 /// Drives the first-play lesson. curStep selects the check in LateUpdate, and each finished step
@@ -127,7 +127,7 @@ public class Tutorial : MonoBehaviour {
 		} else if (curStep == 2) {
 			// With a UseController value other than 0 or 1, this step never completes.
 			if (PlayerPrefs.GetInt("UseController") == 1) {
-				if (ControllerInputs.IsInput ("Υ", "Down") && SpawnedPlayer.GetComponent<PlayerScript>().PlayerAnim.GetBool("Moving")) {
+				if (ControllerInputsV2.ControllerInputs.IsInput ("Y", "Down") && SpawnedPlayer.GetComponent<PlayerScript>().PlayerAnim.GetBool("Moving")) {
 					CompleteStep ();
 				}
 			} else if (PlayerPrefs.GetInt("UseController") == 0) {
@@ -152,7 +152,7 @@ public class Tutorial : MonoBehaviour {
 			}
 		} else if (curStep == 5) { //Change Item
 			if ((PlayerPrefs.GetInt("UseController") == 0 && Input.GetKeyDown(KeyCode.Alpha1)) || 
-				(PlayerPrefs.GetInt("UseController") == 1 && ControllerInputs.IsInput("Up", "Down"))) {
+				(PlayerPrefs.GetInt("UseController") == 1 && ControllerInputsV2.ControllerInputs.IsInput("Up", "Down"))) {
 				SpawnedPlayer.GetComponent<PlayerScript>().NoShootPlaceMode = false;
 				CompleteStep ();
 			}

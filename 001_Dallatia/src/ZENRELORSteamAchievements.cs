@@ -31,7 +31,7 @@ public class ZENRELORSteamAchievements : MonoBehaviour
 		while (!SocketManagerV2.ZENRELORSockets) {
 			yield return new WaitForSeconds (0.01f);
 		}
-    if(SocketManagerV2.ZENRELORSockets.MyGamePlatform == ZENRELORPlatformType.Steam) {
+    if(SocketManagerV2.ZENRELORSockets.MyGamePlatform == SocketManagerV2.GamePlatforms.Steam) {
 		m_UserAchievementStored = Callback<UserAchievementStored_t>.Create (OnUserAchievementStored);
 		while (!SteamManager.Initialized) {
 			yield return null;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using ControllerInputsV2;
+using static ControllerInputsV2;
 
 /// <summary>
 /// Minimap controller, reachable through the static TheMiniMap set in Awake.
@@ -361,7 +361,7 @@ public class ZenreLorMap : MonoBehaviour {
         // mode.
         if (PlayerPrefs.GetInt("UseController") == 0 && Input.GetKeyDown(KeyCode.M) ||
              PlayerPrefs.GetInt("UseController") == 1 && 
-                ControllerInputs.IsInput("X", "Down"))
+                ControllerInputsV2.ControllerInputs.IsInput("X", "Down"))
         {
            // Exactly one map view and one camera are active at a time.
            if(MinimapoBJ.activeInHierarchy)
