@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Dallatia
+{
+	public interface IPropelBehavior
+	{
+		void React(Vector3 velocity);
+	}
+}

@@ -1,0 +1,5 @@
+public enum PathfinderType
+{
+	GridBased,
+	WaypointBased
+}
