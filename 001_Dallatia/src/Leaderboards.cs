@@ -1,0 +1,86 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// The season, global (all-time) and guild rankings. The server's pages add entries (an entry
+/// already listed gets the new points); the Sort messages order each list by points, highest first.
+/// </summary>
+public class Leaderboards : MonoBehaviour {
+
+	public static Leaderboards AllLeaderBoards;
+
+	public class Entry {
+		public string Name;
+		public int Points;
+		public string Icon;
+	}
+
+	public List<Entry> SeasonPlayers = new List<Entry>();
+	public List<Entry> GlobalPlayers = new List<Entry>();
+	public List<Entry> Guilds = new List<Entry>();
+
+	void Awake () {
+		AllLeaderBoards = this;
+	}
+
+	public void AddSeasonPlayer (string name, int points) {
+		Add (SeasonPlayers, name, points, null);
+	}
+
+	public void AddGlobalPlayer (string name, int points) {
+		Add (GlobalPlayers, name, points, null);
+	}
+
+	public void AddGuild (string name, int points, string icon) {
+		Add (Guilds, name, points, icon);
+	}
+
+	/// <summary>
+	/// The icon name of a listed guild; an unlisted guild gets an empty name.
+	/// </summary>
+	public string RetIconName (string guild) {
+		Entry entry = Guilds.Find (g => g.Name == guild);
+		return entry != null ? entry.Icon : string.Empty;
+	}
+
+	void Add (List<Entry> list, string name, int points, string icon) {
+		Entry entry = list.Find (e => e.Name == name);
+		if (entry == null) {
+			entry = new Entry { Name = name };
+			list.Add (entry);
+		}
+		entry.Points = points;
+		if (icon != null)
+			entry.Icon = icon;
+	}
+
+	void SortSeason () {
+		Sort (SeasonPlayers);
+	}
+
+	void SortGlobal () {
+		Sort (GlobalPlayers);
+	}
+
+	void SortGuild () {
+		Sort (Guilds);
+	}
+
+	void Sort (List<Entry> list) {
+		// A stable sort keeps equal points in the order the server sent them.
+		List<Entry> sorted = new List<Entry>(list);
+		list.Clear ();
+		foreach (Entry e in System.Linq.Enumerable.OrderByDescending (sorted, s => s.Points))
+			list.Add (e);
+	}
+
+	void ResetLeaderBoards () {
+		SeasonPlayers.Clear ();
+		GlobalPlayers.Clear ();
+		Guilds.Clear ();
+	}
+
+	void RemoveGuildLeaderboard (string guild) {
+		Guilds.RemoveAll (g => g.Name == guild);
+	}
+}
