@@ -7,6 +7,7 @@ namespace SimpleJSON
 {
 	public class JSONNode
 	{
+		public JSONNode() { }
 		public virtual JSONNode this[string aKey] { get { return new JSONNode(); } }
 		public virtual string Value { get { return ""; } }
 		public JSONArray AsArray { get { return this as JSONArray; } }

@@ -60,8 +60,6 @@ public class JSONObject
 
 	public void Add(string val) { Add(val == null ? null : new JSONObject { type = Type.STRING, str = val }); }
 	public void Add(int val) { Add(new JSONObject { type = Type.NUMBER, n = val }); }
-	public void Add(float val) { Add(new JSONObject { type = Type.NUMBER, n = double.Parse(val.ToString("R", CultureInfo.InvariantCulture), CultureInfo.InvariantCulture) }); }
-	public void Add(bool val) { Add(new JSONObject { type = Type.BOOL, b = val }); }
 
 	public override string ToString()
 	{
