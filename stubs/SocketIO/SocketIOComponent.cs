@@ -46,7 +46,8 @@ namespace SocketIO
 				}
 				List<Action<SocketIOEvent>> list;
 				if (handlers.TryGetValue(ev.name, out list))
-					foreach (var h in list.ToArray()) h(ev);
+					foreach (var h in list.ToArray())
+						try { h(ev); } catch (Exception x) { Debug.LogException(x); }
 			}
 		}
 
