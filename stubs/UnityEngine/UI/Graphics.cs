@@ -22,6 +22,7 @@ namespace UnityEngine.UI
 {
 	using UnityEngine.EventSystems;
 
+	[RequireComponent(typeof(RectTransform))]
 	public abstract class Graphic : UIBehaviour
 	{
 		[SerializeField] Color m_Color = Color.white;

@@ -114,10 +114,11 @@ namespace UnityEngine.UI
 		[SerializeField] string m_Text = string.Empty;
 		// The host sets what the user typed through text, after Select() while the field should count as being typed in.
 		public string text { get => m_Text; set => m_Text = value ?? string.Empty; }
-		public bool isFocused { get; private set; }
+		[System.NonSerialized] bool m_Focused;
+		public bool isFocused => m_Focused;
 
-		internal override void Selected() { if (IsActive() && IsInteractable()) isFocused = true; }
-		internal override void Deselected() { isFocused = false; }
+		internal override void Selected() { m_Focused = IsActive() && IsInteractable(); }
+		internal override void Deselected() { m_Focused = false; }
 	}
 
 	public class Slider : Selectable
