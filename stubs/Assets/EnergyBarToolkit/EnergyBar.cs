@@ -81,7 +81,16 @@ namespace EnergyBarToolkit
 		void Update()
 		{
 			if (followObject != null && renderCamera != null)
-				transform.position = renderCamera.WorldToScreenPoint(followObject.transform.position);
+				transform.position = ToScreen(renderCamera, followObject.transform.position);
+		}
+
+		// Perspective projection of a world point to screen pixels (z = depth in front of the camera).
+		static Vector3 ToScreen(Camera cam, Vector3 world)
+		{
+			Vector3 p = Quaternion.Inverse(cam.transform.rotation) * (world - cam.transform.position);
+			float t = Mathf.Tan(cam.fieldOfView * Mathf.Deg2Rad / 2f), w = Screen.width * cam.rect.width, h = Screen.height * cam.rect.height;
+			float z = Mathf.Abs(p.z) < 1e-5f ? 1e-5f : p.z;
+			return new Vector3(cam.rect.x * Screen.width + (p.x / (z * t * w / h) + 1f) / 2f * w, cam.rect.y * Screen.height + (p.y / (z * t) + 1f) / 2f * h, p.z);
 		}
 	}
 }
