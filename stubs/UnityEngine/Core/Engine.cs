@@ -67,7 +67,7 @@ namespace UnityEngine
 			objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear();
 			pendingScene = null; pendingLoad = null; QuitRequested = false; fixedAccumulator = 0;
 			Time.Reset(); Input.Reset(); GUI.Reset(); Resources.Reset();
-			Application.loadedLevel = 0; Application.loadedLevelName = SceneNames.FirstOrDefault() ?? "";
+			Application.isLoadingLevel = false; Application.loadedLevel = 0; Application.loadedLevelName = SceneNames.FirstOrDefault() ?? "";
 		}
 
 		static void Broadcast(Func<MonoBehaviour, bool> filter, Action<MonoBehaviour> act)

@@ -49,7 +49,7 @@ namespace UnityEngine
 			{
 				if (!go.activeInHierarchy) continue;
 				if (type.IsAssignableFrom(typeof(GameObject))) list.Add(go);
-				foreach (var c in go.components) if (type.IsInstanceOfType(c) && Alive(c) && !(c is Behaviour b && !b.enabled)) list.Add(c);
+				foreach (var c in go.components) if (type.IsInstanceOfType(c) && Alive(c)) list.Add(c);
 			}
 			return list.ToArray();
 		}

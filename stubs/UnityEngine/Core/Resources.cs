@@ -29,8 +29,14 @@ namespace UnityEngine
 			string name = path.Substring(path.LastIndexOf('/') + 1);
 			if (type == typeof(GameObject)) p = new GameObject(name, typeof(Transform), false);
 			else if (type.IsAbstract || !typeof(Object).IsAssignableFrom(type)) return null;
-			else { p = (Object)Activator.CreateInstance(type, true); p.name = name; }
+			else { p = Create(type); p.name = name; }
 			return placeholders[(path, type)] = p;
+		}
+
+		static Object Create(Type type)
+		{
+			try { return (Object)Activator.CreateInstance(type, true); }
+			catch (MissingMethodException) { return (Object)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type); }
 		}
 
 		public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));

@@ -96,6 +96,6 @@ namespace UnityEngine
 
 	static partial class Fmt
 	{
-		public static string F(float f) => f.ToString("F2", C);
+		public static string F(float f) => (f == 0 ? 0f : f).ToString("F2", C);
 	}
 }

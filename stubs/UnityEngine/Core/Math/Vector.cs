@@ -153,6 +153,6 @@ namespace UnityEngine
 	static partial class Fmt
 	{
 		public static readonly IFormatProvider C = System.Globalization.CultureInfo.InvariantCulture;
-		public static string F1(float f) => f.ToString("F1", C);
+		public static string F1(float f) => (f == 0 ? 0f : f).ToString("F1", C);
 	}
 }
