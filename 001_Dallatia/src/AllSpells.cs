@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Photon;
 
-public class AllSpells : MonoBehaviour
+public class AllSpells : UnityEngine.MonoBehaviour
 {
     public enum SpellTypes { None, Heal, Elemental, Summon, Teleport, Shape, Shield };
 

@@ -17,7 +17,7 @@ public class EnergyCrystalField : Photon.MonoBehaviour {
             // the level is ready.
             do {
                 yield return new WaitForSeconds(0.1f);
-            } while (EventsController.Events.MyExitEvent == EventsController.ExitEvent.Nothing || !PhotonServerManager.MyServerManager.Started || !DungeonStats.DunStats.LevelReady);
+            } while (EventsController.Events.MyExitEvent == EventsController.ExitEvent.None || !PhotonServerManager.MyServerManager.Started || !DungeonStats.DunStats.LevelReady);
 
             yield return new WaitForSeconds(0.1f);
 

@@ -36,7 +36,7 @@ public class Follower : Photon.MonoBehaviour
 			{
 				yield return new WaitForSeconds(0.1f);
 			}
-			while (EventsController.Events.MyExitEvent == EventsController.ExitEvent.Null && !PhotonServerManager.MyServerManager.Started);
+			while (EventsController.Events.MyExitEvent == EventsController.ExitEvent.None && !PhotonServerManager.MyServerManager.Started);
 			if (EventsController.Events.MyExitEvent != EventsController.ExitEvent.Escort && EventsController.Events.MyExitEvent != EventsController.ExitEvent.EscortCaptain)
 			{
 				gameObject.SetActive(false);
@@ -77,7 +77,7 @@ public class Follower : Photon.MonoBehaviour
 		{
 			yield return new WaitForSeconds(0.1f);
 		}
-		while (EventsController.Events.MyExitEvent == EventsController.ExitEvent.Null);
+		while (EventsController.Events.MyExitEvent == EventsController.ExitEvent.None);
 		this.gameObject.SendMessage("SpawnChild");
 	}
 

@@ -301,7 +301,7 @@ public partial class Inventory : MonoBehaviour {
 
                         // The equipped weapon's heal option picks which stat lines it gets:
                         // DAMAGE, BOOST or RESTORE.
-                        if (Player.GetComponent<MainCharacterSetupEquipment>().ReturnHealthOption(Inv.chara.Equiped_L_Weapon_Item_ID) == MainCharacterSetupEquipment.HealOptions.Regular)
+                        if (Player.GetComponent<MainCharacterSetupEquipment>().ReturnHealthOption(Inv.chara.Equiped_L_Weapon_Item_ID) == MainCharacterSetupEquipment.HealOptions.None)
                         {
                             ItemInfosEquiped.BasicStats[0].text = "<color=grey>DAMAGE</color> : <color=white>" + (Mathf.RoundToInt(float.Parse(Inv.Inv_Items.Item_Base_Primary[Inv.Inv_Items.Item_Unigue_ID.IndexOf(Inv.chara.Equiped_L_Weapon_Item_UID)])) + Mathf.RoundToInt(float.Parse(Inv.Inv_Items.Item_Base_Primary[Inv.Inv_Items.Item_Unigue_ID.IndexOf(Inv.chara.Equiped_L_Weapon_Item_UID)]) * ((Inv.chara.PlayerAttackMod / 100) + Inv.chara.PlayerSkillsMods[1]) ) ).ToString() + "</color>";
                             ItemInfosEquiped.BasicStats[1].text = "<color=grey>FIRE COST</color> : <color=white>" + (Mathf.RoundToInt(float.Parse(Inv.Inv_Items.Item_Base_Energy[Inv.Inv_Items.Item_Unigue_ID.IndexOf(Inv.chara.Equiped_L_Weapon_Item_UID)])) + Mathf.RoundToInt(float.Parse(Inv.Inv_Items.Item_Base_Energy[Inv.Inv_Items.Item_Unigue_ID.IndexOf(Inv.chara.Equiped_L_Weapon_Item_UID)]) * Inv.chara.PlayerSkillsMods[0])).ToString() + "</color>";
@@ -372,7 +372,7 @@ public partial class Inventory : MonoBehaviour {
                         ItemInfosEquiped.Rarity.text = Inv.Inv_Items.Item_Rarity[Inv.Inv_Items.Item_Unigue_ID.IndexOf(Inv.chara.Equiped_R_Weapon_Item_UID)];
                         ItemInfosEquiped.Icon.sprite = Inv.RetIcon(Inv.chara.Equiped_R_Weapon_Item_ID);
 
-                        if (Player.GetComponent<MainCharacterSetupEquipment>().ReturnHealthOption(Inv.chara.Equiped_R_Weapon_Item_ID) == MainCharacterSetupEquipment.HealOptions.Regular)
+                        if (Player.GetComponent<MainCharacterSetupEquipment>().ReturnHealthOption(Inv.chara.Equiped_R_Weapon_Item_ID) == MainCharacterSetupEquipment.HealOptions.None)
                         {
                             ItemInfosEquiped.BasicStats[0].text = "<color=grey>DAMAGE</color> : <color=white>" + (Mathf.RoundToInt(float.Parse(Inv.Inv_Items.Item_Base_Primary[Inv.Inv_Items.Item_Unigue_ID.IndexOf(Inv.chara.Equiped_R_Weapon_Item_UID)])) + Mathf.RoundToInt(float.Parse(Inv.Inv_Items.Item_Base_Primary[Inv.Inv_Items.Item_Unigue_ID.IndexOf(Inv.chara.Equiped_R_Weapon_Item_UID)]) * ((Inv.chara.PlayerAttackMod / 100) + Inv.chara.PlayerSkillsMods[1]))).ToString() + "</color>";
                             ItemInfosEquiped.BasicStats[1].text = "<color=grey>FIRE COST</color> : <color=white>" + (Mathf.RoundToInt(float.Parse(Inv.Inv_Items.Item_Base_Energy[Inv.Inv_Items.Item_Unigue_ID.IndexOf(Inv.chara.Equiped_R_Weapon_Item_UID)])) + Mathf.RoundToInt(float.Parse(Inv.Inv_Items.Item_Base_Energy[Inv.Inv_Items.Item_Unigue_ID.IndexOf(Inv.chara.Equiped_R_Weapon_Item_UID)]) * Inv.chara.PlayerSkillsMods[0])).ToString() + "</color>";
@@ -416,7 +416,7 @@ public partial class Inventory : MonoBehaviour {
 
                 // The selected weapon's own heal option picks its label and formula. The colors
                 // come from the comparisons above.
-                if (Player.GetComponent<MainCharacterSetupEquipment>().ReturnHealthOption(Inv.Inv_Items.Item_Base_ID[Inv.Inv_Items.Item_Unigue_ID.IndexOf(ItemsUniqueIds[nI][nS][nII].ToString())]) == MainCharacterSetupEquipment.HealOptions.Regular)
+                if (Player.GetComponent<MainCharacterSetupEquipment>().ReturnHealthOption(Inv.Inv_Items.Item_Base_ID[Inv.Inv_Items.Item_Unigue_ID.IndexOf(ItemsUniqueIds[nI][nS][nII].ToString())]) == MainCharacterSetupEquipment.HealOptions.None)
                 {
                     SelectedItemInfos.BasicStats[0].text = "<color=grey>DAMAGE</color> : <color=" + ColorTest + ">" + (Mathf.RoundToInt(float.Parse(Inv.Inv_Items.Item_Base_Primary[Inv.Inv_Items.Item_Unigue_ID.IndexOf(ItemsUniqueIds[nI][nS][nII].ToString())])) + Mathf.RoundToInt(float.Parse(Inv.Inv_Items.Item_Base_Primary[Inv.Inv_Items.Item_Unigue_ID.IndexOf(ItemsUniqueIds[nI][nS][nII].ToString())]) * ((Inv.chara.PlayerAttackMod / 100) + Inv.chara.PlayerSkillsMods[1]) ) ).ToString() + "</color>";
                     SelectedItemInfos.BasicStats[1].text = "<color=grey>FIRE COST</color> : <color=" + EnergyColor + ">" + (Mathf.RoundToInt(float.Parse(Inv.Inv_Items.Item_Base_Energy[Inv.Inv_Items.Item_Unigue_ID.IndexOf(ItemsUniqueIds[nI][nS][nII].ToString())])) + Mathf.RoundToInt(float.Parse(Inv.Inv_Items.Item_Base_Energy[Inv.Inv_Items.Item_Unigue_ID.IndexOf(ItemsUniqueIds[nI][nS][nII].ToString())]) * Inv.chara.PlayerSkillsMods[0])).ToString() + "</color>";

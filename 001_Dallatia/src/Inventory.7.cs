@@ -199,7 +199,7 @@ public partial class Inventory : MonoBehaviour
                     }
                     obj4.transform.FindChild("Stat1").GetComponent<Text>().text = "Boost : " + Mathf.Round(num10 + num11).ToString();
                 }
-                else if (this.Player.GetComponent<MainCharacterSetupEquipment>().ReturnHealthOption(this.Inv.Inv_Items.Item_Base_ID[index].Substring(0, 3)) == MainCharacterSetupEquipment.HealOptions.PlayerAttack)
+                else if (this.Player.GetComponent<MainCharacterSetupEquipment>().ReturnHealthOption(this.Inv.Inv_Items.Item_Base_ID[index].Substring(0, 3)) == MainCharacterSetupEquipment.HealOptions.None)
                 {
                     num10 = Mathf.RoundToInt(float.Parse(this.Inv.Inv_Items.Item_Base_Primary[index])) + Mathf.RoundToInt(float.Parse(this.Inv.Inv_Items.Item_Base_Primary[index]) * ((this.Inv.chara.PlayerAttackMod / 100f) + this.Inv.chara.PlayerSkillsMods[1]));
                     obj3.transform.FindChild("Stat1").GetComponent<Text>().text = "Damage : " + num10.ToString();

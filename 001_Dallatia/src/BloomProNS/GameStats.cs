@@ -246,6 +246,32 @@ public class GameStats : MonoBehaviour {
 		ZENRELORSteamStats.SteamStats.UpdateStat("PlayWithHeavyArmourTime", StatsCurValues[WhichStat]);
 	}
 	
+	/// <summary>
+	/// Once Steam has sent the stats: every achievement whose threshold a stat already reaches is
+	/// unlocked.
+	/// </summary>
+	public void CheckSteamAchievements(){
+		char[] splitter = {','};
+		for(int i = 0; i < StatsCodeNames.Count; i++){
+			if(AchievementStat[i] == true){
+				string[] bits = AchievementStatAmmount[i].Split(splitter);
+				for (int d = 0; d < bits.Length; d++){
+					if(StatsCurValues[i] >= int.Parse(bits[d]))
+						AchievementList.Achievements.UnlockAchievement(StatsCodeNames[i] + "Ach" + (d+1));
+				}
+			}
+		}
+		for(int i = 0; i < FloatStatsCodeNames.Count; i++){
+			if(FloatAchievementStat[i] == true){
+				string[] bits = FloatAchievementStatAmmount[i].Split(splitter);
+				for (int d = 0; d < bits.Length; d++){
+					if(FloatStatsCurValues[i] >= int.Parse(bits[d]))
+						AchievementList.Achievements.UnlockAchievement(FloatStatsCodeNames[i] + "Ach" + (d+1));
+				}
+			}
+		}
+	}
+	
 	public void IncreaseStat(string Stat, int IncreaseValue){
 		try{
 			if(StatsCodeNames.Contains(Stat)){
