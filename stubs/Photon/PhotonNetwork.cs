@@ -268,14 +268,13 @@ public static class PhotonNetwork
 
 	static void Later(Action action)
 	{
-		if (offline) { action(); return; }
 		if (!handler)
 		{
 			handler = new GameObject("PhotonMono");
 			handler.AddComponent<PhotonHandler>();
 			UnityEngine.Object.DontDestroyOnLoad(handler);
 		}
-		pending.Enqueue(action);
+		if (offline) action(); else pending.Enqueue(action);
 	}
 
 	internal static void Send(string message, object argument = null)

@@ -18,7 +18,7 @@ public struct PhotonMessageInfo
 	public readonly PhotonPlayer sender;
 	public readonly PhotonView photonView;
 
-	public PhotonMessageInfo(PhotonPlayer player, PhotonView view)
+	internal PhotonMessageInfo(PhotonPlayer player, PhotonView view)
 	{
 		sender = player;
 		photonView = view;
@@ -30,7 +30,7 @@ public class PhotonStream
 	readonly List<object> data = new List<object>();
 	int read;
 
-	public PhotonStream(bool write) { isWriting = write; }
+	internal PhotonStream(bool write) { isWriting = write; }
 
 	public bool isWriting { get; }
 	public bool isReading => !isWriting;

@@ -35,7 +35,7 @@ public class PhotonPlayer
 {
 	public readonly bool isLocal;
 
-	public PhotonPlayer(bool isLocal, int id, string name)
+	internal PhotonPlayer(bool isLocal, int id, string name)
 	{
 		this.isLocal = isLocal;
 		ID = id;
