@@ -1,0 +1,169 @@
+// Stand-in for the Unity engine (physics): rigidbodies and colliders hold their values; raycasts and overlap tests run against simple collider shapes (sphere, or a world box from position, center and scale); contacts reach scripts when the host or a test reports them.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+	[Flags] public enum RigidbodyConstraints { None = 0, FreezePosition = 14 }
+	public class Rigidbody : Component
+	{
+		public Vector3 velocity { get; set; }
+		public Vector3 angularVelocity { get; set; }
+		public bool isKinematic { get; set; }
+		public bool useGravity { get; set; } = true;
+		public bool freezeRotation { get; set; }
+		public RigidbodyConstraints constraints { get; set; }
+		public float mass { get; set; } = 1;
+		Vector3 Change(Vector3 f, ForceMode mode) => mode switch
+		{
+			ForceMode.Force => f / mass * Time.fixedDeltaTime,
+			ForceMode.Impulse => f / mass,
+			ForceMode.Acceleration => f * Time.fixedDeltaTime,
+			_ => f,
+		};
+		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { if (!isKinematic) velocity += Change(force, mode); }
+		public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) => AddForce(transform.rotation * force, mode);
+		public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { if (!isKinematic && !freezeRotation) angularVelocity += Change(torque, mode); }
+		public void MoveRotation(Quaternion rot) => transform.rotation = rot;
+	}
+	public class Rigidbody2D : Component
+	{
+		public Vector2 velocity { get; set; }
+	}
+
+	public class Collider : Component
+	{
+		public bool enabled { get; set; } = true;
+		public bool isTrigger { get; set; }
+		internal static Vector3 Abs(Vector3 v) => new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z));
+		internal virtual Bounds Box => new Bounds(transform.position, Abs(transform.lossyScale));
+		internal virtual Vector3 Closest(Vector3 p) => Box.ClosestPoint(p);
+		internal virtual bool Cast(Ray r, out float t, out Vector3 n)
+		{
+			Bounds b = Box; Vector3 mn = b.min, mx = b.max, o = r.origin, d = r.direction;
+			float tmin = 0, tmax = float.MaxValue; int axis = -1; float side = 0;
+			t = 0; n = Vector3.zero;
+			for (int i = 0; i < 3; i++)
+			{
+				if (Math.Abs(d[i]) < 1e-8f) { if (o[i] < mn[i] || o[i] > mx[i]) return false; continue; }
+				float t1 = (mn[i] - o[i]) / d[i], t2 = (mx[i] - o[i]) / d[i], s = -1;
+				if (t1 > t2) { (t1, t2) = (t2, t1); s = 1; }
+				if (t1 > tmin) { tmin = t1; axis = i; side = s; }
+				if (t2 < tmax) tmax = t2;
+				if (tmin > tmax) return false;
+			}
+			if (axis < 0) return false;
+			t = tmin; n[axis] = side;
+			return true;
+		}
+	}
+	public class BoxCollider : Collider
+	{
+		public Vector3 center { get; set; }
+		public Vector3 size { get; set; } = Vector3.one;
+		internal override Bounds Box => new Bounds(transform.TransformPoint(center), Abs(Vector3.Scale(size, transform.lossyScale)));
+	}
+	public class SphereCollider : Collider
+	{
+		public Vector3 center { get; set; }
+		public float radius { get; set; } = 0.5f;
+		Vector3 C => transform.TransformPoint(center);
+		float R { get { var s = Abs(transform.lossyScale); return radius * Math.Max(s.x, Math.Max(s.y, s.z)); } }
+		internal override Bounds Box => new Bounds(C, Vector3.one * (2 * R));
+		internal override Vector3 Closest(Vector3 p) { var d = p - C; return d.magnitude <= R ? p : C + d.normalized * R; }
+		internal override bool Cast(Ray r, out float t, out Vector3 n)
+		{
+			var oc = r.origin - C; float b = Vector3.Dot(oc, r.direction), c = oc.sqrMagnitude - R * R, disc = b * b - c;
+			t = -b - (float)Math.Sqrt(Math.Max(disc, 0)); n = Vector3.zero;
+			if (c <= 0 || disc < 0 || t < 0) return false;
+			n = (r.GetPoint(t) - C).normalized;
+			return true;
+		}
+	}
+	public class CapsuleCollider : Collider
+	{
+		internal Vector3 center;
+		internal float radius = 0.5f, height = 2;
+		internal override Bounds Box => new Bounds(transform.TransformPoint(center), Abs(Vector3.Scale(new Vector3(2 * radius, Math.Max(height, 2 * radius), 2 * radius), transform.lossyScale)));
+	}
+	public class MeshCollider : Collider { }
+	public class CharacterController : Collider
+	{
+		internal override Bounds Box => new Bounds(transform.position, Abs(Vector3.Scale(new Vector3(1, 2, 1), transform.lossyScale)));
+		public bool isGrounded { get; private set; }
+		public Vector3 velocity { get; private set; }
+		public bool SimpleMove(Vector3 speed)
+		{
+			velocity = new Vector3(speed.x, 0, speed.z);
+			transform.position += velocity * Time.deltaTime;
+			var b = Box;
+			isGrounded = Physics.Raycast(b.center, Vector3.down, out _, b.extents.y + 0.1f);
+			return isGrounded;
+		}
+	}
+
+	public class Collision
+	{
+		public Collider collider { get; internal set; }
+		public GameObject gameObject => collider != null ? collider.gameObject : null;
+		public Transform transform => collider != null ? collider.transform : null;
+	}
+	public struct RaycastHit
+	{
+		public Vector3 point { get; set; }
+		public Vector3 normal { get; set; }
+		public float distance { get; set; }
+		public Collider collider { get; set; }
+	}
+
+	public static class Physics
+	{
+		public const int DefaultRaycastLayers = ~(1 << 2), AllLayers = -1;
+		public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
+
+		static IEnumerable<Collider> Live(int mask)
+		{
+			foreach (var c in Object.FindObjectsOfType<Collider>())
+				if (c.enabled && (mask & (1 << c.gameObject.layer)) != 0) yield return c;
+		}
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{
+			hitInfo = default;
+			if (direction.sqrMagnitude < 1e-12f) return false;
+			var ray = new Ray(origin, direction);
+			float best = maxDistance;
+			foreach (var c in Live(layerMask))
+				if (c.Cast(ray, out float t, out var n) && t <= best)
+				{
+					best = t;
+					hitInfo = new RaycastHit { point = ray.GetPoint(t), normal = n, distance = t, collider = c };
+				}
+			return hitInfo.collider != null;
+		}
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
+			Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
+		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers) =>
+			Raycast(start, end - start, out hitInfo, (end - start).magnitude, layerMask);
+		public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers) => Linecast(start, end, out _, layerMask);
+		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
+		{
+			var list = new List<Collider>();
+			foreach (var c in Live(layerMask))
+				if ((c.Closest(position) - position).sqrMagnitude <= radius * radius) list.Add(c);
+			return list.ToArray();
+		}
+
+		// Host/test entry points: a contact between two colliders, phase "Enter", "Stay" or "Exit".
+		public static void ReportTrigger(Collider a, Collider b, string phase = "Enter")
+		{
+			a.gameObject.SendMessage("OnTrigger" + phase, b, SendMessageOptions.DontRequireReceiver);
+			b.gameObject.SendMessage("OnTrigger" + phase, a, SendMessageOptions.DontRequireReceiver);
+		}
+		public static void ReportCollision(Collider a, Collider b, string phase = "Enter")
+		{
+			a.gameObject.SendMessage("OnCollision" + phase, new Collision { collider = b }, SendMessageOptions.DontRequireReceiver);
+			b.gameObject.SendMessage("OnCollision" + phase, new Collision { collider = a }, SendMessageOptions.DontRequireReceiver);
+		}
+	}
+}
