@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// On the camera: while enabled, renderers between the camera and the player are hidden, and shown
+/// On the camera: while enabled, the renderer that stands between the camera and the player is hidden, and shown
 /// again once they no longer block the view (AssingSightPlayer sets the player).
 /// </summary>
 public class ClearSight : MonoBehaviour {
@@ -17,10 +17,10 @@ public class ClearSight : MonoBehaviour {
 	void Update () {
 		List<Renderer> blocking = new List<Renderer>();
 		if (SightPlayer != null) {
-			Vector3 dir = SightPlayer.transform.position - transform.position;
-			foreach (RaycastHit hit in Physics.RaycastAll (transform.position, dir.normalized, dir.magnitude)) {
+			RaycastHit hit;
+			if (Physics.Linecast (transform.position, SightPlayer.transform.position, out hit) && !hit.collider.transform.IsChildOf (SightPlayer.transform)) {
 				Renderer r = hit.collider.GetComponent<Renderer> ();
-				if (r != null && !hit.collider.transform.IsChildOf (SightPlayer.transform))
+				if (r != null)
 					blocking.Add (r);
 			}
 		}

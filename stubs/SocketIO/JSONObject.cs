@@ -51,6 +51,7 @@ public class JSONObject
 	static JSONObject Of(JsonElement e) { var o = new JSONObject(); o.Read(e); return o; }
 
 	public int Count { get { return list == null ? -1 : list.Count; } }
+	public JSONObject this[int index] { get { return list[index]; } }
 
 	public void Add(JSONObject obj)
 	{
