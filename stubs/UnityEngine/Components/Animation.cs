@@ -44,6 +44,7 @@ namespace UnityEngine
 		public float length => clip != null ? clip.length : 0;
 		public float speed { get => sp; set { at = time; setAt = Time.time; sp = value; } }
 		float sp = 1;
+		public static implicit operator bool(AnimationState state) => state != null;
 		public float time { get => playing ? at + (Time.time - setAt) * sp : at; set { at = value; setAt = Time.time; } }
 		internal bool Running => playing && (sp >= 0 ? time < length : time > 0);
 	}

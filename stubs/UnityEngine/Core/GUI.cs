@@ -137,6 +137,7 @@ namespace UnityEngine
 		public static void Space(float pixels) { }
 		public static void FlexibleSpace() { }
 		public static void Label(string text, params GUILayoutOption[] options) => GUI.Record("label", Rect.zero, text);
+		public static void Label(Texture image, params GUILayoutOption[] options) => GUI.Record("texture", Rect.zero, image ? image.name : "");
 		public static void Box(string text, params GUILayoutOption[] options) => GUI.Record("box", Rect.zero, text);
 		public static bool Button(string text, params GUILayoutOption[] options) => GUI.Button(Rect.zero, text);
 		public static bool Toggle(bool value, string text, params GUILayoutOption[] options) => GUI.Toggle(Rect.zero, value, text);
