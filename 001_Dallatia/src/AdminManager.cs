@@ -10,7 +10,7 @@ public class AdminManager : MonoBehaviour
 {
     public string PlayerName;   //  The Player's Name           
 
-    private string Host = "203.0.113.5";    //  The String the player needs to connect           
+    public static string Host = "203.0.113.5";    //  The String the player needs to connect           
     private Int32 Port = 7890;           //  The port the player needs to connect, same as server's                  
 
     internal Boolean socketReady = false; //  Boolean to not run many methods before socket is setup and connected to the server.                  

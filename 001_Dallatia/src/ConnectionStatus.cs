@@ -8,6 +8,7 @@ using System.Collections;
 public class ConnectionStatus : MonoBehaviour
 {
     private WWW InternetChecker;
+    public static string ProbeUrl = "google.com";    //  The address polled to see whether the internet is reachable
     private bool InternetActive = true;
     private int tries;
 
@@ -85,7 +86,7 @@ public class ConnectionStatus : MonoBehaviour
     {
         while (true)
         {
-            InternetChecker = new WWW("google.com");
+            InternetChecker = new WWW(ProbeUrl);
             // SecondChecking is a 4-second timeout. If the request is still pending then, it
             // counts a try and restarts this loop with a fresh request.
             StartCoroutine("SecondChecking");
