@@ -39,8 +39,8 @@ namespace UnityEngine
 	{
 		float at, setAt;
 		internal bool playing;
-		public string name { get; internal set; }
-		public AnimationClip clip { get; internal set; }
+		internal string name;
+		internal AnimationClip clip;
 		public float length => clip != null ? clip.length : 0;
 		public float speed { get => sp; set { at = time; setAt = Time.time; sp = value; } }
 		float sp = 1;

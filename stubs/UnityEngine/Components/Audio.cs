@@ -10,8 +10,7 @@ namespace UnityEngine
 		float started, oneShotEnd = float.MinValue;
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1;
-		public bool loop { get; set; }
-		public bool isPlaying => (playing && clip != null && (loop || Time.time - started < clip.length)) || Time.time < oneShotEnd;
+		public bool isPlaying => (playing && clip != null && Time.time - started < clip.length) || Time.time < oneShotEnd;
 		public void Play() { playing = true; started = Time.time; }
 		public void Stop() { playing = false; oneShotEnd = float.MinValue; }
 		public void PlayOneShot(AudioClip clip) { if (clip != null) oneShotEnd = Math.Max(oneShotEnd, Time.time + clip.length); }
@@ -29,9 +28,7 @@ namespace UnityEngine
 	public class AudioClip : Object
 	{
 		float[] data = new float[0];
-		public int samples { get; private set; }
-		public int channels { get; private set; }
-		public int frequency { get; private set; }
+		int samples, channels, frequency;
 		public float length => frequency > 0 ? (float)samples / frequency : 0;
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream) =>
 			new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency, data = new float[lengthSamples * channels] };

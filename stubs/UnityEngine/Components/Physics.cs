@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+	public enum ForceMode { Force = 0, Impulse = 1 }
 	[Flags] public enum RigidbodyConstraints { None = 0, FreezePosition = 14 }
 	public class Rigidbody : Component
 	{
@@ -14,14 +14,7 @@ namespace UnityEngine
 		public bool useGravity { get; set; } = true;
 		public bool freezeRotation { get; set; }
 		public RigidbodyConstraints constraints { get; set; }
-		public float mass { get; set; } = 1;
-		Vector3 Change(Vector3 f, ForceMode mode) => mode switch
-		{
-			ForceMode.Force => f / mass * Time.fixedDeltaTime,
-			ForceMode.Impulse => f / mass,
-			ForceMode.Acceleration => f * Time.fixedDeltaTime,
-			_ => f,
-		};
+		static Vector3 Change(Vector3 f, ForceMode mode) => mode == ForceMode.Impulse ? f : f * Time.fixedDeltaTime;
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { if (!isKinematic) velocity += Change(force, mode); }
 		public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) => AddForce(transform.rotation * force, mode);
 		public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { if (!isKinematic && !freezeRotation) angularVelocity += Change(torque, mode); }
@@ -60,14 +53,14 @@ namespace UnityEngine
 	}
 	public class BoxCollider : Collider
 	{
-		public Vector3 center { get; set; }
+		internal Vector3 center;
 		public Vector3 size { get; set; } = Vector3.one;
 		internal override Bounds Box => new Bounds(transform.TransformPoint(center), Abs(Vector3.Scale(size, transform.lossyScale)));
 	}
 	public class SphereCollider : Collider
 	{
-		public Vector3 center { get; set; }
-		public float radius { get; set; } = 0.5f;
+		internal Vector3 center;
+		internal float radius = 0.5f;
 		Vector3 C => transform.TransformPoint(center);
 		float R { get { var s = Abs(transform.lossyScale); return radius * Math.Max(s.x, Math.Max(s.y, s.z)); } }
 		internal override Bounds Box => new Bounds(C, Vector3.one * (2 * R));
@@ -113,13 +106,12 @@ namespace UnityEngine
 	{
 		public Vector3 point { get; set; }
 		public Vector3 normal { get; set; }
-		public float distance { get; set; }
 		public Collider collider { get; set; }
 	}
 
 	public static class Physics
 	{
-		public const int DefaultRaycastLayers = ~(1 << 2), AllLayers = -1;
+		const int DefaultRaycastLayers = ~(1 << 2), AllLayers = -1;
 		public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
 
 		static IEnumerable<Collider> Live(int mask)
@@ -137,7 +129,7 @@ namespace UnityEngine
 				if (c.Cast(ray, out float t, out var n) && t <= best)
 				{
 					best = t;
-					hitInfo = new RaycastHit { point = ray.GetPoint(t), normal = n, distance = t, collider = c };
+					hitInfo = new RaycastHit { point = ray.GetPoint(t), normal = n, collider = c };
 				}
 			return hitInfo.collider != null;
 		}

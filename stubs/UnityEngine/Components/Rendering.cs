@@ -25,14 +25,12 @@ namespace UnityEngine
 	public class SkinnedMeshRenderer : Renderer { }
 	public class SpriteRenderer : Renderer
 	{
-		public Sprite sprite { get; set; }
 		public Color color { get; set; } = new Color(1, 1, 1, 1);
 	}
 	public class LineRenderer : Renderer
 	{
 		List<Vector3> points = new List<Vector3>();
-		public float startWidth { get; set; } = 1;
-		public float endWidth { get; set; } = 1;
+		float startWidth = 1, endWidth = 1;
 		public void SetPosition(int index, Vector3 position)
 		{
 			while (points.Count <= index) points.Add(Vector3.zero);
@@ -65,9 +63,9 @@ namespace UnityEngine
 		public float GetFloat(string name) => Get<float>("f" + name);
 		public void SetVector(string name, Vector4 value) => props["v" + name] = value;
 		public void SetTexture(string name, Texture value) => props["t" + name] = value;
-		public Texture GetTexture(string name) => Get<Texture>("t" + name);
+		Texture GetTexture(string name) => Get<Texture>("t" + name);
 		public void SetTextureOffset(string name, Vector2 value) => props["o" + name] = value;
-		public Vector2 GetTextureOffset(string name) => Get<Vector2>("o" + name);
+		Vector2 GetTextureOffset(string name) => Get<Vector2>("o" + name);
 		public void SetTextureScale(string name, Vector2 value) => props["s" + name] = value;
 		public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
 		public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
@@ -145,6 +143,7 @@ namespace UnityEngine
 		}
 	}
 
+	public enum FogMode { Linear = 1, Exponential, ExponentialSquared }
 	public static class RenderSettings
 	{
 		public static Color ambientSkyColor { get; set; }
@@ -171,4 +170,8 @@ namespace UnityEngine
 		public static void DrawRay(Vector3 from, Vector3 direction) { }
 		public static void DrawSphere(Vector3 center, float radius) { }
 	}
+}
+namespace UnityEngine.Rendering
+{
+	public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
 }
