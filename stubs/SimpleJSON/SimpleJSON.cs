@@ -2,6 +2,7 @@
 using System.Collections.Generic;
 using System.Text;
 using System.Text.Json;
+using System.Text.Encodings.Web;
 
 namespace SimpleJSON
 {
@@ -15,26 +16,7 @@ namespace SimpleJSON
 
 		public static implicit operator string(JSONNode d) { return d == null ? null : d.Value; }
 
-		internal static string Quote(string s)
-		{
-			var sb = new StringBuilder("\"");
-			foreach (char c in s)
-			{
-				switch (c)
-				{
-					case '"': sb.Append("\\\""); break;
-					case '\\': sb.Append("\\\\"); break;
-					case '\n': sb.Append("\\n"); break;
-					case '\r': sb.Append("\\r"); break;
-					case '\t': sb.Append("\\t"); break;
-					default:
-						if (c < ' ') sb.Append("\\u").Append(((int)c).ToString("x4"));
-						else sb.Append(c);
-						break;
-				}
-			}
-			return sb.Append('"').ToString();
-		}
+		internal static string Quote(string s) => JsonSerializer.Serialize(s, new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping });
 
 		internal static JSONNode From(JsonElement e)
 		{

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
 using System.Text.Json;
+using System.Text.Encodings.Web;
 
 public class JSONObject
 {
@@ -91,24 +92,5 @@ public class JSONObject
 		}
 	}
 
-	static void Quote(StringBuilder sb, string s)
-	{
-		sb.Append('"');
-		foreach (char c in s)
-		{
-			switch (c)
-			{
-				case '"': sb.Append("\\\""); break;
-				case '\\': sb.Append("\\\\"); break;
-				case '\n': sb.Append("\\n"); break;
-				case '\r': sb.Append("\\r"); break;
-				case '\t': sb.Append("\\t"); break;
-				default:
-					if (c < ' ') sb.Append("\\u").Append(((int)c).ToString("x4"));
-					else sb.Append(c);
-					break;
-			}
-		}
-		sb.Append('"');
-	}
+	static void Quote(StringBuilder sb, string s) => sb.Append(JsonSerializer.Serialize(s, new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping }));
 }
