@@ -1,9 +1,10 @@
-// Start program: does the engine host's part (builds the scene's objects, runs the frame loop, shows what OnGUI draws, presses buttons typed on stdin).
+// Start program: does the engine host's part (builds the scenes' objects, runs the frame loop, prints what the scripts log and draw) and lets the user be the input and the game's server on stdin.
 using System;
 using System.Collections.Concurrent;
-using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.UI;
 
 static class Options
 {
@@ -12,6 +13,7 @@ static class Options
 	public static string Url = "http://127.0.0.1:8000";
 	public static string Version = "1.0";
 	public static string Probe;
+	public static string Level;
 
 	public static bool Parse(string[] args)
 	{
@@ -24,39 +26,11 @@ static class Options
 				case "--url": Url = args[i + 1].TrimEnd('/'); break;
 				case "--version": Version = args[i + 1]; break;
 				case "--probe": Probe = args[i + 1]; break;
+				case "--level": Level = args[i + 1]; break;
 				default: return false;
 			}
 		}
 		return args.Length % 2 == 0;
-	}
-}
-
-// One builder per scene; Application.LoadLevel asks for them by index or name.
-static class Scenes
-{
-	public static void Load(int level)
-	{
-		switch (level)
-		{
-			case 0: Launcher(); break;
-			default: Console.WriteLine("[host] scene " + level + " is not built yet"); break;
-		}
-	}
-
-	public static void Load(string name)
-	{
-		Console.WriteLine("[host] scene " + name + " is not built yet");
-	}
-
-	static void Launcher()
-	{
-		GameObject go = new GameObject("Launchie");
-		LaunchieLogic logic = go.AddComponent<LaunchieLogic>();
-		logic.updateUrl = Options.Url;
-		logic.currentVersion = Options.Version;
-		go.AddComponent(Type.GetType(Options.Gui + ", Assembly-CSharp", true));
-		go.AddComponent(Type.GetType(Options.Errors + ", Assembly-CSharp", true));
-		go.AddComponent<ErrorBehaviour>();
 	}
 }
 
@@ -66,27 +40,28 @@ static class Program
 	{
 		if (!Options.Parse(args))
 		{
-			Console.Error.WriteLine("usage: Dallatia [--gui LaunchieGUI1|2|3|4] [--errors ErrorHandler1|2|3|4] [--url UPDATE_URL] [--version CURRENT] [--probe URL]");
+			Console.Error.WriteLine("usage: Dallatia [--gui LaunchieGUI1|2|3|4] [--errors ErrorHandler1|2|3|4] [--url UPDATE_URL] [--version CURRENT] [--probe URL] [--level N|Tutorial]");
 			return 2;
 		}
-		Launchie.Launchie.ConnectivityUrl = Options.Probe ?? Options.Url + "/versions.txt";
-		Engine.SceneLoaderByIndex = Scenes.Load;
-		Engine.SceneLoaderByName = Scenes.Load;
+		Scenes.Setup(Options.Probe ?? Options.Url + "/versions.txt");
+		Engine.LogToConsole = false;
+		Engine.Logged += (text, type) => Console.WriteLine("[" + type + "] " + text);
 		ConcurrentQueue<string> lines = new ConcurrentQueue<string>();
 		new Thread(() => { for (string l; (l = Console.ReadLine()) != null;) lines.Enqueue(l.Trim()); }) { IsBackground = true }.Start();
-		Scenes.Load(0);
+		if (Options.Level == null)
+			Scenes.Load(0);
+		else
+			Scenes.Jump(Options.Level);
 		string shown = null;
+		int emitted = 0;
 		while (!Engine.QuitRequested)
 		{
 			string line;
-			if (lines.TryDequeue(out line))
+			if (lines.TryDequeue(out line) && line.Length > 0)
 			{
 				if (line == "quit")
 					break;
-				if (GUI.Drawn.Exists(d => d.Kind == "button" && d.Text == line))
-					GUI.PressButton(line);
-				else
-					Console.WriteLine("[host] no button \"" + line + "\" is drawn");
+				Command(line);
 			}
 			Engine.Frame();
 			string drawn = string.Join("\n", GUI.Drawn);
@@ -95,9 +70,47 @@ static class Program
 				Console.WriteLine("---\n" + drawn);
 				shown = drawn;
 			}
+			SocketIO.SocketIOComponent socket = Scenes.Socket;
+			for (; socket != null && emitted < socket.Emitted.Count; emitted++)
+				Console.WriteLine("[emit] " + socket.Emitted[emitted].name + " " + socket.Emitted[emitted].data);
 			Thread.Sleep(16);
 		}
 		Console.WriteLine("[host] quit");
 		return 0;
+	}
+
+	// One stdin line: a server event, a key, a text typed into a field, a level jump, the UI listing, or a button to press.
+	static void Command(string line)
+	{
+		string[] w = line.Split(' ');
+		int json = line.IndexOfAny(new[] { '{', '[', '"' });
+		if (json > 0 && Scenes.Socket != null)
+			Scenes.Socket.Deliver(line.Substring(0, json).Trim(), line.Substring(json));
+		else if (w[0] == "key" && w.Length == 3)
+			Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true), w[2] == "down");
+		else if (w[0] == "type" && w.Length >= 2)
+			Type(w[1], string.Join(" ", w.Skip(2)));
+		else if (w[0] == "load" && w.Length == 2)
+			Scenes.Jump(w[1]);
+		else if (line == "ui")
+			Console.WriteLine(Scenes.Describe());
+		else if (GUI.Drawn.Exists(d => d.Kind == "button" && d.Text == line))
+			GUI.PressButton(line);
+		else if (Scenes.Find(line) is GameObject go)
+			UnityEngine.EventSystems.EventSystem.Click(go);
+		else
+			Console.WriteLine("[host] nothing named \"" + line + "\" to press");
+	}
+
+	static void Type(string name, string text)
+	{
+		InputField field = Scenes.Find(name)?.GetComponent<InputField>();
+		if (field == null)
+		{
+			Console.WriteLine("[host] no input field \"" + name + "\"");
+			return;
+		}
+		field.Select();
+		field.text = text;
 	}
 }

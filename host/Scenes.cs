@@ -1,0 +1,223 @@
+// The scenes the game loads, as plain objects: what each scene file would hold for the scripts (managers, the objects they find by name or tag, the references they use), no art and no layout.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using SocketIO;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+static partial class Scenes
+{
+	static readonly Assembly Game = typeof(CharacterData).Assembly;
+	static readonly List<GameObject> roots = new List<GameObject>();
+
+	public static SocketIOComponent Socket => SocketManagerV2.ZENRELORSockets ? SocketManagerV2.ZENRELORSockets.socket : null;
+
+	// The settings that would reach other machines point at this one; level loads come here; the data files under Resources/ become the game's resources.
+	public static void Setup(string probe)
+	{
+		Launchie.Launchie.ConnectivityUrl = probe;
+		AdminManager.Host = "127.0.0.1";
+		ConnectionStatus.ProbeUrl = "http://127.0.0.1/";
+		Engine.SceneNames = new List<string> { "Launcher", "Login", "Lobby", "Mission", "Tutorial" };
+		Engine.SceneLoaderByIndex = Load;
+		Engine.SceneLoaderByName = Load;
+	}
+
+	public static void Register()
+	{
+		string dir = Path.Combine(AppContext.BaseDirectory, "Resources");
+		foreach (string file in Directory.GetFiles(dir, "*", SearchOption.AllDirectories))
+			Resources.Register(Path.ChangeExtension(Path.GetRelativePath(dir, file), null).Replace('\\', '/'), new Data(File.ReadAllText(file)));
+	}
+
+	// A text resource; the engine's TextAsset also answers ToString() with its text, which Loot reads.
+	class Data : TextAsset
+	{
+		public Data(string text) : base(text) { }
+		public override string ToString() => text;
+	}
+
+	public static void Load(int level)
+	{
+		switch (level)
+		{
+			case 0: Launcher(); break;
+			case 1: Login(); break;
+			case 2: Lobby(); break;
+			case 3: Mission(); break;
+			case 4: Tutorial(); break;
+			default: Console.WriteLine("[host] there is no scene " + level); return;
+		}
+		Finish();
+	}
+
+	public static void Load(string name)
+	{
+		int level = Engine.SceneNames.IndexOf(name);
+		if (level < 0)
+			Console.WriteLine("[host] there is no scene " + name);
+		else
+			Load(level);
+	}
+
+	// Asks the engine for a level as the game does (by index or by name).
+	public static void Jump(string level)
+	{
+		int n;
+		if (int.TryParse(level, out n))
+			Application.LoadLevel(n);
+		else
+			Application.LoadLevel(level);
+	}
+
+	public static GameObject Find(string nameOrLabel)
+	{
+		foreach (Selectable s in UnityEngine.Object.FindObjectsOfType<Selectable>())
+			if (s.gameObject.activeInHierarchy && (s.name == nameOrLabel || s.GetComponentsInChildren<Text>().Any(t => t.text == nameOrLabel)))
+				return s.gameObject;
+		return GameObject.Find(nameOrLabel);
+	}
+
+	// The active UI: buttons, toggles and fields by name (and label), and the texts that say something.
+	public static string Describe()
+	{
+		List<string> lines = new List<string>();
+		foreach (Selectable s in UnityEngine.Object.FindObjectsOfType<Selectable>())
+			if (s.gameObject.activeInHierarchy)
+				lines.Add("[" + s.GetType().Name.ToLower() + (s.interactable ? "" : ", off") + "] " + s.name + (s is InputField f ? " = " + f.text : " " + string.Join(" ", s.GetComponentsInChildren<Text>().Select(t => t.text))));
+		foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
+			if (t.gameObject.activeInHierarchy && t.text.Length > 0 && !t.GetComponentInParent<Selectable>())
+				lines.Add("[text] " + t.name + ": " + t.text);
+		return string.Join("\n", lines);
+	}
+
+	static void Launcher()
+	{
+		GameObject go = Root("Launchie");
+		LaunchieLogic logic = go.AddComponent<LaunchieLogic>();
+		logic.updateUrl = Options.Url;
+		logic.currentVersion = Options.Version;
+		go.AddComponent(Type.GetType(Options.Gui + ", Assembly-CSharp", true));
+		go.AddComponent(Type.GetType(Options.Errors + ", Assembly-CSharp", true));
+		go.AddComponent<ErrorBehaviour>();
+	}
+
+	// A root object, inactive until the scene is finished so that every reference is set before Awake.
+	static GameObject Root(string name, params Type[] types)
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		foreach (Type t in types)
+			go.AddComponent(t);
+		roots.Add(go);
+		return go;
+	}
+
+	static GameObject Child(GameObject parent, string name, params Type[] types)
+	{
+		GameObject go = new GameObject(name, types);
+		go.transform.SetParent(parent.transform, false);
+		return go;
+	}
+
+	static Text Label(GameObject parent, string name, string text = "")
+	{
+		Text t = Child(parent, name, typeof(Text)).GetComponent<Text>();
+		t.text = text;
+		return t;
+	}
+
+	static Button Press(GameObject parent, string name, string label, Action click)
+	{
+		Button b = Child(parent, name, typeof(Image), typeof(Button)).GetComponent<Button>();
+		Label(b.gameObject, "Text", label);
+		b.onClick.AddListener(() => click());
+		return b;
+	}
+
+	static InputField Field(GameObject parent, string name)
+	{
+		InputField f = Child(parent, name, typeof(Image), typeof(InputField)).GetComponent<InputField>();
+		Label(f.gameObject, "Text");
+		return f;
+	}
+
+	// A prefab: built inactive, taken out of the scene, then cloned by Instantiate.
+	static GameObject Prefab(string path, Action<GameObject> build, params Type[] types)
+	{
+		GameObject go = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
+		go.SetActive(false);
+		foreach (Type t in types)
+			go.AddComponent(t);
+		build?.Invoke(go);
+		foreach (MonoBehaviour mb in go.GetComponentsInChildren<MonoBehaviour>(true))
+			Wire(mb);
+		Resources.Register(path, go);
+		go.SetActive(true);
+		return go;
+	}
+
+	// Every script of the new roots gets what a scene file gives it, then the roots wake in order.
+	static void Finish()
+	{
+		GameObject[] built = roots.ToArray();
+		roots.Clear();
+		foreach (GameObject go in built)
+			foreach (MonoBehaviour mb in go.GetComponentsInChildren<MonoBehaviour>(true))
+				Wire(mb);
+		foreach (GameObject go in built)
+			go.SetActive(true);
+	}
+
+	// As the engine deserializes a scene: strings, lists, arrays and plain serializable classes are never null; an engine object left unset here becomes a plain one named after its field (the game's own scripts are linked by the builders).
+	static void Wire(Component c)
+	{
+		for (Type t = c.GetType(); t != null && t.Assembly == Game; t = t.BaseType)
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if (f.IsNotSerialized || f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField))))
+					continue;
+				object v = f.GetValue(c);
+				if (v == null || v is UnityEngine.Object o && !o)
+					f.SetValue(c, Plain(f.FieldType, f.Name, c.gameObject));
+				else if (f.FieldType.Assembly == Game && f.FieldType.IsClass && f.FieldType.IsSerializable)
+					Strings(v);
+			}
+	}
+
+	static object Plain(Type type, string name, GameObject owner)
+	{
+		if (type == typeof(string))
+			return string.Empty;
+		if (type.IsArray)
+			return Array.CreateInstance(type.GetElementType(), 0);
+		if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+			return Activator.CreateInstance(type);
+		if (type == typeof(GameObject))
+			return Child(owner, name);
+		if (typeof(Component).IsAssignableFrom(type))
+		{
+			if (type.IsAbstract || type.Assembly == Game)
+				return null;
+			GameObject go = Child(owner, name);
+			return type == typeof(Transform) ? go.transform : go.AddComponent(type);
+		}
+		if (typeof(UnityEngine.Object).IsAssignableFrom(type))
+			return type.IsAbstract || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null ? null : Activator.CreateInstance(type, true);
+		if (type.Assembly == Game && type.IsClass && type.IsSerializable && type.GetConstructor(Type.EmptyTypes) != null)
+			return Strings(Activator.CreateInstance(type));
+		return null;
+	}
+
+	static object Strings(object o)
+	{
+		foreach (FieldInfo f in o.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+			if (f.FieldType == typeof(string) && f.GetValue(o) == null)
+				f.SetValue(o, string.Empty);
+		return o;
+	}
+}
