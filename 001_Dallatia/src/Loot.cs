@@ -880,8 +880,8 @@ public class Loot : MonoBehaviour {
 			} else {
 				RarityId = 4;
 			}
-			RandomType = Random.Range (0, PossiblePickUps.Count);
-			RandomItem = Random.Range (0, Name [PossiblePickUps [RandomType]].Count);
+			RandomType = PossiblePickUps [Random.Range (0, PossiblePickUps.Count)];
+			RandomItem = Random.Range (0, Name [RandomType].Count);
 		} else {
 			if (_Armors)
 				PossiblePickUps.Add (0);

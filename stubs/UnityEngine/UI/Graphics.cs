@@ -9,6 +9,7 @@ namespace UnityEngine
 		public TextAsset(string text) { m_Text = text ?? string.Empty; }
 		[SerializeField] string m_Text;
 		public string text => m_Text;
+		public override string ToString() => m_Text;
 	}
 
 	public class GUIText : Behaviour

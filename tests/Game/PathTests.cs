@@ -1,0 +1,95 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+// The waypoint graph the enemies walk: DungeonStats sends FindMap/FinishMap, EnemyController asks Pathfinding2.
+[Collection("Launchie")]
+public class PathTests : GameTest
+{
+	private readonly WaypointPathfinder map;
+	private readonly Dictionary<string, WaypointNode> nodes = new Dictionary<string, WaypointNode>();
+
+	// A square room: a (0,0) to d (20,0) directly through b, or the long way round c (0,30).
+	public PathTests()
+	{
+		map = Make<WaypointPathfinder>("Waypoints");
+		Node("a", 0, 0); Node("b", 10, 0); Node("c", 0, 30); Node("d", 20, 0);
+		Join("a", "c"); Join("c", "d"); Join("a", "b"); Join("b", "d");
+	}
+
+	private void Node(string name, float x, float z)
+	{
+		GameObject go = new GameObject(name) { tag = "Waypoint" };
+		go.transform.position = new Vector3(x, 0, z);
+		nodes[name] = go.AddComponent<WaypointNode>();
+	}
+
+	private void Join(string a, string b)
+	{
+		nodes[a].neighbors.Add(nodes[b]);
+		nodes[b].neighbors.Add(nodes[a]);
+	}
+
+	private Pathfinding2 Agent(Vector3 at)
+	{
+		map.SendMessage("FindMap");
+		map.SendMessage("FinishMap");
+		Pathfinding2 agent = new GameObject("Enemy").AddComponent<Pathfinding2>();
+		agent.transform.position = at;
+		return agent;
+	}
+
+	private List<Vector3> Route(params string[] names)
+	{
+		return new List<string>(names).ConvertAll(n => nodes[n].transform.position);
+	}
+
+	[Fact]
+	public void AgentWalksTheShortestRouteToItsTarget()
+	{
+		Pathfinding2 agent = Agent(new Vector3(1, 0, 1));
+		Vector3 target = new Vector3(21, 0, 1);
+		agent.FindPath(agent.transform.position, target);
+		List<Vector3> expected = Route("a", "b", "d");
+		expected.Add(target);
+		Assert.Equal(expected, agent.Path);
+		for (int i = 0; i < 1000 && agent.Path.Count > 0; i++)
+		{
+			Engine.Frame();
+			agent.Move();
+		}
+		Assert.Empty(agent.Path);
+		Assert.True(Vector3.Distance(agent.transform.position, target) <= agent.ReachDistance);
+	}
+
+	[Fact]
+	public void WaypointsGoneBeforeFinishMapAreRoutedAround()
+	{
+		map.SendMessage("FindMap");
+		Object.DestroyImmediate(nodes["b"].gameObject);
+		map.SendMessage("FinishMap");
+		Assert.True(map.MapReady);
+		Assert.Equal(3, map.TheWaypoints.Count);
+		Assert.Equal(Route("a", "c", "d"), map.FindPath(Vector3.zero, new Vector3(20, 0, 0)).GetRange(0, 3));
+	}
+
+	[Fact]
+	public void NoRouteBetweenTheNearestNodesGivesAnEmptyPath()
+	{
+		nodes["d"].neighbors.Clear();
+		nodes["b"].neighbors.Remove(nodes["d"]);
+		nodes["c"].neighbors.Remove(nodes["d"]);
+		Pathfinding2 agent = Agent(Vector3.zero);
+		agent.FindPath(Vector3.zero, new Vector3(20, 0, 0));
+		Assert.Empty(agent.Path);
+	}
+
+	[Fact]
+	public void FleeingHeadsForTheFurthestWaypoint()
+	{
+		Pathfinding2 agent = Agent(new Vector3(20, 0, 0));
+		agent.SendMessage("Flee");
+		Assert.True(agent.isFleeing);
+		Assert.Same(nodes["c"].gameObject, agent.FleeToWaypoint);
+	}
+}
