@@ -1,0 +1,91 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// GameStats as the game feeds it (IncreaseStat from play, the server's GetPlayerStats reply) and the achievements its thresholds unlock.
+[Collection("Launchie")]
+public class StatsTests : GameTest
+{
+	private GameStats stats;
+	private AchievementList achievements;
+
+	private void Setup(SocketManagerV2.GamePlatforms platform, string killThresholds = "10,50")
+	{
+		Server(platform).NewGameStat = true;
+		Make<ZENRELORSteamStats>("SteamStats");
+		achievements = Make<AchievementList>("Achievements", a => a.AchievementsCodeNames.AddRange(new[] { "KillsAch1", "KillsAch2", "DistanceAch1" }));
+		stats = Make<GameStats>("Stats", s =>
+		{
+			s.StatsCodeNames.AddRange(new[] { "Kills", "PlayWithLightArmourTime" });
+			s.AchievementStat.AddRange(new[] { true, false });
+			s.AchievementStatAmmount.AddRange(new[] { killThresholds, "" });
+			s.FloatStatsCodeNames.AddRange(new[] { "Distance", "PlayWithLightArmourTimeHours" });
+			s.FloatAchievementStat.AddRange(new[] { true, false });
+			s.FloatAchievementStatAmmount.AddRange(new[] { "2", "" });
+		});
+	}
+
+	private List<bool> Unlocked()
+	{
+		return (List<bool>)typeof(AchievementList).GetField("AchievementsUnLocked", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(achievements);
+	}
+
+	[Fact]
+	public void KillsCountUpUnlockTheirThresholdsAndReachTheServer()
+	{
+		Setup(SocketManagerV2.GamePlatforms.NonSteam);
+		stats.IncreaseStat("Kills", 7);
+		stats.IncreaseStat("Kills", 5);
+		Assert.Equal("12", stats.RetValue("Kills"));
+		Assert.Equal(new[] { true, false, false }, Unlocked());
+		Frames(2);
+		Assert.Equal("[\"UpdatePlayerStats\",\"p1\",\"pw\",\"Kills\",\"7\"]", Requests().Single());
+	}
+
+	[Theory]
+	[InlineData(SocketManagerV2.GamePlatforms.Steam, "359,1", 0.1f)]
+	[InlineData(SocketManagerV2.GamePlatforms.NonSteam, "540", 0.15f)]
+	public void ArmourTimeRollsOverIntoHours(SocketManagerV2.GamePlatforms platform, string seconds, float hours)
+	{
+		Setup(platform);
+		foreach (string s in seconds.Split(','))
+		{
+			stats.IncreaseStat("PlayWithLightArmourTime", int.Parse(s));
+		}
+		Assert.Equal(0, stats.StatsCurValues[1]);
+		Assert.Equal(hours, stats.FloatStatsCurValues[1], 4);
+	}
+
+	[Fact]
+	public void StatsReadFromTheServerAreRoundedAndUnlockWhatTheyReach()
+	{
+		Setup(SocketManagerV2.GamePlatforms.NonSteam);
+		Reply("GetPlayerStats", "[{\"Kills\":\"55\",\"PlayWithLightArmourTime\":\"0\",\"Distance\":\"2.36\",\"PlayWithLightArmourTimeHours\":\"0\"}]");
+		Assert.Equal(55, stats.StatsCurValues[0]);
+		Assert.Equal("2.4", stats.RetValue("Distance"));
+		Assert.Equal(new[] { true, true, true }, Unlocked());
+	}
+
+	[Fact]
+	public void ABadThresholdIsLoggedAndTheCountKept()
+	{
+		Setup(SocketManagerV2.GamePlatforms.NonSteam, "10,lots");
+		List<string> logged = new List<string>();
+		Engine.Logged += Log;
+		try
+		{
+			stats.IncreaseStat("Kills", 12);
+		}
+		finally
+		{
+			Engine.Logged -= Log;
+		}
+		Assert.Equal(12, stats.StatsCurValues[0]);
+		Assert.Equal(new[] { true, false, false }, Unlocked());
+		Assert.Contains(logged, l => l.Contains("FormatException"));
+
+		void Log(string text, LogType type) => logged.Add(text);
+	}
+}
