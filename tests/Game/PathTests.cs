@@ -92,4 +92,25 @@ public class PathTests : GameTest
 		Assert.True(agent.isFleeing);
 		Assert.Same(nodes["c"].gameObject, agent.FleeToWaypoint);
 	}
+
+	// An obstacle placed on the A* graph is kept only if the two ends can still reach each other.
+	[Theory]
+	[InlineData(true, true)]
+	[InlineData(false, false)]
+	public void AnObstacleThatWouldCutThePathIsRefusedAndTakenBack(bool detour, bool kept)
+	{
+		AstarPath astar = Make<AstarPath>("A*");
+		Pathfinding.GraphNode[] n = { new Pathfinding.GraphNode(), new Pathfinding.GraphNode(), new Pathfinding.GraphNode(), new Pathfinding.GraphNode() };
+		foreach ((int a, int b) in detour ? new[] { (0, 1), (1, 2), (0, 3), (3, 2) } : new[] { (0, 1), (1, 2) })
+		{
+			n[a].connections.Add(n[b]);
+			n[b].connections.Add(n[a]);
+		}
+		astar.nodes.AddRange(n);
+		astar.FloodFill();
+		Pathfinding.GraphUpdateObject wall = new Pathfinding.GraphUpdateObject { modifyWalkability = true, setWalkability = false };
+		wall.nodes.Add(n[1]);
+		Assert.Equal(kept, Pathfinding.GraphUpdateUtilities.UpdateGraphsNoBlock(wall, n[0], n[2]));
+		Assert.Equal(!kept, n[1].Walkable);
+	}
 }
