@@ -17,7 +17,7 @@ static partial class Scenes
 		if (!GameObject.Find("_CharacterLocalData"))
 		{
 			Register();
-			GameObject data = Root("_CharacterLocalData", typeof(CharacterData), typeof(SocketManagerV2), typeof(LootV2), typeof(Loot), typeof(ResolutionManager), typeof(CrystalsStats), typeof(GameStats));
+			GameObject data = Root("_CharacterLocalData", typeof(CharacterData), typeof(SocketManagerV2), typeof(LootV2), typeof(Loot), typeof(ResolutionManager), typeof(CrystalsStats), typeof(GameStats), typeof(AudioSource), typeof(AudioController));
 			SocketIOComponent link = Child(data, "SocketIO", typeof(SocketIOComponent)).GetComponent<SocketIOComponent>();
 			data.GetComponent<SocketManagerV2>().socket = link;
 			CharacterData character = data.GetComponent<CharacterData>();
@@ -53,9 +53,163 @@ static partial class Scenes
 		sockets.RegisterForm.SetActive(false);
 	}
 
+	static readonly string[] Windows = { "Banner", "MainMenu", "Profiles", "Tradehouse", "Options", "CraftWindow", "SkillWindow", "PurifyWindow", "Leaderboard", "PlayerUpInfo", "PlayerRightInfo", "PlayerMesh", "ChatWin", "PlayMenu", "TheGameStats", "ContibuteWindow", "LeaveGuildWindow", "DisolveGuildWindow", "UpdateAreaWindow", "MissionsList", "FriendsList", "QuitMenu" };
+
+	// Level 2, the lobby: the menu controller and its windows (profile and inventory, crafting, skills, guild, chat, play map, options, leaderboards, stats, trade house) and the player shown in the menu.
 	static void Lobby()
 	{
-		Console.WriteLine("[host] scene 2 is not built yet");
+		Root("EventSystem", typeof(EventSystem));
+		GameObject canvas = Root("Canvas", typeof(AudioSource), typeof(ControllerInputsV2), typeof(UI_NEW_CONTROLLER), typeof(SkillManagerV2), typeof(Leaderboards), typeof(SeasonScript));
+		UI_NEW_CONTROLLER ui = canvas.GetComponent<UI_NEW_CONTROLLER>();
+		ui.MusicTextSlider = Child(canvas, "MusicSlider", typeof(Slider)).GetComponent<Slider>();
+		ui.MusicTextSlider.maxValue = 100;
+		ui.FxTextSlider = Child(canvas, "FxSlider", typeof(Slider)).GetComponent<Slider>();
+		ui.FxTextSlider.maxValue = 100;
+		foreach (string w in Windows)
+		{
+			GameObject window = Child(canvas, w);
+			window.SetActive(w == "MainMenu" || w == "ChatWin" || w == "PlayMenu" || w == "Options" || w.StartsWith("Player"));
+			typeof(UI_NEW_CONTROLLER).GetField(w).SetValue(ui, window);
+		}
+		foreach (string w in new[] { "PlayerName", "PlayerLevel", "PlayerCrystals" })
+			Label(Child(ui.MainMenu, w), "Text");
+		ui.WorldSeason = Child(canvas, "WorldSeason", typeof(Guild));
+		ui.CurrentSeason = Child(canvas, "CurrentSeason", typeof(Guild));
+		ui.GuildSeason = Child(canvas, "GuildSeason", typeof(Guild));
+		ui.FriendObj = Prefab("host/Friend", go => { Label(go, "Name"); Child(go, "Image", typeof(Image)); }, typeof(Button));
+		ui.ReqFriendObj = Prefab("host/FriendRequest", go => Label(go, "Name"), typeof(FriendRequest));
+		ui.FriendPendingText = Label(Child(canvas, "FriendPending"), "Text");
+
+		CraftManager craft = ui.CraftWindow.AddComponent<CraftManager>();
+		ui.CraftWindow.AddComponent<ToggleGroup>();
+		Child(Child(Child(Child(ui.CraftWindow, "Craftv02"), "Window"), "Group"), "Items_CRAFT_Parent");
+		craft.MaterialsTexts = new[] { Label(ui.CraftWindow, "Material1"), Label(ui.CraftWindow, "Material2") };
+		craft.MyCraft = Child(ui.CraftWindow, "CraftedItem", typeof(Image), typeof(CraftedItemWindow)).GetComponent<CraftedItemWindow>();
+		Child(Child(craft.MyCraft.gameObject, "Craftedbuttons"), "Items_INV_Parent", typeof(ToggleGroup));
+		craft.MyCraft.gameObject.SetActive(false);
+
+		ui.Guild = Child(canvas, "Guild", typeof(GuildManager)).GetComponent<GuildManager>();
+		ui.Guild.gameObject.SetActive(false);
+		ui.MyChat = ui.ChatWin.AddComponent<ChatController>();
+		ui.PlayMenu.AddComponent<PlayMenuMap>();
+		GameOptionsSetup options = ui.Options.AddComponent<GameOptionsSetup>();
+		options.QualityNames = Enum.GetNames(typeof(QualityLevel));
+		ui.TheGameStats.AddComponent<StatsWindow>();
+		ui.Tradehouse.AddComponent<TradeHouse>();
+
+		SkillManagerV2 skills = canvas.GetComponent<SkillManagerV2>();
+		for (int i = 0; i < 19; i++)
+		{
+			skills.SkillsNames.Add("skill" + i);
+			skills.PointsAssigned.Add(0);
+			skills.PointsCost.Add(1);
+			skills.PointsMaxAssigned.Add(5);
+			skills.AddsAssigned.Add(0.05f);
+			skills.SkillsLevelUnlock.Add(1);
+		}
+		skills.SkillGroupLock = new[] { Child(ui.SkillWindow, "Lock1"), Child(ui.SkillWindow, "Lock2"), Child(ui.SkillWindow, "Lock3"), Child(ui.SkillWindow, "Lock4"), Child(ui.SkillWindow, "Lock5") };
+
+		Inventory inventory = Child(canvas, "Inventory", typeof(Inventory)).GetComponent<Inventory>();
+		inventory.Categories.AddRange(new[] { "Armor", "Weapon", "Gem", "OffHandItem", "Decoration" });
+		inventory.MaxEquiped.AddRange(new[] { 2, 2, 1, 4, 1 });
+		inventory.ArmorSubCategories.AddRange(new[] { "Head", "Body" });
+		inventory.Buttons = new GameObject[9];
+		inventory.CategoriesSelected = new GameObject[9];
+		for (int i = 0; i < 9; i++)
+		{
+			inventory.Buttons[i] = Child(inventory.gameObject, "Slot" + i, typeof(Image), typeof(Button), typeof(Inv_ButtonsScript));
+			ItemButton(inventory.Buttons[i]);
+			inventory.CategoriesSelected[i] = Child(inventory.gameObject, "SlotSelected" + i);
+		}
+		inventory.Profiles = new GameObject[5];
+		inventory.SelectedProfileIcons = new GameObject[5];
+		for (int i = 0; i < 5; i++)
+		{
+			inventory.Profiles[i] = Child(inventory.gameObject, "Profile" + i, typeof(Toggle));
+			inventory.SelectedProfileIcons[i] = Child(inventory.gameObject, "ProfileIcon" + i);
+		}
+		inventory.SpecialButton = Child(inventory.gameObject, "SpecialButton", typeof(Image));
+		inventory.PurifyMode = Child(inventory.gameObject, "PurifyMode", typeof(Toggle)).GetComponent<Toggle>();
+		Label(inventory.PurifyMode.gameObject, "Text");
+		inventory.MassPurifyMode = Child(inventory.gameObject, "MassPurifyMode");
+		Label(inventory.MassPurifyMode, "Text");
+		inventory.SelectedItemInfos = ItemInfo(Child(inventory.gameObject, "SelectedItemInfos", typeof(ItemInfos), typeof(Inv_ButtonsScript)));
+		inventory.ItemInfosEquiped = ItemInfo(Child(inventory.gameObject, "ItemInfosEquiped", typeof(ItemInfos)));
+		inventory.ParentInvList = Child(inventory.gameObject, "ParentInvList", typeof(ToggleGroup));
+		inventory.CrystalContainer = Child(Child(inventory.gameObject, "Crystals", typeof(ToggleGroup)), "CrystalContainer");
+		inventory.Button_inv = Prefab("host/InventoryButton", ItemButton, typeof(Toggle), typeof(Inv_ButtonsScript));
+		inventory.Button_crystal = Prefab("host/CrystalButton", go => Child(Child(go, "Image"), "ImageIcon", typeof(Image)), typeof(Toggle), typeof(Inv_ButtonsScript));
+		inventory.Player = Player(Root("Player"), true);
+		GameObject detail = Child(ui.Profiles, "CharacterStatsDetail");
+		for (int i = 1; i <= 9; i++)
+			Label(Child(detail, "Player Stat" + i), "Text");
+	}
+
+	// What an item button shows: icon, name, rarity frame, equipped mark.
+	static void ItemButton(GameObject go)
+	{
+		Child(Child(go, "Image", typeof(Image)), "ImageIcon", typeof(Image));
+		Label(go, "Name");
+		Label(go, "Text");
+		Child(go, "RARITY", typeof(Image));
+		Child(go, "Equip").SetActive(false);
+		Child(go, "ProfileEquip").SetActive(false);
+	}
+
+	// An item's description panel.
+	static ItemInfos ItemInfo(GameObject go)
+	{
+		ItemInfos infos = go.GetComponent<ItemInfos>();
+		Child(go, "Actions");
+		GameObject other = Child(go, "OTHER");
+		foreach (string n in new[] { "CrystalLine", "CrystalTitle", "RarityTitle" })
+			Child(other, n);
+		Label(go, "OffhandsDesc");
+		Label(go, "SpecialDesc");
+		infos.Rarity = Label(Child(go, "RarityLine"), "Rarity");
+		infos.BasicStats = new Text[4];
+		infos.RarityStats = new Text[4];
+		infos.CrystalSlots = new Text[4];
+		infos.GemSlots = new Image[4];
+		for (int i = 0; i < 4; i++)
+		{
+			infos.BasicStats[i] = Label(go, "Stat" + i);
+			infos.RarityStats[i] = Label(go, "RarityStat" + i);
+			infos.CrystalSlots[i] = Label(go, "CrystalSlot" + i);
+			infos.GemSlots[i] = Child(go, "GemSlot" + i, typeof(Image)).GetComponent<Image>();
+		}
+		return infos;
+	}
+
+	// The player character (lobby figure, mission and tutorial avatar): its scripts and the models, weapons and materials of the items the host's catalogue knows (heads 101.., bodies 201.., weapons 301..).
+	static GameObject Player(GameObject go, bool lobby)
+	{
+		go.tag = "Player";
+		foreach (Type t in new[] { typeof(Animator), typeof(PhotonView), typeof(Health), typeof(WeaponAura), typeof(BuffSkills), typeof(MainCharacterSetupEquipment), typeof(PlayerScript) })
+			go.AddComponent(t);
+		MainCharacterSetupEquipment setup = go.GetComponent<MainCharacterSetupEquipment>();
+		setup.HeadID = new[] { "101" };
+		setup.ArmorID = new[] { "201" };
+		setup.WeaponsID = new[] { "301" };
+		setup.HeadLight = new[] { Child(go, "HeadLight", typeof(SkinnedMeshRenderer)) };
+		setup.HeadHeavy = new[] { Child(go, "HeadHeavy", typeof(SkinnedMeshRenderer)) };
+		setup.Armor = new[] { Child(go, "Armor", typeof(SkinnedMeshRenderer)) };
+		Child(setup.Armor[0], "Shoulders", typeof(SkinnedMeshRenderer));
+		setup.WeaponsLeftLight = new[] { Child(go, "WeaponLeftLight", typeof(SkinnedMeshRenderer)) };
+		setup.WeaponsRightLight = new[] { Child(go, "WeaponRightLight", typeof(SkinnedMeshRenderer)) };
+		setup.WeaponsLeftHeavy = new[] { Child(go, "WeaponLeftHeavy", typeof(SkinnedMeshRenderer)) };
+		setup.WeaponsRightHeavy = new[] { Child(go, "WeaponRightHeavy", typeof(SkinnedMeshRenderer)) };
+		setup.ArmorAbilitiesIcons = new[] { new Sprite() };
+		setup.ArmorDashRegen = new[] { 1f };
+		setup.MyHealWeaponOptions = new[] { default(MainCharacterSetupEquipment.HealOptions) };
+		foreach (string id in new[] { "10100", "20100", "20100_Sh", "30100" })
+			Resources.Register("EquipmentMaterials/" + id, new Material(Shader.Find("Standard")) { name = id });
+		PlayerScript player = go.GetComponent<PlayerScript>();
+		player.LeftWeapon = Child(go, "LeftWeapon", typeof(F3DFXController));
+		player.RightWeapon = Child(go, "RightWeapon", typeof(F3DFXController));
+		go.GetComponent<BuffSkills>().SpawnPosition = Child(go, "SpawnPosition");
+		Child(go, "FlashXp");
+		return go;
 	}
 
 	static void Mission()

@@ -119,8 +119,10 @@ static partial class Scenes
 
 	static GameObject Child(GameObject parent, string name, params Type[] types)
 	{
-		GameObject go = new GameObject(name, types);
+		GameObject go = new GameObject(name);
 		go.transform.SetParent(parent.transform, false);
+		foreach (Type t in types)
+			go.AddComponent(t);
 		return go;
 	}
 
@@ -179,7 +181,7 @@ static partial class Scenes
 		for (Type t = c.GetType(); t != null && t.Assembly == Game; t = t.BaseType)
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
-				if (f.IsNotSerialized || f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField))))
+				if (f.IsNotSerialized || f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || Unset.Contains(t.Name + "." + f.Name))
 					continue;
 				object v = f.GetValue(c);
 				if (v == null || v is UnityEngine.Object o && !o)
@@ -188,6 +190,9 @@ static partial class Scenes
 					Strings(v);
 			}
 	}
+
+	// References a scene leaves empty for the scripts to find at run time.
+	static readonly HashSet<string> Unset = new HashSet<string> { "CharacterData.Stats" };
 
 	static object Plain(Type type, string name, GameObject owner)
 	{
