@@ -45,21 +45,24 @@ public class PathTests : GameTest
 	}
 
 	[Fact]
-	public void AgentWalksTheShortestRouteToItsTarget()
+	public void AnEnemyHuntsThePlayerAlongTheShortestRoute()
 	{
-		Pathfinding2 agent = Agent(new Vector3(1, 0, 1));
-		Vector3 target = new Vector3(21, 0, 1);
-		agent.FindPath(agent.transform.position, target);
-		List<Vector3> expected = Route("a", "b", "d");
-		expected.Add(target);
-		Assert.Equal(expected, agent.Path);
-		for (int i = 0; i < 1000 && agent.Path.Count > 0; i++)
+		Server().isTestMode = true;
+		Make<RandomTarget>("Targets");
+		map.SendMessage("FindMap");
+		map.SendMessage("FinishMap");
+		GameObject hero = new GameObject("Hero") { tag = "Player" };
+		hero.transform.position = new Vector3(21, 0, 1);
+		EnemyController enemy = Make<EnemyController>("Enemy", e => { e.VisionDistance = 30; e.anim = e.gameObject.AddComponent<Animator>(); }, new GameObject("Enemy", typeof(PhotonView), typeof(Rigidbody)));
+		enemy.transform.position = new Vector3(1, 0, 1);
+		float nearestToB = float.MaxValue;
+		for (int i = 0; i < 600; i++)
 		{
 			Engine.Frame();
-			agent.Move();
+			nearestToB = Mathf.Min(nearestToB, Vector3.Distance(enemy.transform.position, nodes["b"].transform.position));
 		}
-		Assert.Empty(agent.Path);
-		Assert.True(Vector3.Distance(agent.transform.position, target) <= agent.ReachDistance);
+		Assert.True(Vector3.Distance(enemy.transform.position, hero.transform.position) <= enemy.AttackRange, enemy.transform.position.ToString());
+		Assert.True(nearestToB <= 0.5f, nearestToB.ToString());
 	}
 
 	[Fact]
