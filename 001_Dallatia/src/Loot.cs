@@ -954,6 +954,7 @@ public class Loot : MonoBehaviour {
 					}
 				}
 			} while(Found == false);
+			RandomType = PossiblePickUps [RandomType];
 			}
 		}
 	}
