@@ -26,10 +26,14 @@ public abstract class GameTest : IDisposable
 	protected static T Make<T>(string name, Action<T> setup = null, GameObject on = null) where T : Component
 	{
 		GameObject go = on ?? new GameObject(name);
+		if (setup == null)
+		{
+			return go.AddComponent<T>();
+		}
 		bool active = go.activeSelf;
 		go.SetActive(false);
 		T c = go.AddComponent<T>();
-		setup?.Invoke(c);
+		setup(c);
 		go.SetActive(active);
 		return c;
 	}
