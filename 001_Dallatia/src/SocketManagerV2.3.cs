@@ -3490,7 +3490,7 @@ public partial class SocketManagerV2 : MonoBehaviour {
 				bool isLastGuild = false;
 				
 				// A page of 40 or more guilds is treated as full, so the next page is requested. A
-				// shorter page ends paging, sorts the list and resets to page 1.
+				// shorter page ends paging, resets to page 1 and sorts the list once its guilds are in.
 				if(Returned.Length >= 40)
 				{
 					LastGuildPageChecked++;
@@ -3500,8 +3500,6 @@ public partial class SocketManagerV2 : MonoBehaviour {
 				else
 				{
 					isLastGuild = true;
-				
-					Leaderboards.AllLeaderBoards.SendMessage("SortGuild");
 					
 					LastGuildPageChecked = 1;
 				}
@@ -3548,6 +3546,9 @@ public partial class SocketManagerV2 : MonoBehaviour {
 
 					Leaderboards.AllLeaderBoards.AddGuild(myJson["guild_name"].Value, int.Parse(myJson["guild_points"].Value), myJson["guild_icon"].Value);
 				}
+				
+				if(isLastGuild)
+					Leaderboards.AllLeaderBoards.SendMessage("SortGuild");
 			}
 
 			// Shared tail for a handled reply. It resets the retry count, stops the

@@ -44,9 +44,10 @@ public class LeaderboardTests : GameTest
 	}
 
 	[Fact]
-	public void GuildIconsComeFromTheGuildSearchUntilTheGuildIsRemoved()
+	public void GuildSearchRanksGuildsWithIconsUntilTheGuildIsRemoved()
 	{
 		Reply("SearchGuild", "[{\"guild_name\":\"Owls\",\"guild_points\":\"3\",\"guild_icon\":\"owl\"},{\"guild_name\":\"Bats\",\"guild_points\":\"8\",\"guild_icon\":\"bat\"}]");
+		Assert.Equal(new[] { "Bats", "Owls" }, boards.Guilds.ConvertAll(g => g.Name));
 		Assert.Equal("owl", boards.RetIconName("Owls"));
 		Assert.Equal(string.Empty, boards.RetIconName("Nobody"));
 		boards.SendMessage("RemoveGuildLeaderboard", "Owls");
