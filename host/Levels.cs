@@ -91,7 +91,16 @@ static partial class Scenes
 		ui.Guild = Child(canvas, "Guild", typeof(GuildManager)).GetComponent<GuildManager>();
 		ui.Guild.gameObject.SetActive(false);
 		ui.MyChat = ui.ChatWin.AddComponent<ChatController>();
-		ui.PlayMenu.AddComponent<PlayMenuMap>();
+		PlayMenuMap map = ui.PlayMenu.AddComponent<PlayMenuMap>();
+		map.SoloGameBut = Press(ui.PlayMenu, "SoloGameBut", "SOLO GAME", () => map.SendMessage("JoinSoloGamev2"));
+		string[] menu = { "PLAY", "PROFILE", "CRAFT", "SKILLS", "GUILD", "LEADERBOARDS", "OPTIONS", "STATS", "FRIENDS", "QUIT" };
+		int[] ids = { 12, 2, 6, 9, 10, 11, 5, 7, 14, 15 };
+		for (int i = 0; i < menu.Length; i++)
+		{
+			int id = ids[i];
+			Press(ui.MainMenu, menu[i], menu[i], () => ui.SwitchMenu(id));
+		}
+		Press(ui.Banner, "BACK", "BACK", () => ui.SwitchMenu(1));
 		GameOptionsSetup options = ui.Options.AddComponent<GameOptionsSetup>();
 		options.QualityNames = Enum.GetNames(typeof(QualityLevel));
 		ui.TheGameStats.AddComponent<StatsWindow>();
@@ -109,7 +118,7 @@ static partial class Scenes
 		}
 		skills.SkillGroupLock = new[] { Child(ui.SkillWindow, "Lock1"), Child(ui.SkillWindow, "Lock2"), Child(ui.SkillWindow, "Lock3"), Child(ui.SkillWindow, "Lock4"), Child(ui.SkillWindow, "Lock5") };
 
-		Inventory inventory = Child(canvas, "Inventory", typeof(Inventory)).GetComponent<Inventory>();
+		Inventory inventory = Child(canvas, "_Inventory", typeof(Inventory)).GetComponent<Inventory>();
 		inventory.Categories.AddRange(new[] { "Armor", "Weapon", "Gem", "OffHandItem", "Decoration" });
 		inventory.MaxEquiped.AddRange(new[] { 2, 2, 1, 4, 1 });
 		inventory.ArmorSubCategories.AddRange(new[] { "Head", "Body" });
@@ -139,7 +148,7 @@ static partial class Scenes
 		inventory.CrystalContainer = Child(Child(inventory.gameObject, "Crystals", typeof(ToggleGroup)), "CrystalContainer");
 		inventory.Button_inv = Prefab("host/InventoryButton", ItemButton, typeof(Toggle), typeof(Inv_ButtonsScript));
 		inventory.Button_crystal = Prefab("host/CrystalButton", go => Child(Child(go, "Image"), "ImageIcon", typeof(Image)), typeof(Toggle), typeof(Inv_ButtonsScript));
-		inventory.Player = Player(Root("Player"), true);
+		inventory.Player = Player(Root("MainCharacter"));
 		GameObject detail = Child(ui.Profiles, "CharacterStatsDetail");
 		for (int i = 1; i <= 9; i++)
 			Label(Child(detail, "Player Stat" + i), "Text");
@@ -182,7 +191,7 @@ static partial class Scenes
 	}
 
 	// The player character (lobby figure, mission and tutorial avatar): its scripts and the models, weapons and materials of the items the host's catalogue knows (heads 101.., bodies 201.., weapons 301..).
-	static GameObject Player(GameObject go, bool lobby)
+	static GameObject Player(GameObject go)
 	{
 		go.tag = "Player";
 		foreach (Type t in new[] { typeof(Animator), typeof(PhotonView), typeof(Health), typeof(WeaponAura), typeof(BuffSkills), typeof(MainCharacterSetupEquipment), typeof(PlayerScript) })
@@ -212,13 +221,106 @@ static partial class Scenes
 		return go;
 	}
 
+	// Level 3, a mission: the server manager and dungeon creator with their helpers (points, events, enemy spawns and stats, waypoints, RPC relay, room selection), the camera rig, the player HUD and mini map; the player comes from the "MainCharacter" prefab.
 	static void Mission()
 	{
-		Console.WriteLine("[host] scene 3 is not built yet");
+		GameObject canvas = World();
+		GameObject select = roots.Find(r => r.name == "_SelectRoom");
+		Prefab("MainCharacter", go => Player(go));
+		GameObject server = Root("_Server", typeof(PhotonView), typeof(PhotonServerManager));
+		PhotonServerManager manager = server.GetComponent<PhotonServerManager>();
+		manager.SelectionRoom = select;
+		manager.ChatRoom = Child(canvas, "Chat", typeof(ChatController)).GetComponent<ChatController>();
+		manager.UIObj = Child(canvas, "UIObj");
+		manager.UIObj.SetActive(false);
+		PointSystem points = Root("_PointSystem", typeof(PhotonView), typeof(PointSystem)).GetComponent<PointSystem>();
+		points.UIScoresEnabled = Child(canvas, "Scores");
+		Child(points.UIScoresEnabled, "UserHolder");
+		Root("_RPCManager", typeof(PhotonView), typeof(RPCManager));
+		Root("_Sync", typeof(SyncAllPositionsRotations));
+		Root("_Pause", typeof(PAUSE_UI));
+		GameObject map = Root("MapCamera", typeof(Camera), typeof(ZenreLorMap));
+		map.GetComponent<ZenreLorMap>().ZoomsLIDER = Child(canvas, "MapZoom", typeof(Slider)).GetComponent<Slider>();
+		Root("EventCamera", typeof(Camera), typeof(EventCameraController));
+		Hud(Child(canvas, "PlayerUI", typeof(PlayerUI)));
 	}
 
+	// The tutorial: the lesson script with the player prefab it spawns, its spawn place and HUD, in the world every played level has.
 	static void Tutorial()
 	{
-		Console.WriteLine("[host] scene Tutorial is not built yet");
+		GameObject canvas = World();
+		Tutorial lesson = Root("_Tutorial", typeof(AudioSource), typeof(Tutorial)).GetComponent<Tutorial>();
+		lesson.SpawnPlayer = Prefab("host/TutorialPlayer", go => Player(go));
+		lesson.TheUI = Hud(Child(canvas, "PlayerUI", typeof(PlayerUI)));
+		lesson.TutorialStepsDescription.AddRange(new[] { "Walk", "Aim", "Shoot", "Dash", "Special", "Item", "Kill", "Pick up", "Done" });
 	}
+
+	// What every played level holds: event system, camera rig, lights, waypoints, spells, the events controller and its texts.
+	static GameObject World()
+	{
+		GameObject canvas = Root("Canvas");
+		Child(canvas, "VoteToEndLevel").SetActive(false);
+		GameObject death = Child(canvas, "DeathPanel");
+		Label(death, "Text");
+		Child(death, "Bar", typeof(Image));
+		GameObject select = Root("_SelectRoom", typeof(PhotonView), typeof(SelectChar));
+		DungeonStats dungeon = Root("_DungeonCreator", typeof(PhotonView), typeof(DungeonStats), typeof(EnemiesSpawnController), typeof(EnemiesStatsController), typeof(NotificationController)).GetComponent<DungeonStats>();
+		dungeon.DungeonCategoriesName.AddRange(new[] { "Dungeon", "SciFi" });
+		dungeon.PUIs = new GameObject[4];
+		dungeon.EnemyUIs = new GameObject[4];
+		for (int i = 0; i < 4; i++)
+		{
+			dungeon.PUIs[i] = Hud(Child(canvas, "PUI" + i, typeof(PlayerUI))).gameObject;
+			dungeon.EnemyUIs[i] = Hud(Child(canvas, "EnemyUI" + i, typeof(PlayerUI))).gameObject;
+		}
+
+		Root("EventSystem", typeof(EventSystem));
+		Child(Root("Main Camera Holder"), "Holder Camera", typeof(Camera), typeof(AudioListener));
+		Child(Root("Camera Rig"), "Main Camera", typeof(Camera), typeof(AudioListener), typeof(ClearSight)).tag = "MainCamera";
+		_DungeonLightController lights = Root("_LightControllers", typeof(_DungeonLightController)).GetComponent<_DungeonLightController>();
+		lights.EnvSelection = new[] { (_DungeonLightController.Setup)Fill(new _DungeonLightController.Setup()) };
+		Root("WaypointPathfinder", typeof(WaypointPathfinder));
+		Root("_ControllerControls", typeof(ControllerInputsV2));
+		Root("_SpellList", typeof(AllSpells));
+		EventsController events = Root("_Events", typeof(PhotonView), typeof(EventsController)).GetComponent<EventsController>();
+		events.MainEventText = Label(Child(Child(Child(events.gameObject, "EventsUI"), "MainEvent"), "MainEventPanel"), "MainEventText");
+		events.SecEventText = Label(Child(Child(events.gameObject, "SecEvent"), "SecEventPanel"), "SecEventText");
+		Root("_Profiles", typeof(ChangeProfiles));
+		foreach (string e in Enum.GetNames(typeof(EventsController.ExitEvent)))
+		{
+			events.ExitEventTitle.Add(e);
+			events.ExitEventBigDesc.Add(e);
+			events.ExitEventDesc.Add(e);
+			events.ExitEventDescEnd.Add(e + " done");
+			events.ExitEventIcons.Add(null);
+			events.ExitEventMulti.Add(false);
+			events.TypeOfDunegonOfExit.Add(0);
+		}
+		foreach (string e in Enum.GetNames(typeof(EventsController.SecondaryEvents)))
+		{
+			events.SecEventTitle.Add(e);
+			events.SecEventBigDesc.Add(e);
+			events.SecEventDesc.Add(e);
+			events.SecEventDescEnd.Add(e + " done");
+			events.SecEventIcons.Add(null);
+			events.SecEventAmmount.Add(0);
+			events.SecEventAmmountByLevel.Add(0);
+			events.SecEventOver.Add(false);
+		}
+		return canvas;
+	}
+
+	// The player's head-up display: name, level, guild, health and energy bars, item slots.
+	static PlayerUI Hud(GameObject go)
+	{
+		foreach (string n in new[] { "Name", "LEVEL", "GuildName" })
+			Label(go, n);
+		Child(go, "GuildIcon", typeof(Image));
+		Child(go, "HealthBar", typeof(EnergyBar));
+		Child(go, "EnergyBar", typeof(EnergyBar));
+		for (int i = 1; i <= 5; i++)
+			Child(go, "ITEM " + i, typeof(EnergyBar), typeof(EnergyBarToolkit.FilledRendererUGUI));
+		return go.GetComponent<PlayerUI>();
+	}
+
 }

@@ -175,7 +175,7 @@ static partial class Scenes
 			go.SetActive(true);
 	}
 
-	// As the engine deserializes a scene: strings, lists, arrays and plain serializable classes are never null; an engine object left unset here becomes a plain one named after its field (the game's own scripts are linked by the builders).
+	// As the engine deserializes a scene: strings, lists, arrays and plain serializable classes are never null; an engine object left unset here becomes a plain one named after its field, in a panel of its own (the game's own scripts are linked by the builders).
 	static void Wire(Component c)
 	{
 		for (Type t = c.GetType(); t != null && t.Assembly == Game; t = t.BaseType)
@@ -187,12 +187,12 @@ static partial class Scenes
 				if (v == null || v is UnityEngine.Object o && !o)
 					f.SetValue(c, Plain(f.FieldType, f.Name, c.gameObject));
 				else if (f.FieldType.Assembly == Game && f.FieldType.IsClass && f.FieldType.IsSerializable)
-					Strings(v);
+					Fill(v);
 			}
 	}
 
 	// References a scene leaves empty for the scripts to find at run time.
-	static readonly HashSet<string> Unset = new HashSet<string> { "CharacterData.Stats" };
+	static readonly HashSet<string> Unset = new HashSet<string> { "CharacterData.Stats", "ChangeProfiles.ProfileUiHolder" };
 
 	static object Plain(Type type, string name, GameObject owner)
 	{
@@ -203,26 +203,27 @@ static partial class Scenes
 		if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
 			return Activator.CreateInstance(type);
 		if (type == typeof(GameObject))
-			return Child(owner, name);
+			return Child(Child(owner, name + " panel"), name);
 		if (typeof(Component).IsAssignableFrom(type))
 		{
 			if (type.IsAbstract || type.Assembly == Game)
 				return null;
-			GameObject go = Child(owner, name);
+			GameObject go = Child(Child(owner, name + " panel"), name);
 			return type == typeof(Transform) ? go.transform : go.AddComponent(type);
 		}
 		if (typeof(UnityEngine.Object).IsAssignableFrom(type))
 			return type.IsAbstract || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null ? null : Activator.CreateInstance(type, true);
 		if (type.Assembly == Game && type.IsClass && type.IsSerializable && type.GetConstructor(Type.EmptyTypes) != null)
-			return Strings(Activator.CreateInstance(type));
+			return Fill(Activator.CreateInstance(type));
 		return null;
 	}
 
-	static object Strings(object o)
+	// A plain serializable class as the engine deserializes it: no null strings, lists or nested classes.
+	public static object Fill(object o)
 	{
 		foreach (FieldInfo f in o.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
-			if (f.FieldType == typeof(string) && f.GetValue(o) == null)
-				f.SetValue(o, string.Empty);
+			if (f.GetValue(o) == null && !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType))
+				f.SetValue(o, Plain(f.FieldType, f.Name, null));
 		return o;
 	}
 }
