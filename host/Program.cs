@@ -6,7 +6,7 @@ using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 
-static class Options
+public static class Options
 {
 	public static string Gui = "LaunchieGUI1";
 	public static string Errors = "ErrorHandler3";
@@ -52,12 +52,11 @@ static class Program
 			Scenes.Load(0);
 		else
 			Scenes.Jump(Options.Level);
-		string shown = null;
+		string shown = null, line;
 		int emitted = 0;
 		while (!Engine.QuitRequested)
 		{
-			string line;
-			if (lines.TryDequeue(out line) && line.Length > 0)
+			if (Waited() && lines.TryDequeue(out line) && line.Length > 0 && line[0] != '#')
 			{
 				if (line == "quit")
 					break;
@@ -79,12 +78,33 @@ static class Program
 		return 0;
 	}
 
-	// One stdin line: a server event, a key, a text typed into a field, a level jump, the UI listing, or a button to press.
+	static string waiting;
+	static int seen;
+
+	// A "wait <event>" line holds the next lines until the client has emitted that event since the last command.
+	static bool Waited()
+	{
+		SocketIO.SocketIOComponent socket = Scenes.Socket;
+		for (; waiting != null && socket != null && seen < socket.Emitted.Count; seen++)
+			if (socket.Emitted[seen].name == waiting)
+				waiting = null;
+		return waiting == null;
+	}
+
+	// One stdin line: a wait for the client, a drawn button, a server event, a key, a text typed into a field, a level jump, the UI listing, or a UI button to press.
 	static void Command(string line)
 	{
 		string[] w = line.Split(' ');
 		int json = line.IndexOfAny(new[] { '{', '[', '"' });
-		if (json > 0 && Scenes.Socket != null)
+		if (w[0] == "wait" && w.Length > 1)
+		{
+			waiting = line.Substring(5);
+			return;
+		}
+		seen = Scenes.Socket?.Emitted.Count ?? 0;
+		if (GUI.Drawn.Exists(d => d.Kind == "button" && d.Text == line))
+			GUI.PressButton(line);
+		else if (json > 0 && Scenes.Socket != null)
 			Scenes.Socket.Deliver(line.Substring(0, json).Trim(), line.Substring(json));
 		else if (w[0] == "key" && w.Length == 3)
 			Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true), w[2] == "down");
@@ -94,8 +114,6 @@ static class Program
 			Scenes.Jump(w[1]);
 		else if (line == "ui")
 			Console.WriteLine(Scenes.Describe());
-		else if (GUI.Drawn.Exists(d => d.Kind == "button" && d.Text == line))
-			GUI.PressButton(line);
 		else if (Scenes.Find(line) is GameObject go)
 			UnityEngine.EventSystems.EventSystem.Click(go);
 		else

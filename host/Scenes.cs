@@ -9,7 +9,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-static partial class Scenes
+public static partial class Scenes
 {
 	static readonly Assembly Game = typeof(CharacterData).Assembly;
 	static readonly List<GameObject> roots = new List<GameObject>();
