@@ -67,7 +67,7 @@ public static partial class Scenes
 		ui.FxTextSlider.maxValue = 100;
 		foreach (string w in Windows)
 		{
-			GameObject window = Child(canvas, w);
+			GameObject window = Child(canvas, w == "Profiles" ? "InvpROFILES" : w);
 			window.SetActive(w == "MainMenu" || w == "ChatWin" || w == "PlayMenu" || w == "Options" || w.StartsWith("Player"));
 			typeof(UI_NEW_CONTROLLER).GetField(w).SetValue(ui, window);
 		}
@@ -107,8 +107,16 @@ public static partial class Scenes
 		ui.Tradehouse.AddComponent<TradeHouse>();
 
 		SkillManagerV2 skills = canvas.GetComponent<SkillManagerV2>();
+		skills.AvailablePointsText = Label(ui.SkillWindow, "AvailablePoints", "0");
+		skills.SkillsTexts = new Text[19];
+		skills.SkillsAddTexts = new Text[19];
 		for (int i = 0; i < 19; i++)
 		{
+			GameObject row = Child(ui.SkillWindow, "Skill" + i);
+			Child(row, "IconItem", typeof(Image));
+			skills.SkillsTexts[i] = Label(row, "Points");
+			skills.SkillsAddTexts[i] = Label(row, "Add");
+			skills.SkillsBars.Add(Child(row, "Bar", typeof(Image)).GetComponent<Image>());
 			skills.SkillsNames.Add("skill" + i);
 			skills.PointsAssigned.Add(0);
 			skills.PointsCost.Add(1);
@@ -118,6 +126,13 @@ public static partial class Scenes
 		}
 		skills.SkillGroupLock = new[] { Child(ui.SkillWindow, "Lock1"), Child(ui.SkillWindow, "Lock2"), Child(ui.SkillWindow, "Lock3"), Child(ui.SkillWindow, "Lock4"), Child(ui.SkillWindow, "Lock5") };
 
+		Root("Main Camera", typeof(Camera), typeof(AudioListener), typeof(CameraPosition)).tag = "MainCamera";
+		foreach (string part in new[] { "Initial", "Head", "Body", "LWeapon", "RWeapon" })
+			foreach (string heavy in new[] { "", "B" })
+			{
+				Root("CAMPOS" + part + heavy);
+				Root(part.ToUpper() + "TARGET" + heavy);
+			}
 		Inventory inventory = Child(canvas, "_Inventory", typeof(Inventory)).GetComponent<Inventory>();
 		inventory.Categories.AddRange(new[] { "Armor", "Weapon", "Gem", "OffHandItem", "Decoration" });
 		inventory.MaxEquiped.AddRange(new[] { 2, 2, 1, 4, 1 });
