@@ -47,7 +47,7 @@ static class Program
 		Engine.LogToConsole = false;
 		Engine.Logged += (text, type) => Console.WriteLine("[" + type + "] " + text);
 		ConcurrentQueue<string> lines = new ConcurrentQueue<string>();
-		new Thread(() => { for (string l; (l = Console.ReadLine()) != null;) lines.Enqueue(l.Trim()); }) { IsBackground = true }.Start();
+		new Thread(() => { for (string l; (l = Console.ReadLine()) != null;) lines.Enqueue(l.Trim()); lines.Enqueue("quit"); }) { IsBackground = true }.Start();
 		if (Options.Level == null)
 			Scenes.Load(0);
 		else
