@@ -31,14 +31,7 @@ public static partial class Scenes
 	{
 		string dir = Path.Combine(AppContext.BaseDirectory, "Resources");
 		foreach (string file in Directory.GetFiles(dir, "*", SearchOption.AllDirectories))
-			Resources.Register(Path.ChangeExtension(Path.GetRelativePath(dir, file), null).Replace('\\', '/'), new Data(File.ReadAllText(file)));
-	}
-
-	// A text resource; the engine's TextAsset also answers ToString() with its text, which Loot reads.
-	class Data : TextAsset
-	{
-		public Data(string text) : base(text) { }
-		public override string ToString() => text;
+			Resources.Register(Path.ChangeExtension(Path.GetRelativePath(dir, file), null).Replace('\\', '/'), new TextAsset(File.ReadAllText(file)));
 	}
 
 	public static void Load(int level)

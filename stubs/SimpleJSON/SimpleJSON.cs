@@ -81,8 +81,16 @@ namespace SimpleJSON
 		public static JSONNode Parse(string aJSON)
 		{
 			if (string.IsNullOrWhiteSpace(aJSON)) return null;
-			using (var doc = JsonDocument.Parse(aJSON, new JsonDocumentOptions { AllowTrailingCommas = true }))
-				return JSONNode.From(doc.RootElement);
+			try
+			{
+				using (var doc = JsonDocument.Parse(aJSON, new JsonDocumentOptions { AllowTrailingCommas = true }))
+					return JSONNode.From(doc.RootElement);
+			}
+			catch (JsonException)
+			{
+				// Text that isn't JSON (a server's plain message) is read as one bare value.
+				return new JSONData(aJSON.Trim());
+			}
 		}
 	}
 }

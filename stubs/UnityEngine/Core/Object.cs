@@ -51,7 +51,10 @@ namespace UnityEngine
 				if (type.IsAssignableFrom(typeof(GameObject))) list.Add(go);
 				foreach (var c in go.components) if (type.IsInstanceOfType(c) && Alive(c)) list.Add(c);
 			}
-			return list.ToArray();
+			// An array of the asked type, as the engine gives, so `as Light[]` works.
+			var found = Array.CreateInstance(type, list.Count);
+			for (int i = 0; i < list.Count; i++) found.SetValue(list[i], i);
+			return (Object[])found;
 		}
 
 		public static Object Instantiate(Object original) => Clone(original, null, false, null, null);
