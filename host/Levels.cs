@@ -139,9 +139,10 @@ public static partial class Scenes
 		inventory.ArmorSubCategories.AddRange(new[] { "Head", "Body" });
 		inventory.Buttons = new GameObject[9];
 		inventory.CategoriesSelected = new GameObject[9];
+		string[] slots = { "Head", "Body", "WeaponL", "WeaponR", "Special", "Offhand1", "Offhand2", "Offhand3", "Offhand4" };
 		for (int i = 0; i < 9; i++)
 		{
-			inventory.Buttons[i] = Child(inventory.gameObject, "Slot" + i, typeof(Image), typeof(Button), typeof(Inv_ButtonsScript));
+			inventory.Buttons[i] = Child(inventory.gameObject, slots[i], typeof(Image), typeof(Button), typeof(Inv_ButtonsScript));
 			ItemButton(inventory.Buttons[i]);
 			inventory.CategoriesSelected[i] = Child(inventory.gameObject, "SlotSelected" + i);
 		}
