@@ -17,7 +17,7 @@ public static partial class Scenes
 		if (!GameObject.Find("_CharacterLocalData"))
 		{
 			Register();
-			GameObject data = Root("_CharacterLocalData", typeof(CharacterData), typeof(SocketManagerV2), typeof(LootV2), typeof(Loot), typeof(ResolutionManager), typeof(CrystalsStats), typeof(GameStats), typeof(AudioSource), typeof(AudioController));
+			GameObject data = Root("_CharacterLocalData", typeof(CharacterData), typeof(SendToAccount), typeof(SocketManagerV2), typeof(LootV2), typeof(Loot), typeof(ResolutionManager), typeof(CrystalsStats), typeof(GameStats), typeof(SeasonScript), typeof(AudioSource), typeof(AudioController));
 			SocketIOComponent link = Child(data, "SocketIO", typeof(SocketIOComponent)).GetComponent<SocketIOComponent>();
 			data.GetComponent<SocketManagerV2>().socket = link;
 			CharacterData character = data.GetComponent<CharacterData>();
@@ -59,7 +59,7 @@ public static partial class Scenes
 	static void Lobby()
 	{
 		Root("EventSystem", typeof(EventSystem));
-		GameObject canvas = Root("Canvas", typeof(AudioSource), typeof(ControllerInputsV2), typeof(UI_NEW_CONTROLLER), typeof(SkillManagerV2), typeof(Leaderboards), typeof(SeasonScript));
+		GameObject canvas = Root("Canvas", typeof(AudioSource), typeof(ControllerInputsV2), typeof(UI_NEW_CONTROLLER), typeof(SkillManagerV2), typeof(Leaderboards));
 		UI_NEW_CONTROLLER ui = canvas.GetComponent<UI_NEW_CONTROLLER>();
 		ui.MusicTextSlider = Child(canvas, "MusicSlider", typeof(Slider)).GetComponent<Slider>();
 		ui.MusicTextSlider.maxValue = 100;
@@ -160,6 +160,12 @@ public static partial class Scenes
 		Label(inventory.MassPurifyMode, "Text");
 		inventory.SelectedItemInfos = ItemInfo(Child(inventory.gameObject, "SelectedItemInfos", typeof(ItemInfos), typeof(Inv_ButtonsScript)));
 		inventory.ItemInfosEquiped = ItemInfo(Child(inventory.gameObject, "ItemInfosEquiped", typeof(ItemInfos)));
+		Inv_ButtonsScript actions = inventory.SelectedItemInfos.GetComponent<Inv_ButtonsScript>();
+		GameObject bar = inventory.SelectedItemInfos.transform.Find("Actions").gameObject;
+		actions.EquipButton = Press(bar, "Equip", "EQUIP", inventory.EquipSelectedItem).gameObject;
+		actions.PurifyButton = Press(bar, "Purify", "PURIFY", inventory.PurifySelected).gameObject;
+		actions.AssignButton = Press(bar, "Assign", "ASSIGN", inventory.EnableCrystalAssign).gameObject;
+		actions.UpgradeButton = Press(bar, "Upgrade", "UPGRADE", inventory.EnableWeaponUpdate).gameObject;
 		inventory.ParentInvList = Child(inventory.gameObject, "ParentInvList", typeof(ToggleGroup));
 		inventory.CrystalContainer = Child(Child(inventory.gameObject, "Crystals", typeof(ToggleGroup)), "CrystalContainer");
 		inventory.Button_inv = Prefab("host/InventoryButton", ItemButton, typeof(Toggle), typeof(Inv_ButtonsScript));
@@ -192,6 +198,7 @@ public static partial class Scenes
 		Label(go, "OffhandsDesc");
 		Label(go, "SpecialDesc");
 		infos.Rarity = Label(Child(go, "RarityLine"), "Rarity");
+		infos.RarityColorObj = Child(go, "RarityColor", typeof(Image));
 		infos.BasicStats = new Text[4];
 		infos.RarityStats = new Text[4];
 		infos.CrystalSlots = new Text[4];

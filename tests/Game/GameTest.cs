@@ -19,6 +19,8 @@ public abstract class GameTest : IDisposable
 
 	public virtual void Dispose()
 	{
+		Engine.SceneLoaderByIndex = null;
+		Engine.SceneLoaderByName = null;
 		File.Delete(prefs);
 	}
 
@@ -62,6 +64,54 @@ public abstract class GameTest : IDisposable
 	protected List<string> Requests()
 	{
 		return socket.Emitted.Where(e => e.name == "request").Select(e => e.data.ToString()).ToList();
+	}
+
+	// The start program's lobby, reached by playing its example login session (host/session.txt) with the test as the server; extra rows join the answer to the named request.
+	protected Inventory Lobby(params (string request, string row)[] rows)
+	{
+		Scenes.Setup("http://127.0.0.1:9/");
+		Application.LoadLevel(1);
+		Frames(1);
+		socket = Scenes.Socket;
+		int seen = 0;
+		foreach (string line in File.ReadLines(Path.Combine(AppContext.BaseDirectory, "session.txt")).Where(l => l.Length > 0 && l[0] != '#' && l != "ui"))
+		{
+			if (line.StartsWith("wait "))
+			{
+				for (int i = 0; i < 600 && socket.Emitted.FindIndex(seen, e => e.name == line.Substring(5)) < 0; i++)
+					Engine.Frame();
+				continue;
+			}
+			seen = socket.Emitted.Count;
+			int json = line.IndexOfAny(new[] { '{', '[' });
+			string reply = line.Substring(json);
+			foreach ((string request, string row) in rows)
+				reply = line.Contains("\"" + request + "\"") ? reply.Replace("}]]", "}," + row + "]]") : reply;
+			socket.Deliver(line.Substring(0, json).Trim(), reply);
+		}
+		player = CharacterData.Data;
+		// Then what the lobby asks for (leaderboards, guilds, the season, skills, friends) is answered as it comes, empty but for the season and the skills.
+		for (int i = 0, n = socket.Emitted.Count; i < 300; i++, Engine.Frame())
+			while (n < socket.Emitted.Count)
+			{
+				SocketIOEvent e = socket.Emitted[n++];
+				string request = e.name == "request" ? e.data[0].str : null;
+				if (request != null)
+					Reply(request, request == "GetCurrentSeason" ? "[{\"season_num\":\"1\",\"season_enddate\":\"2030-01-01 00:00:00\"}]"
+						: request == "GetSkillTree" ? "[{" + string.Join(",", Enumerable.Range(0, 19).Select(k => "\"skill" + k + "\":\"0\"")) + "}]" : "[]");
+				i = 0;
+			}
+		return Inventory.MyItemInventory;
+	}
+
+	// A server item row: id, name, type, base id, rarity, then optional level, pick-up level, slot count and slots.
+	protected static string Item(string id, string name, string type, string baseId, string rarity = "Common", string level = "1", string picked = "1", int slots = 0, params string[] filled)
+	{
+		string row = "{\"item_id\":\"" + id + "\",\"item_name\":\"" + name + "\",\"item_type\":\"" + type + "\",\"item_baseid\":\"" + baseId + "\",\"item_rarity\":\"" + rarity + "\",\"item_level\":\"" + level + "\",\"item_pickuplvl\":\"" + picked
+			+ "\",\"item_primary\":\"10\",\"item_secondary\":\"0\",\"item_rate\":\"1\",\"item_energy\":\"5\",\"item_totalslots\":\"" + slots + "\",\"item_xtrastats\":\"0\",\"item_fortrade\":\"false\"";
+		for (int i = 1; i <= 4; i++)
+			row += ",\"item_slot" + i + "\":\"" + (i <= filled.Length ? filled[i - 1] : "--") + "\",\"item_xtrastat" + i + "\":\"-\"";
+		return row + "}";
 	}
 
 	protected static void Frames(int n)
