@@ -177,7 +177,7 @@ public class ChatController : Photon.MonoBehaviour {
                         if (myJson["attacker"].Value != string.Empty) {
                             AddSystemMessage("Enemy guild coop started on " + myJson["area"].Value + " by guild " + myJson["attacker"].Value);
                         }
-                        else if (myJson["nickname"].Value != CharacterData.Data.chara.Player_NickName.ToLower()) {
+                        else if (myJson["nickname"].Value.ToLower() != CharacterData.Data.chara.Player_NickName.ToLower()) {
                             GameObject NewNotification = Instantiate(RaidNotification);
                             Messages.Add(NewNotification);
                             MessagesType.Add("System");
