@@ -151,7 +151,7 @@ public static partial class Scenes
 		for (int i = 0; i < 5; i++)
 		{
 			inventory.Profiles[i] = Child(inventory.gameObject, "Profile" + i, typeof(Toggle));
-			inventory.SelectedProfileIcons[i] = Child(inventory.gameObject, "ProfileIcon" + i);
+			inventory.SelectedProfileIcons[i] = Child(inventory.gameObject, "ProfileIcon" + i, typeof(Image));
 		}
 		inventory.SpecialButton = Child(inventory.gameObject, "SpecialButton", typeof(Image));
 		inventory.PurifyMode = Child(inventory.gameObject, "PurifyMode", typeof(Toggle)).GetComponent<Toggle>();

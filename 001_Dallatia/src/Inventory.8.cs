@@ -98,8 +98,7 @@ public partial class Inventory : MonoBehaviour {
 				DataSend.EquipCrystal(ItemsUniqueIds[SelectedAssignCrystalCategory][SelectedAssignCrystalSubCategory][SelectedAssignCrystalItem],"item_slot1",ItemsUniqueIds[2][0][result]);
 				
 				ButtonUpgradeWin.transform.Find("S1").GetComponent<Image>().sprite = SlotOn;
-				// The stat bonus is added only when the item is equipped in the current profile;
-				// slots 2 to 4 below add it without this check.
+				// The stat bonus is added only when the item is equipped in the current profile.
 				if(CharacterData.Data.chara.EquipedProfileUIDs[SelectedProfile].Contains(Inv.Inv_Items.Item_Unigue_ID[buttonNum]))
 				{
 					Inv.AddMod(Inv.gameObject.GetComponent<CrystalsStats>().RetStat(Inv.Inv_Items.Item_Base_ID[Inv.Inv_Items.Item_Unigue_ID.IndexOf(ItemsUniqueIds[2][0][result])]) + Inv.Inv_Items.Item_Base_Primary[Inv.Inv_Items.Item_Unigue_ID.IndexOf(ItemsUniqueIds[2][0][result])],0);
@@ -147,7 +146,8 @@ public partial class Inventory : MonoBehaviour {
 				DataSend.EquipCrystal(ItemsUniqueIds[SelectedAssignCrystalCategory][SelectedAssignCrystalSubCategory][SelectedAssignCrystalItem],"item_slot2",ItemsUniqueIds[2][0][result]);
 				ButtonUpgradeWin.transform.Find("S2").GetComponent<Image>().sprite = SlotOn;
 				
-				Inv.AddMod(Inv.gameObject.GetComponent<CrystalsStats>().RetStat(Inv.Inv_Items.Item_Base_ID[Inv.Inv_Items.Item_Unigue_ID.IndexOf(ItemsUniqueIds[2][0][result])]) + Inv.Inv_Items.Item_Base_Primary[Inv.Inv_Items.Item_Unigue_ID.IndexOf(ItemsUniqueIds[2][0][result])],0);
+				if(CharacterData.Data.chara.EquipedProfileUIDs[SelectedProfile].Contains(Inv.Inv_Items.Item_Unigue_ID[buttonNum]))
+					Inv.AddMod(Inv.gameObject.GetComponent<CrystalsStats>().RetStat(Inv.Inv_Items.Item_Base_ID[Inv.Inv_Items.Item_Unigue_ID.IndexOf(ItemsUniqueIds[2][0][result])]) + Inv.Inv_Items.Item_Base_Primary[Inv.Inv_Items.Item_Unigue_ID.IndexOf(ItemsUniqueIds[2][0][result])],0);
 				Crystaltats[CrystalLastExtraId].text = CryStalAssign.transform.Find("Window").Find("Item_NAME (5)").GetComponent<Text>().text;
 				Crystaltats[CrystalLastExtraId].color = UnityEngine.Color.green;
 				
@@ -184,7 +184,8 @@ public partial class Inventory : MonoBehaviour {
 				DataSend.EquipCrystal(ItemsUniqueIds[SelectedAssignCrystalCategory][SelectedAssignCrystalSubCategory][SelectedAssignCrystalItem],"item_slot3",ItemsUniqueIds[2][0][result]);
 				ButtonUpgradeWin.transform.Find("S3").GetComponent<Image>().sprite = SlotOn;
 				
-				Inv.AddMod(Inv.gameObject.GetComponent<CrystalsStats>().RetStat(Inv.Inv_Items.Item_Base_ID[Inv.Inv_Items.Item_Unigue_ID.IndexOf(ItemsUniqueIds[2][0][result])]) + Inv.Inv_Items.Item_Base_Primary[Inv.Inv_Items.Item_Unigue_ID.IndexOf(ItemsUniqueIds[2][0][result])],0);
+				if(CharacterData.Data.chara.EquipedProfileUIDs[SelectedProfile].Contains(Inv.Inv_Items.Item_Unigue_ID[buttonNum]))
+					Inv.AddMod(Inv.gameObject.GetComponent<CrystalsStats>().RetStat(Inv.Inv_Items.Item_Base_ID[Inv.Inv_Items.Item_Unigue_ID.IndexOf(ItemsUniqueIds[2][0][result])]) + Inv.Inv_Items.Item_Base_Primary[Inv.Inv_Items.Item_Unigue_ID.IndexOf(ItemsUniqueIds[2][0][result])],0);
 				Crystaltats[CrystalLastExtraId].text = CryStalAssign.transform.Find("Window").Find("Item_NAME (5)").GetComponent<Text>().text;
 				Crystaltats[CrystalLastExtraId].color = UnityEngine.Color.green;
 				
@@ -219,7 +220,8 @@ public partial class Inventory : MonoBehaviour {
 			{
 				DataSend.EquipCrystal(ItemsUniqueIds[SelectedAssignCrystalCategory][SelectedAssignCrystalSubCategory][SelectedAssignCrystalItem],"item_slot4",ItemsUniqueIds[2][0][result]);
 				ButtonUpgradeWin.transform.Find("S4").GetComponent<Image>().sprite = SlotOn;
-				Inv.AddMod(Inv.gameObject.GetComponent<CrystalsStats>().RetStat(Inv.Inv_Items.Item_Base_ID[Inv.Inv_Items.Item_Unigue_ID.IndexOf(ItemsUniqueIds[2][0][result])]) + Inv.Inv_Items.Item_Base_Primary[Inv.Inv_Items.Item_Unigue_ID.IndexOf(ItemsUniqueIds[2][0][result])],0);
+				if(CharacterData.Data.chara.EquipedProfileUIDs[SelectedProfile].Contains(Inv.Inv_Items.Item_Unigue_ID[buttonNum]))
+					Inv.AddMod(Inv.gameObject.GetComponent<CrystalsStats>().RetStat(Inv.Inv_Items.Item_Base_ID[Inv.Inv_Items.Item_Unigue_ID.IndexOf(ItemsUniqueIds[2][0][result])]) + Inv.Inv_Items.Item_Base_Primary[Inv.Inv_Items.Item_Unigue_ID.IndexOf(ItemsUniqueIds[2][0][result])],0);
 				
 				
 				Destroy(AllButtons[2][0][result]);

@@ -59,4 +59,97 @@ public class InventoryTests : GameTest
 		Assert.Equal(new[] { "1006", "null" }, player.chara.EquipedProfileUIDs[0].GetRange(5, 2));
 		Assert.False(inv.AllButtons[3][0][0].transform.Find("Equip").gameObject.activeSelf);
 	}
+
+	[Fact]
+	public void MassPurifyKeepsOnlyUnwornPicksAndLeavingItDropsThem()
+	{
+		Open();
+		inv.Inv_Items_Setup(1, 0, "WeaponL", true);
+		inv.PurifyMode.isOn = true;
+		Frames(1);
+		EventSystem.Click(inv.AllButtons[1][0][0]);
+		EventSystem.Click(inv.AllButtons[1][0][1]);
+		Frames(2);
+		Assert.Equal(new[] { "1006" }, inv.PurifyIds);
+		Assert.True(inv.MassPurifyMode.activeSelf);
+		Assert.Equal("PURIFY SELECTED : 1 ITEMS", inv.MassPurifyMode.GetComponentInChildren<Text>().text);
+		inv.PurifyMode.isOn = false;
+		Frames(1);
+		Assert.Empty(inv.PurifyIds);
+		Assert.False(inv.MassPurifyMode.activeSelf);
+	}
+
+	[Fact]
+	public void DeletingAnUnwornItemAsksTheServerWhoseAnswerRenumbersTheButtons()
+	{
+		Open();
+		Pick(1, 0, "WeaponL", 0);
+		int sent = Requests().Count;
+		inv.DeleteSelectItem();
+		Frames(2);
+		Assert.Equal("[\"DeleteItem\",\"76561197960265729\",\"1234\",\"1006\"]", Requests().Skip(sent).Single());
+		Reply("DeleteItem", "[]");
+		Assert.Equal(new[] { "1004", "1003" }, inv.ItemsUniqueIds[1][0]);
+		Assert.Equal(new[] { "0", "1" }, inv.AllButtons[1][0].Select(b => b.name));
+		Assert.DoesNotContain("1006", player.Inv_Items.Item_Unigue_ID);
+
+		Pick(1, 0, "WeaponL", 0);
+		inv.DeleteSelectItem();
+		Frames(2);
+		Assert.Equal(sent + 1, Requests().Count);
+	}
+
+	[Fact]
+	public void AnotherProfileIsWornAndRemembered()
+	{
+		Open();
+		player.chara.EquipedProfileUIDs[1][5] = "1006";
+		player.chara.EquipedProfileUIDs[1][6] = "null";
+		inv.ChangeToProfile(1);
+		Assert.Equal(("1006", "null"), (player.chara.Equiped_L_Weapon_Item_UID, player.chara.Equiped_Offhand_1_Item_UID));
+		Assert.Equal(new[] { true, false, true }, new[] { 0, 1, 2 }.Select(Marked));
+		Assert.False(inv.AllButtons[3][0][0].transform.Find("Equip").gameObject.activeSelf);
+		Assert.Equal(1, PlayerPrefs.GetInt("ProfileSetUp"));
+		Assert.True(inv.SelectedProfileIcons[1].activeSelf);
+	}
+
+	// The crystal window as the scene holds it: counter, preview lines, stat rows, slot icons; gems of base 50100 raise attack.
+	private void CrystalWindow()
+	{
+		new GameObject("CrystalCounter").AddComponent<Text>();
+		Transform window = new GameObject("Window").transform;
+		window.SetParent(inv.CryStalAssign.transform);
+		new GameObject("Item_NAME (4)").AddComponent<Text>().transform.SetParent(window);
+		new GameObject("Item_NAME (5)").AddComponent<Text>().transform.SetParent(window);
+		inv.Crystaltats = new Text[4];
+		for (int i = 0; i < 4; i++)
+		{
+			inv.Crystaltats[i] = new GameObject("Row").AddComponent<Text>();
+			new GameObject("S" + (i + 1)).AddComponent<Image>().transform.SetParent(inv.ButtonUpgradeWin.transform);
+		}
+		player.GetComponent<CrystalsStats>().CrystalId.Add("50100");
+		player.GetComponent<CrystalsStats>().CrystalStat.Add("ATT");
+	}
+
+	[Theory]
+	[InlineData(0, "1")]
+	[InlineData(1, "2")]
+	public void ACrystalGoesIntoTheFirstFreeSlotAndLeavesTheStatsOfAnUnwornItem(int filled, string slot)
+	{
+		const string gem = "{\"item_name\":\"Ruby\",\"item_type\":\"Gem\",\"item_baseid\":\"50100\",\"item_primary\":\"10\",\"item_weight\":\"0\",\"item_rarity\":\"Common\",\"icon_name\":\"ruby\",\"droppable\":\"true\",\"boss_dropable\":\"false\",\"item_craftable\":\"false\"}";
+		Open(("GetDroppableItemList", gem), ("RefreshItems", Item("1007", "Ruby", "Gem", "50100")), ("RefreshItems", Item("1008", "Ruby", "Gem", "50100")),
+			("RefreshItems", Item("1009", "Blaster", "Weapon", "30100", slots: 2, filled: Enumerable.Repeat("A_5", filled).ToArray())));
+		CrystalWindow();
+		inv.SelectedAssignCrystalCategory = 1;
+		inv.SelectedAssignCrystalItem = 0;
+		float attack = player.chara.PlayerAttackMod;
+		int sent = Requests().Count;
+		EventSystem.Click(inv._CrystalsButtons[1]);
+		inv.AssignCrystal();
+		Frames(2);
+		Assert.Equal("[\"ChangeItemSlotNr\",\"76561197960265729\",\"1234\",\"1009\",\"" + slot + "\",\"1007\"]", Requests().Skip(sent).Single());
+		Assert.Equal(new[] { "1008" }, inv.ItemsUniqueIds[2][0]);
+		Assert.Equal("C0", Assert.Single(inv._CrystalsButtons).name);
+		Assert.Equal(attack, player.chara.PlayerAttackMod);
+	}
 }
