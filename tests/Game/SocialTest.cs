@@ -57,6 +57,13 @@ public abstract class SocialTest : GameTest
 		});
 	}
 
+	protected static T Child<T>(GameObject parent, string name) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(parent.transform, false);
+		return go.AddComponent<T>();
+	}
+
 	protected static string[] Texts(GameObject parent)
 	{
 		return Enumerable.Range(0, parent.transform.childCount).Select(i => parent.transform.GetChild(i).gameObject).Where(g => g.activeSelf).Select(g => g.GetComponentInChildren<Text>(true).text).ToArray();
