@@ -349,7 +349,7 @@ public partial class Inventory : MonoBehaviour
         if (this.PurifyIds.Count < 1)
         {
             index = this.Inv.Inv_Items.Item_Unigue_ID.IndexOf(this.ItemsUniqueIds[this.SelectedCategory][this.SelectedSubCategory][this.SelectedItem]);
-            // The base reward by rarity is Common 5, Rare 7, "Unigue" 10 and Legendary 15. Any
+            // The base reward by rarity is Common 5, Rare 7, Unique 10 and Legendary 15. Any
             // other text gives 0. The match is exact and case-sensitive.
             if (this.Inv.Inv_Items.Item_Rarity[index] == "Common")
             {
@@ -359,7 +359,7 @@ public partial class Inventory : MonoBehaviour
             {
                 this.earnCrystals = 7;
             }
-            else if (this.Inv.Inv_Items.Item_Rarity[index] == "Unigue")
+            else if (this.Inv.Inv_Items.Item_Rarity[index] == "Unique")
             {
                 this.earnCrystals = 10;
             }
@@ -402,7 +402,7 @@ public partial class Inventory : MonoBehaviour
                 {
                     this.earnCrystals += 7;
                 }
-                else if (Inv.Inv_Items.Item_Rarity[index] == "Unigue")
+                else if (Inv.Inv_Items.Item_Rarity[index] == "Unique")
                 {
                     this.earnCrystals += 10;
                 }
