@@ -23,7 +23,7 @@ public static partial class Scenes
 			CharacterData character = data.GetComponent<CharacterData>();
 			character.chara = new CharacterDataClass { GameVersion = Globals.ClientVersion };
 			character.RecipesItemTypeIcons = new List<Sprite> { new Sprite(), new Sprite(), new Sprite(), new Sprite() };
-			character.RecipeButton = Prefab("host/RecipeButton", go => Label(go, "Text"), typeof(Toggle), typeof(CraftButton));
+			character.RecipeButton = Prefab("host/RecipeButton", go => { Label(go, "Text"); Child(go, "Locked"); }, typeof(Toggle), typeof(CraftButton));
 			GameStats stats = data.GetComponent<GameStats>();
 			stats.StatsCodeNames.AddRange(Stats);
 			stats.StatsNames.AddRange(Stats);
@@ -84,9 +84,23 @@ public static partial class Scenes
 		ui.CraftWindow.AddComponent<ToggleGroup>();
 		Child(Child(Child(Child(ui.CraftWindow, "Craftv02"), "Window"), "Group"), "Items_CRAFT_Parent");
 		craft.MaterialsTexts = new[] { Label(ui.CraftWindow, "Material1"), Label(ui.CraftWindow, "Material2") };
+		craft.CrystalIcons = new Image[3];
+		craft.CrystalsTexts = new Text[3];
+		for (int i = 0; i < 3; i++)
+		{
+			craft.CrystalIcons[i] = Child(ui.CraftWindow, "CostIcon" + i, typeof(Image)).GetComponent<Image>();
+			craft.CrystalsTexts[i] = Label(ui.CraftWindow, "Cost" + i);
+		}
+		craft.MultiCraftNumberTxt = Label(ui.CraftWindow, "MultiCraft", "1");
+		craft.CraftBar = Child(ui.CraftWindow, "CraftBar", typeof(EnergyBar));
+		Label(craft.CraftBar, "Text", "0%");
 		craft.MyCraft = Child(ui.CraftWindow, "CraftedItem", typeof(Image), typeof(CraftedItemWindow)).GetComponent<CraftedItemWindow>();
 		Child(Child(craft.MyCraft.gameObject, "Craftedbuttons"), "Items_INV_Parent", typeof(ToggleGroup));
+		craft.MyCraft.RestOfTexts = new Text[6];
+		for (int i = 0; i < 6; i++)
+			craft.MyCraft.RestOfTexts[i] = Label(craft.MyCraft.gameObject, "Stat" + i);
 		craft.MyCraft.gameObject.SetActive(false);
+		Prefab("INV_Button_Cratf_Result", ItemButton, typeof(Toggle), typeof(CraftResultButton));
 
 		ui.Guild = Child(canvas, "Guild", typeof(GuildManager)).GetComponent<GuildManager>();
 		ui.Guild.gameObject.SetActive(false);
@@ -167,6 +181,7 @@ public static partial class Scenes
 		actions.AssignButton = Press(bar, "Assign", "ASSIGN", inventory.EnableCrystalAssign).gameObject;
 		actions.UpgradeButton = Press(bar, "Upgrade", "UPGRADE", inventory.EnableWeaponUpdate).gameObject;
 		inventory.ParentInvList = Child(inventory.gameObject, "ParentInvList", typeof(ToggleGroup));
+		inventory.PurifyResults = Child(inventory.gameObject, "PurifyResults", typeof(PurifyWindowsResults)).GetComponent<PurifyWindowsResults>();
 		inventory.CrystalContainer = Child(Child(inventory.gameObject, "Crystals", typeof(ToggleGroup)), "CrystalContainer");
 		inventory.Button_inv = Prefab("host/InventoryButton", ItemButton, typeof(Toggle), typeof(Inv_ButtonsScript));
 		inventory.Button_crystal = Prefab("host/CrystalButton", go => Child(Child(go, "Image"), "ImageIcon", typeof(Image)), typeof(Toggle), typeof(Inv_ButtonsScript));

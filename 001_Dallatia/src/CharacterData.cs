@@ -428,7 +428,7 @@ public class CharacterData : MonoBehaviour
                     TempButton.GetComponent<CraftButton>().IconType.sprite = RecipesItemTypeIcons[2];
                     ButtonWeapons.Add(TempButton);
                 }
-                else if (AvailableRecipesType[i] == "Gems")
+                else if (AvailableRecipesType[i] == "Gem")
                 {
                     TempButton.GetComponent<CraftButton>().IconType.sprite = RecipesItemTypeIcons[3];
                     ButtonGems.Add(TempButton);

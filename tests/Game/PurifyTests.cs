@@ -10,31 +10,17 @@ public class PurifyTests : GameTest
 {
 	private Inventory inv;
 
-	// The lobby with the item to purify (1006) picked in its list; the result panel and its reward button as the scene holds them.
+	// The lobby with the item to purify (1006) picked in its list and purified.
 	private void Pick(string rarity, string level, string picked, int slots, params string[] filled)
 	{
 		inv = Lobby(("RefreshItems", Item("1006", "Blaster", "Weapon", "30100", rarity, level, picked, slots, filled)));
 		Scenes.Find("PROFILE").GetComponent<Button>().Press();
 		Frames(40);
-		GameObject reward = new GameObject("Reward", typeof(Toggle), typeof(CraftResultButton));
-		Transform image = new GameObject("Image").transform;
-		image.SetParent(reward.transform);
-		new GameObject("ImageIcon", typeof(Image)).transform.SetParent(image);
-		new GameObject("Name", typeof(Text)).transform.SetParent(reward.transform);
-		Resources.Register("INV_Button_Cratf_Result", reward);
-		inv.PurifyResults = Make<PurifyWindowsResults>("Results", r =>
-		{
-			r.purifiesParent = new GameObject("List", typeof(ToggleGroup)).transform;
-			r.Icon = r.gameObject.AddComponent<Image>();
-			(r.Name, r.value, r.Stat) = (Label(), Label(), Label());
-		});
 		inv.Inv_Items_Setup(1, 0, "WeaponL", true);
 		Frames(1);
 		EventSystem.Click(inv.AllButtons[1][0][0]);
 		inv.PurifySelected();
 	}
-
-	private static Text Label() => new GameObject("Text").AddComponent<Text>();
 
 	[Theory]
 	[InlineData("Common", "1", "1", 0, 5)]
