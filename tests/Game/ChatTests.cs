@@ -12,16 +12,7 @@ public class ChatTests : SocialTest
 	public ChatTests()
 	{
 		Link();
-		GameObject line = Prefab<Text>();
-		chat = Wired<ChatController>("ChatWin", c =>
-		{
-			c.gameObject.AddComponent<AudioSource>();
-			c.GlobalChatP = c.GuildChatP = c.PartyChatP = c.InfoChatP = line;
-			c.RaidNotification = Prefab<GuildRaidNotification>();
-
-		});
-		chat.GlobalChatB.isOn = true;
-		Frames(1);
+		chat = Chat();
 	}
 
 	private void Type(string text)

@@ -57,6 +57,21 @@ public abstract class SocialTest : GameTest
 		});
 	}
 
+	// The chat window: one line prefab for every channel, the guild raid notice, the global channel on.
+	protected static ChatController Chat()
+	{
+		GameObject line = Prefab<Text>();
+		ChatController chat = Wired<ChatController>("ChatWin", c =>
+		{
+			c.gameObject.AddComponent<AudioSource>();
+			c.GlobalChatP = c.GuildChatP = c.PartyChatP = c.InfoChatP = line;
+			c.RaidNotification = Prefab<GuildRaidNotification>();
+		});
+		chat.GlobalChatB.isOn = true;
+		Frames(1);
+		return chat;
+	}
+
 	protected static T Child<T>(GameObject parent, string name) where T : Component
 	{
 		GameObject go = new GameObject(name);
