@@ -254,6 +254,7 @@ public static partial class Scenes
 		PlayerScript player = go.GetComponent<PlayerScript>();
 		player.LeftWeapon = Child(go, "LeftWeapon", typeof(F3DFXController));
 		player.RightWeapon = Child(go, "RightWeapon", typeof(F3DFXController));
+		player.BaseArrow = Child(go, "BaseArrow", typeof(MeshRenderer));
 		go.GetComponent<BuffSkills>().SpawnPosition = Child(go, "SpawnPosition");
 		Child(go, "FlashXp");
 		return go;
@@ -281,6 +282,7 @@ public static partial class Scenes
 		map.GetComponent<ZenreLorMap>().ZoomsLIDER = Child(canvas, "MapZoom", typeof(Slider)).GetComponent<Slider>();
 		Root("EventCamera", typeof(Camera), typeof(EventCameraController));
 		Hud(Child(canvas, "PlayerUI", typeof(PlayerUI)));
+		Dungeon();
 	}
 
 	// The tutorial: the lesson script with the player prefab it spawns, its spawn place and HUD, in the world every played level has.
@@ -291,6 +293,8 @@ public static partial class Scenes
 		lesson.SpawnPlayer = Prefab("host/TutorialPlayer", go => Player(go));
 		lesson.TheUI = Hud(Child(canvas, "PlayerUI", typeof(PlayerUI)));
 		lesson.TutorialStepsDescription.AddRange(new[] { "Walk", "Aim", "Shoot", "Dash", "Special", "Item", "Kill", "Pick up", "Done" });
+		// The lesson's own camera rig: the dungeon creator switches the holder's camera off when it starts.
+		Child(Root("Camera Rig"), "Main Camera", typeof(Camera), typeof(AudioListener), typeof(ClearSight)).tag = "MainCamera";
 	}
 
 	// What every played level holds: event system, camera rig, lights, waypoints, spells, the events controller and its texts.
@@ -302,7 +306,7 @@ public static partial class Scenes
 		Label(death, "Text");
 		Child(death, "Bar", typeof(Image));
 		GameObject select = Root("_SelectRoom", typeof(PhotonView), typeof(SelectChar));
-		DungeonStats dungeon = Root("_DungeonCreator", typeof(PhotonView), typeof(DungeonStats), typeof(EnemiesSpawnController), typeof(EnemiesStatsController), typeof(NotificationController)).GetComponent<DungeonStats>();
+		DungeonStats dungeon = Root("_DungeonCreator", typeof(PhotonView), typeof(DungeonStats), typeof(EnemiesSpawnController), typeof(EnemiesStatsController), typeof(NotificationController), typeof(ChangeProfiles)).GetComponent<DungeonStats>();
 		dungeon.DungeonCategoriesName.AddRange(new[] { "Dungeon", "SciFi" });
 		dungeon.PUIs = new GameObject[4];
 		dungeon.EnemyUIs = new GameObject[4];
@@ -313,8 +317,7 @@ public static partial class Scenes
 		}
 
 		Root("EventSystem", typeof(EventSystem));
-		Child(Root("Main Camera Holder"), "Holder Camera", typeof(Camera), typeof(AudioListener));
-		Child(Root("Camera Rig"), "Main Camera", typeof(Camera), typeof(AudioListener), typeof(ClearSight)).tag = "MainCamera";
+		Child(Root("Main Camera Holder"), "Main Camera", typeof(Camera), typeof(AudioListener), typeof(ClearSight), typeof(BlurControl)).tag = "MainCamera";
 		_DungeonLightController lights = Root("_LightControllers", typeof(_DungeonLightController)).GetComponent<_DungeonLightController>();
 		lights.EnvSelection = new[] { (_DungeonLightController.Setup)Fill(new _DungeonLightController.Setup()) };
 		Root("WaypointPathfinder", typeof(WaypointPathfinder));
@@ -323,7 +326,6 @@ public static partial class Scenes
 		EventsController events = Root("_Events", typeof(PhotonView), typeof(EventsController)).GetComponent<EventsController>();
 		events.MainEventText = Label(Child(Child(Child(events.gameObject, "EventsUI"), "MainEvent"), "MainEventPanel"), "MainEventText");
 		events.SecEventText = Label(Child(Child(events.gameObject, "SecEvent"), "SecEventPanel"), "SecEventText");
-		Root("_Profiles", typeof(ChangeProfiles));
 		foreach (string e in Enum.GetNames(typeof(EventsController.ExitEvent)))
 		{
 			events.ExitEventTitle.Add(e);
@@ -356,6 +358,7 @@ public static partial class Scenes
 		Child(go, "GuildIcon", typeof(Image));
 		Child(go, "HealthBar", typeof(EnergyBar));
 		Child(go, "EnergyBar", typeof(EnergyBar));
+		Child(go, "DashBar", typeof(EnergyBar));
 		for (int i = 1; i <= 5; i++)
 			Child(go, "ITEM " + i, typeof(EnergyBar), typeof(EnergyBarToolkit.FilledRendererUGUI));
 		return go.GetComponent<PlayerUI>();

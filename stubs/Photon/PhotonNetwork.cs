@@ -228,12 +228,16 @@ public static class PhotonNetwork
 		if (current == null) { Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". Client should be in a room."); return null; }
 		var prefab = Resources.Load(prefabName, typeof(GameObject)) as GameObject;
 		if (prefab == null) { Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". Verify the Prefab is in a Resources folder."); return null; }
+		// The clone's views carry their ids (and so their owner) already when it wakes.
+		var ids = prefab.GetComponentsInChildren<PhotonView>(true).Select(v => (v, v.viewID)).ToList();
+		foreach (var (v, _) in ids) v.viewID = AllocateViewID(owner);
 		var go = (GameObject)UnityEngine.Object.Instantiate(prefab, position, rotation);
+		foreach (var (v, id) in ids) v.viewID = id;
 		var views = go.GetComponentsInChildren<PhotonView>(true);
 		if (views.Length == 0) views = new[] { go.AddComponent<PhotonView>() };
 		foreach (var v in views)
 		{
-			v.viewID = AllocateViewID(owner);
+			if (v.viewID == 0) v.viewID = AllocateViewID(owner);
 			v.instantiationData = data;
 			v.instantiated = true;
 		}

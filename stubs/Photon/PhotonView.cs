@@ -55,7 +55,7 @@ public class PhotonView : Photon.MonoBehaviour
 {
 	public Component observed;
 	public ViewSynchronization synchronization;
-	int id;
+	[SerializeField] int id, ownerField;
 	internal bool instantiated;
 
 	public int viewID
@@ -63,7 +63,7 @@ public class PhotonView : Photon.MonoBehaviour
 		get => id;
 		internal set { id = value; ownerId = value / PhotonNetwork.MaxViewIds; }
 	}
-	public int ownerId { get; private set; }
+	public int ownerId { get => ownerField; private set => ownerField = value; }
 	public object[] instantiationData { get; internal set; }
 	public bool isSceneView => id / PhotonNetwork.MaxViewIds == 0;
 	public PhotonPlayer owner => ownerId == PhotonNetwork.player.ID ? PhotonNetwork.player : PhotonNetwork.room?.players.Find(p => p.ID == ownerId);

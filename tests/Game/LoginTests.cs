@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Logging in from the login level the start program builds, with the test as the game server: the answers of the start program's example session fill the character and open the lobby; a player without an account gets the register form.
+// Logging in from the login level the start program builds, with the test as the game server: the answers of the start program's example session fill the character and open the lobby, whose solo game builds a dungeon and spawns the player; a player without an account gets the register form and, registered, the tutorial.
 [Collection("Launchie")]
 public class LoginTests : GameTest
 {
@@ -53,23 +53,30 @@ public class LoginTests : GameTest
 		throw new Exception("the client never emitted " + name);
 	}
 
-	[Fact]
-	public void TheSessionsAnswersFillTheCharacterAndOpenTheLobby()
+	private static IEnumerable<string> Session => File.ReadLines(Path.Combine(AppContext.BaseDirectory, "session.txt")).Where(l => l.Length > 0 && l[0] != '#' && l != "ui");
+
+	// Answers the client as the start program's example session does, each wait taking the next such emit.
+	private static void Serve(IEnumerable<string> lines)
 	{
-		Assert.Equal(1, Application.loadedLevel);
-		Assert.Equal("[]", Link.Emitted[Await("check maintenance", 0)].data.ToString());
 		int seen = 0;
-		foreach (string line in File.ReadLines(Path.Combine(AppContext.BaseDirectory, "session.txt")).Where(l => l.Length > 0 && l[0] != '#' && l != "ui"))
+		foreach (string line in lines)
 		{
 			if (line.StartsWith("wait "))
 			{
-				Await(line.Substring(5), seen);
+				seen = Await(line.Substring(5), seen) + 1;
 				continue;
 			}
-			seen = Link.Emitted.Count;
 			int json = line.IndexOfAny(new[] { '{', '[' });
 			Link.Deliver(line.Substring(0, json).Trim(), line.Substring(json));
 		}
+	}
+
+	[Fact]
+	public void TheSessionsAnswersFillTheCharacterAndOpenTheLobbyWhoseSoloGameBuildsADungeon()
+	{
+		Assert.Equal(1, Application.loadedLevel);
+		Assert.Equal("[]", Link.Emitted[Await("check maintenance", 0)].data.ToString());
+		Serve(Session);
 		Frames(300);
 
 		Assert.Equal("[\"Login\",\"76561197960265729\",\"1234\"]", Link.Emitted.First(e => e.name == "login request").data.ToString());
@@ -82,10 +89,16 @@ public class LoginTests : GameTest
 		Assert.True(UI_NEW_CONTROLLER.MyUI && Inventory.MyItemInventory);
 		Assert.Equal("Ann", GameObject.Find("PlayerName").transform.Find("Text").GetComponent<Text>().text);
 		Assert.Empty(errors);
+
+		Scenes.Find("SOLO GAME").GetComponent<Button>().Press();
+		Frames(600);
+		Assert.Equal(3, Application.loadedLevel);
+		Assert.True(DungeonStats.DunStats.LevelReady && PlayerScript.LocalPlayerScript);
+		Assert.Empty(errors);
 	}
 
 	[Fact]
-	public void APlayerWithoutAccountGetsTheRegisterFormAndRegistersTheCheckedName()
+	public void APlayerWithoutAccountGetsTheRegisterFormRegistersTheCheckedNameAndPlaysTheTutorial()
 	{
 		SocketManagerV2 sockets = SocketManagerV2.ZENRELORSockets;
 		Link.Deliver("check maintenance", "{\"message\":\"ok\",\"version\":\"\"}");
@@ -107,6 +120,11 @@ public class LoginTests : GameTest
 		UnityEngine.EventSystems.EventSystem.Click(sockets.RegisterButton.gameObject);
 		Assert.Equal("[\"Register\",\"76561197960265729\",\"1234\",\"" + Application.platform + " Ann email\",\"Ann\"]", Link.Emitted[Await("register request", 0)].data.ToString());
 		Assert.False(sockets.RegisterForm.activeSelf);
+
+		// The login's answer as the register answer, then the data the client asks for (not the lobby's last request).
+		Serve(Session.Skip(3).Take(9).Select(l => l.Replace("login response", "register response")));
+		Frames(300);
+		Assert.Equal("Tutorial", Application.loadedLevelName);
 		Assert.Empty(errors);
 	}
 }

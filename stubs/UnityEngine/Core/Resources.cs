@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Resources (objects registered by the host or the tests; blank placeholders otherwise).
+// Stand-in for the Unity engine: Resources (objects registered by the host or the tests, null where they registered nothing; blank placeholders otherwise).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -23,7 +23,7 @@ namespace UnityEngine
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			path = Norm(path);
-			if (registered.TryGetValue(path, out var o) && systemTypeInstance.IsInstanceOfType(o)) return o;
+			if (registered.TryGetValue(path, out var o) && (o == null || systemTypeInstance.IsInstanceOfType(o))) return o;
 			var type = systemTypeInstance == typeof(Object) ? typeof(GameObject) : systemTypeInstance;
 			if (placeholders.TryGetValue((path, type), out var p) && Object.Alive(p)) return p;
 			string name = path.Substring(path.LastIndexOf('/') + 1);
