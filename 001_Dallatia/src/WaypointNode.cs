@@ -8,4 +8,9 @@ using System.Collections.Generic;
 public class WaypointNode : MonoBehaviour {
 
 	public List<WaypointNode> neighbors = new List<WaypointNode>();
+
+	void Awake () {
+		if (CompareTag ("Waypoint") && WaypointPathfinder.Instance != null)
+			WaypointPathfinder.Instance.AddNode (gameObject);
+	}
 }

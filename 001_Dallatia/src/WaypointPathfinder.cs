@@ -3,8 +3,9 @@ using System.Collections.Generic;
 
 /// <summary>
 /// The dungeon's waypoint graph. FindMap gathers the waypoints (objects tagged "Waypoint" with a
-/// WaypointNode) once the level is built; FinishMap drops the ones removed since. FindPath searches
-/// the graph (A*) between the nodes nearest to both ends.
+/// WaypointNode) once the level is built, and nodes that come alive until FinishMap (parts rebuilt
+/// over the network) join it; FinishMap drops the ones removed since. FindPath searches the graph
+/// (A*) between the nodes nearest to both ends.
 /// </summary>
 public class WaypointPathfinder : MonoBehaviour {
 
@@ -22,6 +23,11 @@ public class WaypointPathfinder : MonoBehaviour {
 		foreach (GameObject waypoint in GameObject.FindGameObjectsWithTag ("Waypoint"))
 			if (waypoint.GetComponent<WaypointNode> ())
 				TheWaypoints.Add (waypoint);
+	}
+
+	public void AddNode (GameObject waypoint) {
+		if (!MapReady && !TheWaypoints.Contains (waypoint))
+			TheWaypoints.Add (waypoint);
 	}
 
 	void FinishMap () {

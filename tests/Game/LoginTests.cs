@@ -94,6 +94,7 @@ public class LoginTests : GameTest
 		Frames(600);
 		Assert.Equal(3, Application.loadedLevel);
 		Assert.True(DungeonStats.DunStats.LevelReady && PlayerScript.LocalPlayerScript);
+		Assert.NotEmpty(WaypointPathfinder.Instance.TheWaypoints);
 		Assert.Empty(errors);
 	}
 
