@@ -13,14 +13,15 @@ public abstract class SocialTest : GameTest
 	// SocketManagerV2 beside the character data (scripts reach it through that object too), its socket on a child, the player "Ann" logged in.
 	protected SocketManagerV2 Link()
 	{
+		Scenes.Register();
 		GameObject data = new GameObject("_CharacterLocalData");
 		data.SetActive(false);
 		player = data.AddComponent<CharacterData>();
-		player.chara = new CharacterDataClass();
+		(player.chara, player.MasterAudio) = (new CharacterDataClass(), new UnityEngine.Audio.AudioMixer());
 		socket = new GameObject("SocketIO").AddComponent<SocketIOComponent>();
 		socket.transform.SetParent(data.transform, false);
 		SocketManagerV2 server = data.AddComponent<SocketManagerV2>();
-		server.socket = socket;
+		(server.socket, server.MyGamePlatform) = (socket, SocketManagerV2.GamePlatforms.NonSteam);
 		data.SetActive(true);
 		Frames(1);
 		(player.chara.Player_Name, player.chara.Player_Password, player.chara.Player_NickName, player.chara.Player_Level) = ("p1", "pw", "Ann", "5");
