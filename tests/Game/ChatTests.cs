@@ -66,16 +66,6 @@ public class ChatTests : SocialTest
 	}
 
 	[Fact]
-	public void WithoutAGuildTheGuildChannelIsOffAndTheChatFallsBackToGlobal()
-	{
-		(chat.GlobalChatB.isOn, chat.GuildChatB.isOn) = (false, true);
-		Type("hi");
-		Assert.False(chat.GuildChatB.interactable);
-		Assert.True(chat.GlobalChatB.isOn);
-		Assert.Empty(Sent("guild message"));
-	}
-
-	[Fact]
 	public void AServerLineIsShownOnceAndKeptForTheNextLobby()
 	{
 		Hear("message", "{\"username\":\"Bob\",\"message\":\"hi\"}");

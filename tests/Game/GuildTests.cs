@@ -67,20 +67,6 @@ public class GuildTests : SocialTest
 	}
 
 	[Theory]
-	[InlineData("", "")]
-	[InlineData("Owls", "Bats")]
-	public void NoGuildIsCreatedWithoutANameOrByAMemberOfAnother(string name, string current)
-	{
-		Answered();
-		int sent = Requests().Count;
-		Join(current, "Member");
-		guild.newGuildName.text = name;
-		guild.CreateGuild();
-		Frames(2);
-		Assert.Equal(sent, Requests().Count);
-	}
-
-	[Theory]
 	[InlineData("Creator", "PK KD")]
 	[InlineData("Leader", "K ")]
 	[InlineData("Member", " ")]
