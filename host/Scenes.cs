@@ -169,7 +169,7 @@ public static partial class Scenes
 	}
 
 	// As the engine deserializes a scene: strings, lists, arrays and plain serializable classes are never null; an engine object left unset here becomes a plain one named after its field, in a panel of its own (the game's own scripts are linked by the builders).
-	static void Wire(Component c)
+	public static void Wire(Component c)
 	{
 		for (Type t = c.GetType(); t != null && t.Assembly == Game; t = t.BaseType)
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))

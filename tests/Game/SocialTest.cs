@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using SocketIO;
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,8 +7,6 @@ using UnityEngine.UI;
 // Base of the social and server-driven tests: the server link as the start program builds it, objects filled as a scene file fills them, prefabs, the lobby's menu controller.
 public abstract class SocialTest : GameTest
 {
-	private static readonly MethodInfo wire = typeof(Scenes).GetMethod("Wire", BindingFlags.NonPublic | BindingFlags.Static);
-
 	// SocketManagerV2 beside the character data (scripts reach it through that object too), its socket on a child, the player "Ann" logged in.
 	protected SocketManagerV2 Link()
 	{
@@ -32,7 +29,7 @@ public abstract class SocialTest : GameTest
 	// A component whose fields the test sets; the rest get plain objects as the start program's scenes give them.
 	protected static T Wired<T>(string name, Action<T> setup = null, GameObject on = null) where T : Component
 	{
-		return Make<T>(name, c => { setup?.Invoke(c); wire.Invoke(null, new object[] { c }); }, on);
+		return Make<T>(name, c => { setup?.Invoke(c); Scenes.Wire(c); }, on);
 	}
 
 	protected static GameObject Prefab<T>(Action<T> setup = null) where T : Component
@@ -41,7 +38,7 @@ public abstract class SocialTest : GameTest
 		go.SetActive(false);
 		T c = go.AddComponent<T>();
 		setup?.Invoke(c);
-		wire.Invoke(null, new object[] { c });
+		Scenes.Wire(c);
 		Resources.Register("tests/" + typeof(T).Name, go);
 		go.SetActive(true);
 		return go;
