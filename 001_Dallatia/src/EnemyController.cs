@@ -1803,7 +1803,7 @@ if(ListoDed.Count>0)
 
         if (Hitter!=null)
         {
-            if (CurHealth - Damage < 0f && Hitter.tag=="Player")
+            if (CurHealth - Damage <= 0f && Hitter.tag=="Player")
             {
 				GameObject HitterOne= Hitter;
                 if (HitterOne != null)

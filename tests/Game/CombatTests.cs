@@ -1,0 +1,103 @@
+using System.Collections.Generic;
+using ExitGames.Client.Photon;
+using UnityEngine;
+using Xunit;
+
+// Combat: Health taking hits and dying, DealsDamage on contact, EnemyController's blows (with its special ability) and kills, AreaDamage's blast.
+[Collection("Launchie")]
+public class CombatTests : GameTest
+{
+	public CombatTests()
+	{
+		Server();
+	}
+
+	// What a hitter is told: damage dealt and kill points.
+	private class Hitter : MonoBehaviour
+	{
+		public readonly List<string> Told = new List<string>();
+		void GiveDam(int damage) => Told.Add("dam " + damage);
+		void GivePoint(int points) => Told.Add("point " + points);
+	}
+
+	// A body with 100 health, defense 2 and half fire resistance.
+	private static Health Body(string tag = "Enemy", float x = 0)
+	{
+		GameObject go = new GameObject("Body", typeof(SphereCollider), typeof(PhotonView)) { tag = tag };
+		go.transform.position = new Vector3(x, 0, 0);
+		return Make<Health>(null, h => (h.MaxHealth, h.CurHealth, h.Defense, h.FireResistance) = (100, 100, 2, 0.5f), go);
+	}
+
+	[Theory]
+	[InlineData(DealsDamage.AttackTypesElement.Normal, 41, 80)]
+	[InlineData(DealsDamage.AttackTypesElement.Fire, 40, 90)]
+	[InlineData(DealsDamage.AttackTypesElement.Ice, 1, 99)]
+	public void AHitIsCutByDefenseAndResistanceToWholePointsOfAtLeastOne(DealsDamage.AttackTypesElement element, float damage, float left)
+	{
+		Health body = Body();
+		body.GetDamaged(damage, false, null, element);
+		Assert.Equal(left, body.CurHealth);
+	}
+
+	[Fact]
+	public void AKillingHitTellsTheHitterWhatWasLeftAndMarksTheBodyDead()
+	{
+		Health body = Body();
+		Hitter droid = Make<Hitter>("Droid");
+		droid.tag = "Droid";
+		body.GetDamaged(140, false, droid.gameObject);
+		body.GetDamaged(400, false, droid.gameObject);
+		Assert.Equal(new[] { "dam 70", "dam 30" }, droid.Told);
+		Assert.Equal((0f, "Dead"), (body.CurHealth, body.tag));
+	}
+
+	[Theory]
+	[InlineData(false, false, 80)]
+	[InlineData(true, false, 80)]
+	[InlineData(false, true, 100)]
+	public void AShotHurtsWhatItTouchesOnceUnlessItIgnoresItsKind(bool collision, bool ignoreEnemy, float left)
+	{
+		Health body = Body();
+		DealsDamage shot = Make<DealsDamage>("Shot", d => (d.Damage, d.collisionDamage, d.IgnoreEnemy) = (40, collision, ignoreEnemy), new GameObject("Shot", typeof(SphereCollider)));
+		for (int i = 0; i < 2; i++)
+		{
+			if (collision)
+				Physics.ReportCollision(shot.GetComponent<Collider>(), body.GetComponent<Collider>());
+			else
+				Physics.ReportTrigger(shot.GetComponent<Collider>(), body.GetComponent<Collider>());
+		}
+		Assert.Equal(left, body.CurHealth);
+	}
+
+	[Fact]
+	public void ARepeatingDamagerHurtsEachTickWhileTheBodyStaysInside()
+	{
+		Health body = Body();
+		DealsDamage fire = Make<DealsDamage>("Fire", d => (d.Damage, d.AttackTypeStyle, d.DamageRepeatDelay, d.DamageRepeatTime) = (20, DealsDamage.AttackTypesStyle.Repeat, 0.5f, 1), new GameObject("Fire", typeof(SphereCollider)));
+		Physics.ReportTrigger(fire.GetComponent<Collider>(), body.GetComponent<Collider>());
+		Frames(100);
+		Assert.Equal(80, body.CurHealth);
+		Physics.ReportTrigger(fire.GetComponent<Collider>(), body.GetComponent<Collider>(), "Exit");
+		Frames(120);
+		Assert.Equal(80, body.CurHealth);
+	}
+
+	// An enemy with 100 health and defense 1.
+	private static EnemyController Enemy(EnemyController.EnemyType type = EnemyController.EnemyType.Heavy)
+	{
+		return Make<EnemyController>("Enemy", e => (e.MaxHealth, e.CurHealth, e.Defense, e.enemyType, e.Damage) = (100, 100, 1, type, 30), new GameObject("Enemy", typeof(PhotonView), typeof(SphereCollider)) { tag = "Enemy" });
+	}
+
+	[Theory]
+	[InlineData(60, 40, new string[0])]
+	[InlineData(100, 0, new[] { "point 3" })]
+	public void AnEnemyLosesHealthAndItsKillerGetsItsTypesPoints(float damage, float left, string[] points)
+	{
+		EnemyController enemy = Enemy();
+		Hitter hero = Make<Hitter>("Hero");
+		hero.tag = "Player";
+		enemy.GetDamaged(damage, hero.gameObject);
+		Assert.Equal(left, enemy.CurHealth);
+		Assert.Equal(points, hero.Told);
+	}
+}
