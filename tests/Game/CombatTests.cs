@@ -100,4 +100,40 @@ public class CombatTests : GameTest
 		Assert.Equal(left, enemy.CurHealth);
 		Assert.Equal(points, hero.Told);
 	}
+
+	[Fact]
+	public void AnEnemysBlowHitsThePlayerInFrontWhoBleedsUntilItStops()
+	{
+		PhotonNetwork.offlineMode = true;
+		PhotonNetwork.CreateRoom("Room", new RoomOptions { maxPlayers = 1, customRoomProperties = new Hashtable { { "Diff", "1" } } }, null);
+		Make<RandomTarget>("Targets");
+		Frames(1);
+		EnemyController enemy = Enemy();
+		enemy.gameObject.AddComponent<EnemySpecialAbility>().value = 2;
+		enemy.GetComponent<EnemySpecialAbility>().SpecialEnemyAbility = EnemySpecialAbility.SpecialEnemyAbilities.Bleed;
+		enemy.GetComponent<EnemySpecialAbility>().difficultValue = new float[] { 100, 100, 100 };
+		Health hero = Body("Player"), behind = Body("Player");
+		(hero.transform.position, behind.transform.position) = (new Vector3(0, 0, 2), new Vector3(0, 0, -2));
+		hero.gameObject.AddComponent<PlayerScript>().enabled = false;
+		enemy.SendMessage("MadeDamage");
+		Assert.Equal((85f, 100f), (hero.CurHealth, behind.CurHealth));
+		Assert.Equal(12, hero.GetComponent<Bleeding>().damage);
+		Frames(90);
+		Assert.Equal(79, hero.CurHealth);
+		Frames(120);
+		float left = hero.CurHealth;
+		Assert.Null(hero.GetComponent<Bleeding>());
+		Frames(120);
+		Assert.Equal(left, hero.CurHealth);
+	}
+
+	[Fact]
+	public void ABlastHurtsTheEnemiesInItsRangeButNotThePlayers()
+	{
+		Health near = Body("Enemy", 1), far = Body("Enemy", 5), ally = Body("Player", -1);
+		AreaDamage blast = new GameObject("Blast").AddComponent<AreaDamage>();
+		blast.AssignDamage(40);
+		blast.SendMessage("AssignPlayer", new GameObject("Caster"));
+		Assert.Equal(new[] { 80f, 100f, 100f }, new[] { near.CurHealth, far.CurHealth, ally.CurHealth });
+	}
 }
