@@ -153,11 +153,13 @@ public static partial class Scenes
 		inventory.ArmorSubCategories.AddRange(new[] { "Head", "Body" });
 		inventory.Buttons = new GameObject[9];
 		inventory.CategoriesSelected = new GameObject[9];
+		inventory.EmptyIcon = new Sprite();
 		string[] slots = { "Head", "Body", "WeaponL", "WeaponR", "Special", "Offhand1", "Offhand2", "Offhand3", "Offhand4" };
 		for (int i = 0; i < 9; i++)
 		{
 			inventory.Buttons[i] = Child(inventory.gameObject, slots[i], typeof(Image), typeof(Button), typeof(Inv_ButtonsScript));
 			ItemButton(inventory.Buttons[i]);
+			inventory.Buttons[i].transform.Find("Image").GetComponent<Image>().sprite = inventory.EmptyIcon;
 			inventory.CategoriesSelected[i] = Child(inventory.gameObject, "SlotSelected" + i);
 		}
 		inventory.Profiles = new GameObject[5];

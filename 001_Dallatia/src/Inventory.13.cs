@@ -19,7 +19,7 @@ public partial class Inventory : MonoBehaviour
         // The equip button is turned off before equipping, so the same item cannot be equipped
         // again from this panel.
         SelectedItemInfos.GetComponent<Inv_ButtonsScript>().EquipButton.GetComponent<Button>().interactable = false;
-        EquipItem (SelectedItem.ToString(), SelectedItemInfos.Icon.sprite);
+        EquipItem (SelectedItem.ToString(), SelectedItemInfos.Icon.sprite, -1, -1, true);
         SelectedItemInfos.EquipedIcon.SetActive (true);
         // Son
         if (SelectedItem != -1)

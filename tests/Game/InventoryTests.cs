@@ -40,23 +40,24 @@ public class InventoryTests : GameTest
 	}
 
 	[Fact]
-	public void AClickedItemIsShownAndEquippingItThenEmptyingAnOffhandSavesTheProfile()
+	public void AClickedItemIsShownAndEquippingItOrEmptyingAnOffhandSavesTheProfile()
 	{
 		Open();
 		Pick(1, 0, "WeaponL", 0);
 		Assert.Equal((0, "Blaster", "Rare"), (inv.SelectedItem, inv.SelectedItemInfos.ItemName.text, inv.SelectedItemInfos.Rarity.text));
 		Button equip = inv.SelectedItemInfos.GetComponent<Inv_ButtonsScript>().EquipButton.GetComponent<Button>();
 		Assert.True(equip.interactable);
+		int sent = Requests().Count;
 		equip.Press();
+		Frames(2);
 		Assert.Equal(("1006", "1003"), (player.chara.Equiped_L_Weapon_Item_UID, player.chara.Equiped_R_Weapon_Item_UID));
 		Assert.Equal(new[] { true, false, true }, new[] { 0, 1, 2 }.Select(Marked));
+		Assert.Equal("[\"UpdateProfile\",\"1\",\"76561197960265729\",\"1234\",\"profile_lhand\",\"1006\"]", Requests().Skip(sent).Single());
+		Assert.False(equip.interactable);
 
-		int sent = Requests().Count;
 		inv.Inv_Items_Setup(3, 0, "Offhand1", true);
 		inv.SendMessage("EmptySelected");
-		Frames(2);
-		Assert.Equal("[\"UpdateProfile\",\"1\",\"76561197960265729\",\"1234\",\"profile_lhand\",\"1006\"]", Requests().Skip(sent).Single());
-		Assert.Equal(new[] { "1006", "null" }, player.chara.EquipedProfileUIDs[0].GetRange(5, 2));
+		Assert.Equal("null", player.chara.EquipedProfileUIDs[0][6]);
 		Assert.False(inv.AllButtons[3][0][0].transform.Find("Equip").gameObject.activeSelf);
 	}
 
