@@ -94,7 +94,7 @@ public static partial class Scenes
 		craft.MultiCraftNumberTxt = Label(ui.CraftWindow, "MultiCraft", "1");
 		craft.CraftBar = Child(ui.CraftWindow, "CraftBar", typeof(EnergyBar));
 		Label(craft.CraftBar, "Text", "0%");
-		craft.MyCraft = Child(ui.CraftWindow, "CraftedItem", typeof(Image), typeof(CraftedItemWindow)).GetComponent<CraftedItemWindow>();
+		craft.MyCraft = Child(canvas, "CraftedItem", typeof(Image), typeof(CraftedItemWindow)).GetComponent<CraftedItemWindow>();
 		Child(Child(craft.MyCraft.gameObject, "Craftedbuttons"), "Items_INV_Parent", typeof(ToggleGroup));
 		craft.MyCraft.RestOfTexts = new Text[6];
 		for (int i = 0; i < 6; i++)

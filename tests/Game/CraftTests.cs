@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -63,7 +64,30 @@ public class CraftTests : GameTest
 		Reply("CraftItem", "[" + Item("1010", "Rifle", "Weapon", "30200").Replace("}", ",\"pure_crystals\":\"50\",\"iron\":\"1\",\"gold\":\"1\"}") + "]");
 		Assert.Contains("1010", player.Inv_Items.Item_Unigue_ID);
 		Assert.Equal((50, 1), (player.chara.Crystals, player.MaterialAmmount[1]));
-		Assert.True(craft.MyCraft.gameObject.activeSelf);
+		Assert.True(craft.MyCraft.gameObject.activeInHierarchy);
 		Assert.Equal("Rifle", craft.MyCraft.ItemName.text);
+	}
+
+	[Fact]
+	public void TwoCraftsAskTwiceAndEachResultButtonShowsItsItem()
+	{
+		GameObject rifle = Open()[0];
+		craft.IncreaseMultiNumber();
+		rifle.GetComponent<CraftButton>().CraftThis();
+		Assert.Equal(new[] { "100", "4", "" }, craft.CrystalsTexts.Select(t => t.text));
+		int sent = Requests().Count;
+		craft.SendMessage("CraftSelected");
+		Frames(300);
+		foreach ((string id, string rarity) in new[] { ("1010", "Common"), ("1011", "Rare") })
+		{
+			Assert.Contains("\"CraftItem\",\"76561197960265729\",\"1234\",\"Rifle\"", Requests().Last());
+			Reply("CraftItem", "[" + Item(id, "Rifle", "Weapon", "30200", rarity).Replace("}", ",\"pure_crystals\":\"50\",\"iron\":\"1\",\"gold\":\"1\"}") + "]");
+		}
+		Assert.Equal(sent + 2, Requests().Count);
+		Assert.Equal(Color.white, craft.MyCraft.ItemName.color);
+		Transform results = craft.MyCraft.transform.Find("Craftedbuttons/Items_INV_Parent");
+		Assert.Equal(2, results.childCount);
+		EventSystem.Click(results.GetChild(1).gameObject);
+		Assert.Equal(Color.green, craft.MyCraft.ItemName.color);
 	}
 }
