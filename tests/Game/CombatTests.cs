@@ -101,11 +101,17 @@ public class CombatTests : GameTest
 		Assert.Equal(points, hero.Told);
 	}
 
+	// A solo room of the given difficulty.
+	private static void Room(string difficulty)
+	{
+		PhotonNetwork.offlineMode = true;
+		PhotonNetwork.CreateRoom("Room", new RoomOptions { maxPlayers = 1, customRoomProperties = new Hashtable { { "Diff", difficulty } } }, null);
+	}
+
 	[Fact]
 	public void AnEnemysBlowHitsThePlayerInFrontWhoBleedsUntilItStops()
 	{
-		PhotonNetwork.offlineMode = true;
-		PhotonNetwork.CreateRoom("Room", new RoomOptions { maxPlayers = 1, customRoomProperties = new Hashtable { { "Diff", "1" } } }, null);
+		Room("1");
 		Make<RandomTarget>("Targets");
 		Frames(1);
 		EnemyController enemy = Enemy();
@@ -135,5 +141,25 @@ public class CombatTests : GameTest
 		blast.AssignDamage(40);
 		blast.SendMessage("AssignPlayer", new GameObject("Caster"));
 		Assert.Equal(new[] { 80f, 100f, 100f }, new[] { near.CurHealth, far.CurHealth, ally.CurHealth });
+	}
+
+	[Fact]
+	public void AShieldPillarRisesWithHealthForTheLevelAndDifficultyAndFallsWhenDestroyed()
+	{
+		Room("2");
+		player.DifficultyMods.AddRange(new[] { 1f, 2f, 3f });
+		Make<EnemiesStatsController>("EnemiesStats", e => e.LevelId = 2);
+		Make<LootV2>("Loot", l => l.BaseHealth = 100);
+		Resources.Register("ExplosionMagma", new GameObject("ExplosionMagma"));
+		GameObject crystal = new GameObject("Crystal");
+		crystal.SetActive(false);
+		ShieldPillar pillar = Make<ShieldPillar>(null, p => (p.LineRedererSource, p.Crystal) = (new GameObject("Source"), crystal),
+			new GameObject("Pillar", typeof(PhotonView), typeof(LineRenderer), typeof(MeshRenderer), typeof(Health)));
+		Health health = pillar.GetComponent<Health>();
+		pillar.SetRendererPositions(new Vector3(0, 0, 5));
+		Assert.InRange(health.MaxHealth, 2 * (1.6f * 4 + 100), 2 * (1.6f * 25 + 100));
+		Assert.Equal((health.MaxHealth, "Enemy", true), (health.CurHealth, pillar.tag, crystal.activeSelf));
+		health.GetDamaged(10000);
+		Assert.False(pillar.gameObject.activeSelf || crystal.activeSelf);
 	}
 }
