@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
 /// The season, global (all-time) and guild rankings. The server's pages add entries (an entry
@@ -68,10 +69,9 @@ public class Leaderboards : MonoBehaviour {
 
 	void Sort (List<Entry> list) {
 		// A stable sort keeps equal points in the order the server sent them.
-		List<Entry> sorted = new List<Entry>(list);
+		List<Entry> sorted = list.OrderByDescending (e => e.Points).ToList ();
 		list.Clear ();
-		foreach (Entry e in System.Linq.Enumerable.OrderByDescending (sorted, s => s.Points))
-			list.Add (e);
+		list.AddRange (sorted);
 	}
 
 	void ResetLeaderBoards () {

@@ -251,24 +251,22 @@ public class GameStats : MonoBehaviour {
 	/// unlocked.
 	/// </summary>
 	public void CheckSteamAchievements(){
-		char[] splitter = {','};
 		for(int i = 0; i < StatsCodeNames.Count; i++){
-			if(AchievementStat[i] == true){
-				string[] bits = AchievementStatAmmount[i].Split(splitter);
-				for (int d = 0; d < bits.Length; d++){
-					if(StatsCurValues[i] >= int.Parse(bits[d]))
-						AchievementList.Achievements.UnlockAchievement(StatsCodeNames[i] + "Ach" + (d+1));
-				}
-			}
+			if(AchievementStat[i] == true)
+				UnlockReached(StatsCodeNames[i], StatsCurValues[i], AchievementStatAmmount[i]);
 		}
 		for(int i = 0; i < FloatStatsCodeNames.Count; i++){
-			if(FloatAchievementStat[i] == true){
-				string[] bits = FloatAchievementStatAmmount[i].Split(splitter);
-				for (int d = 0; d < bits.Length; d++){
-					if(FloatStatsCurValues[i] >= int.Parse(bits[d]))
-						AchievementList.Achievements.UnlockAchievement(FloatStatsCodeNames[i] + "Ach" + (d+1));
-				}
-			}
+			if(FloatAchievementStat[i] == true)
+				UnlockReached(FloatStatsCodeNames[i], FloatStatsCurValues[i], FloatAchievementStatAmmount[i]);
+		}
+	}
+	
+	void UnlockReached(string Stat, float Value, string Ammounts){
+		char[] splitter = {','};
+		string[] bits = Ammounts.Split(splitter);
+		for (int d = 0; d < bits.Length; d++){
+			if(Value >= int.Parse(bits[d]))
+				AchievementList.Achievements.UnlockAchievement(Stat + "Ach" + (d+1));
 		}
 	}
 	
