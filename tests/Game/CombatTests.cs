@@ -55,17 +55,17 @@ public class CombatTests : GameTest
 	[InlineData(false, false, 80)]
 	[InlineData(true, false, 80)]
 	[InlineData(false, true, 100)]
-	public void AShotHurtsWhatItTouchesOnceUnlessItIgnoresItsKind(bool collision, bool ignoreEnemy, float left)
+	public void AShotHurtsWhatItReachesOnceUnlessItIgnoresItsKind(bool collision, bool ignoreEnemy, float left)
 	{
 		Health body = Body();
-		DealsDamage shot = Make<DealsDamage>("Shot", d => (d.Damage, d.collisionDamage, d.IgnoreEnemy) = (40, collision, ignoreEnemy), new GameObject("Shot", typeof(SphereCollider)));
-		for (int i = 0; i < 2; i++)
-		{
-			if (collision)
-				Physics.ReportCollision(shot.GetComponent<Collider>(), body.GetComponent<Collider>());
-			else
-				Physics.ReportTrigger(shot.GetComponent<Collider>(), body.GetComponent<Collider>());
-		}
+		GameObject bullet = new GameObject("Shot", typeof(SphereCollider), typeof(Rigidbody));
+		bullet.GetComponent<Collider>().isTrigger = !collision;
+		bullet.transform.position = new Vector3(-3, 0, 0);
+		Make<DealsDamage>(null, d => (d.Damage, d.collisionDamage, d.IgnoreEnemy) = (40, collision, ignoreEnemy), bullet);
+		Frames(5);
+		Assert.Equal(100, body.CurHealth);
+		bullet.transform.position = new Vector3(-0.8f, 0, 0);
+		Frames(10);
 		Assert.Equal(left, body.CurHealth);
 	}
 
@@ -73,11 +73,12 @@ public class CombatTests : GameTest
 	public void ARepeatingDamagerHurtsEachTickWhileTheBodyStaysInside()
 	{
 		Health body = Body();
+		body.gameObject.AddComponent<Rigidbody>();
 		DealsDamage fire = Make<DealsDamage>("Fire", d => (d.Damage, d.AttackTypeStyle, d.DamageRepeatDelay, d.DamageRepeatTime) = (20, DealsDamage.AttackTypesStyle.Repeat, 0.5f, 1), new GameObject("Fire", typeof(SphereCollider)));
-		Physics.ReportTrigger(fire.GetComponent<Collider>(), body.GetComponent<Collider>());
+		fire.GetComponent<Collider>().isTrigger = true;
 		Frames(100);
 		Assert.Equal(80, body.CurHealth);
-		Physics.ReportTrigger(fire.GetComponent<Collider>(), body.GetComponent<Collider>(), "Exit");
+		body.transform.position = new Vector3(3, 0, 0);
 		Frames(120);
 		Assert.Equal(80, body.CurHealth);
 	}

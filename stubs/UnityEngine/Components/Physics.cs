@@ -1,6 +1,7 @@
-// Stand-in for the Unity engine (physics): rigidbodies and colliders hold their values; raycasts and overlap tests run against simple collider shapes (sphere, or a world box from position, center and scale); contacts reach scripts when the host or a test reports them.
+// Stand-in for the Unity engine (physics): rigidbodies and colliders hold their values; raycasts, overlap tests and contacts run against simple collider shapes (sphere, or a world box from position, center and scale). Each physics step of the frame loop finds the touching pairs (see Physics.Step); the host or a test may also report a contact by hand.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -32,6 +33,7 @@ namespace UnityEngine
 		internal static Vector3 Abs(Vector3 v) => new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z));
 		internal virtual Bounds Box => new Bounds(transform.position, Abs(transform.lossyScale));
 		internal virtual Vector3 Closest(Vector3 p) => Box.ClosestPoint(p);
+		internal virtual bool Touches(Collider other) => other is SphereCollider ? other.Touches(this) : Box.Intersects(other.Box);
 		internal virtual bool Cast(Ray r, out float t, out Vector3 n)
 		{
 			Bounds b = Box; Vector3 mn = b.min, mx = b.max, o = r.origin, d = r.direction;
@@ -65,6 +67,7 @@ namespace UnityEngine
 		float R { get { var s = Abs(transform.lossyScale); return radius * Math.Max(s.x, Math.Max(s.y, s.z)); } }
 		internal override Bounds Box => new Bounds(C, Vector3.one * (2 * R));
 		internal override Vector3 Closest(Vector3 p) { var d = p - C; return d.magnitude <= R ? p : C + d.normalized * R; }
+		internal override bool Touches(Collider other) => (other.Closest(C) - C).sqrMagnitude <= R * R;
 		internal override bool Cast(Ray r, out float t, out Vector3 n)
 		{
 			var oc = r.origin - C; float b = Vector3.Dot(oc, r.direction), c = oc.sqrMagnitude - R * R, disc = b * b - c;
@@ -144,6 +147,36 @@ namespace UnityEngine
 			foreach (var c in Live(layerMask))
 				if ((c.Closest(position) - position).sqrMagnitude <= radius * radius) list.Add(c);
 			return list.ToArray();
+		}
+
+		// The contact pass of each physics step: enabled colliders of active objects that overlap, where at least one of the two belongs to
+		// a Rigidbody (on its object or a parent) or is a CharacterController, touch; colliders of one object or one body never do. A pair
+		// gets OnTriggerEnter/Stay/Exit (with the other collider) on both objects' scripts when either collider is a trigger, else
+		// OnCollisionEnter/Stay/Exit (with a Collision). A pair that stops overlapping, or whose collider is disabled or gone, exits.
+		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+		internal static void Reset() => touching.Clear();
+		static Component Body(Collider c) => c is CharacterController ? c : c.GetComponentInParent<Rigidbody>();
+		internal static void Step()
+		{
+			var all = Live(AllLayers).ToArray();
+			var bodies = all.Select(Body).ToArray();
+			var now = new HashSet<(Collider, Collider)>();
+			for (int i = 0; i < all.Length; i++)
+				if (bodies[i] != null)
+					for (int j = 0; j < all.Length; j++)
+					{
+						if (j == i || (bodies[j] != null && j < i) || all[j].gameObject == all[i].gameObject || bodies[j] == bodies[i] || !all[i].Touches(all[j])) continue;
+						now.Add(all[i].GetInstanceID() < all[j].GetInstanceID() ? (all[i], all[j]) : (all[j], all[i]));
+					}
+			var before = touching;
+			touching = now;
+			foreach (var (a, b) in now) Report(a, b, before.Contains((a, b)) ? "Stay" : "Enter");
+			foreach (var (a, b) in before) if (!now.Contains((a, b))) Report(a, b, "Exit");
+		}
+		static void Report(Collider a, Collider b, string phase)
+		{
+			if (a.isTrigger || b.isTrigger) ReportTrigger(a, b, phase);
+			else ReportCollision(a, b, phase);
 		}
 
 		// Host/test entry points: a contact between two colliders, phase "Enter", "Stay" or "Exit".

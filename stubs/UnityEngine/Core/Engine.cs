@@ -44,6 +44,7 @@ namespace UnityEngine
 				fixedAccumulator -= Time.fixedDeltaTime;
 				Time.inFixed = true;
 				Broadcast(b => b.started, b => Invoke(b, "FixedUpdate", null, false));
+				Physics.Step();
 				Time.inFixed = false;
 				ResumeCoroutines(FixedPhase);
 			}
@@ -66,7 +67,7 @@ namespace UnityEngine
 			foreach (var g in objects) { g.destroyed = true; foreach (var c in g.components) c.destroyed = true; }
 			objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear();
 			pendingScene = null; pendingLoad = null; QuitRequested = false; fixedAccumulator = 0;
-			Time.Reset(); Input.Reset(); GUI.Reset(); Resources.Reset();
+			Time.Reset(); Input.Reset(); GUI.Reset(); Resources.Reset(); Physics.Reset();
 			Application.isLoadingLevel = false; Application.loadedLevel = 0; Application.loadedLevelName = SceneNames.FirstOrDefault() ?? "";
 		}
 
