@@ -253,6 +253,7 @@ public static partial class Scenes
 		setup.MyHealWeaponOptions = new[] { default(MainCharacterSetupEquipment.HealOptions) };
 		foreach (string id in new[] { "10100", "20100", "20100_Sh", "30100" })
 			Resources.Register("EquipmentMaterials/" + id, new Material(Shader.Find("Standard")) { name = id });
+		ShootingStates(go.GetComponent<Animator>());
 		PlayerScript player = go.GetComponent<PlayerScript>();
 		player.LeftWeapon = Child(go, "LeftWeapon", typeof(F3DFXController));
 		player.RightWeapon = Child(go, "RightWeapon", typeof(F3DFXController));

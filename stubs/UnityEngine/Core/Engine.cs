@@ -51,6 +51,7 @@ namespace UnityEngine
 			Broadcast(b => b.started, b => Invoke(b, "Update", null, false));
 			ResumeCoroutines(UpdatePhase);
 			RunInvokes();
+			Animator.StepAll();
 			Broadcast(b => b.started, b => Invoke(b, "LateUpdate", null, false));
 			GUI.BeginFrame();
 			BeforeGUI?.Invoke();
