@@ -1,4 +1,4 @@
-// The dungeon of a mission: the parts its generator loads from its Resources folders, as plain sections: an entrance with the player's spawn, a corridor, two rooms, a dead end and an exit; each has its bounds, a start waypoint and a joint at its far end (waypoint as child 0) where the next part attaches.
+// The dungeon of a mission: the parts its generator loads from its Resources folders, as plain sections: an entrance with the player's spawn, a corridor, two rooms, a dead end, an exit and an endless mission's exit; each has its bounds, a start waypoint and a joint at its far end (waypoint as child 0) where the next part attaches.
 using UnityEngine;
 
 public static partial class Scenes
@@ -21,6 +21,7 @@ public static partial class Scenes
 		Part("Rooms", "RoomB", 20, true);
 		Part("DeadEnds", "DeadEnd", 5, false);
 		Part("Exits", "Exit", 20, false);
+		Part("EndlessExits", "EndlessExit", 20, false);
 	}
 
 	static void Part(string folder, string name, float length, bool joint)
