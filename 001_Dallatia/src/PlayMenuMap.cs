@@ -368,6 +368,8 @@ public class PlayMenuMap : MonoBehaviour
         {
             Areas.transform.GetChild(i).gameObject.SetActive(false);
         }
+        SocketManagerV2.ZENRELORSockets.socket.On("guild coop", JoinGuildCoop);
+        SocketManagerV2.ZENRELORSockets.socket.On("end coop", LeftGuildCoop);
         CheckRooms();
     }
 
