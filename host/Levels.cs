@@ -105,8 +105,6 @@ public static partial class Scenes
 		ui.Guild = Child(canvas, "Guild", typeof(GuildManager)).GetComponent<GuildManager>();
 		ui.Guild.gameObject.SetActive(false);
 		ui.MyChat = ui.ChatWin.AddComponent<ChatController>();
-		PlayMenuMap map = ui.PlayMenu.AddComponent<PlayMenuMap>();
-		map.SoloGameBut = Press(ui.PlayMenu, "SoloGameBut", "SOLO GAME", () => map.SendMessage("JoinSoloGamev2"));
 		string[] menu = { "PLAY", "PROFILE", "CRAFT", "SKILLS", "GUILD", "LEADERBOARDS", "OPTIONS", "STATS", "FRIENDS", "QUIT" };
 		int[] ids = { 12, 2, 6, 9, 10, 11, 5, 7, 14, 15 };
 		for (int i = 0; i < menu.Length; i++)
@@ -114,6 +112,7 @@ public static partial class Scenes
 			int id = ids[i];
 			Press(ui.MainMenu, menu[i], menu[i], () => ui.SwitchMenu(id));
 		}
+		LobbyPlayMap(ui);
 		Press(ui.Banner, "BACK", "BACK", () => ui.SwitchMenu(1));
 		GameOptionsSetup options = ui.Options.AddComponent<GameOptionsSetup>();
 		options.QualityNames = Enum.GetNames(typeof(QualityLevel));

@@ -1,116 +1,142 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The play menu (PlayMenuMap): games started as Photon rooms with the chosen mode, the mission level after joining, the guild areas the server's map list gives.
+// The play map of the start program's lobby (PlayMenuMap on the menu canvas): PLAY asks for the areas, games start as Photon rooms with the chosen mode and difficulty, the rooms list as rows, the guild areas the server's map list gives.
 [Collection("Launchie")]
-public class PlayMenuTests : SocialTest
+public class PlayMenuTests : GameTest
 {
-	private readonly PlayMenuMap map;
-	private readonly Loading loading;
+	private readonly List<string> errors = new List<string>();
 
 	public PlayMenuTests()
 	{
-		Link();
-		loading = Wired<Loading>("Loading");
-		Make<Leaderboards>("Leaderboards");
-		Menu(u => { u.gameObject.AddComponent<AudioSource>(); u.Guild = Wired<GuildManager>("Guild", g => g.enabled = false); });
-		map = Wired<PlayMenuMap>("PlayMenu", m =>
-		{
-			m.Areas = new GameObject("Areas");
-			GameObject area = Child<Image>(m.Areas, "Area0").gameObject;
-			foreach (string part in new[] { "Image", "IconGuild" })
-				Child<Image>(area, part);
-			Child<Text>(area, "Time");
-			GameObject diff = Child<Transform>(area, "Diff").gameObject;
-			for (int i = 1; i <= 5; i++)
-				Child<Image>(diff, "Difficulty" + i);
-			m.Difficulties = Enumerable.Range(0, 3).Select(i => Child<Toggle>(m.gameObject, "Difficulty" + i)).ToArray();
-			m.DifficultyNames = new[] { "Easy", "Normal", "Hard", "Insane", "Legendary" };
-		});
-		map.Difficulties[2].gameObject.SetActive(false);
-		Frames(1);
+		Lobby();
+		Engine.Logged += Log;
 	}
 
-	private ExitGames.Client.Photon.Hashtable Room => PhotonNetwork.room.customProperties;
-
-	[Fact]
-	public void ASoloGameIsAHiddenOnePlayerRoomThatStartsTheMission()
+	public override void Dispose()
 	{
-		PhotonNetwork.offlineMode = true;
-		map.EndlessMode.isOn = true;
-		map.SendMessage("JoinSoloGamev2");
-		Assert.Equal((false, 1), (PhotonNetwork.room.visible, PhotonNetwork.room.maxPlayers));
-		Assert.Equal(("5", "0", "2", "5", "Ann"), (Room["GameType"], Room["Event"], Room["Diff"], Room["OwnerLvl"], Room["Owner"]));
-		Frames(1);
-		Assert.Equal(3, Application.loadedLevel);
-		Assert.True(loading.LoadingPanel.activeSelf);
+		Engine.Logged -= Log;
+		base.Dispose();
 	}
 
-	[Theory]
-	[InlineData(false, false, "1", "0", 4)]
-	[InlineData(true, false, "1", "8", 4)]
-	[InlineData(false, true, "2", "-1", 8)]
-	public void ACoopGameRoomFollowsTheChosenMode(bool defense, bool pvp, string type, string ev, int players)
+	private void Log(string text, LogType type)
 	{
-		PhotonNetwork.offlineMode = true;
-		(map.DefenseMode.isOn, map.PVPMode.isOn) = (defense, pvp);
-		map.SendMessage("JoinCoopGamev2");
-		Assert.Equal((type, ev, players, true), (Room["GameType"], Room["Event"], PhotonNetwork.room.maxPlayers, PhotonNetwork.room.visible));
+		if (type == LogType.Error)
+			errors.Add(text);
 	}
 
-	[Theory]
-	[InlineData(1, 2)]
-	[InlineData(3, 8)]
-	public void APvpGameHoldsThePlayersOfItsMode(int mode, int players)
-	{
-		PhotonNetwork.offlineMode = true;
-		map.CreatePvpGame(mode);
-		Assert.Equal(("2", mode, players), (Room["GameType"], Room["Diff"], PhotonNetwork.room.maxPlayers));
-	}
+	private static ExitGames.Client.Photon.Hashtable Room => PhotonNetwork.room?.customProperties;
 
-	[Fact]
-	public void AFailedJoinGoesBackToTheLobby()
+	private static void Click(string label)
 	{
-		PhotonNetwork.ConnectUsingSettings("v");
+		UnityEngine.EventSystems.EventSystem.Click(Scenes.Find(label));
 		Frames(2);
-		PhotonNetwork.JoinRoom("Keep");
-		Frames(2);
-		Assert.Equal(2, Application.loadedLevel);
-		Assert.False(loading.LoadingPanel.activeSelf);
 	}
 
-	private void Keep(string owner)
+	private static string Shown(string name) => GameObject.Find(name).GetComponent<Text>().text;
+
+	// PLAY, the player's refresh (with a guild when given) and the map list with the guild area Keep, which is then chosen.
+	private void Keep(string owner, string guild = "null", string role = "Member", string locked = "null")
 	{
-		string area = "{\"dungeon_name\":\"Keep\",\"dungeon_type\":\"GuildHall\",\"dungeon_lockstate\":\"false\",\"dungeon_endlocktime\":\"null\",\"dungeon_difficulty\":\"2\",\"dungeon_eventid\":\"0\",\"dungeon_improvements\":[\"100\",\"200\",\"300\",\"400\"],\"dungeon_bonuses\":\"ATT10,DEF5\",\"master_guildname\":\"" + owner + "\",\"dungeon_wintime\":\"600\"}";
+		Click("PLAY");
+		Reply("RefreshPlayer", "[{\"user_guildrole\":\"" + role + "\",\"guild_points\":\"0\",\"guild_name\":\"" + guild + "\",\"guild_icon\":\"owl\",\"guild_crystals\":\"250\",\"guild_mmembers\":\"10\",\"user_experience\":\"120\",\"user_level\":\"5\",\"user_seasonthesis\":\"1\",\"user_alltimethesis\":\"1\",\"xp_to_next_level\":\"1000\"}]");
+		Frames(2);
+		Assert.Equal("[\"GetMaps\"]", Requests().Last());
+		string area = "{\"dungeon_name\":\"Keep\",\"dungeon_type\":\"GuildHall\",\"dungeon_lockstate\":\"" + (locked != "null").ToString().ToLower() + "\",\"dungeon_endlocktime\":\"" + locked + "\",\"dungeon_difficulty\":\"2\",\"dungeon_eventid\":\"0\",\"dungeon_improvements\":[\"100\",\"200\",\"300\",\"400\"],\"dungeon_bonuses\":\"ATT10,DEF5\",\"master_guildname\":\"" + owner + "\",\"dungeon_wintime\":\"600\"}";
 		Reply("GetMaps", "[" + area + ",{\"dungeon_name\":\"Cave\",\"dungeon_type\":\"Dungeon\",\"dungeon_difficulty\":\"1\",\"dungeon_eventid\":\"0\",\"dungeon_improvements\":[\"0\"]}]");
-		map.SelectArea(0);
+		Click("Keep");
 	}
 
 	[Fact]
-	public void AGuildAreaFromTheServerShowsItsOwnerDifficultyAndRewards()
+	public void PlayAsksForTheAreasAndACoopGameInTheChosenDifficultyIsAListedRoom()
 	{
 		Keep("Bats");
-		Assert.Equal("Keep", map.Areas.transform.GetChild(0).FindChild("Time").GetComponent<Text>().text);
-		Assert.Equal(new[] { "Keep" }, map.AreasNames);
-		Assert.Equal(("Bats", "Normal", "+10% Damage,+5% Defense", "Random"), (map.OwnerText.text, map.DifficultyText.text, map.RewardsText.text, map.MainMissionText.text));
-		Assert.True(map.GuildCoopBut.gameObject.activeSelf);
-		Assert.False(map.GuildCoopBut.interactable);
+		Click("HARD");
+		Click("CO-OP GAME");
+		Assert.Equal(("1", "0", "3", 4), (Room["GameType"], Room["Event"], Room["Diff"], PhotonNetwork.room.maxPlayers));
+		Assert.Equal(new[] { PhotonNetwork.room.name }, PhotonNetwork.GetRoomList().Select(r => r.name));
+		Frames(2);
+		Assert.Equal(3, Application.loadedLevel);
+	}
+
+	[Theory]
+	[InlineData("DEFENSE", "SOLO GAME", null, null, 0, false)]
+	[InlineData("DEFENSE", "CO-OP GAME", "1", "8", 4, true)]
+	[InlineData("PVP", "2 VS 2", "2", "-1", 4, true)]
+	[InlineData("ENDLESS", "CO-OP GAME", "5", "0", 4, true)]
+	public void AGameRoomFollowsTheChosenMode(string mode, string game, string type, string ev, int players, bool listed)
+	{
+		Click(mode);
+		Click(game);
+		Assert.Equal((type, ev, players, listed), ((string)Room?["GameType"], (string)Room?["Event"], PhotonNetwork.room?.maxPlayers ?? 0, PhotonNetwork.GetRoomList().Length == 1));
+	}
+
+	[Fact]
+	public void AnEndlessSoloGameBuildsTheEndlessDungeonAndSpawnsThePlayer()
+	{
+		Click("ENDLESS");
+		Click("SOLO GAME");
+		Assert.Equal(("5", 1, false), (Room["GameType"], PhotonNetwork.room.maxPlayers, PhotonNetwork.room.visible));
+		Frames(600);
+		Assert.Equal(3, Application.loadedLevel);
+		Assert.True(DungeonStats.DunStats.LevelReady && PlayerScript.LocalPlayerScript);
+		Assert.Equal(new[] { "EndlessExit" }, DungeonStats.DunStats.EndingsEndless.Select(p => p.name));
+	}
+
+	// The player back in the lobby while the co-op room is up sees its row; once the room is gone its JOIN fails with Photon's message and the loading stops.
+	[Fact]
+	public void ARoomListsAsARowWhoseJoinFailsOnceTheRoomIsGone()
+	{
+		Click("CO-OP GAME");
+		Frames(5);
+		Application.LoadLevel(2);
+		Frames(5);
+		MissionRoom row = GameObject.Find("RoomsContainer").GetComponentInChildren<MissionRoom>();
+		Assert.Equal(("MISSION", "1/4", "Easy", "Ann"), (row.Mode.text, row.Members.text, row.Difficulty.text, row.Owner.text));
+		Assert.Equal("1 AVAILABLE ROOMS", Shown("RoomsCounterText"));
+		PhotonNetwork.LeaveRoom();
+		Frames(2);
+		Click("JOIN");
+		Assert.Contains("Didn't join room because Game does not exist", errors);
+		Assert.False(Loading.LoadingScreen.LoadingPanel.activeSelf);
+	}
+
+	[Fact]
+	public void AnotherGuildsLockedAreaShowsItsOwnerRewardsAndTimeLeft()
+	{
+		Keep("Bats", locked: DateTime.Now.AddHours(2).AddSeconds(30).ToString("yyyy-MM-dd HH:mm:ss"));
+		Assert.Equal("Keep", GameObject.Find("Area0").transform.Find("Time").GetComponent<Text>().text);
+		Assert.False(GameObject.Find("Area1"));
+		PlayMenuMap map = UI_NEW_CONTROLLER.MyUI.GetComponent<PlayMenuMap>();
+		Assert.Equal(("Keep", "Bats", "+10% Damage,+5% Defense", "Random"), (map.AreaNameText.text, Shown("OwnerText"), Shown("RewardsText"), map.MainMissionText.text));
+		Assert.StartsWith("2:0:", Shown("TimeLeftText"));
+		Assert.False(Scenes.Find("UpdateGuildAreaBtn"));
+		Assert.False(GameObject.Find("GuildCoopBut").GetComponent<Button>().interactable);
 	}
 
 	[Fact]
 	public void TheOwningGuildsLeaderUpgradesTheAreaWithGuildCrystals()
 	{
-		(player.chara.GuildName, player.chara.GuildRole, player.chara.GuildCrystals) = ("Owls", "Leader", 250);
-		Keep("Owls");
-		Assert.True(map.UpdateGuildAreaBtn.gameObject.activeSelf);
-		map.SendMessage("EnableUpdate");
-		Assert.Equal("COST:250/200", map.UpdateAreaCost.text);
-		Assert.True(map.SubmitUpdateGuildAreaBtn.interactable);
-		map.SendMessage("UpdateArea");
+		Keep("Owls", "Owls", "Leader");
+		Click("UPGRADE AREA");
+		Assert.Equal("COST:250/200", Shown("UpdateAreaCost"));
+		Click("SUBMIT UPGRADE");
 		Frames(2);
-		Assert.Equal("[\"ImproveMap\",\"p1\",\"pw\",\"Keep\"]", Requests().Last());
-		Assert.Equal(3, map.AreasDifficulty[0]);
+		Assert.Equal("[\"ImproveMap\",\"76561197960265729\",\"1234\",\"Keep\"]", Requests().Last());
+		Assert.True(UI_NEW_CONTROLLER.MyUI.PlayMenu.activeSelf);
+	}
+
+	// The server's answer to "guild coop" opens the guild's siege room on the chosen area.
+	[Fact]
+	public void AReadyGuildCoopOpensTheGuildsRoomOnTheArea()
+	{
+		Keep("Bats", "Owls");
+		socket.Deliver("guild coop", "[\"Ready\",[{\"dungeon_difficulty\":\"2\"}]]");
+		Frames(2);
+		Assert.Equal(("Keep", 4, "Owls", "2", "Bats", "600"), (PhotonNetwork.room.name, Room["GameType"], Room["GuildName"], Room["Diff"], Room["MasterGuildName"], Room["Time"]));
 	}
 }
