@@ -236,6 +236,7 @@ public static partial class Scenes
 		go.tag = "Player";
 		foreach (Type t in new[] { typeof(Animator), typeof(PhotonView), typeof(Health), typeof(WeaponAura), typeof(BuffSkills), typeof(MainCharacterSetupEquipment), typeof(PlayerScript) })
 			go.AddComponent(t);
+		go.AddComponent<CharacterController>().gameObject.AddComponent<PlayerMovement>();
 		MainCharacterSetupEquipment setup = go.GetComponent<MainCharacterSetupEquipment>();
 		setup.HeadID = new[] { "101" };
 		setup.ArmorID = new[] { "201" };
@@ -296,7 +297,7 @@ public static partial class Scenes
 		lesson.TheUI = Hud(Child(canvas, "PlayerUI", typeof(PlayerUI)));
 		lesson.TutorialStepsDescription.AddRange(new[] { "Walk", "Aim", "Shoot", "Dash", "Special", "Item", "Kill", "Pick up", "Done" });
 		// The lesson's own camera rig: the dungeon creator switches the holder's camera off when it starts.
-		Child(Root("Camera Rig"), "Main Camera", typeof(Camera), typeof(AudioListener), typeof(ClearSight)).tag = "MainCamera";
+		Child(Root("Camera Rig", typeof(CameraFollow)), "Main Camera", typeof(Camera), typeof(AudioListener), typeof(ClearSight)).tag = "MainCamera";
 	}
 
 	// What every played level holds: event system, camera rig, lights, waypoints, spells, the events controller and its texts.
@@ -319,7 +320,7 @@ public static partial class Scenes
 		}
 
 		Root("EventSystem", typeof(EventSystem));
-		Child(Root("Main Camera Holder"), "Main Camera", typeof(Camera), typeof(AudioListener), typeof(ClearSight), typeof(BlurControl)).tag = "MainCamera";
+		Child(Root("Main Camera Holder", typeof(CameraFollow)), "Main Camera", typeof(Camera), typeof(AudioListener), typeof(ClearSight), typeof(BlurControl)).tag = "MainCamera";
 		_DungeonLightController lights = Root("_LightControllers", typeof(_DungeonLightController)).GetComponent<_DungeonLightController>();
 		lights.EnvSelection = new[] { (_DungeonLightController.Setup)Fill(new _DungeonLightController.Setup()) };
 		Root("WaypointPathfinder", typeof(WaypointPathfinder));

@@ -20,7 +20,15 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
 		public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
 		public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
-		public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var v) ? v : 0f;
+		// As the default input settings: the keys of "Horizontal" and "Vertical" give -1, 0 or 1; a set axis (a stick) counts when it is pushed further.
+		public static float GetAxis(string axisName)
+		{
+			float v = axes.TryGetValue(axisName, out var set) ? set : 0f, keys = 0;
+			if (axisName == "Horizontal") keys = Keys(KeyCode.D, KeyCode.RightArrow) - Keys(KeyCode.A, KeyCode.LeftArrow);
+			else if (axisName == "Vertical") keys = Keys(KeyCode.W, KeyCode.UpArrow) - Keys(KeyCode.S, KeyCode.DownArrow);
+			return System.Math.Abs(keys) > System.Math.Abs(v) ? keys : v;
+		}
+		static float Keys(KeyCode key, KeyCode alternative) => GetKey(key) || GetKey(alternative) ? 1 : 0;
 		public static float GetAxisRaw(string axisName) { float v = GetAxis(axisName); return v > 0 ? 1 : v < 0 ? -1 : 0; }
 		public static string[] GetJoystickNames() => (string[])joysticks.Clone();
 
