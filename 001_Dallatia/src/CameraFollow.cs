@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class CameraFollow : MonoBehaviour {
 
-	public GameObject Target;
+	private GameObject Target;
 	private Vector3 Offset;
 
 	void Awake ()

@@ -1817,6 +1817,23 @@ public class DungeonStats : Photon.MonoBehaviour {
 
     int GenerateTries;
     public bool LevelMade;
+    /// <summary>
+    /// A spectator (PlayerPrefs SpectatorMode 1) gets no character: once the level is ready the
+    /// main camera comes on and its SpectatorMode follows the players.
+    /// </summary>
+    IEnumerator Spectator()
+    {
+        do
+        {
+            yield return new WaitForSeconds(0.001f);
+        } while (!LevelReady);
+        MainCamera.SetActive(true);
+        MainCamera.transform.GetChild(0).GetComponent<Camera>().enabled = true;
+        MainCamera.AddComponent<SpectatorMode>();
+        SelectionRoom.GetComponent<SelectChar>().SelectionCamera.gameObject.SetActive(false);
+        Loading.LoadingScreen.StopLoading();
+    }
+
     IEnumerator CharacterSpawn(string PlayerName)
     {
         int SelExitEventId = 0;

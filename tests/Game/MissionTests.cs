@@ -12,9 +12,10 @@ public class MissionTests : GameTest
 		base.Dispose();
 	}
 
-	private void Mission()
+	private void Mission(int spectator = 0)
 	{
 		Lobby();
+		PlayerPrefs.SetInt("SpectatorMode", spectator);
 		Scenes.Find("SOLO GAME").GetComponent<Button>().Press();
 		Frames(600);
 		Assert.Equal(3, Application.loadedLevel);
@@ -31,8 +32,27 @@ public class MissionTests : GameTest
 
 		Input.SetKey(KeyCode.W, true);
 		Frames(60);
-		Input.SetKey(KeyCode.W, false);
 		Assert.True(player.transform.position.z - start.z > 1, "moved " + (player.transform.position - start));
 		Assert.Equal(player.transform.position, rig.position);
+		// LeftShift while walking dashes, as the tutorial's dash step asks.
+		Input.SetKey(KeyCode.LeftShift, true);
+		Frames(1);
+		Input.SetKey(KeyCode.LeftShift, false);
+		Input.SetKey(KeyCode.W, false);
+		Assert.True(PlayerScript.LocalPlayerScript.Dashed);
+	}
+
+	[Fact]
+	public void ASpectatorGetsNoCharacterAndTheCameraRigFollowsAPlayer()
+	{
+		Mission(1);
+		Assert.Empty(GameObject.FindGameObjectsWithTag("Player"));
+		Transform rig = GameObject.Find("Main Camera Holder").transform;
+		Assert.True(rig.GetChild(0).GetComponent<Camera>().enabled);
+
+		// Another player's character, as the network brings it.
+		GameObject other = PhotonNetwork.Instantiate("MainCharacter", new Vector3(4, 0, 7), Quaternion.identity, 0);
+		Frames(70);
+		Assert.Equal(other.transform.position, rig.position);
 	}
 }
