@@ -286,6 +286,7 @@ public static partial class Scenes
 		Root("EventCamera", typeof(Camera), typeof(EventCameraController));
 		Hud(Child(canvas, "PlayerUI", typeof(PlayerUI)));
 		Dungeon();
+		Rescues();
 	}
 
 	// The tutorial: the lesson script with the player prefab it spawns, its spawn place and HUD, in the world every played level has.

@@ -24,5 +24,12 @@ public class PlayerActionItem : MonoBehaviour {
 		if (!CheckingDistance)
 			return;
 		PlayersIn.RemoveAll (p => p == null || Vector3.Distance (p.transform.position, transform.position) > ActionDistance);
+		// A player in range who presses action frees the item (EventPickup).
+		for (int i = 0; i < PlayersIn.Count; i++) {
+			if (PlayersIn [i].GetComponent<PlayerScript> () && PlayersIn [i].GetComponent<PlayerScript> ().PressAction ()) {
+				SendMessage ("FreeHim", SendMessageOptions.DontRequireReceiver);
+				break;
+			}
+		}
 	}
 }

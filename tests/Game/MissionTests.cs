@@ -12,11 +12,16 @@ public class MissionTests : GameTest
 		base.Dispose();
 	}
 
-	private void Mission(int spectator = 0)
+	private void Mission(int spectator = 0, string exitEvent = null)
 	{
 		Lobby();
 		PlayerPrefs.SetInt("SpectatorMode", spectator);
 		Scenes.Find("SOLO GAME").GetComponent<Button>().Press();
+		// The room's mission event, as a lobby area with its event sets it (the solo game picks one at random).
+		while (exitEvent != null && PhotonNetwork.room == null)
+			Frames(1);
+		if (exitEvent != null)
+			PhotonNetwork.room.SetCustomProperties(new ExitGames.Client.Photon.Hashtable { { "Event", exitEvent } });
 		Frames(600);
 		Assert.Equal(3, Application.loadedLevel);
 	}
@@ -54,5 +59,29 @@ public class MissionTests : GameTest
 		GameObject other = PhotonNetwork.Instantiate("MainCharacter", new Vector3(4, 0, 7), Quaternion.identity, 0);
 		Frames(70);
 		Assert.Equal(other.transform.position, rig.position);
+	}
+
+	[Fact]
+	public void PressingFAtARescuedMinerCountsTheEvent()
+	{
+		Mission(exitEvent: "5");
+		GameObject player = PlayerScript.LocalPlayerScript.gameObject;
+		EventPickup[] miners = Object.FindObjectsOfType<EventPickup>();
+		System.Array.Sort(miners, (a, b) => a.transform.position.z.CompareTo(b.transform.position.z));
+		Assert.Equal(2, miners.Length);
+		foreach (EventPickup miner in miners)
+		{
+			Assert.False(EventsController.Events.CompletedExitEventRequirements());
+			Input.SetKey(KeyCode.W, true);
+			for (int i = 0; i < 1000 && miner.transform.position.z - player.transform.position.z > 1; i++)
+				Frames(1);
+			Input.SetKey(KeyCode.W, false);
+			Physics.ReportTrigger(player.GetComponent<Collider>(), miner.GetComponent<Collider>());
+			Input.SetKey(KeyCode.F, true);
+			Frames(1);
+			Input.SetKey(KeyCode.F, false);
+			Frames(1);
+		}
+		Assert.True(EventsController.Events.CompletedExitEventRequirements());
 	}
 }
