@@ -501,14 +501,14 @@ public class CharacterData : MonoBehaviour
                 AudioListener.pause = false;
                 MasterAudio.SetFloat("Master", 0f);
                 MasterAudio.SetFloat("MusicVol", (float)PlayerPrefs.GetFloat("ZENRELOR_MUSICVOLUME"));
-                MasterAudio.SetFloat("SFXVol", (float)PlayerPrefs.GetFloat("ZENRELOR_MUSICVOLUME"));
+                MasterAudio.SetFloat("SFXVol", (float)PlayerPrefs.GetFloat("ZENRELOR_SFXVOLUME"));
             }
             else if (PlayerPrefs.GetString("ZENRELOR_SOUNDMUTE").ToLower() == "false" || PlayerPrefs.GetString("ZENRELOR_SOUNDMUTE").ToLower() == string.Empty)
             {
                 AudioListener.pause = true;
                 MasterAudio.SetFloat("Master", 1f);
                 MasterAudio.SetFloat("MusicVol", (float)PlayerPrefs.GetFloat("ZENRELOR_MUSICVOLUME"));
-                MasterAudio.SetFloat("SFXVol", (float)PlayerPrefs.GetFloat("ZENRELOR_MUSICVOLUME"));
+                MasterAudio.SetFloat("SFXVol", (float)PlayerPrefs.GetFloat("ZENRELOR_SFXVOLUME"));
             }
 
         }

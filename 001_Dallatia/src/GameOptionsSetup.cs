@@ -76,9 +76,8 @@ public class GameOptionsSetup : MonoBehaviour {
         //Set foley and music level ranges and set current value from prefs
         MusicSlider.minValue = -80f;
         MusicSlider.maxValue = 2f;
-        // The SFX slider is filled from the music key, so both sliders start at the same value.
         MusicSlider.value = PlayerPrefs.GetFloat("ZENRELOR_MUSICVOLUME");
-        SfxSlider.value = PlayerPrefs.GetFloat("ZENRELOR_MUSICVOLUME");
+        SfxSlider.value = PlayerPrefs.GetFloat("ZENRELOR_SFXVOLUME");
 
         ISFullScreen.isOn = Screen.fullScreen;
 
@@ -229,9 +228,9 @@ public class GameOptionsSetup : MonoBehaviour {
 
         //Set foley and music level ranges and set current value from prefs
         MasterAudio.SetFloat("MusicVol", PlayerPrefs.GetFloat("ZENRELOR_MUSICVOLUME"));
-        MasterAudio.SetFloat("SFXVol", PlayerPrefs.GetFloat("ZENRELOR_MUSICVOLUME"));
+        MasterAudio.SetFloat("SFXVol", PlayerPrefs.GetFloat("ZENRELOR_SFXVOLUME"));
         MusicSlider.value = PlayerPrefs.GetFloat("ZENRELOR_MUSICVOLUME");
-        SfxSlider.value = PlayerPrefs.GetFloat("ZENRELOR_MUSICVOLUME");
+        SfxSlider.value = PlayerPrefs.GetFloat("ZENRELOR_SFXVOLUME");
 
         for (int i = 0; i < OtherOptions.Count; i++)
         {
@@ -279,8 +278,7 @@ public class GameOptionsSetup : MonoBehaviour {
 
         //Set foley and music level ranges and set current value from prefs
         MasterAudio.SetFloat("MusicVol", PlayerPrefs.GetFloat("ZENRELOR_MUSICVOLUME"));
-        // SFXVol is driven from the music volume key, not ZENRELOR_SFXVOLUME.
-        MasterAudio.SetFloat("SFXVol", PlayerPrefs.GetFloat("ZENRELOR_MUSICVOLUME"));
+        MasterAudio.SetFloat("SFXVol", PlayerPrefs.GetFloat("ZENRELOR_SFXVOLUME"));
 
         //Change Controller options
         if (XBoxController.isOn)
@@ -351,9 +349,9 @@ public class GameOptionsSetup : MonoBehaviour {
                 }
             }
         }
-        // Checks that the label object still exists before overwriting it every frame with the
-        // manager's current resolution.
-        if (ResolutionText)
+        // Shows the manager's current resolution every frame, unless another size is picked and
+        // not yet saved.
+        if (ResolutionText && Resolution == CharacterData.Data.gameObject.GetComponent<ResolutionManager>().CurrentResolution())
         {
             ResolutionText.text = ((int)CharacterData.Data.gameObject.GetComponent<ResolutionManager>().CurrentResolution().x).ToString() + "x"
                 + ((int)CharacterData.Data.gameObject.GetComponent<ResolutionManager>().CurrentResolution().y).ToString();
@@ -378,7 +376,7 @@ public class GameOptionsSetup : MonoBehaviour {
         }
         //Set music level values from prefs
         MusicSlider.value = PlayerPrefs.GetFloat("ZENRELOR_MUSICVOLUME");
-        SfxSlider.value = PlayerPrefs.GetFloat("ZENRELOR_MUSICVOLUME");
+        SfxSlider.value = PlayerPrefs.GetFloat("ZENRELOR_SFXVOLUME");
         if (PlayerPrefs.GetString("ZENRELOR_SOUNDMUTE").ToLower() == "false")
         {
             isMute = false;

@@ -615,7 +615,7 @@ public class SkillManagerV2 : MonoBehaviour
 							{
 								SkillsAddTexts[skillId].text = "+" + Math.Round(PointsAssigned[skillId] * AddsAssigned[skillId] * 100f,0) + "%";
 								
-								CharacterData.Data.AddMod("S18" + AddsAssigned[5],0);
+								CharacterData.Data.AddMod("SK18" + AddsAssigned[5],0);
 							}
 						}
 					}
@@ -693,9 +693,9 @@ public class SkillManagerV2 : MonoBehaviour
 		CharacterData.Data.RemoveMod("SK12" + (PointsAssigned[12] * AddsAssigned[12]));
 		CharacterData.Data.RemoveMod("SK13" + (PointsAssigned[13] * AddsAssigned[13]));
 		CharacterData.Data.RemoveBase("SK14" + (PointsAssigned[14] * AddsAssigned[14]));
-		CharacterData.Data.RemoveBase("SK16" + (PointsAssigned[14] * AddsAssigned[16]));
-		CharacterData.Data.RemoveMod("SK17" + (PointsAssigned[13] * AddsAssigned[17]));
-		CharacterData.Data.RemoveBase("SK18" + (PointsAssigned[14] * AddsAssigned[18]));
+		CharacterData.Data.RemoveMod("SK16" + (PointsAssigned[16] * AddsAssigned[16]));
+		CharacterData.Data.RemoveMod("SK17" + (PointsAssigned[17] * AddsAssigned[17]));
+		CharacterData.Data.RemoveMod("SK18" + (PointsAssigned[18] * AddsAssigned[18]));
 		
 		// Turns off the skill 15 unlock together with the mods.
 		CharacterData.Data.chara.Radar = false;

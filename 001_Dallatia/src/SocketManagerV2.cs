@@ -628,20 +628,15 @@ public partial class SocketManagerV2 : MonoBehaviour
 
     public void UpdateProfile(string collumn, string newValue, string ProfileId)
     {
-        if (collumn == "profile_name")
-            return;
-        else
-        {
-            arr = new JSONObject(JSONObject.Type.ARRAY);
-            arr.Add("UpdateProfile");
-            arr.Add(ProfileId);
-            arr.Add(CharacterData.Data.chara.Player_Name);
-            arr.Add(CharacterData.Data.chara.Player_Password);
-            arr.Add(collumn);
-            arr.Add(newValue);
+        arr = new JSONObject(JSONObject.Type.ARRAY);
+        arr.Add("UpdateProfile");
+        arr.Add(ProfileId);
+        arr.Add(CharacterData.Data.chara.Player_Name);
+        arr.Add(CharacterData.Data.chara.Player_Password);
+        arr.Add(collumn);
+        arr.Add(newValue);
 
-            AddJsonToSend(arr);
-        }
+        AddJsonToSend(arr);
     }
 
     public void DeleteItem(string ItemId)

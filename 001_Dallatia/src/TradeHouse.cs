@@ -117,7 +117,7 @@ public class TradeHouse : MonoBehaviour {
             count = 1;
         }
         if (SelectedType == "miniguns" || SelectedType == "missile_launchers") {
-            StatsText[0].text = "Base Power : " + ItemDefence[i];
+            StatsText[0].text = "Base Power : " + ItemAttack[i];
             string FireRate = ItemFirerate[i];
             StatsText[1].text = "Fire Rate : " + FireRate;
             count = 2;
@@ -131,22 +131,22 @@ public class TradeHouse : MonoBehaviour {
 
 
         //Si stats es diferente de 0, toma los primeros 3 caracteres y luego el resto
-        if (ItemTotalStats[i].Length > 3 && int.Parse(ItemTotalStats[i]) > 0) {
+        if (int.Parse(ItemTotalStats[i]) > 0 && ItemExtraStat1[i].Length > 3) {
             // The first three characters are the stat code and the rest is the value, e.g. "ATT12"
             // gives "Damage :+12".
             StatsText[count].text = AttributeChange(ItemExtraStat1[i].Substring(0, 3)) + " :+" + ItemExtraStat1[i].Substring(3);
             count++;
         }
         // Each higher threshold adds one more extra stat, up to four.
-        if (ItemTotalStats[i].Length > 3 && int.Parse(ItemTotalStats[i]) > 1) {            
+        if (int.Parse(ItemTotalStats[i]) > 1 && ItemExtraStat2[i].Length > 3) {            
             StatsText[count].text = AttributeChange(ItemExtraStat2[i].Substring(0, 3)) + " :+" + ItemExtraStat2[i].Substring(3);
             count++;
         }
-        if (ItemTotalStats[i].Length > 3 && int.Parse(ItemTotalStats[i]) > 2) {            
+        if (int.Parse(ItemTotalStats[i]) > 2 && ItemExtraStat3[i].Length > 3) {            
             StatsText[count].text = AttributeChange(ItemExtraStat3[i].Substring(0, 3)) + " :+" + ItemExtraStat3[i].Substring(3);
             count++;
         }
-        if (ItemTotalStats[i].Length > 3 && int.Parse(ItemTotalStats[i]) > 3) {            
+        if (int.Parse(ItemTotalStats[i]) > 3 && ItemExtraStat4[i].Length > 3) {            
             StatsText[count].text = AttributeChange(ItemExtraStat4[i].Substring(0, 3)) + " :+" + ItemExtraStat4[i].Substring(3);
             count++;
         }

@@ -15,7 +15,7 @@ public class TradeTests : GameTest
 
 	private const string Listing = "<tradehouse><heads><i icon_name=\"helm\" name=\"Helm\" level=\"3\" base_defence=\"20\" extra_stats_total=\"0000\" extra_stat_1=\"--\" extra_stat_2=\"--\" base_id=\"1001\"/>"
 		+ "<i icon_name=\"visor\" name=\"Visor\" level=\"5\" base_defence=\"30\" extra_stats_total=\"0002\" extra_stat_1=\"DEF12\" extra_stat_2=\"SPE4\" base_id=\"1002\"/></heads>"
-		+ "<miniguns><i icon_name=\"gun\" name=\"Gun\" level=\"1\" base_defence=\"9\" base_firerate=\"0.2\" extra_stats_total=\"0000\" base_id=\"2001\"/></miniguns><bodies>0</bodies></tradehouse>";
+		+ "<miniguns><i icon_name=\"gun\" name=\"Gun\" level=\"1\" base_attack=\"9\" base_firerate=\"0.2\" extra_stats_total=\"0000\" base_id=\"2001\"/></miniguns><bodies>0</bodies></tradehouse>";
 
 	public TradeTests()
 	{
