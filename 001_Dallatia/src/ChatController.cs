@@ -425,6 +425,8 @@ public class ChatController : Photon.MonoBehaviour {
                     MessagesParty.Add(a);
                     a.transform.SetParent(TextHolder.transform, false);
                     a.GetComponent<Text>().text = "<color=lime>" + CharacterData.Data.chara.Player_NickName + " (Party) : </color>" + Text;
+                    Messages.Add(a);
+                    MessagesType.Add("Party");
                     if (MessagesParty.Count > 10) {
                         MessagesParty.RemoveAt(0);
                     }

@@ -209,7 +209,6 @@ public class CollectItem : MonoBehaviour {
 							iTween.MoveTo(this.transform.gameObject, iTween.Hash("position",other.gameObject.transform.position,"speed",speedmove,"onstarttarget",gameObject,"onstart","DestroyThis"));
 						}
 						else{ // Dropped crystals
-						PointSystem.Points.AddCrystals(1,CrystalName);
                         // An unnamed dropped crystal counts toward "CollectCrystals". A named one
                         // counts only toward the objective "Collect" followed by its name.
                         if (CrystalName == System.String.Empty)
@@ -269,7 +268,6 @@ public class CollectItem : MonoBehaviour {
 						iTween.MoveTo(this.transform.gameObject, iTween.Hash("position",other.GetComponent<VehicleScript>().Driver.gameObject.transform.position,"speed",speedmove,"onstarttarget",gameObject,"onstart","DestroyThis"));
 					}
 					else{ // Dropped crystals
-					PointSystem.Points.AddCrystals(1,CrystalName);
                     if (CrystalName == System.String.Empty)
                     {
 						if (EventsController.Events.MySecondaryEvent.ToString() == "CollectCrystals"){

@@ -662,7 +662,7 @@ public class DealsDamage : Photon.MonoBehaviour {
 		}
 	}
 
-		void OnDisalbe(){
+		void OnDisable(){
 			if (IsInvoking("SendDamageRepeat")){
 				CancelInvoke("SendDamageRepeat");}
 			OnIt = new List<GameObject>();

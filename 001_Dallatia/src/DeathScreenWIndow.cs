@@ -254,7 +254,7 @@ public class DeathScreenWIndow : Photon.MonoBehaviour {
 			if(TotalXPGain > 0) {
 				SocketManagerV2.ZENRELORSockets.UpdateStatPlayer("user_experience", TotalXPGain.ToString());
 			}
-			CharacterData.Data.SendMessage("AddGuildExp", GuildExp);
+			CharacterData.Data.SendMessage("AddGuildExp", (int)GuildExp);
 			CharacterData.Data.GetComponent<SocketManagerV2>().UpdateStatPlayer("user_seasonpts", SeasonExp.ToString());
 			if(PointSystem.Points.CurDeaths != 0) {
 				XPMain = 0;
@@ -272,7 +272,7 @@ public class DeathScreenWIndow : Photon.MonoBehaviour {
 					if(Remaining < PointSystem.Points.CrystalsAdded) {
 						for(int i = Remaining; i < PointSystem.Points.CrystalsAdded; i++) {
 							int picked = Random.Range(0, PhotonNetwork.room.playerCount);
-							RPCManager.RPCS.AddRPC(PointSystem.Points.transform.name, PhotonNetwork.playerList[picked], "AddCrystalToPlayer");
+							RPCManager.RPCS.AddRPC(PointSystem.Points.transform.name, PhotonNetwork.playerList[picked], "AddCrystalToPlayer", string.Empty);
 						}
 					}
 				}

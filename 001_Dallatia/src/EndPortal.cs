@@ -36,9 +36,9 @@ public class EndPortal : MonoBehaviour
 
 	private void SendEndToOthersDead()
 	{
-		// Other players end the level here only if their own player is named "Dead" and CurDeaths
+		// Other players end the level here only if their own player is tagged "Dead" and CurDeaths
 		// is zero.
-		if (PlayerScript.LocalPlayerScript != null && PlayerScript.LocalPlayerScript.gameObject.name == "Dead" && PointSystem.Points.CurDeaths == 0 && !SendEnding)
+		if (PlayerScript.LocalPlayerScript != null && PlayerScript.LocalPlayerScript.gameObject.tag == "Dead" && PointSystem.Points.CurDeaths == 0 && !SendEnding)
 		{
 			PhotonServerManager.MyServerManager.SendMessage("EndedLevel");
 			Exit.MyExit.SendMessage("FinishedNet");

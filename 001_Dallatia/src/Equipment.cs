@@ -124,8 +124,8 @@ public class Equipment : Photon.MonoBehaviour {
 		} while (LifeTime > 0);
 		if (AfterDestrObj != null){
 			GameObject clone = PhotonNetwork.Instantiate(AfterDestrObj.name, transform.position, Quaternion.identity, 0);
-			// Player must be set by this point, otherwise Player.name throws.
-			clone.SendMessage("AssignMaster", Player.name, SendMessageOptions.DontRequireReceiver);	
+			// Player must be set by this point, otherwise the clone gets no master.
+			clone.SendMessage("AssignMaster", Player, SendMessageOptions.DontRequireReceiver);	
 		}
 	}
 	

@@ -37,8 +37,8 @@ public class PlaceScript : Photon.MonoBehaviour
 
     void OnTriggerEnter(Collider other)
     {
-        // Floor, Floor2, Playe, _Part and trigger colliders never block placement.
-        if (other.tag != "Floor" && other.tag != "Floor2" && other.tag != "Playe" && other.name != "_Part" && !other.isTrigger)
+        // Floor, Floor2, Player, _Part and trigger colliders never block placement.
+        if (other.tag != "Floor" && other.tag != "Floor2" && other.tag != "Player" && other.name != "_Part" && !other.isTrigger)
         {
             Active = false;
             if (other.gameObject != null)

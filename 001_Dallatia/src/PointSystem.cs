@@ -1164,7 +1164,7 @@ public class PointSystem : Photon.MonoBehaviour
                     for (int j = CrystalsGiven; j < CrystalsAdded; j++)
                     {
                         int RandomChair = Random.Range(0, PhotonNetwork.room.playerCount);
-                        RPCManager.RPCS.AddRPC(transform.name, PhotonNetwork.playerList[RandomChair], "AddCrystalToPlayer");
+                        RPCManager.RPCS.AddRPC(transform.name, PhotonNetwork.playerList[RandomChair], "AddCrystalToPlayer", string.Empty);
                     }
                 }
 
