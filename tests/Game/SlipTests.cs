@@ -5,7 +5,7 @@ using UnityEngine.Audio;
 using UnityEngine.UI;
 using Xunit;
 
-// Slips on the jobs' paths: in the start program's lobby the skill tree's modifiers and their reset, the options window's SFX volume and picked size, a renamed profile; on their components (the scenes don't hold them yet) the trade house's weapon stats, a reused pooled bullet, a dropped crystal, the player's party line and gear placed beside the player.
+// Slips on the jobs' paths: in the start program's lobby the skill tree's modifiers and their reset, the options window's SFX volume and picked size, a renamed profile; on their components (the scenes don't hold them yet) the trade house's weapon stats, a reused pooled bullet, a dropped crystal, the player's party line, gear placed beside the player, the exit portal for a dead player and the droid left by timed gear.
 [Collection("Launchie")]
 public class SlipTests : GameTest
 {
@@ -169,5 +169,35 @@ public class SlipTests : GameTest
 		Assert.True(ghost.IsActive());
 		Physics.ReportTrigger(ghost.GetComponent<Collider>(), new GameObject("Wall", typeof(BoxCollider)).GetComponent<Collider>());
 		Assert.False(ghost.IsActive());
+	}
+
+	[Fact]
+	public void ADeadPlayerEndsTheLevelWhenAnotherPlayerReachesTheExitPortal()
+	{
+		Server();
+		Make<PointSystem>("_PointSystem", null, new GameObject("_PointSystem", typeof(PhotonView)));
+		GameObject hero = new GameObject("Player1") { tag = "Dead" };
+		hero.SetActive(false);
+		PlayerScript.LocalPlayerScript = hero.AddComponent<PlayerScript>();
+		PhotonServerManager.MyServerManager = hero.AddComponent<PhotonServerManager>();
+		Exit.MyExit = hero.AddComponent<Exit>();
+		EndPortal portal = Make<EndPortal>("Portal", null, new GameObject("Portal", typeof(MeshRenderer)));
+		portal.SendMessage("SendEndToOthersDead");
+		Assert.True(portal.SendEnding);
+	}
+
+	[Fact]
+	public void GearThatTimesOutLeavesADroidFollowingItsPlayer()
+	{
+		Server();
+		PhotonNetwork.offlineMode = true;
+		PhotonNetwork.CreateRoom("Room", new RoomOptions { maxPlayers = 1 }, null);
+		GameObject droid = new GameObject("Droid", typeof(PhotonView), typeof(DroidInfos));
+		Resources.Register("Droid", droid);
+		GameObject hero = new GameObject("Hero");
+		Equipment gear = Make<Equipment>(null, e => (e.DestroyAfterTime, e.LifeTime, e.AfterDestrObj) = (true, 0.1f, droid), new GameObject("Gear", typeof(PhotonView)));
+		gear.SendMessage("AssignThePlayer", hero);
+		Frames(60);
+		Assert.Equal(hero, GameObject.Find("Droid(Clone)").GetComponent<DroidInfos>().Master);
 	}
 }
