@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UI): Selectable, Button, Toggle and ToggleGroup, InputField, Slider.
+// Stand-in for the Unity engine (UI): Selectable, Button, Toggle and ToggleGroup, InputField, Slider. A button's and a toggle's events are saved with them, so a clone keeps their persistent calls (aimed at its own objects) and drops the listeners added at run time.
 using System.Collections.Generic;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -27,8 +27,8 @@ namespace UnityEngine.UI
 
 	public class Button : Selectable, IPointerClickHandler
 	{
-		public class ButtonClickedEvent : UnityEvent { }
-		[System.NonSerialized] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+		[System.Serializable] public class ButtonClickedEvent : UnityEvent { }
+		[SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 		public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
 
 		// Host entry: a press of the button; onClick fires only while the button is active and interactable.
@@ -43,8 +43,8 @@ namespace UnityEngine.UI
 
 	public class Toggle : Selectable, IPointerClickHandler
 	{
-		public class ToggleEvent : UnityEvent<bool> { }
-		[System.NonSerialized] ToggleEvent m_OnValueChanged = new ToggleEvent();
+		[System.Serializable] public class ToggleEvent : UnityEvent<bool> { }
+		[SerializeField] ToggleEvent m_OnValueChanged = new ToggleEvent();
 		public ToggleEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
 		[SerializeField] ToggleGroup m_Group;
 		[SerializeField] bool m_IsOn;
