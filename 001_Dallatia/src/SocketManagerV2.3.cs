@@ -3568,10 +3568,20 @@ public partial class SocketManagerV2 : MonoBehaviour {
 		}
 		catch(Exception ex)
 		{
-			// When a handler throws, the exception is only logged and the tail above is skipped.
-			// The request therefore stays at the front of AllJsons and WaitingForAnswer keeps its
-			// value.
+			// When a handler throws, the exception is logged and the shared tail is applied, so
+			// the answered request leaves the queue and the next one is sent.
 			UnityEngine.Debug.Log(ex.ToString());
+
+			tries = 0;
+
+			StopCoroutine("Resend");
+
+			WaitingForAnswer = false;
+
+			if(AllJsons.Count > 0)
+				AllJsons.RemoveAt(0);
+
+			Invoke("SendJsons", .01f);
 		}
 	}
 
