@@ -23,6 +23,7 @@ public static partial class Scenes
 			CharacterData character = data.GetComponent<CharacterData>();
 			character.chara = new CharacterDataClass { GameVersion = Globals.ClientVersion };
 			character.RecipesItemTypeIcons = new List<Sprite> { new Sprite(), new Sprite(), new Sprite(), new Sprite() };
+			character.LevelUpGuildExpsPoints.AddRange(new[] { 1000, 2000, 4000, 7000, 11000, 16000, 22000, 29000, 37000, 46000 });
 			character.RecipeButton = Prefab("host/RecipeButton", go => { Label(go, "Text"); Child(go, "Locked"); }, typeof(Toggle), typeof(CraftButton));
 			GameStats stats = data.GetComponent<GameStats>();
 			stats.StatsCodeNames.AddRange(Stats);
@@ -76,9 +77,6 @@ public static partial class Scenes
 		ui.WorldSeason = Child(canvas, "WorldSeason", typeof(Guild));
 		ui.CurrentSeason = Child(canvas, "CurrentSeason", typeof(Guild));
 		ui.GuildSeason = Child(canvas, "GuildSeason", typeof(Guild));
-		ui.FriendObj = Prefab("host/Friend", go => { Label(go, "Name"); Child(go, "Image", typeof(Image)); }, typeof(Button));
-		ui.ReqFriendObj = Prefab("host/FriendRequest", go => Label(go, "Name"), typeof(FriendRequest));
-		ui.FriendPendingText = Label(Child(canvas, "FriendPending"), "Text");
 
 		CraftManager craft = ui.CraftWindow.AddComponent<CraftManager>();
 		ui.CraftWindow.AddComponent<ToggleGroup>();
@@ -105,6 +103,7 @@ public static partial class Scenes
 		ui.Guild = Child(canvas, "Guild", typeof(GuildManager)).GetComponent<GuildManager>();
 		ui.Guild.gameObject.SetActive(false);
 		ui.MyChat = ui.ChatWin.AddComponent<ChatController>();
+		LobbySocial(canvas, ui);
 		PlayMenuMap map = ui.PlayMenu.AddComponent<PlayMenuMap>();
 		map.SoloGameBut = Press(ui.PlayMenu, "SoloGameBut", "SOLO GAME", () => map.SendMessage("JoinSoloGamev2"));
 		string[] menu = { "PLAY", "PROFILE", "CRAFT", "SKILLS", "GUILD", "LEADERBOARDS", "OPTIONS", "STATS", "FRIENDS", "QUIT" };
@@ -271,7 +270,7 @@ public static partial class Scenes
 		GameObject server = Root("_Server", typeof(PhotonView), typeof(PhotonServerManager));
 		PhotonServerManager manager = server.GetComponent<PhotonServerManager>();
 		manager.SelectionRoom = select;
-		manager.ChatRoom = Child(canvas, "Chat", typeof(ChatController)).GetComponent<ChatController>();
+		manager.ChatRoom = ChatWindow(Child(canvas, "Chat", typeof(AudioSource), typeof(PhotonView), typeof(ChatController)).GetComponent<ChatController>());
 		manager.UIObj = Child(canvas, "UIObj");
 		manager.UIObj.SetActive(false);
 		PointSystem points = Root("_PointSystem", typeof(PhotonView), typeof(PointSystem)).GetComponent<PointSystem>();
