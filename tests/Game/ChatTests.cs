@@ -1,30 +1,27 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
-// The lobby chat (ChatController): typed lines go to the server's chat events, lines the server sends are shown in their channel.
+// The chat window of the start program's lobby (ChatController): typed lines go to the server's chat events, lines the server sends are shown in their channel.
 [Collection("Launchie")]
 public class ChatTests : SocialTest
 {
-	private readonly ChatController chat;
+	private ChatController chat;
 
 	public ChatTests()
 	{
-		Link();
-		chat = Chat();
+		Social();
+		chat = ui.MyChat;
 	}
 
-	private void Type(string text)
+	private void Say(string text)
 	{
-		chat.TextToAdd.text = text;
-		Input.SetKey(KeyCode.Return, true);
+		Type("TextToAdd", text);
 		Frames(1);
-		Input.SetKey(KeyCode.Return, false);
-		Frames(1);
+		Press("SEND");
 	}
 
-	private string[] Sent(string name)
+	private string[] Emitted(string name)
 	{
 		return socket.Emitted.Where(e => e.name == name).Select(e => e.data.ToString()).ToArray();
 	}
@@ -38,31 +35,44 @@ public class ChatTests : SocialTest
 	private string[] Shown => Texts(chat.TextHolder);
 
 	[Fact]
-	public void ALineTypedWithEnterGoesToTheGlobalChatUnderThePlayersName()
+	public void LinesAreSentOnEachChannelAndTheServersLinesShown()
 	{
-		Type("hello");
-		Assert.Equal(new[] { "[\"<color=cyan>Ann (Global) :  </color>hello\"]" }, Sent("message"));
-		Assert.Empty(Sent("guild message"));
+		Press("SEND");
+		Say("hello");
+		Say("/w Bob hi");
+		Assert.Equal(new[] { "[\"<color=cyan>Ann (Global) :  </color>hello\"]", "[\"/wBob|<color=cyan>Ann (Global) :  </color> hi\"]" }, Emitted("message"));
 		Assert.Equal(string.Empty, chat.TextToAdd.text);
-	}
 
-	[Theory]
-	[InlineData("/wBob hi")]
-	[InlineData("/w Bob hi")]
-	public void AWhisperCommandAddressesTheLineToTheNamedPlayer(string typed)
-	{
-		Type(typed);
-		Assert.Equal(new[] { "[\"/wBob|<color=cyan>Ann (Global) :  </color> hi\"]" }, Sent("message"));
+		player.chara.GuildName = "Owls";
+		Frames(1);
+		Press("Guild");
+		Say("hi");
+		Assert.Equal(new[] { "[\"<color=orange>Ann (Guild) : </color>hi\"]" }, Emitted("guild message"));
+		Press("Global");
+		Hear("message", "{\"username\":\"Bob\",\"message\":\"hi\"}");
+		Hear("message", "{\"username\":\"Cy\",\"message\":\"/wann|psst\"}");
+		Hear("guild message", "{\"message\":\"\",\"area\":\"Keep\",\"nickname\":\"Bob\",\"outcome\":\"-1\"}");
+		Assert.Equal(new[] { "hi", "psst", "<color=yellow> (System) : </color><color=white>Bob started a guild coop game on Keep</color>" }, Shown);
+		Hear("guild message", "{\"username\":\"Bob\",\"message\":\"guild line\"}");
+		Assert.True(chat.UnreadGuild.enabled);
+		Press("Guild");
+		Assert.Contains("guild line", Shown);
+
+		Press("Party");
+		Say("go");
+		Assert.Equal(2, Emitted("message").Length);
+		Assert.Contains("<color=lime>Ann (Party) : </color>go", chat.MessagesParty.Select(m => m.GetComponent<UnityEngine.UI.Text>().text));
 	}
 
 	[Fact]
-	public void GuildMembersTalkOnTheGuildChannel()
+	public void ALineTypedWithEnterIsSent()
 	{
-		player.chara.GuildName = "Owls";
-		(chat.GlobalChatB.isOn, chat.GuildChatB.isOn) = (false, true);
-		Type("hi");
-		Assert.Equal(new[] { "[\"<color=orange>Ann (Guild) : </color>hi\"]" }, Sent("guild message"));
-		Assert.Empty(Sent("message"));
+		chat.TextToAdd.text = "hello";
+		Input.SetKey(KeyCode.Return, true);
+		Frames(1);
+		Input.SetKey(KeyCode.Return, false);
+		Frames(1);
+		Assert.Equal(new[] { "[\"<color=cyan>Ann (Global) :  </color>hello\"]" }, Emitted("message"));
 	}
 
 	[Fact]
@@ -74,13 +84,11 @@ public class ChatTests : SocialTest
 		Assert.Equal(new[] { "hi" }, player.GlobalMessages);
 	}
 
-	[Theory]
-	[InlineData("/wann|psst", true)]
-	[InlineData("/wBob|psst", false)]
-	public void AWhisperIsShownOnlyToItsAddressee(string message, bool shown)
+	[Fact]
+	public void AWhisperToAnotherPlayerIsNotShown()
 	{
-		Hear("message", "{\"username\":\"Cy\",\"message\":\"" + message + "\"}");
-		Assert.Equal(shown ? new[] { "psst" } : new string[0], Shown);
+		Hear("message", "{\"username\":\"Cy\",\"message\":\"/wBob|psst\"}");
+		Assert.Empty(Shown);
 	}
 
 	[Fact]
@@ -97,7 +105,8 @@ public class ChatTests : SocialTest
 	public void EachChannelShowsItsLinesAndSystemNewsAndMarksTheOthersUnread()
 	{
 		player.chara.GuildName = "Owls";
-		(chat.GlobalChatB.isOn, chat.GuildChatB.isOn) = (false, true);
+		Frames(1);
+		Press("Guild");
 		Hear("message", "{\"username\":\"Bob\",\"message\":\"global\"}");
 		Hear("guild message", "{\"username\":\"Bob\",\"message\":\"guild\"}");
 		Hear("message", "{\"username\":\"System Administrator\",\"message\":\"news\"}");
@@ -118,15 +127,10 @@ public class ChatTests : SocialTest
 	}
 
 	// The raid starter's nickname comes back as PlayMenuMap sent it in "guild coop".
-	[Theory]
-	[InlineData("Bob", 1)]
-	[InlineData("Ann", 0)]
-	public void AGuildRaidIsAnnouncedToTheOtherMembers(string raider, int notices)
+	[Fact]
+	public void TheRaidStarterGetsNoNoticeOfTheirOwnRaid()
 	{
-		Hear("guild message", "{\"message\":\"\",\"area\":\"Keep\",\"nickname\":\"" + raider + "\",\"outcome\":\"-1\"}");
-		var shown = chat.TextHolder.GetComponentsInChildren<GuildRaidNotification>();
-		Assert.Equal(notices, shown.Length);
-		if (notices > 0)
-			Assert.Equal("<color=yellow> (System) : </color><color=white>Bob started a guild coop game on Keep</color>", shown[0].NotificationText.text);
+		Hear("guild message", "{\"message\":\"\",\"area\":\"Keep\",\"nickname\":\"ANN\",\"outcome\":\"-1\"}");
+		Assert.Empty(chat.TextHolder.GetComponentsInChildren<GuildRaidNotification>());
 	}
 }

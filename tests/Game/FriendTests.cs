@@ -3,117 +3,100 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Friends: requests through the lobby's menu (UI_NEW_CONTROLLER) and their rows (FriendRequest, FriendScript), the lists the server sends back, who is online (Photon's friend lookup).
+// Friends in the start program's lobby: requests from the friends window (UI_NEW_CONTROLLER), request rows (FriendRequest) and friend rows (FriendScript), the lists the server sends back, who is online (Photon's friend lookup).
 [Collection("Launchie")]
 public class FriendTests : SocialTest
 {
-	private readonly UI_NEW_CONTROLLER ui;
-
-	public FriendTests()
-	{
-		Link();
-		ui = Menu(u =>
-		{
-			u.ReqFriendObj = Prefab<FriendRequest>(r => Child<Text>(r.gameObject, "Name"));
-			u.FriendObj = Prefab<Button>(b => { Child<Text>(b.gameObject, "Name"); Child<Image>(b.gameObject, "Image"); });
-			u.Guild = Wired<GuildManager>("Guild", g => g.enabled = false);
-		});
-	}
-
 	private void Pending(params string[] names)
 	{
-		Reply("GetPendingFriendRequests", "[" + string.Join(",", names.Select(n => "{\"nickname\":\"" + n + "\"}")) + "]");
+		Answer("GetPendingFriendRequests", "[" + string.Join(",", names.Select(n => "{\"nickname\":\"" + n + "\"}")) + "]");
+	}
+
+	private Color[] Colours()
+	{
+		return Enumerable.Range(0, ui.FriendsParent.transform.childCount).Select(i => ui.FriendsParent.transform.GetChild(i).Find("Image").GetComponent<Image>().color).ToArray();
 	}
 
 	private string Badge => ui.FriendPendingText.transform.parent.gameObject.activeSelf ? ui.FriendPendingText.text : "hidden";
 
-	[Theory]
-	[InlineData("null", "Friend request send")]
-	[InlineData("No such player", "No such player")]
-	public void AFriendRequestGoesToTheServerAndItsAnswerIsShown(string error, string shown)
+	[Fact]
+	public void FriendsAreAskedAcceptedRejectedAndRemovedFromTheFriendsWindow()
 	{
-		ui.FriendNickName.text = "Bob";
-		ui.SendMessage("SendFriendRequest");
-		Frames(2);
-		Assert.Equal("[\"SendFriendRequest\",\"p1\",\"pw\",\"Bob\"]", Requests().Single());
+		Social();
+		Press("FRIENDS");
+		Press("SEND REQUEST");
+		Assert.Null(Sent("SendFriendRequest"));
+		Type("FriendNickName", "Bob");
+		Press("SEND REQUEST");
+		Answer("SendFriendRequest", "[{\"error_code\":\"null\"}]");
+		Assert.Equal("[\"SendFriendRequest\"," + Account + ",\"Bob\"]", Sent("SendFriendRequest"));
+		Assert.Equal("Friend request send", ui.FriendReqResult.text);
+
+		socket.Deliver("friend request", "{}");
+		Pending("Cy", "Dan");
+		Answer("GetFriendList", "[{\"nickname\":\"Bob\"}]");
+		Press("ACCEPT");
+		Assert.Equal("[\"AcceptFriendRequest\"," + Account + ",\"Cy\"]", Sent("AcceptFriendRequest"));
+		Answer("AcceptFriendRequest", "\"ok\"");
+		Answer("GetFriendList", "[{\"nickname\":\"Bob\"},{\"nickname\":\"Cy\"}]");
+		Press("REJECT");
+		Assert.Equal("[\"RejectFriendRequest\"," + Account + ",\"Dan\"]", Sent("RejectFriendRequest"));
+		Answer("RejectFriendRequest", "\"ok\"");
+		Assert.Empty(Texts(ui.ReqFriendsParent));
+		Assert.Equal("hidden", Badge);
+
+		Frames(600);
+		Assert.Equal(new[] { "Bob", "Cy" }, Texts(ui.FriendsParent));
+		Assert.Equal(new[] { ui.OffLineColor, ui.OffLineColor }, Colours());
+		Press("Remove");
+		Assert.Equal("[\"RemoveFriend\"," + Account + ",\"Bob\"]", Sent("RemoveFriend"));
+		Assert.Equal(new[] { "Cy" }, Texts(ui.FriendsParent));
+		Assert.Equal(new[] { "Cy" }, player.chara.FriendsNicknames);
+	}
+
+	[Fact]
+	public void AFriendRequestsErrorIsShown()
+	{
+		Social();
+		Press("FRIENDS");
+		Type("FriendNickName", "Bob");
+		Press("SEND REQUEST");
+		Answer("SendFriendRequest", "[{\"error_code\":\"No such player\"}]");
+		Assert.Equal("No such player", ui.FriendReqResult.text);
 		Assert.Equal(string.Empty, ui.FriendNickName.text);
-		Reply("SendFriendRequest", "[{\"error_code\":\"" + error + "\"}]");
-		Assert.Equal(shown, ui.FriendReqResult.text);
 	}
 
 	[Fact]
 	public void PendingRequestsFromTheServerBecomeRowsWithACount()
 	{
+		Social();
+		socket.Deliver("friend request", "{}");
 		Pending("Bob", "Cy");
+		Answer("GetFriendList", "[]");
 		Assert.Equal(new[] { "Bob", "Cy" }, Texts(ui.ReqFriendsParent));
 		Assert.Equal("2", Badge);
+		socket.Deliver("friend request", "{}");
 		Pending("Cy");
+		Answer("GetFriendList", "[]");
 		Assert.Equal(new[] { "Cy" }, Texts(ui.ReqFriendsParent));
 		Assert.Equal(new[] { "Cy" }, player.chara.PendingFriendsNicknames);
 		Assert.Equal("1", Badge);
 	}
 
-	[Theory]
-	[InlineData("AcceptRequest", "AcceptFriendRequest")]
-	[InlineData("RejectRequest", "RejectFriendRequest")]
-	public void AnsweringARequestTellsTheServerAndRemovesItsRow(string answer, string request)
-	{
-		Pending("Bob");
-		ui.ReqFriendsParent.transform.GetChild(0).SendMessage(answer);
-		Frames(2);
-		Assert.Empty(Texts(ui.ReqFriendsParent));
-		Assert.Equal("hidden", Badge);
-		Assert.Equal("[\"" + request + "\",\"p1\",\"pw\",\"Bob\"]", Requests().Last());
-	}
-
 	[Fact]
-	public void AnAcceptedRequestReloadsTheFriendListFromTheServer()
+	public void AFriendInTheLobbyIsShownOnline()
 	{
-		SocketManagerV2.ZENRELORSockets.SendMessage("AcceptFriendReq", "Bob");
-		Frames(2);
-		Reply("AcceptFriendRequest", "\"ok\"");
-		Assert.Equal("[\"GetFriendList\",\"p1\",\"pw\"]", Requests().Last());
-		Reply("GetFriendList", "[{\"nickname\":\"Bob\"},{\"nickname\":\"Cy\"},{\"nickname\":\"Dan\"}]");
-		Assert.Equal(new[] { "Bob", "Cy", "Dan" }, player.chara.FriendsNicknames);
-	}
-
-	[Fact]
-	public void AFriendRequestEventMakesTheGameAskForBothLists()
-	{
-		socket.Deliver("friend request", "{}");
-		Frames(2);
-		Pending("Bob");
-		Assert.Equal(new[] { "[\"GetPendingFriendRequests\",\"p1\",\"pw\"]", "[\"GetFriendList\",\"p1\",\"pw\"]" }, Requests());
-	}
-
-	[Fact]
-	public void RemovingAFriendTellsTheServerAndDropsThem()
-	{
-		player.chara.FriendsNicknames.AddRange(new[] { "Bob", "Cy" });
-		FriendScript row = Wired<FriendScript>("Friend");
-		row.FriendName.text = "Bob";
-		row.SendMessage("DeletePlayer");
-		Frames(2);
-		Assert.False(row);
-		Assert.Equal(new[] { "Cy" }, player.chara.FriendsNicknames);
-		Assert.Equal("[\"RemoveFriend\",\"p1\",\"pw\",\"Bob\"]", Requests().Single());
-	}
-
-	[Fact]
-	public void FriendsFoundThroughPhotonAreListedWithTheirStatusColour()
-	{
-		PhotonNetwork.offlineMode = true;
-		PhotonNetwork.playerName = "Ann";
+		Social();
 		player.chara.FriendsNicknames.AddRange(new[] { "Bob", "Ann" });
-		ui.SendMessage("CheckFriends");
+		Frames(600);
 		Assert.Equal(new[] { "Bob", "Ann" }, Texts(ui.FriendsParent));
-		Color[] colours = Enumerable.Range(0, 2).Select(i => ui.FriendsParent.transform.GetChild(i).FindChild("Image").GetComponent<Image>().color).ToArray();
-		Assert.Equal(new[] { ui.OffLineColor, ui.OnlineColor }, colours);
+		Assert.Equal(new[] { ui.OffLineColor, ui.OnlineColor }, Colours());
 	}
 
 	[Fact]
 	public void TheFriendWindowListsFriendsFoundOnJoiningTheLobby()
 	{
+		Link();
 		PhotonNetwork.offlineMode = true;
 		PhotonNetwork.playerName = "Ann";
 		player.chara.FriendsNicknames.Add("Bob");

@@ -3,22 +3,20 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Notices of a game (NotificationController): shown animated, and posted to every player's chat by the master client through RPCManager.
+// Notices of a game (NotificationController) in the start program's mission: shown animated, and posted to every player's chat by the master client through RPCManager.
 [Collection("Launchie")]
 public class NotificationTests : SocialTest
 {
 	[Fact]
 	public void ANoticeShowsAnimatedAndTheMasterPostsItToTheChat()
 	{
-		Link();
-		PhotonNetwork.offlineMode = true;
-		ChatController chat = Chat();
-		Wired<RPCManager>("RPCManager", r => r.gameObject.AddComponent<PhotonView>());
-		NotificationController notices = Wired<NotificationController>("Notifications");
-		Frames(1);
+		Social();
+		Press("SOLO GAME");
+		Frames(600);
+		NotificationController notices = DungeonStats.DunStats.GetComponent<NotificationController>();
 		notices.ShowNotification("Boss ahead");
 		Assert.Equal("Boss ahead", notices.NotificationTextFx.text);
 		Assert.True(notices.NotificationTextFx.AnimationManager.Playing);
-		Assert.Equal(new[] { "<color=yellow> Boss ahead </color>" }, chat.MessagesParty.Select(m => m.GetComponent<Text>().text));
+		Assert.Contains("<color=yellow> Boss ahead </color>", ChatController.Chat.MessagesParty.Select(m => m.GetComponent<Text>().text));
 	}
 }

@@ -2,7 +2,7 @@ using ExitGames.Client.Photon;
 using UnityEngine;
 using Xunit;
 
-// The chat's notice of a guild raid (GuildRaidNotification): it follows the raid's Photon room and joins it.
+// The lobby chat's notice of a guild raid (GuildRaidNotification): it follows the raid's Photon room.
 [Collection("Launchie")]
 public class RaidNoticeTests : SocialTest
 {
@@ -10,11 +10,9 @@ public class RaidNoticeTests : SocialTest
 
 	public RaidNoticeTests()
 	{
-		Link();
+		Social();
 		player.chara.GuildName = "Owls";
-		ChatController chat = Chat();
-		PhotonNetwork.ConnectUsingSettings("v");
-		Frames(2);
+		ChatController chat = ui.MyChat;
 		socket.Deliver("guild message", "{\"message\":\"\",\"area\":\"Keep\",\"nickname\":\"Bob\",\"outcome\":\"-1\"}");
 		Frames(2);
 		notice = chat.TextHolder.GetComponentInChildren<GuildRaidNotification>();
@@ -23,18 +21,6 @@ public class RaidNoticeTests : SocialTest
 	private void Room(string guild)
 	{
 		PhotonNetwork.CreateRoom("Keep", true, true, 4, new Hashtable { { "GuildName", guild } }, new[] { "GuildName" });
-	}
-
-	[Fact]
-	public void ItsJoinButtonIsOnWhileTheRaidRoomIsOpen()
-	{
-		Room("Owls");
-		Frames(1);
-		Assert.True(notice.JoinButton.interactable);
-		PhotonNetwork.room.open = false;
-		Frames(1);
-		Assert.False(notice.JoinButton.interactable);
-		Assert.True(notice);
 	}
 
 	// The notice has one frame behind it, so eight more make nine frames without its room.

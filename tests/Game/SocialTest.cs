@@ -2,11 +2,58 @@ using System;
 using System.Linq;
 using SocketIO;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using Xunit;
 
-// Base of the social and server-driven tests: the server link as the start program builds it, objects filled as a scene file fills them, prefabs, the lobby's menu controller.
+// Base of the social and server-driven tests: the start program's lobby pressed as a user presses it, with the test as the server; the server link as the start program builds it, objects filled as a scene file fills them, the lobby's menu controller.
 public abstract class SocialTest : GameTest
 {
+	// The account of the start program's example session, as the requests carry it.
+	protected const string Account = "\"76561197960265729\",\"1234\"";
+
+	protected UI_NEW_CONTROLLER ui;
+	private int answered;
+
+	// The start program's lobby, up with its first requests answered.
+	protected void Social()
+	{
+		Lobby();
+		ui = UI_NEW_CONTROLLER.MyUI;
+		answered = socket.Emitted.Count;
+	}
+
+	protected static void Press(string label)
+	{
+		GameObject go = Scenes.Find(label);
+		Assert.True(go, "nothing to press named " + label);
+		EventSystem.Click(go);
+		Frames(2);
+	}
+
+	protected static void Type(string field, string text)
+	{
+		InputField f = Scenes.Find(field).GetComponent<InputField>();
+		f.Select();
+		f.text = text;
+	}
+
+	// Waits for the client to ask for the request, then answers it.
+	protected void Answer(string request, string payload)
+	{
+		for (int i = 0; i < 600 && socket.Emitted.FindIndex(answered, e => e.name == "request" && e.data[0].str == request) < 0; i++)
+			Engine.Frame();
+		int at = socket.Emitted.FindIndex(answered, e => e.name == "request" && e.data[0].str == request);
+		Assert.True(at >= 0, "the client never asked for " + request);
+		answered = at + 1;
+		Reply(request, payload);
+	}
+
+	protected string Sent(string request)
+	{
+		return Requests().LastOrDefault(r => r.StartsWith("[\"" + request + "\""));
+	}
+
 	// SocketManagerV2 beside the character data (scripts reach it through that object too), its socket on a child, the player "Ann" logged in.
 	protected SocketManagerV2 Link()
 	{
@@ -32,42 +79,14 @@ public abstract class SocialTest : GameTest
 		return Make<T>(name, c => { setup?.Invoke(c); Scenes.Wire(c); }, on);
 	}
 
-	protected static GameObject Prefab<T>(Action<T> setup = null) where T : Component
-	{
-		GameObject go = new GameObject(typeof(T).Name);
-		go.SetActive(false);
-		T c = go.AddComponent<T>();
-		setup?.Invoke(c);
-		Scenes.Wire(c);
-		Resources.Register("tests/" + typeof(T).Name, go);
-		go.SetActive(true);
-		return go;
-	}
-
 	// The lobby's menu controller as the scripts reach it (UI_NEW_CONTROLLER.MyUI), without its Start (the whole lobby).
 	protected static UI_NEW_CONTROLLER Menu(Action<UI_NEW_CONTROLLER> setup = null)
 	{
 		return Wired<UI_NEW_CONTROLLER>("Canvas", u =>
 		{
 			u.enabled = false;
-			(u.OnlineColor, u.InRoomColor, u.OffLineColor) = (Color.green, Color.yellow, Color.grey);
 			setup?.Invoke(u);
 		});
-	}
-
-	// The chat window: one line prefab for every channel, the guild raid notice, the global channel on.
-	protected static ChatController Chat()
-	{
-		GameObject line = Prefab<Text>();
-		ChatController chat = Wired<ChatController>("ChatWin", c =>
-		{
-			c.gameObject.AddComponent<AudioSource>();
-			c.GlobalChatP = c.GuildChatP = c.PartyChatP = c.InfoChatP = line;
-			c.RaidNotification = Prefab<GuildRaidNotification>();
-		});
-		chat.GlobalChatB.isOn = true;
-		Frames(1);
-		return chat;
 	}
 
 	protected static T Child<T>(GameObject parent, string name) where T : Component
