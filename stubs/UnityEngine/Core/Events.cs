@@ -78,7 +78,6 @@ namespace UnityEditor.Events
 	public static class UnityEventTools
 	{
 		public static void AddPersistentListener(UnityEvent unityEvent, UnityAction call) => Add(unityEvent, call, PersistentListenerMode.Void, null);
-		public static void AddVoidPersistentListener(UnityEventBase unityEvent, UnityAction call) => Add(unityEvent, call, PersistentListenerMode.Void, null);
 		public static void AddStringPersistentListener(UnityEventBase unityEvent, UnityAction<string> call, string argument) => Add(unityEvent, call, PersistentListenerMode.String, argument);
 
 		static void Add(UnityEventBase unityEvent, System.Delegate call, PersistentListenerMode mode, string argument)
