@@ -32,7 +32,7 @@ public static partial class Scenes
 				stats.AchievementStat.Add(false);
 				stats.AchievementStatAmmount.Add(string.Empty);
 			}
-			Root("SteamManager", typeof(SteamManager));
+			Root("SteamManager", typeof(SteamManager), typeof(ZENRELORSteamStats), typeof(ZENRELORSteamAchievements), typeof(AchievementList), typeof(ControllerChecker));
 			Root("ConnectionStatus", typeof(ConnectionStatus));
 			Loading loading = Root("Loading", typeof(Loading)).GetComponent<Loading>();
 			loading.LoadingPanel = Child(loading.gameObject, "LoadingPanel");
@@ -172,8 +172,7 @@ public static partial class Scenes
 		inventory.SpecialButton = Child(inventory.gameObject, "SpecialButton", typeof(Image));
 		inventory.PurifyMode = Child(inventory.gameObject, "PurifyMode", typeof(Toggle)).GetComponent<Toggle>();
 		Label(inventory.PurifyMode.gameObject, "Text");
-		inventory.MassPurifyMode = Child(inventory.gameObject, "MassPurifyMode");
-		Label(inventory.MassPurifyMode, "Text");
+		inventory.MassPurifyMode = Press(inventory.gameObject, "MassPurifyMode", string.Empty, inventory.PurifySelected).gameObject;
 		inventory.SelectedItemInfos = ItemInfo(Child(inventory.gameObject, "SelectedItemInfos", typeof(ItemInfos), typeof(Inv_ButtonsScript)));
 		inventory.ItemInfosEquiped = ItemInfo(Child(inventory.gameObject, "ItemInfosEquiped", typeof(ItemInfos)));
 		Inv_ButtonsScript actions = inventory.SelectedItemInfos.GetComponent<Inv_ButtonsScript>();
@@ -191,6 +190,8 @@ public static partial class Scenes
 		GameObject detail = Child(ui.Profiles, "CharacterStatsDetail");
 		for (int i = 1; i <= 9; i++)
 			Label(Child(detail, "Player Stat" + i), "Text");
+		LobbyInventory(ui, inventory);
+		LobbyOptions(ui, options);
 	}
 
 	// What an item button shows: icon, name, rarity frame, equipped mark.
@@ -285,6 +286,7 @@ public static partial class Scenes
 		Root("EventCamera", typeof(Camera), typeof(EventCameraController));
 		Hud(Child(canvas, "PlayerUI", typeof(PlayerUI)));
 		Dungeon();
+		MissionProfiles(canvas);
 	}
 
 	// The tutorial: the lesson script with the player prefab it spawns, its spawn place and HUD, in the world every played level has.

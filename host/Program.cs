@@ -91,7 +91,7 @@ static class Program
 		return waiting == null;
 	}
 
-	// One stdin line: a wait for the client, a drawn button, a server event, a key, a text typed into a field, a level jump, the UI listing, or a UI button to press.
+	// One stdin line: a wait for the client, a drawn button, a server event, a key, a text typed into a field, a slider set, a level jump, the UI listing, or a UI button to press.
 	static void Command(string line)
 	{
 		string[] w = line.Split(' ');
@@ -112,12 +112,26 @@ static class Program
 			Type(w[1], string.Join(" ", w.Skip(2)));
 		else if (w[0] == "load" && w.Length == 2)
 			Scenes.Jump(w[1]);
+		else if (w[0] == "slider" && w.Length == 3)
+			Slide(w[1], w[2]);
 		else if (line == "ui")
 			Console.WriteLine(Scenes.Describe());
 		else if (Scenes.Find(line) is GameObject go)
 			UnityEngine.EventSystems.EventSystem.Click(go);
 		else
 			Console.WriteLine("[host] nothing named \"" + line + "\" to press");
+	}
+
+	static void Slide(string name, string value)
+	{
+		Slider slider = Scenes.Find(name)?.GetComponent<Slider>();
+		float v;
+		if (slider == null || !float.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out v))
+		{
+			Console.WriteLine("[host] no slider \"" + name + "\" to set to " + value);
+			return;
+		}
+		slider.value = v;
 	}
 
 	static void Type(string name, string text)

@@ -81,7 +81,8 @@ public static partial class Scenes
 		List<string> lines = new List<string>();
 		foreach (Selectable s in UnityEngine.Object.FindObjectsOfType<Selectable>())
 			if (s.gameObject.activeInHierarchy)
-				lines.Add("[" + s.GetType().Name.ToLower() + (s.interactable ? "" : ", off") + "] " + s.name + (s is InputField f ? " = " + f.text : " " + string.Join(" ", s.GetComponentsInChildren<Text>().Select(t => t.text))));
+				lines.Add("[" + s.GetType().Name.ToLower() + (s.interactable ? "" : ", off") + "] " + s.name + (s is InputField f ? " = " + f.text : " " + string.Join(" ", s.GetComponentsInChildren<Text>().Select(t => t.text)))
+					+ (s is Toggle g ? (g.isOn ? " = on" : " = off") : s is Slider l ? "= " + l.value + " (" + l.minValue + ".." + l.maxValue + ")" : ""));
 		foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
 			if (t.gameObject.activeInHierarchy && t.text.Length > 0 && !t.GetComponentInParent<Selectable>())
 				lines.Add("[text] " + t.name + ": " + t.text);
@@ -185,7 +186,10 @@ public static partial class Scenes
 	}
 
 	// References a scene leaves empty for the scripts to find at run time.
-	static readonly HashSet<string> Unset = new HashSet<string> { "CharacterData.Stats", "ChangeProfiles.ProfileUiHolder" };
+	static readonly HashSet<string> Unset = new HashSet<string> { "CharacterData.Stats", "ChangeProfiles.ProfileUiHolder",
+		// ShadowController tests its toggles and slider for null: on the camera it mirrors the ones it is given, on an option toggle it saves what its flags say.
+		"ShadowController.SetToggle", "ShadowController.Ssaoeffect", "ShadowController.Vignette", "ShadowController.VIGNETTESCRIPT", "ShadowController.Antializing", "ShadowController.AutoRotate", "ShadowController.AutoRotatedSpeed",
+		"ShadowController.Playersname", "ShadowController.Playerhealthbar", "ShadowController.Enemiehealthbar", "ShadowController.ClassicCamera", "ShadowController.ActionCamera", "ShadowController.ShakeCamera" };
 
 	static object Plain(Type type, string name, GameObject owner)
 	{
