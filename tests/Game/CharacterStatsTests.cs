@@ -18,7 +18,7 @@ public class CharacterStatsTests : GameTest
 		Assert.Equal((10f, "<color=lime>10</color>"), (player.chara.PlayerDefenceBase, shown.text));
 		foreach ((int item, string defence) in new[] { (0, "15"), (1, "10") })
 		{
-			inv.Inv_Items_Setup(0, 0, "Head", true);
+			EventSystem.Click(Scenes.Find("Head"));
 			Frames(1);
 			EventSystem.Click(inv.AllButtons[0][0][item]);
 			inv.SelectedItemInfos.GetComponent<Inv_ButtonsScript>().EquipButton.GetComponent<Button>().Press();

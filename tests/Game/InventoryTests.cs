@@ -18,10 +18,15 @@ public class InventoryTests : GameTest
 		Frames(40);
 	}
 
+	private static void Press(string label)
+	{
+		EventSystem.Click(Scenes.Find(label));
+	}
+
 	// An equipment slot pressed (its scene hook opens its category), then an item button of the list clicked.
 	private void Pick(int category, int sub, string slot, int item)
 	{
-		inv.Inv_Items_Setup(category, sub, slot, true);
+		Press(slot);
 		Frames(1);
 		EventSystem.Click(inv.AllButtons[category][sub][item]);
 	}
@@ -55,8 +60,8 @@ public class InventoryTests : GameTest
 		Assert.Equal("[\"UpdateProfile\",\"1\",\"76561197960265729\",\"1234\",\"profile_lhand\",\"1006\"]", Requests().Skip(sent).Single());
 		Assert.False(equip.interactable);
 
-		inv.Inv_Items_Setup(3, 0, "Offhand1", true);
-		inv.SendMessage("EmptySelected");
+		Press("Offhand1");
+		Press("EMPTY");
 		Assert.Equal("null", player.chara.EquipedProfileUIDs[0][6]);
 		Assert.False(inv.AllButtons[3][0][0].transform.Find("Equip").gameObject.activeSelf);
 	}
@@ -65,8 +70,8 @@ public class InventoryTests : GameTest
 	public void MassPurifyKeepsOnlyUnwornPicksAndLeavingItDropsThem()
 	{
 		Open();
-		inv.Inv_Items_Setup(1, 0, "WeaponL", true);
-		inv.PurifyMode.isOn = true;
+		Press("WeaponL");
+		Press("ENABLE MASS PURIFY");
 		Frames(1);
 		EventSystem.Click(inv.AllButtons[1][0][0]);
 		EventSystem.Click(inv.AllButtons[1][0][1]);
@@ -74,7 +79,7 @@ public class InventoryTests : GameTest
 		Assert.Equal(new[] { "1006" }, inv.PurifyIds);
 		Assert.True(inv.MassPurifyMode.activeSelf);
 		Assert.Equal("PURIFY SELECTED : 1 ITEMS", inv.MassPurifyMode.GetComponentInChildren<Text>().text);
-		inv.PurifyMode.isOn = false;
+		Press("DISABLE MASS PURIFY");
 		Frames(1);
 		Assert.Empty(inv.PurifyIds);
 		Assert.False(inv.MassPurifyMode.activeSelf);
@@ -86,7 +91,7 @@ public class InventoryTests : GameTest
 		Open();
 		Pick(1, 0, "WeaponL", 0);
 		int sent = Requests().Count;
-		inv.DeleteSelectItem();
+		Press("DELETE");
 		Frames(2);
 		Assert.Equal("[\"DeleteItem\",\"76561197960265729\",\"1234\",\"1006\"]", Requests().Skip(sent).Single());
 		Reply("DeleteItem", "[]");
@@ -95,58 +100,73 @@ public class InventoryTests : GameTest
 		Assert.DoesNotContain("1006", player.Inv_Items.Item_Unigue_ID);
 
 		Pick(1, 0, "WeaponL", 0);
-		inv.DeleteSelectItem();
+		Press("DELETE");
 		Frames(2);
 		Assert.Equal(sent + 1, Requests().Count);
 	}
 
+	// The second profile wears another helm and the Blaster: its toggle switches to it, the stats panel follows, and RENAME names it.
 	[Fact]
-	public void AnotherProfileIsWornAndRemembered()
+	public void AnotherProfileIsWornShownRenamedAndRemembered()
 	{
-		Open();
+		Open(("RefreshItems", Item("1007", "Helmet", "Armor_Head", "10100", "Rare")));
+		player.chara.EquipedProfileUIDs[1][2] = "1007";
 		player.chara.EquipedProfileUIDs[1][5] = "1006";
 		player.chara.EquipedProfileUIDs[1][6] = "null";
-		inv.ChangeToProfile(1);
-		Assert.Equal(("1006", "null"), (player.chara.Equiped_L_Weapon_Item_UID, player.chara.Equiped_Offhand_1_Item_UID));
+		Press("Profile1");
+		Assert.Equal(("1007", "1006", "null"), (player.chara.Equiped_Head_Item_UID, player.chara.Equiped_L_Weapon_Item_UID, player.chara.Equiped_Offhand_1_Item_UID));
 		Assert.Equal(new[] { true, false, true }, new[] { 0, 1, 2 }.Select(Marked));
 		Assert.False(inv.AllButtons[3][0][0].transform.Find("Equip").gameObject.activeSelf);
 		Assert.Equal(1, PlayerPrefs.GetInt("ProfileSetUp"));
 		Assert.True(inv.SelectedProfileIcons[1].activeSelf);
+		Assert.Equal("<color=lime>15</color>", GameObject.Find("CharacterStatsDetail").transform.Find("Player Stat3/Text").GetComponent<Text>().text);
+		Scenes.Find("ProfileName").GetComponent<InputField>().text = "Tank";
+		Press("RENAME");
+		Assert.Equal("Tank", player.chara.EquipedProfileUIDs[1][1]);
 	}
 
-	// The crystal window as the scene holds it: counter, preview lines, stat rows, slot icons; gems of base 50100 raise attack.
-	private void CrystalWindow()
+	// UPGRADE on the Rare Blaster at level 1 costs (1 + 1) x 2 x 5 = 20 of the 100 crystals and shows both levels; the window's button pays and raises the level.
+	[Fact]
+	public void UpgradingAWeaponShowsItsCostAndBothLevelsThenPaysAndRaisesIt()
 	{
-		new GameObject("CrystalCounter").AddComponent<Text>();
-		Transform window = new GameObject("Window").transform;
-		window.SetParent(inv.CryStalAssign.transform);
-		new GameObject("Item_NAME (4)").AddComponent<Text>().transform.SetParent(window);
-		new GameObject("Item_NAME (5)").AddComponent<Text>().transform.SetParent(window);
-		inv.Crystaltats = new Text[4];
-		for (int i = 0; i < 4; i++)
-		{
-			inv.Crystaltats[i] = new GameObject("Row").AddComponent<Text>();
-			new GameObject("S" + (i + 1)).AddComponent<Image>().transform.SetParent(inv.ButtonUpgradeWin.transform);
-		}
-		player.GetComponent<CrystalsStats>().CrystalId.Add("50100");
-		player.GetComponent<CrystalsStats>().CrystalStat.Add("ATT");
+		Open();
+		Pick(1, 0, "WeaponL", 0);
+		Press("UPGRADE");
+		Assert.Equal("20/100", GameObject.Find("Item_COST").GetComponent<Text>().text);
+		Assert.Equal(new[] { "LEVEL 1", "Damage : 10", "LEVEL 2", "Damage : 11" },
+			new[] { "Level_Upgrade1", "Level_Upgrade2" }.SelectMany(side => new[] { "Level", "Stat1" }.Select(n => GameObject.Find(side).transform.Find(n).GetComponent<Text>().text)));
+		int sent = Requests().Count;
+		Press("WeaponUpdateButton");
+		// The count shown beside the window is written at once, before the server takes the crystals.
+		Assert.Equal("100", GameObject.Find("PlayerCrystals").GetComponentInChildren<Text>().text);
+		Frames(2);
+		Reply("AddCrystal", "[{\"pure_crystals\":\"80\",\"iron\":\"3\",\"gold\":\"1\"}]");
+		Frames(40);
+		Assert.Equal(new[] { "[\"AddCrystal\",\"76561197960265729\",\"1234\",\"pure_crystals\",\"-20\"]", "[\"ChangeItemLevel\",\"76561197960265729\",\"1234\",\"1006\",\"2\"]" }, Requests().Skip(sent));
+		Assert.Equal(("UPGRADING", 80), (inv.WeaponUpdateButton.GetComponentInChildren<Text>().text, player.chara.Crystals));
 	}
 
 	[Theory]
 	[InlineData(0, "1")]
 	[InlineData(1, "2")]
-	public void ACrystalGoesIntoTheFirstFreeSlotAndLeavesTheStatsOfAnUnwornItem(int filled, string slot)
+	[InlineData(2, null)]
+	public void ACrystalGoesIntoTheFirstFreeSlotAndLeavesTheStatsOfAnUnwornItemAndAFullItemRefusesIt(int filled, string slot)
 	{
 		const string gem = "{\"item_name\":\"Ruby\",\"item_type\":\"Gem\",\"item_baseid\":\"50100\",\"item_primary\":\"10\",\"item_weight\":\"0\",\"item_rarity\":\"Common\",\"icon_name\":\"ruby\",\"droppable\":\"true\",\"boss_dropable\":\"false\",\"item_craftable\":\"false\"}";
 		Open(("GetDroppableItemList", gem), ("RefreshItems", Item("1007", "Ruby", "Gem", "50100")), ("RefreshItems", Item("1008", "Ruby", "Gem", "50100")),
 			("RefreshItems", Item("1009", "Blaster", "Weapon", "30100", slots: 2, filled: Enumerable.Repeat("A_5", filled).ToArray())));
-		CrystalWindow();
-		inv.SelectedAssignCrystalCategory = 1;
-		inv.SelectedAssignCrystalItem = 0;
+		// Gems of base 50100 raise attack.
+		player.GetComponent<CrystalsStats>().CrystalId.Add("50100");
+		player.GetComponent<CrystalsStats>().CrystalStat.Add("ATT");
+		Pick(1, 0, "WeaponL", 0);
 		float attack = player.chara.PlayerAttackMod;
 		int sent = Requests().Count;
+		Press("ASSIGN");
+		Assert.Equal(slot != null, inv.CryStalAssign.activeSelf);
+		if (slot == null)
+			return;
 		EventSystem.Click(inv._CrystalsButtons[1]);
-		inv.AssignCrystal();
+		Press("ASSIGN CRYSTAL");
 		Frames(2);
 		Assert.Equal("[\"ChangeItemSlotNr\",\"76561197960265729\",\"1234\",\"1009\",\"" + slot + "\",\"1007\"]", Requests().Skip(sent).Single());
 		Assert.Equal(new[] { "1008" }, inv.ItemsUniqueIds[2][0]);

@@ -4,22 +4,33 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-// Purifying an item from the lobby's inventory: the crystals its rarity, slots and levels are worth, then the server's answers delete it and show the rewards.
+// Purifying items from the lobby's inventory: the crystals their rarity, slots and levels are worth, then the server's answers delete them and show the rewards.
 [Collection("Launchie")]
 public class PurifyTests : GameTest
 {
 	private Inventory inv;
 
-	// The lobby with the item to purify (1006) picked in its list and purified.
+	private static void Press(string label)
+	{
+		EventSystem.Click(Scenes.Find(label));
+	}
+
+	// The lobby with the item to purify (1006) and what the test adds, the weapons listed in the profile window.
+	private void Open(string rarity, string level, string picked, int slots, string[] filled, params (string, string)[] rows)
+	{
+		inv = Lobby(rows.Prepend(("RefreshItems", Item("1006", "Blaster", "Weapon", "30100", rarity, level, picked, slots, filled))).ToArray());
+		Press("PROFILE");
+		Frames(40);
+		Press("WeaponL");
+		Frames(1);
+	}
+
+	// 1006 picked in its list and purified.
 	private void Pick(string rarity, string level, string picked, int slots, params string[] filled)
 	{
-		inv = Lobby(("RefreshItems", Item("1006", "Blaster", "Weapon", "30100", rarity, level, picked, slots, filled)));
-		Scenes.Find("PROFILE").GetComponent<Button>().Press();
-		Frames(40);
-		inv.Inv_Items_Setup(1, 0, "WeaponL", true);
-		Frames(1);
+		Open(rarity, level, picked, slots, filled);
 		EventSystem.Click(inv.AllButtons[1][0][0]);
-		inv.PurifySelected();
+		Press("PURIFY");
 	}
 
 	[Theory]
@@ -38,7 +49,7 @@ public class PurifyTests : GameTest
 	{
 		Pick("Common", "1", "1", 0);
 		int sent = Requests().Count;
-		inv.SendMessage("AcceptPurify");
+		Press("PurifyButton");
 		Assert.Equal("PURIFIES LEFT : 1", inv.LoadingPurifyText.text);
 		Assert.False(inv.ClosePurifyWindow.gameObject.activeSelf);
 		Frames(2);
@@ -54,5 +65,37 @@ public class PurifyTests : GameTest
 		Assert.True(inv.PurifyResults.gameObject.activeSelf);
 		Assert.True(inv.ClosePurifyWindow.gameObject.activeSelf);
 		Assert.False(inv.PurifyWindow.activeSelf);
+	}
+
+	// Mass purify with the Rare 1006 shown, the Common 1007 and the worn 1004 picked: the worn one is dropped, the other two are paid in one total and deleted.
+	[Fact]
+	public void MassPurifyPaysTheUnwornPicksInOneTotalAndDeletesThem()
+	{
+		Open("Rare", "1", "1", 0, new string[0], ("RefreshItems", Item("1007", "Blaster", "Weapon", "30100")));
+		EventSystem.Click(inv.AllButtons[1][0][1]);
+		Press("ENABLE MASS PURIFY");
+		Frames(1);
+		EventSystem.Click(inv.AllButtons[1][0][0]);
+		EventSystem.Click(inv.AllButtons[1][0][2]);
+		Frames(2);
+		Press("PURIFY SELECTED : 1 ITEMS");
+		Assert.Equal("x 12", inv.PurifyResults.value.text);
+		int sent = Requests().Count;
+		Press("PurifyButton");
+		Frames(2);
+		Assert.Equal("PURIFIES LEFT : 2", inv.LoadingPurifyText.text);
+		while (!Requests().Last().Contains("DeleteItem"))
+		{
+			Reply("AddCrystal", "[{\"pure_crystals\":\"112\",\"iron\":\"3\",\"gold\":\"1\"}]");
+			Frames(40);
+		}
+		Assert.Equal("[\"AddCrystal\",\"76561197960265729\",\"1234\",\"pure_crystals\",\"12\"]", Assert.Single(Requests().Skip(sent), r => r.Contains("pure_crystals")));
+		for (int i = 0; i < 2; i++)
+		{
+			Reply("DeleteItem", "[]");
+			Frames(40);
+		}
+		Assert.Equal(new[] { "1007", "1006" }, Requests().Skip(sent).Where(r => r.Contains("DeleteItem")).Select(r => r.Split('"')[7]));
+		Assert.Equal(new[] { "1004", "1003" }, inv.ItemsUniqueIds[1][0]);
 	}
 }
