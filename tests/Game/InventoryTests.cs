@@ -125,6 +125,21 @@ public class InventoryTests : GameTest
 		Assert.Equal("Tank", player.chara.EquipedProfileUIDs[1][1]);
 	}
 
+	// In a mission PROFILES opens the profile menu, where the number keys switch the profile.
+	[Fact]
+	public void InAMissionTheOpenedProfileMenuTakesTheNumberKeys()
+	{
+		Lobby();
+		Press("SOLO GAME");
+		Frames(600);
+		Press("PROFILES");
+		Input.SetKey(KeyCode.Alpha2, true);
+		Frames(1);
+		Input.SetKey(KeyCode.Alpha2, false);
+		Assert.Equal(1, player.chara.SelectedProfile);
+		Assert.True(Scenes.Find("Profile2").GetComponent<Toggle>().isOn);
+	}
+
 	// UPGRADE on the Rare Blaster at level 1 costs (1 + 1) x 2 x 5 = 20 of the 100 crystals and shows both levels; the window's button pays and raises the level.
 	[Fact]
 	public void UpgradingAWeaponShowsItsCostAndBothLevelsThenPaysAndRaisesIt()

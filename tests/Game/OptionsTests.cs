@@ -39,8 +39,8 @@ public class OptionsTests : GameTest
 		Press("SAVE");
 		Assert.Equal((QualityLevel.Beautiful, 5), (QualitySettings.currentLevel, PlayerPrefs.GetInt("Quality")));
 		Assert.Equal((1600, 900, true), (Screen.width, Screen.height, Screen.fullScreen));
-		// No gamepad is plugged in, so the keyboard stays the controller.
-		Assert.Equal(("True", -20f, -30f, 0), (PlayerPrefs.GetString("ZENRELOR_SOUNDMUTE"), PlayerPrefs.GetFloat("ZENRELOR_MUSICVOLUME"), PlayerPrefs.GetFloat("ZENRELOR_SFXVOLUME"), PlayerPrefs.GetInt("UseController")));
+		// No gamepad is plugged in, so the keyboard stays the controller; the camera's options are saved after that check.
+		Assert.Equal(("True", -20f, -30f, 0, true), (PlayerPrefs.GetString("ZENRELOR_SOUNDMUTE"), PlayerPrefs.GetFloat("ZENRELOR_MUSICVOLUME"), PlayerPrefs.GetFloat("ZENRELOR_SFXVOLUME"), PlayerPrefs.GetInt("UseController"), PlayerPrefs.HasKey("ZenreLorClassicCam")));
 		Assert.True(AudioListener.pause);
 	}
 
