@@ -13,8 +13,8 @@ public static partial class Scenes
 		options.ResolutionText = Label(window, "ResolutionText");
 		Press(window, "ResolutionDown", "RES -", options.previousResolution);
 		Press(window, "ResolutionUp", "RES +", options.nextResolution);
-		options.ISFullScreen = Check(window, "ISFullScreen", "FULLSCREEN");
-		options.ISmUTE = Check(window, "ISmUTE", "MUTE");
+		options.ISFullScreen = OptionToggle(window, "ISFullScreen", "FULLSCREEN");
+		options.ISmUTE = OptionToggle(window, "ISmUTE", "MUTE");
 		options.ISmUTE.onValueChanged.AddListener(on => options.SetMuteAudio());
 		// The volume sliders span the mixer's decibels, as GameOptionsSetup sets the music one in Start.
 		options.MusicSlider = Child(window, "MusicVolume", typeof(Slider)).GetComponent<Slider>();
@@ -22,8 +22,8 @@ public static partial class Scenes
 		options.SfxSlider.minValue = -80f;
 		options.SfxSlider.maxValue = 2f;
 		GameObject controls = Child(window, "Controls", typeof(ToggleGroup));
-		options.KeyboardController = Check(controls, "KeyboardController", "KEYBOARD");
-		options.XBoxController = Check(controls, "XBoxController", "GAMEPAD");
+		options.KeyboardController = OptionToggle(controls, "KeyboardController", "KEYBOARD");
+		options.XBoxController = OptionToggle(controls, "XBoxController", "GAMEPAD");
 		options.KeyboardController.group = options.XBoxController.group = controls.GetComponent<ToggleGroup>();
 		options.KeyboardKeys = Child(window, "KeyboardKeys");
 		options.XBoxKeys = Child(window, "XBoxKeys");
@@ -36,24 +36,24 @@ public static partial class Scenes
 		camera.AddComponent<SSAOPro>();
 		ShadowController applied = camera.AddComponent<ShadowController>();
 		applied.VIGNETTESCRIPT = camera.AddComponent<CC_FastVignette>();
-		applied.SetToggle = Saves(window, "Shadows", "SHADOWS", c => c.ShadowToggle = true);
-		applied.Ssaoeffect = Saves(window, "SSAO", "AMBIENT OCCLUSION", c => c.SsaoToggle = true);
-		applied.Vignette = Saves(window, "Vignette", "VIGNETTE", c => c.vignetteToggle = true);
-		applied.Antializing = Saves(window, "Antialiasing", "ANTIALIASING", c => c.Antializing = c.GetComponent<Toggle>());
+		applied.SetToggle = EffectToggle(window, "Shadows", "SHADOWS", c => c.ShadowToggle = true);
+		applied.Ssaoeffect = EffectToggle(window, "SSAO", "AMBIENT OCCLUSION", c => c.SsaoToggle = true);
+		applied.Vignette = EffectToggle(window, "Vignette", "VIGNETTE", c => c.vignetteToggle = true);
+		applied.Antializing = EffectToggle(window, "Antialiasing", "ANTIALIASING", c => c.Antializing = c.GetComponent<Toggle>());
 		applied.AutoRotatedSpeed = Child(window, "RotateSpeed", typeof(Slider)).GetComponent<Slider>();
-		applied.AutoRotate = Saves(window, "AutoRotate", "AUTO ROTATE", c => { c.AutoRotateB = true; c.AutoRotatedSpeed = applied.AutoRotatedSpeed; });
-		applied.Playersname = Saves(window, "PlayersName", "PLAYERS NAME", c => c.PlayerNameB = true);
-		applied.Playerhealthbar = Saves(window, "PlayerHealthBar", "PLAYER HEALTH BAR", c => c.PlayerHealthB = true);
-		applied.Enemiehealthbar = Saves(window, "EnemiesHealthBar", "ENEMIES HEALTH BAR", c => c.EnemiesHleathB = true);
-		applied.ShakeCamera = Saves(window, "ShakeCamera", "SHAKE CAMERA", c => c.ShakeCameraB = true);
+		applied.AutoRotate = EffectToggle(window, "AutoRotate", "AUTO ROTATE", c => { c.AutoRotateB = true; c.AutoRotatedSpeed = applied.AutoRotatedSpeed; });
+		applied.Playersname = EffectToggle(window, "PlayersName", "PLAYERS NAME", c => c.PlayerNameB = true);
+		applied.Playerhealthbar = EffectToggle(window, "PlayerHealthBar", "PLAYER HEALTH BAR", c => c.PlayerHealthB = true);
+		applied.Enemiehealthbar = EffectToggle(window, "EnemiesHealthBar", "ENEMIES HEALTH BAR", c => c.EnemiesHleathB = true);
+		applied.ShakeCamera = EffectToggle(window, "ShakeCamera", "SHAKE CAMERA", c => c.ShakeCameraB = true);
 		GameObject modes = Child(window, "CameraModes", typeof(ToggleGroup));
-		applied.ClassicCamera = Check(modes, "ClassicCamera", "CLASSIC CAMERA");
-		applied.ActionCamera = Check(modes, "ActionCamera", "ACTION CAMERA");
+		applied.ClassicCamera = OptionToggle(modes, "ClassicCamera", "CLASSIC CAMERA");
+		applied.ActionCamera = OptionToggle(modes, "ActionCamera", "ACTION CAMERA");
 		applied.ClassicCamera.group = applied.ActionCamera.group = modes.GetComponent<ToggleGroup>();
 	}
 
 	// A toggle with its label.
-	static Toggle Check(GameObject parent, string name, string label)
+	static Toggle OptionToggle(GameObject parent, string name, string label)
 	{
 		Toggle toggle = Child(parent, name, typeof(Toggle)).GetComponent<Toggle>();
 		Label(toggle.gameObject, "Text", label);
@@ -61,9 +61,9 @@ public static partial class Scenes
 	}
 
 	// An option toggle whose own ShadowController saves the preference its flag names.
-	static Toggle Saves(GameObject parent, string name, string label, System.Action<ShadowController> flag)
+	static Toggle EffectToggle(GameObject parent, string name, string label, System.Action<ShadowController> flag)
 	{
-		Toggle toggle = Check(parent, name, label);
+		Toggle toggle = OptionToggle(parent, name, label);
 		flag(toggle.gameObject.AddComponent<ShadowController>());
 		return toggle;
 	}

@@ -18,7 +18,7 @@ public static partial class Scenes
 		for (int i = 1; i <= 5; i++)
 		{
 			int id = i - 1;
-			Toggle toggle = Check(menu, "Profile" + i, "PROFILE " + i);
+			Toggle toggle = OptionToggle(menu, "Profile" + i, "PROFILE " + i);
 			toggle.group = menu.GetComponent<ToggleGroup>();
 			toggle.onValueChanged.AddListener(on => { if (on) profiles.EquipProfile(id); });
 		}
