@@ -18,6 +18,7 @@ public static class PhotonNetwork
 	static readonly HashSet<int> usedViewIds = new HashSet<int>();
 	static readonly List<GameObject> instantiated = new List<GameObject>();
 	static GameObject handler;
+	static DisconnectCause? refusal;
 
 	public static PhotonPlayer player { get; private set; } = new PhotonPlayer(true, -1, "");
 	public static List<FriendInfo> Friends { get; private set; }
@@ -35,6 +36,7 @@ public static class PhotonNetwork
 		instantiated.Clear();
 		player = new PhotonPlayer(true, -1, "");
 		Friends = null;
+		refusal = null;
 	}
 
 	public static bool offlineMode
@@ -70,12 +72,50 @@ public static class PhotonNetwork
 		state = ConnectionState.Connecting;
 		Later(() =>
 		{
+			if (refusal != null)
+			{
+				state = ConnectionState.Disconnected;
+				Send("OnFailedToConnectToPhoton", refusal.Value);
+				refusal = null;
+				return;
+			}
 			state = ConnectionState.Connected;
 			Send("OnConnectedToPhoton");
 			EnterLobby();
 		});
 		return true;
 	}
+
+	// Leaves the room and the lobby and closes the connection (offline mode ends at once); every script then hears OnDisconnectedFromPhoton, and a later connect starts afresh.
+	public static void Disconnect()
+	{
+		if (offline)
+		{
+			offline = false;
+			Closed();
+		}
+		else if (state != ConnectionState.Disconnected)
+			Later(Closed);
+	}
+
+	static void Closed()
+	{
+		state = ConnectionState.Disconnected;
+		inLobby = fetchingFriends = busy = false;
+		if (current != null)
+		{
+			current.players.Remove(player);
+			if (current.players.Count == 0) rooms.Remove(current.name);
+			current = null;
+		}
+		player.ID = -1;
+		foreach (var go in instantiated) if (go) UnityEngine.Object.Destroy(go);
+		instantiated.Clear();
+		Send("OnDisconnectedFromPhoton");
+	}
+
+	// The network's part (the host or a test): the connection being made, or the next one, is refused with the cause; every script hears OnFailedToConnectToPhoton.
+	public static void Refuse(DisconnectCause cause) => refusal = cause;
 
 	public static bool JoinLobby()
 	{

@@ -26,8 +26,16 @@ namespace SocketIO
 		public bool IsConnected { get; private set; }
 		public readonly List<SocketIOEvent> Emitted = new List<SocketIOEvent>();
 
-		private readonly Dictionary<string, List<Action<SocketIOEvent>>> handlers = new Dictionary<string, List<Action<SocketIOEvent>>>();
-		private readonly Queue<SocketIOEvent> inbox = new Queue<SocketIOEvent>();
+		private Dictionary<string, List<Action<SocketIOEvent>>> handlers = new Dictionary<string, List<Action<SocketIOEvent>>>();
+		private Queue<SocketIOEvent> inbox = new Queue<SocketIOEvent>();
+
+		// Sets the link up afresh, as the asset's Awake does: no handlers, nothing queued, not connected. Start connects.
+		public void Awake()
+		{
+			handlers = new Dictionary<string, List<Action<SocketIOEvent>>>();
+			lock (inbox) inbox = new Queue<SocketIOEvent>();
+			IsConnected = false;
+		}
 
 		public void Start()
 		{
