@@ -1,6 +1,7 @@
 // Start program: does the engine host's part (builds the scenes' objects, runs the frame loop, prints what the scripts log and draw) and lets the user be the input and the game's server on stdin.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using UnityEngine;
@@ -14,6 +15,7 @@ public static class Options
 	public static string Version = "1.0";
 	public static string Probe;
 	public static string Level;
+	public static string StatusProbe = "http://127.0.0.1/";
 
 	public static bool Parse(string[] args)
 	{
@@ -27,6 +29,7 @@ public static class Options
 				case "--version": Version = args[i + 1]; break;
 				case "--probe": Probe = args[i + 1]; break;
 				case "--level": Level = args[i + 1]; break;
+				case "--status-probe": StatusProbe = args[i + 1]; break;
 				default: return false;
 			}
 		}
@@ -40,7 +43,7 @@ static class Program
 	{
 		if (!Options.Parse(args))
 		{
-			Console.Error.WriteLine("usage: Dallatia [--gui LaunchieGUI1|2|3|4] [--errors ErrorHandler1|2|3|4] [--url UPDATE_URL] [--version CURRENT] [--probe URL] [--level N|Tutorial]");
+			Console.Error.WriteLine("usage: Dallatia [--gui LaunchieGUI1|2|3|4] [--errors ErrorHandler1|2|3|4] [--url UPDATE_URL] [--version CURRENT] [--probe URL] [--level N|Tutorial|Admin] [--status-probe URL]");
 			return 2;
 		}
 		Scenes.Setup(Options.Probe ?? Options.Url + "/versions.txt");
@@ -53,7 +56,7 @@ static class Program
 		else
 			Scenes.Jump(Options.Level);
 		string shown = null, line;
-		int emitted = 0;
+		Dictionary<SocketIO.SocketIOComponent, int> emitted = new Dictionary<SocketIO.SocketIOComponent, int>();
 		while (!Engine.QuitRequested)
 		{
 			if (Waited() && lines.TryDequeue(out line) && line.Length > 0 && line[0] != '#')
@@ -69,9 +72,9 @@ static class Program
 				Console.WriteLine("---\n" + drawn);
 				shown = drawn;
 			}
-			SocketIO.SocketIOComponent socket = Scenes.Socket;
-			for (; socket != null && emitted < socket.Emitted.Count; emitted++)
-				Console.WriteLine("[emit] " + socket.Emitted[emitted].name + " " + socket.Emitted[emitted].data);
+			foreach (SocketIO.SocketIOComponent socket in UnityEngine.Object.FindObjectsOfType<SocketIO.SocketIOComponent>())
+				for (emitted.TryAdd(socket, 0); emitted[socket] < socket.Emitted.Count; emitted[socket]++)
+					Console.WriteLine("[emit] " + socket.Emitted[emitted[socket]].name + " " + socket.Emitted[emitted[socket]].data);
 			Thread.Sleep(16);
 		}
 		Console.WriteLine("[host] quit");
@@ -91,7 +94,7 @@ static class Program
 		return waiting == null;
 	}
 
-	// One stdin line: a wait for the client, a drawn button, a server event, a key, a text typed into a field, a level jump, the UI listing, or a UI button to press.
+	// One stdin line: a wait for the client, a drawn button or toggle, a server event, a key, the network's drop or refusal, a text typed into a field, a level jump, the UI listing, or a UI button to press.
 	static void Command(string line)
 	{
 		string[] w = line.Split(' ');
@@ -102,10 +105,16 @@ static class Program
 			return;
 		}
 		seen = Scenes.Socket?.Emitted.Count ?? 0;
-		if (GUI.Drawn.Exists(d => d.Kind == "button" && d.Text == line))
+		if (GUI.Drawn.Exists(d => d.Kind == "button" && d.Text == line || d.Kind == "toggle" && d.Text.Substring(4) == line))
 			GUI.PressButton(line);
+		else if (Drawn("toggle", line) is int toggle)
+			GUI.PressAt(toggle);
 		else if (json > 0 && Scenes.Socket != null)
 			Scenes.Socket.Deliver(line.Substring(0, json).Trim(), line.Substring(json));
+		else if (line == "photon drop")
+			PhotonNetwork.Disconnect();
+		else if (w[0] == "photon" && w.Length == 3 && w[1] == "fail")
+			PhotonNetwork.Refuse((DisconnectCause)Enum.Parse(typeof(DisconnectCause), w[2], true));
 		else if (w[0] == "key" && w.Length == 3)
 			Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true), w[2] == "down");
 		else if (w[0] == "type" && w.Length >= 2)
@@ -123,6 +132,11 @@ static class Program
 	static void Type(string name, string text)
 	{
 		InputField field = Scenes.Find(name)?.GetComponent<InputField>();
+		if (field == null && Drawn("textfield", name) is int drawn)
+		{
+			GUI.SetText("#" + GUI.Drawn.Take(drawn).Count(d => d.Kind == "textfield"), text);
+			return;
+		}
 		if (field == null)
 		{
 			Console.WriteLine("[host] no input field \"" + name + "\"");
@@ -130,5 +144,13 @@ static class Program
 		}
 		field.Select();
 		field.text = text;
+	}
+
+	// Where an immediate GUI control of that kind was drawn after the label (its own label drawn just before it).
+	static int? Drawn(string kind, string label)
+	{
+		int at = GUI.Drawn.FindIndex(d => d.Kind == "label" && d.Text == label);
+		int control = at < 0 ? -1 : GUI.Drawn.FindIndex(at, d => d.Kind == kind);
+		return control < 0 ? null : control;
 	}
 }

@@ -14,15 +14,15 @@ public static partial class Scenes
 	static readonly Assembly Game = typeof(CharacterData).Assembly;
 	static readonly List<GameObject> roots = new List<GameObject>();
 
-	public static SocketIOComponent Socket => SocketManagerV2.ZENRELORSockets ? SocketManagerV2.ZENRELORSockets.socket : null;
+	public static SocketIOComponent Socket => adminLink ? adminLink : SocketManagerV2.ZENRELORSockets ? SocketManagerV2.ZENRELORSockets.socket : null;
 
 	// The settings that would reach other machines point at this one; level loads come here; the data files under Resources/ become the game's resources.
 	public static void Setup(string probe)
 	{
 		Launchie.Launchie.ConnectivityUrl = probe;
 		AdminManager.Host = "127.0.0.1";
-		ConnectionStatus.ProbeUrl = "http://127.0.0.1/";
-		Engine.SceneNames = new List<string> { "Launcher", "Login", "Lobby", "Mission", "Tutorial" };
+		ConnectionStatus.ProbeUrl = Options.StatusProbe;
+		Engine.SceneNames = new List<string> { "Launcher", "Login", "Lobby", "Mission", "Tutorial", "Admin" };
 		Engine.SceneLoaderByIndex = Load;
 		Engine.SceneLoaderByName = Load;
 	}
@@ -43,6 +43,7 @@ public static partial class Scenes
 			case 2: Lobby(); break;
 			case 3: Mission(); break;
 			case 4: Tutorial(); break;
+			case 5: Admin(); break;
 			default: Console.WriteLine("[host] there is no scene " + level); return;
 		}
 		Finish();

@@ -19,6 +19,7 @@ public class ConnectionStatus : MonoBehaviour
 
     void OnDisconnectedFromPhoton()
     {
+        InternetActive = false;
         if(PhotonNetwork.room != null)
             PhotonNetwork.LeaveRoom();
 
@@ -109,10 +110,15 @@ public class ConnectionStatus : MonoBehaviour
                     InternetActive = true;
 
                     Loading.LoadingScreen.PutCertainText("Internet Connection Found", Color.green);
-                    SocketManagerV2.ZENRELORSockets.gameObject.SendMessage("Start");
+                    // The login level holds the game while the restarted data object logs in again on
+                    // the link, set up afresh and connected before SocketManagerV2 registers on it; the
+                    // login's answers refill the player's data and then load the lobby.
+                    Application.LoadLevel(1);
+                    yield return null;
                     SocketManagerV2.ZENRELORSockets.transform.GetChild(0).gameObject.SendMessage("Awake");
+                    SocketManagerV2.ZENRELORSockets.transform.GetChild(0).gameObject.SendMessage("Start");
+                    SocketManagerV2.ZENRELORSockets.gameObject.SendMessage("Start");
                     yield return new WaitForSeconds(0.5f);
-                    Application.LoadLevel(2);
 
                     if(Loading.LoadingScreen != null)
                         Loading.LoadingScreen.StopLoading();

@@ -192,14 +192,8 @@ public partial class SocketManagerV2 : MonoBehaviour
 							return;
 						}
 						
-						if(LootV2.TheLootSystem.DropItemId.Count == 0)
-						{
-							RefreshBaseValues();
-						}
-						else if(Loading.LoadingScreen)
-						{
-							Loading.LoadingScreen.StopLoading();
-						}
+						// No items yet: the first login, or a reconnect, whose restart emptied the player's data.
+						RefreshBaseValues();
 					}
 
 					

@@ -57,12 +57,15 @@ namespace UnityEngine
 
 		public static readonly List<Item> Drawn = new List<Item>();
 		static readonly List<string> presses = new List<string>();
+		static readonly List<int> pressesAt = new List<int>();
 		static readonly Dictionary<string, string> texts = new Dictionary<string, string>();
 		static GUISkin _skin = new GUISkin();
 		static string nextName;
 		static int textFieldIndex;
 
 		public static void PressButton(string label) => presses.Add(label);
+		// Presses the control drawn at that place of Drawn (a toggle without a label of its own) when it is drawn next.
+		public static void PressAt(int drawn) => pressesAt.Add(drawn);
 		public static void SetText(string controlNameOrIndex, string value) => texts[controlNameOrIndex] = value;
 
 		public static GUISkin skin { get => _skin; set => _skin = value ?? new GUISkin(); }
@@ -76,12 +79,12 @@ namespace UnityEngine
 		public static string tooltip { get; set; } = "";
 
 		internal static void BeginFrame() { Drawn.Clear(); textFieldIndex = 0; nextName = null; }
-		internal static void Reset() { BeginFrame(); presses.Clear(); texts.Clear(); _skin = new GUISkin(); matrix = Matrix4x4.identity; }
+		internal static void Reset() { BeginFrame(); presses.Clear(); pressesAt.Clear(); texts.Clear(); _skin = new GUISkin(); matrix = Matrix4x4.identity; }
 
 		internal static void Record(string kind, Rect rect, string text) => Drawn.Add(new Item { Kind = kind, Rect = rect, Text = text ?? "" });
 		internal static bool Pressed(string label)
 		{
-			if (!enabled || !presses.Remove(label ?? "")) return false;
+			if (!enabled || !(presses.Remove(label ?? "") || pressesAt.Remove(Drawn.Count - 1))) return false;
 			changed = true;
 			return true;
 		}
