@@ -107,7 +107,7 @@ static class Program
 		seen = Scenes.Socket?.Emitted.Count ?? 0;
 		if (GUI.Drawn.Exists(d => d.Kind == "button" && d.Text == line || d.Kind == "toggle" && d.Text.Substring(4) == line))
 			GUI.PressButton(line);
-		else if (Drawn("toggle", line) is int toggle)
+		else if (Scenes.DrawnAfter("toggle", line) is int toggle)
 			GUI.PressAt(toggle);
 		else if (json > 0 && Scenes.Socket != null)
 			Scenes.Socket.Deliver(line.Substring(0, json).Trim(), line.Substring(json));
@@ -132,7 +132,7 @@ static class Program
 	static void Type(string name, string text)
 	{
 		InputField field = Scenes.Find(name)?.GetComponent<InputField>();
-		if (field == null && Drawn("textfield", name) is int drawn)
+		if (field == null && Scenes.DrawnAfter("textfield", name) is int drawn)
 		{
 			GUI.SetText("#" + GUI.Drawn.Take(drawn).Count(d => d.Kind == "textfield"), text);
 			return;
@@ -144,13 +144,5 @@ static class Program
 		}
 		field.Select();
 		field.text = text;
-	}
-
-	// Where an immediate GUI control of that kind was drawn after the label (its own label drawn just before it).
-	static int? Drawn(string kind, string label)
-	{
-		int at = GUI.Drawn.FindIndex(d => d.Kind == "label" && d.Text == label);
-		int control = at < 0 ? -1 : GUI.Drawn.FindIndex(at, d => d.Kind == kind);
-		return control < 0 ? null : control;
 	}
 }

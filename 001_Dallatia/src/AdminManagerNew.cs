@@ -120,12 +120,11 @@ public class AdminManagerNew : MonoBehaviour {
                 // PlayersOnline to true.
                 GUILayout.Toggle(PlayersOnline[i], "", GUILayout.Width(50f));
 
-                // Sends without pushing a tag, so any reply is consumed under whatever tag is
-                // currently at the head of the queue.
                 if (GUILayout.Button("RESET")) {
                     arr = new JSONObject(JSONObject.Type.ARRAY);
                     arr.Add("ResetPlayer");
                     arr.Add(PlayersRegisteredUserName[i]);
+                    SendToSocket.Add("ResetPlayer");
                     SendSocket(arr);
                 }
                 GUILayout.EndHorizontal();
@@ -621,7 +620,7 @@ public class AdminManagerNew : MonoBehaviour {
             }            
         } else if (SendToSocket[0] == "AddItemList") {
             SendToSocket.RemoveAt(0);
-        } else if (SendToSocket[0] == "UpdateItem") {
+        } else if (SendToSocket[0] == "UpdateItem" || SendToSocket[0] == "ResetPlayer") {
             SendToSocket.RemoveAt(0);
         } else if (SendToSocket[0] == "GetItemList") {
             SendToSocket.RemoveAt(0);

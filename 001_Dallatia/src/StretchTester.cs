@@ -37,7 +37,7 @@ public class StretchTester : MonoBehaviour
         }
             // Gives the new sockets time to connect before requests are sent.
             yield return new WaitForSeconds(1.5f);
-            for (int i = 5; i < _AllSockets.Count; i++)
+            for (int i = 0; i < _AllSockets.Count; i++)
             {
                 arr = new JSONObject(JSONObject.Type.ARRAY);
                 // Account names are numbered from 1, so socket i uses "Test " + (i + 1). Names

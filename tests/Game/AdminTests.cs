@@ -1,18 +1,48 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using SocketIO;
 using UnityEngine;
 using Xunit;
 
-// The admin panel (AdminManagerNew): it logs in over the socket, polls the registered players and loads the item tables, each answer taken by the request it waits for.
+// The start program's Admin scene: the socket console (AdminManagerNew) logs in, polls the registered players and loads the item tables, each answer taken by the request it waits for; the load tester beside it logs its test players in; the legacy console (AdminManager) talks to the admin server over TCP.
 [Collection("Launchie")]
 public class AdminTests : GameTest
 {
+	private readonly List<string> received = new List<string>();
+	private readonly List<string> errors = new List<string>();
+	private TcpListener server;
+
 	public AdminTests()
 	{
-		Make<SteamManager>("SteamManager");
-		socket = Make<SocketIOComponent>("SocketIO");
-		Make<AdminManagerNew>("Admin", a => a.socket = socket);
-		Frames(130);
+		Engine.Logged += Log;
+	}
+
+	public override void Dispose()
+	{
+		Engine.Logged -= Log;
+		server?.Stop();
+		base.Dispose();
+	}
+
+	private void Log(string text, LogType type)
+	{
+		if (type == LogType.Exception)
+			errors.Add(text);
+	}
+
+	// The Admin scene as the program loads it (--level Admin), frames in real time for the TCP console, the socket console logged in.
+	private void Admin()
+	{
+		Scenes.Setup("http://127.0.0.1:9/");
+		Application.LoadLevel("Admin");
+		for (int i = 0; i < 130; i++, Engine.Frame())
+			Thread.Sleep(2);
+		socket = Scenes.Socket;
 		socket.Deliver("admin login", "{}");
 		Frames(2);
 	}
@@ -30,7 +60,7 @@ public class AdminTests : GameTest
 
 	private static string Player(string user, string guild, string level)
 	{
-		return "{\"username\":\"" + user + "\",\"nickname\":\"N" + user + "\",\"guild_name\":\"" + guild + "\",\"user_guildrole\":\"Leader\",\"user_level\":\"" + level + "\",\"user_experience\":\"9\",\"user_seasonpts\":\"3\",\"user_totalspts\":\"8\"}";
+		return "{\"username\":\"" + user + "\",\"nickname\":\"N" + user + "\",\"guild_name\":\"" + guild + "\",\"user_guildid\":\"" + guild + "\",\"user_guildrole\":\"Leader\",\"user_level\":\"" + level + "\",\"user_experience\":\"9\",\"user_seasonpts\":\"3\",\"user_totalspts\":\"8\"}";
 	}
 
 	// The chain of tables after the first player list: default equipment, the item list, the seasons.
@@ -47,18 +77,23 @@ public class AdminTests : GameTest
 	}
 
 	[Fact]
-	public void AfterLoginThePanelListsTheRegisteredPlayers()
+	public void AfterLoginThePanelListsTheRegisteredPlayersAndTheLoadTesterLogsInOrRegistersItsPlayers()
 	{
+		Admin();
 		Assert.Contains(socket.Emitted, e => e.name == "admin login");
 		Assert.Equal(new[] { "[\"GetAllRegisteredPlayers\"]" }, Sent());
-		Answer("[" + Player("ann", "Owls", "5") + "," + Player("bob", "null", "2") + "]");
-		Assert.True(Drawn("ann") && Drawn("Nann") && Drawn("Owls(Leader)") && Drawn("3/8"));
+		Answer("[" + Player("Test 1", "Owls", "5") + "," + Player("bob", "null", "2") + "]");
+		Assert.True(Drawn("Test 1") && Drawn("NTest 1") && Drawn("Owls(Leader)") && Drawn("3/8"));
 		Assert.True(Drawn("bob") && Drawn("none(-)"));
+		Frames(100);
+		SocketIOEvent[] tests = UnityEngine.Object.FindObjectsOfType<SocketIOComponent>().Where(s => s != socket).SelectMany(s => s.Emitted).ToArray();
+		Assert.Equal(new[] { "login request Test 1", "register request Test 2", "register request Test 3", "register request Test 4", "register request Test 5" }, tests.Select(e => e.name + " " + e.data[1].str).OrderBy(s => s.Substring(s.Length - 1)));
 	}
 
 	[Fact]
 	public void ThePlayersArePolledEveryThirtySecondsAndKnownOnesUpdatedInPlace()
 	{
+		Admin();
 		Answer("[" + Player("ann", "Owls", "5") + "]");
 		Tables();
 		Frames(30 * 60);
@@ -71,6 +106,7 @@ public class AdminTests : GameTest
 	[Fact]
 	public void TheDefaultEquipmentThenTheItemListThenTheSeasonsAreLoaded()
 	{
+		Admin();
 		Answer("[" + Player("ann", "Owls", "5") + "]");
 		Tables();
 		Assert.Equal(new[] { "[\"GetDefaultEquipment\"]", "[\"GetItemList\"]", "[\"GetAllSeasons\"]" }, Sent().Skip(1));
@@ -80,5 +116,60 @@ public class AdminTests : GameTest
 		GUI.PressButton("DEFAULT EQUIPMENT");
 		Frames(2);
 		Assert.True(Drawn("Vest") && Drawn("20100"));
+	}
+
+	[Fact]
+	public void ResetSendsResetPlayerAndItsAnswerIsReadUnderItsOwnRequest()
+	{
+		Admin();
+		Answer("[" + Player("ann", "Owls", "5") + "]");
+		Tables();
+		GUI.PressButton("RESET");
+		Frames(2);
+		Assert.Equal("[\"ResetPlayer\",\"ann\"]", Sent().Last());
+		Answer("\"ok\"");
+		Frames(30 * 60);
+		Answer("[" + Player("ann", "Owls", "7") + "]");
+		Assert.True(Drawn("7"));
+		Assert.Empty(errors);
+	}
+
+	[Fact]
+	public void TheLegacyConsoleLogsInListsThePlayersOnlineAndSendsAMessageToTheTickedOnes()
+	{
+		server = new TcpListener(IPAddress.Loopback, 7890);
+		server.Start();
+		new Thread(() =>
+		{
+			try
+			{
+				using TcpClient client = server.AcceptTcpClient();
+				StreamReader reader = new StreamReader(client.GetStream());
+				StreamWriter writer = new StreamWriter(client.GetStream()) { AutoFlush = true };
+				for (string line; (line = reader.ReadLine()) != null;)
+				{
+					lock (received)
+						received.Add(line);
+					string body = line == "GetAllRegisteredPlayers" ? "[" + Player("ann", "null", "5") + "," + Player("bob", "7", "2") + "]" : line == "GetOnlinePlayers" ? "[\"bob\"]" : "ok";
+					writer.Write(body.Length + "\n" + body + "\n");
+				}
+			}
+			catch (IOException)
+			{
+			}
+		}) { IsBackground = true }.Start();
+		Admin();
+		Assert.True(Drawn("[x] LOGGED IN") && Drawn("Nann") && Drawn("7(Leader)") && Drawn("none(-)"));
+		Assert.Single(GUI.Drawn, d => d.Text == "[x] ");
+		GUI.PressButton("MESSAGE WINDOW");
+		Frames(1);
+		GUI.PressAt(Scenes.DrawnAfter("toggle", "Nbob").Value);
+		GUI.SetText("#0", "Hello");
+		Frames(1);
+		GUI.PressButton("SEND");
+		Frames(1);
+		for (int i = 0; i < 100 && !received.Contains("SendMessageTo\t,\tHello\t,\tbob"); i++)
+			Thread.Sleep(10);
+		Assert.Equal(new[] { "Login\t,\tAdministrator\t,\t<ADMIN_PASSWORD>", "GetAllRegisteredPlayers", "GetOnlinePlayers", "SendMessageTo\t,\tHello\t,\tbob" }, received);
 	}
 }
