@@ -6,7 +6,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// Losing the connection in the lobby the start program builds: the watch says so and probes the address the program gives it; once that answers, the game logs in again on the socket link and reloads the lobby with the player's data.
+// Losing the connection in the lobby the start program builds: a refused connect says why; after a drop the watch says so and probes the address the program gives it; once that answers, the game logs in again on the socket link and reloads the lobby with the player's data.
 [Collection("Launchie")]
 public class ConnectionTests : GameTest
 {
@@ -68,5 +68,14 @@ public class ConnectionTests : GameTest
 		Assert.Equal(5, CharacterData.Data.Inv_Items.Item_Unigue_ID.Count);
 		Assert.True(PhotonNetwork.connected);
 		Assert.Empty(errors);
+	}
+
+	[Fact]
+	public void ARefusedConnectSaysWhy()
+	{
+		PhotonNetwork.Refuse(DisconnectCause.TimeoutDisconnect);
+		Lobby();
+		Assert.Equal("Couldn't connect because client time out", Loading.LoadingScreen.LoadingText.text);
+		Assert.False(PhotonNetwork.connected);
 	}
 }
