@@ -35,13 +35,13 @@ public class AdminTests : GameTest
 			errors.Add(text);
 	}
 
-	// The Admin scene as the program loads it (--level Admin), frames in real time for the TCP console, the socket console logged in.
+	// The Admin scene as the program loads it (--level Admin), frames in real time while the TCP console has a server, the socket console logged in.
 	private void Admin()
 	{
 		Scenes.Setup("http://127.0.0.1:9/");
 		Application.LoadLevel("Admin");
 		for (int i = 0; i < 130; i++, Engine.Frame())
-			Thread.Sleep(2);
+			Thread.Sleep(server == null ? 0 : 5);
 		socket = Scenes.Socket;
 		socket.Deliver("admin login", "{}");
 		Frames(2);
