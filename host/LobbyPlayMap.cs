@@ -96,21 +96,6 @@ public static partial class Scenes
 		row.Difficulties = new Image[DifficultyNames.Length];
 		for (int i = 0; i < DifficultyNames.Length; i++)
 			row.Difficulties[i] = Child(go, "Difficulty" + (i + 1), typeof(Image)).GetComponent<Image>();
-		row.JoinButton = Child(go, "JoinButton", typeof(Image), typeof(Button), typeof(SavedClick)).GetComponent<Button>();
-		Label(row.JoinButton.gameObject, "Text", "JOIN");
-		SavedClick click = row.JoinButton.GetComponent<SavedClick>();
-		(click.Target, click.Method) = (go, "JoinRoom");
-	}
-}
-
-// A click saved with a prefab's button: clones keep it, aimed at their own objects, as the engine keeps a prefab's click listeners.
-public class SavedClick : MonoBehaviour
-{
-	public GameObject Target;
-	public string Method;
-
-	void Awake()
-	{
-		GetComponent<Button>().onClick.AddListener(() => Target.SendMessage(Method));
+		row.JoinButton = Press(go, "JoinButton", "JOIN", go, "JoinRoom");
 	}
 }
