@@ -84,9 +84,10 @@ public class LootV2 : MonoBehaviour {
 		return index < 0 ? string.Empty : DropItemName[index];
 	}
 
+	// A weapon's fire rate from the item table (WeaponsItemsRates holds the weights, its drop rates).
 	public float RetRate (string name) {
-		int index = WeaponsItemsNames.IndexOf (name);
-		return index < 0 ? 0 : WeaponsItemsRates[index];
+		Item found = RetItem (name);
+		return found == null ? 0 : found.ItemsFirerate;
 	}
 
 	// Same chances as Loot: 59% common, 30% rare, 8% unique, 3% legendary.
