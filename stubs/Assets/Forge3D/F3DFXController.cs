@@ -13,7 +13,7 @@ public class F3DFXController : MonoBehaviour
 	public Transform[] TurretSocket = new Transform[0];
 	public int curSocket;
 	float interval, wait;
-	bool firing;
+	bool firing, pooled;
 
 	public void Fire(float fireRate)
 	{
@@ -37,16 +37,17 @@ public class F3DFXController : MonoBehaviour
 		Shoot();
 	}
 
-	// The pool on this object holds the effects; the one named after DefaultFXType is used, else its first.
+	// The pool on this object holds the effects (built on the first shot); the one named after DefaultFXType is used, else its first. A projectile flies free; beams and flames stay on the socket.
 	void Shoot()
 	{
 		F3DPool pool = GetComponent<F3DPool>();
 		if (pool == null || pool.poolItems == null || pool.poolItems.Length == 0 || TurretSocket.Length == 0) return;
-		if (F3DPool.instance == null) pool.SendMessage("StartSpanwing");
+		if (!pooled) pool.SendMessage("StartSpanwing");
+		pooled = true;
 		curSocket = (curSocket + 1) % TurretSocket.Length;
 		Transform socket = TurretSocket[curSocket];
 		string type = DefaultFXType.ToString();
 		Transform fx = Array.Find(pool.poolItems, t => t != null && t.name.Contains(type)) ?? pool.poolItems[0];
-		pool.Spawn(fx, socket.position, socket.rotation, socket);
+		pool.Spawn(fx, socket.position, socket.rotation, fx.GetComponent<F3DProjectile>() ? null : socket);
 	}
 }
