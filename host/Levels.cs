@@ -260,6 +260,7 @@ public static partial class Scenes
 		player.BaseArrow = Child(go, "BaseArrow", typeof(MeshRenderer));
 		go.GetComponent<BuffSkills>().SpawnPosition = Child(go, "SpawnPosition");
 		Child(go, "FlashXp");
+		PlayerGear(go);
 		return go;
 	}
 
@@ -287,6 +288,7 @@ public static partial class Scenes
 		Hud(Child(canvas, "PlayerUI", typeof(PlayerUI)));
 		Dungeon();
 		Rescues();
+		MissionPlayer(canvas);
 	}
 
 	// The tutorial: the lesson script with the player prefab it spawns, its spawn place and HUD, in the world every played level has.
@@ -314,9 +316,10 @@ public static partial class Scenes
 		dungeon.DungeonCategoriesName.AddRange(new[] { "Dungeon", "SciFi" });
 		dungeon.PUIs = new GameObject[4];
 		dungeon.EnemyUIs = new GameObject[4];
+		GameObject huds = Child(canvas, "PlayersUI");
 		for (int i = 0; i < 4; i++)
 		{
-			dungeon.PUIs[i] = Hud(Child(canvas, "PUI" + i, typeof(PlayerUI))).gameObject;
+			dungeon.PUIs[i] = Hud(Child(huds, "PUI" + i, typeof(PlayerUI))).gameObject;
 			dungeon.EnemyUIs[i] = Hud(Child(canvas, "EnemyUI" + i, typeof(PlayerUI))).gameObject;
 		}
 

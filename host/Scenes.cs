@@ -185,7 +185,7 @@ public static partial class Scenes
 	}
 
 	// References a scene leaves empty for the scripts to find at run time.
-	static readonly HashSet<string> Unset = new HashSet<string> { "CharacterData.Stats", "ChangeProfiles.ProfileUiHolder" };
+	static readonly HashSet<string> Unset = new HashSet<string> { "CharacterData.Stats", "ChangeProfiles.ProfileUiHolder", "PlayerScript.SpawnPosition", "PlayerScript.LastRoomPosition" };
 
 	static object Plain(Type type, string name, GameObject owner)
 	{

@@ -1,10 +1,9 @@
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
-// Combat: Health taking hits and dying, DealsDamage on contact, EnemyController's blows (with its special ability) and kills, AreaDamage's blast, the player's shots (its animator's shooting state).
+// Combat: Health taking hits and dying, DealsDamage on contact, EnemyController's blows (with its special ability) and kills, AreaDamage's blast (the player's shots are in PlayerTests).
 [Collection("Launchie")]
 public class CombatTests : GameTest
 {
@@ -163,21 +162,5 @@ public class CombatTests : GameTest
 		Assert.Equal((health.MaxHealth, "Enemy", true), (health.CurHealth, pillar.tag, crystal.activeSelf));
 		health.GetDamaged(10000);
 		Assert.False(pillar.gameObject.activeSelf || crystal.activeSelf);
-	}
-
-	// Through the mission the start program builds from its login, on an engine of its own (the constructor's server link goes); the worn Blaster costs 5.
-	[Fact]
-	public void ThePlayerHoldingTheLeftButtonFiresTheLeftWeaponWhichSpendsItsEnergy()
-	{
-		Engine.Reset();
-		Lobby();
-		Scenes.Find("SOLO GAME").GetComponent<Button>().Press();
-		Frames(600);
-		PlayerScript hero = PlayerScript.LocalPlayerScript;
-		float full = hero.CurEnergy, low = full;
-		Input.SetKey(KeyCode.Mouse0, true);
-		for (int i = 0; i < 30; i++, Frames(1))
-			low = System.Math.Min(low, hero.CurEnergy);
-		Assert.Equal(full - 5, low);
 	}
 }

@@ -1,0 +1,126 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// The player in a mission from the start program's lobby (SOLO GAME), driven by keys and buttons: once the mission menu is closed it shoots with both weapons, dashes and uses its armour's special; it places its off-hand Turret, which fires at an enemy in range; it dies and respawns.
+[Collection("Launchie")]
+public class PlayerTests : GameTest
+{
+	public override void Dispose()
+	{
+		Engine.Reset();
+		base.Dispose();
+	}
+
+	// The mission with its menu closed (the camera flies back to the player).
+	private PlayerScript Mission()
+	{
+		Lobby();
+		Scenes.Find("SOLO GAME").GetComponent<Button>().Press();
+		Frames(600);
+		Assert.Null(Camera.main);
+		Scenes.Find("CLOSE").GetComponent<Button>().Press();
+		Frames(60);
+		Assert.NotNull(Camera.main);
+		return PlayerScript.LocalPlayerScript;
+	}
+
+	// A plain enemy as the game's scripts find one (its tag and Health), since the enemy prefabs are not part of this branch.
+	private static Health Enemy(Vector3 position)
+	{
+		GameObject go = new GameObject("Enemy", typeof(BoxCollider), typeof(PhotonView)) { tag = "Enemy" };
+		go.GetComponent<BoxCollider>().size = new Vector3(4, 4, 1);
+		go.transform.position = position;
+		return Make<Health>(null, h => (h.MaxHealth, h.CurHealth) = (100, 100), go);
+	}
+
+	private static void Press(KeyCode key, int frames = 1)
+	{
+		Input.SetKey(key, true);
+		Frames(frames);
+		Input.SetKey(key, false);
+		Frames(1);
+	}
+
+	[Fact]
+	public void ThePlayerShootsWithBothButtonsDashesAndTurnsInvisibleWithItsArmour()
+	{
+		PlayerScript hero = Mission();
+		Health enemy = Enemy(hero.transform.position + hero.transform.forward * 6);
+		// Each button fires its weapon at once, once a second (the Blaster's rate), which costs its 5 energy, and the shot hits the enemy ahead.
+		Assert.Equal((1.0, 1.0), (hero.ShootingDelaySpeedLeft, hero.ShootingDelaySpeedRight));
+		foreach (KeyCode button in new[] { KeyCode.Mouse0, KeyCode.Mouse1 })
+		{
+			float full = hero.CurEnergy, low = full, health = enemy.CurHealth;
+			Input.SetKey(button, true);
+			for (int i = 0; i < 10; i++, Frames(1))
+				low = System.Math.Min(low, hero.CurEnergy);
+			Input.SetKey(button, false);
+			Frames(50);
+			Assert.Equal(full - 5, low);
+			Assert.True(enemy.CurHealth < health, "enemy health " + enemy.CurHealth);
+		}
+
+		EnergyBar dash = PlayerUI.TheLocalUi.transform.Find("DashBar").GetComponent<EnergyBar>();
+		Input.SetKey(KeyCode.W, true);
+		Frames(10);
+		Press(KeyCode.LeftShift, 40);
+		Input.SetKey(KeyCode.W, false);
+		Assert.True(dash.valueCurrent < dash.valueMax, "dash bar " + dash.valueCurrent);
+		Frames(90);
+		Assert.Equal(dash.valueMax, dash.valueCurrent);
+
+		Press(KeyCode.Alpha5);
+		Assert.Equal("Invisible", hero.tag);
+		Frames(330);
+		Assert.Equal("Player", hero.tag);
+		EnergyBar special = GameObject.Find("ITEM 5").GetComponent<EnergyBar>();
+		Assert.True(special.valueCurrent < special.valueMax, "special bar " + special.valueCurrent);
+	}
+
+	[Fact]
+	public void KeyOnePlacesTheTurretWithAClickAndItFiresAtAnEnemyInRange()
+	{
+		PlayerScript hero = Mission();
+		Press(KeyCode.Alpha2);
+		Assert.False(hero.NoShootPlaceMode);
+		Press(KeyCode.Alpha1);
+		Assert.True(hero.NoShootPlaceMode);
+		Assert.True(DungeonStats.DunStats.PlaceWindowPc.activeInHierarchy);
+		Press(KeyCode.Mouse0);
+		AreaMultiRocketLaucnher turret = Object.FindObjectOfType<AreaMultiRocketLaucnher>();
+		Assert.Equal((false, "Player"), (hero.NoShootPlaceMode, turret.tag));
+		Assert.Equal(hero.PlaceEquipObj.transform.position, turret.transform.position);
+
+		float energy = turret.CurEnegy;
+		Frames(120);
+		Assert.Equal(energy, turret.CurEnegy);
+		Enemy(turret.transform.position + new Vector3(0, 0, -8));
+		Frames(100);
+		Assert.True(turret.CurEnegy < energy, "turret energy " + turret.CurEnegy);
+		Assert.NotNull(Object.FindObjectOfType<LobMissile>());
+	}
+
+	[Fact]
+	public void ThePlayerWhoLosesAllHealthOrFallsBelowTheFloorSeesTheDeathScreenAndRespawns()
+	{
+		PlayerScript hero = Mission();
+		GameObject panel = DungeonStats.DunStats.MyDeathPanel;
+		Health health = hero.GetComponent<Health>();
+		health.GetDamaged(1000, false, Enemy(hero.transform.position + hero.transform.forward * 2).gameObject);
+		Frames(2);
+		Assert.Equal(("Dead", true), (hero.tag, panel.activeSelf));
+		Frames(330);
+		Assert.Equal((false, health.MaxHealth), (panel.activeSelf, health.CurHealth));
+		Frames(300);
+		Assert.Equal("Player", hero.tag);
+
+		// Where the engine's gravity would take a player who walks off the floor.
+		hero.transform.position = new Vector3(0, -20, 0);
+		Frames(2);
+		Assert.Equal(("Dead", true), (hero.tag, panel.activeSelf));
+		Frames(330);
+		Assert.False(panel.activeSelf);
+		Assert.True(hero.transform.position.y > -15, "respawned at " + hero.transform.position);
+	}
+}
