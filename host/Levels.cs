@@ -316,7 +316,7 @@ public static partial class Scenes
 		dungeon.DungeonCategoriesName.AddRange(new[] { "Dungeon", "SciFi" });
 		dungeon.PUIs = new GameObject[4];
 		dungeon.EnemyUIs = new GameObject[4];
-		GameObject huds = Child(canvas, "PlayersUI");
+		GameObject huds = Child(Child(canvas, "HUD"), "PlayersUI");
 		for (int i = 0; i < 4; i++)
 		{
 			dungeon.PUIs[i] = Hud(Child(huds, "PUI" + i, typeof(PlayerUI))).gameObject;
