@@ -23,7 +23,7 @@ public static partial class Scenes
 			CharacterData character = data.GetComponent<CharacterData>();
 			character.chara = new CharacterDataClass { GameVersion = Globals.ClientVersion };
 			character.RecipesItemTypeIcons = new List<Sprite> { new Sprite(), new Sprite(), new Sprite(), new Sprite() };
-			character.RecipeButton = Prefab("host/RecipeButton", go => { Label(go, "Text"); Child(go, "Locked"); }, typeof(Toggle), typeof(CraftButton));
+			character.RecipeButton = Prefab("host/RecipeButton", go => { Label(go, "Text"); Child(go, "Locked"); go.AddComponent<SavedToggleCall>().Method = "CraftThis"; }, typeof(Toggle), typeof(CraftButton));
 			GameStats stats = data.GetComponent<GameStats>();
 			stats.StatsCodeNames.AddRange(Stats);
 			stats.StatsNames.AddRange(Stats);
@@ -32,7 +32,8 @@ public static partial class Scenes
 				stats.AchievementStat.Add(false);
 				stats.AchievementStatAmmount.Add(string.Empty);
 			}
-			Root("SteamManager", typeof(SteamManager));
+			Root("SteamManager", typeof(SteamManager), typeof(ZENRELORSteamStats), typeof(ZENRELORSteamAchievements), typeof(AchievementList), typeof(ZENRELORSteamLeaderboard));
+			Achievements(stats, roots.Find(r => r.name == "SteamManager"));
 			Root("ConnectionStatus", typeof(ConnectionStatus));
 			Loading loading = Root("Loading", typeof(Loading)).GetComponent<Loading>();
 			loading.LoadingPanel = Child(loading.gameObject, "LoadingPanel");
@@ -117,7 +118,6 @@ public static partial class Scenes
 		Press(ui.Banner, "BACK", "BACK", () => ui.SwitchMenu(1));
 		GameOptionsSetup options = ui.Options.AddComponent<GameOptionsSetup>();
 		options.QualityNames = Enum.GetNames(typeof(QualityLevel));
-		ui.TheGameStats.AddComponent<StatsWindow>();
 		ui.Tradehouse.AddComponent<TradeHouse>();
 
 		SkillManagerV2 skills = canvas.GetComponent<SkillManagerV2>();
@@ -136,7 +136,8 @@ public static partial class Scenes
 			skills.PointsCost.Add(1);
 			skills.PointsMaxAssigned.Add(5);
 			skills.AddsAssigned.Add(0.05f);
-			skills.SkillsLevelUnlock.Add(1);
+			// Rows come in groups of four, opened at levels 4, 8, 12 and 16 as the group locks say (the first group is open).
+			skills.SkillsLevelUnlock.Add(i < 4 ? 1 : i / 4 * 4);
 		}
 		skills.SkillGroupLock = new[] { Child(ui.SkillWindow, "Lock1"), Child(ui.SkillWindow, "Lock2"), Child(ui.SkillWindow, "Lock3"), Child(ui.SkillWindow, "Lock4"), Child(ui.SkillWindow, "Lock5") };
 
@@ -191,6 +192,8 @@ public static partial class Scenes
 		GameObject detail = Child(ui.Profiles, "CharacterStatsDetail");
 		for (int i = 1; i <= 9; i++)
 			Label(Child(detail, "Player Stat" + i), "Text");
+		LobbyCraft(ui, craft, skills);
+		LobbyBoards(ui, inventory);
 	}
 
 	// What an item button shows: icon, name, rarity frame, equipped mark.

@@ -1,10 +1,12 @@
 using UnityEngine;
+using UnityEngine.UI;
 using System.Collections.Generic;
 using System.Linq;
 
 /// <summary>
 /// The season, global (all-time) and guild rankings. The server's pages add entries (an entry
-/// already listed gets the new points); the Sort messages order each list by points, highest first.
+/// already listed gets the new points); the Sort messages order each list by points, highest first,
+/// and draw it as rows in its table.
 /// </summary>
 public class Leaderboards : MonoBehaviour {
 
@@ -57,14 +59,35 @@ public class Leaderboards : MonoBehaviour {
 
 	void SortSeason () {
 		Sort (SeasonPlayers);
+		Draw (SeasonPlayers, UI_NEW_CONTROLLER.MyUI.SeasonParent, CharacterData.Data.chara.Player_NickName);
 	}
 
 	void SortGlobal () {
 		Sort (GlobalPlayers);
+		Draw (GlobalPlayers, UI_NEW_CONTROLLER.MyUI.GlobalParent, CharacterData.Data.chara.Player_NickName);
 	}
 
 	void SortGuild () {
 		Sort (Guilds);
+		Draw (Guilds, UI_NEW_CONTROLLER.MyUI.GuildParent, CharacterData.Data.chara.GuildName);
+	}
+
+	/// <summary>
+	/// Replaces the table's rows with one rank/name/points row per entry, as
+	/// ZENRELORSteamLeaderboard.SpawnLeaderTable does; the player's own row is tinted green.
+	/// </summary>
+	void Draw (List<Entry> list, GameObject table, string own) {
+		foreach (Transform row in table.transform)
+			Destroy (row.gameObject);
+		for (int i = 0; i < list.Count; i++) {
+			GameObject row = Instantiate (Resources.Load ("SeassonRankLeaderboard")) as GameObject;
+			row.transform.SetParent (table.transform, false);
+			row.transform.GetChild (0).GetComponent<Text> ().text = (i + 1).ToString ();
+			row.transform.GetChild (1).GetComponent<Text> ().text = list [i].Name;
+			row.transform.GetChild (2).GetComponent<Text> ().text = list [i].Points.ToString ();
+			if (list [i].Name == own)
+				row.GetComponent<Image> ().color = new Color (0f, 0.8f, 0f, 0.7f);
+		}
 	}
 
 	void Sort (List<Entry> list) {

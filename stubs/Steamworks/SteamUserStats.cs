@@ -168,5 +168,18 @@ namespace Steamworks
 			pLeaderboardEntry = downloads[(int)h - 1][index];
 			return true;
 		}
+
+		// Host entry (tests): the local user starts again with no stats, achievements or boards.
+		public static void Reset()
+		{
+			intStats.Clear();
+			floatStats.Clear();
+			achievementNames.Clear();
+			achieved.Clear();
+			unlockedSinceStore.Clear();
+			boards.Clear();
+			downloads.Clear();
+			statsReceived = false;
+		}
 	}
 }

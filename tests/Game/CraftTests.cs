@@ -1,4 +1,5 @@
 using System.Linq;
+using Steamworks;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -9,6 +10,11 @@ using Xunit;
 public class CraftTests : GameTest
 {
 	private CraftManager craft;
+
+	public CraftTests()
+	{
+		SteamUserStats.Reset();
+	}
 
 	// A craftable catalogue row: crystals, iron and gold it costs and the crafter level it needs (the player has 100, 3 and 1).
 	private static (string, string) Recipe(string name, string type, string id, int crystals, int iron, int gold, int level)
@@ -21,10 +27,15 @@ public class CraftTests : GameTest
 	private GameObject[] Open()
 	{
 		Lobby(Recipe("Rifle", "Weapon", "30200", 50, 2, 0, 1), Recipe("Ruby", "Gem", "50100", 10, 0, 0, 1), Recipe("Golden Rifle", "Weapon", "30300", 50, 0, 2, 1), Recipe("Visor", "Armor_Head", "10200", 10, 0, 0, 3));
-		Scenes.Find("CRAFT").GetComponent<Button>().Press();
-		Frames(1);
+		Press("CRAFT");
 		craft = CraftManager.CarftMan;
 		return new[] { "Rifle", "Ruby", "Golden Rifle", "Visor" }.Select(n => player.RecipesButtons.Single(b => b.GetComponent<CraftButton>().CraftName == n)).ToArray();
+	}
+
+	private static void Press(string button)
+	{
+		Scenes.Find(button).GetComponent<Button>().Press();
+		Frames(1);
 	}
 
 	[Fact]
@@ -36,24 +47,26 @@ public class CraftTests : GameTest
 	}
 
 	[Theory]
-	[InlineData("Weapon", "Rifle,Golden Rifle")]
-	[InlineData("Gem", "Ruby")]
+	[InlineData("CatWeapon", "Rifle,Golden Rifle")]
+	[InlineData("CatGem", "Ruby")]
 	public void ACategoryButtonShowsOnlyItsRecipes(string category, string shown)
 	{
 		GameObject[] recipes = Open();
-		Make<CraftCategoryButton>("Category", c => typeof(CraftCategoryButton).GetField(category).SetValue(c, true)).EnableCategory();
+		Press(category);
 		Assert.Equal(shown.Split(','), recipes.Where(r => r.activeSelf).Select(r => r.GetComponent<CraftButton>().CraftName));
 	}
 
 	[Fact]
 	public void ARecipeShowsItsCostsThenCraftingSendsTheRequestAndShowsTheServersItem()
 	{
-		GameObject rifle = Open()[0];
-		rifle.GetComponent<CraftButton>().CraftThis();
+		GameObject[] recipes = Open();
+		EventSystem.Click(recipes[2]);
+		Assert.False(craft.CraftButton.interactable);
+		EventSystem.Click(recipes[0]);
 		Assert.Equal(new[] { "50", "2", "" }, craft.CrystalsTexts.Select(t => t.text));
 		Assert.True(craft.CraftButton.interactable);
 		int sent = Requests().Count;
-		craft.SendMessage("CraftSelected");
+		Press("CraftButton");
 		Frames(200);
 		JSONObject request = new JSONObject(Requests().Skip(sent).Single());
 		Assert.Equal(("CraftItem", "Rifle"), (request[0].str, request[3].str));
@@ -72,11 +85,11 @@ public class CraftTests : GameTest
 	public void TwoCraftsAskTwiceAndEachResultButtonShowsItsItem()
 	{
 		GameObject rifle = Open()[0];
-		craft.IncreaseMultiNumber();
-		rifle.GetComponent<CraftButton>().CraftThis();
+		Press("Plus");
+		EventSystem.Click(rifle);
 		Assert.Equal(new[] { "100", "4", "" }, craft.CrystalsTexts.Select(t => t.text));
 		int sent = Requests().Count;
-		craft.SendMessage("CraftSelected");
+		Press("CraftButton");
 		Frames(300);
 		foreach ((string id, string rarity) in new[] { ("1010", "Common"), ("1011", "Rare") })
 		{
