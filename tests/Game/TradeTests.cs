@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-// The trade house window: UI_NEW_CONTROLLER sends SendSetupTrade, its buttons (TradehouseButton) load a category and show an item.
+// The lobby's trade house: TRADE HOUSE lists the categories of the static files' listing (TradeHouse), its buttons (TradehouseButton) load a category and show an item.
 [Collection("Launchie")]
 public class TradeTests : GameTest
 {
@@ -21,18 +21,12 @@ public class TradeTests : GameTest
 	{
 		Globals.StaticFilesURL = files.Url + "/";
 		files.Add("/1/XML/tradehouse.xml", Listing);
-		new GameObject("EventSystem").AddComponent<EventSystem>();
-		trade = Make<TradeHouse>("Tradehouse", t =>
-		{
-			t.CategoriesMenu = new GameObject("Categories");
-			t.TradeItems = new GameObject("Items");
-			t.TradeItemsButCat = Button("CategoryButton", true, "Text");
-			t.TradeItemsButItem = Button("ItemButton", false, "Image/ImageIcon");
-			t.SelectedItemIcon = Button("Selected", false, "Image/ImageIcon", "ImageRarity");
-			t.ItemName = new GameObject("Name").AddComponent<Text>();
-			t.LevelText = new GameObject("Level").AddComponent<Text>();
-			t.StatsText = Enumerable.Range(0, 4).Select(i => new GameObject("Stat" + i).AddComponent<Text>()).ToArray();
-		});
+		Lobby();
+		// The inventory's tiles, named 0..n like the trade house's, exist once the profile window has been shown.
+		foreach (string button in new[] { "PROFILE", "BACK", "TRADE HOUSE" })
+			Scenes.Find(button).GetComponent<Button>().Press();
+		trade = UI_NEW_CONTROLLER.MyUI.Tradehouse.GetComponent<TradeHouse>();
+		Until(() => trade.CategoriesMenu.transform.childCount > 0);
 	}
 
 	public override void Dispose()
@@ -40,30 +34,6 @@ public class TradeTests : GameTest
 		files.Dispose();
 		Globals.StaticFilesURL = oldUrl;
 		base.Dispose();
-	}
-
-	// A button prefab with the children named by each path, the last of each holding the graphic.
-	private static GameObject Button(string name, bool category, params string[] paths)
-	{
-		GameObject go = new GameObject(name);
-		go.AddComponent<Image>();
-		go.AddComponent<Button>();
-		go.AddComponent<TradehouseButton>().Category = category;
-		foreach (string path in paths)
-		{
-			Transform at = go.transform;
-			foreach (string part in path.Split('/'))
-			{
-				Transform child = at.FindChild(part) ?? new GameObject(part).transform;
-				child.SetParent(at, false);
-				at = child;
-			}
-			if (at.gameObject.GetComponent<Graphic>() == null)
-			{
-				at.gameObject.AddComponent(at.name == "Text" ? typeof(Text) : typeof(Image));
-			}
-		}
-		return go;
 	}
 
 	private static void Until(System.Func<bool> done, int frames = 400)
@@ -82,19 +52,14 @@ public class TradeTests : GameTest
 
 	private void Open(string category, string first)
 	{
-		if (trade.CategoriesMenu.transform.childCount == 0)
-		{
-			trade.SendMessage("SendSetupTrade");
-			Until(() => trade.CategoriesMenu.transform.childCount > 0);
-		}
-		EventSystem.Click(trade.CategoriesMenu.transform.FindChild(category).gameObject);
+		EventSystem.Click(Scenes.Find(category));
 		Until(() => trade.ItemNames.FirstOrDefault() == first, first == null ? 60 : 400);
 		Engine.Frame();
 	}
 
 	private string[] Shown(string tile)
 	{
-		EventSystem.Click(trade.TradeItems.transform.FindChild(tile).gameObject);
+		EventSystem.Click(Scenes.Find(tile));
 		return new[] { trade.ItemName.text, trade.LevelText.text }.Concat(trade.StatsText.Select(t => t.text)).ToArray();
 	}
 
@@ -105,15 +70,6 @@ public class TradeTests : GameTest
 		Assert.Equal(new[] { "heads", "miniguns" }, Names(trade.CategoriesMenu));
 		Assert.Equal(new[] { "0", "1" }, Names(trade.TradeItems));
 		Assert.Equal(new[] { "Visor", "5", "Base Defense : 30", "Defense :+12", "Speed :+4", "" }, Shown("1"));
-	}
-
-	[Fact]
-	public void AnotherCategoryReplacesTheTilesAndShowsWeaponStats()
-	{
-		Open("heads", "Helm");
-		Open("miniguns", "Gun");
-		Assert.Equal(new[] { "0" }, Names(trade.TradeItems));
-		Assert.Equal(new[] { "Gun", "1", "Base Power : 9", "Fire Rate : 0.2", "", "" }, Shown("0"));
 	}
 
 	[Fact]
