@@ -1,18 +1,18 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
-// The rankings as the server's replies fill them through SocketManagerV2, and as GuildManager edits them.
+// The lobby's rankings: the server's replies fill Leaderboards through SocketManagerV2, each sorted list is drawn as rank/name/points rows in its table; GuildManager edits the guild list.
 [Collection("Launchie")]
 public class LeaderboardTests : GameTest
 {
-	private readonly Leaderboards boards;
-	private readonly SocketManagerV2 server;
+	private Leaderboards boards;
 
 	public LeaderboardTests()
 	{
-		boards = Make<Leaderboards>("Leaderboards");
-		server = Server();
+		Lobby();
+		boards = Leaderboards.AllLeaderBoards;
 	}
 
 	private static string Page(string points, params (string name, int pts)[] rows)
@@ -20,15 +20,23 @@ public class LeaderboardTests : GameTest
 		return "[" + string.Join(",", rows.Select(r => "{\"nickname\":\"" + r.name + "\",\"" + points + "\":\"" + r.pts + "\"}")) + "]";
 	}
 
-	[Fact]
-	public void SeasonPageFromTheServerIsRankedByPoints()
+	private static string[] Rows(GameObject table)
 	{
-		server.RequestCurrentSeasonLeaderBoard();
+		Frames(1);
+		return Enumerable.Range(0, table.transform.childCount).Select(i => string.Join(" ", table.transform.GetChild(i).GetComponentsInChildren<Text>(true).Select(t => t.text))).ToArray();
+	}
+
+	[Fact]
+	public void LeaderboardsShowsTheSeasonPageRankedByPointsWithThePlayersRowMarked()
+	{
+		int sent = Requests().Count;
+		Scenes.Find("LEADERBOARDS").GetComponent<Button>().Press();
 		Frames(2);
-		Assert.Equal("[\"GetCurrentSeasonLeaderboards\",\"1\"]", Requests().Single());
-		Reply("GetCurrentSeasonLeaderboards", Page("user_seasonpts", ("ann", 5), ("bob", 9), ("cy", 7)));
-		Assert.Equal(new[] { "bob", "cy", "ann" }, boards.SeasonPlayers.Select(p => p.Name));
-		Assert.Equal(new[] { 9, 7, 5 }, boards.SeasonPlayers.Select(p => p.Points));
+		Assert.Equal("[\"GetCurrentSeasonLeaderboards\",\"1\"]", Requests().Skip(sent).First());
+		Reply("GetCurrentSeasonLeaderboards", Page("user_seasonpts", ("Ann", 40), ("Bob", 90), ("Cy", 65)));
+		Reply("GetTotalSeasonLeaderboards", "[]");
+		Assert.Equal(new[] { "1 Bob 90", "2 Cy 65", "3 Ann 40" }, Rows(UI_NEW_CONTROLLER.MyUI.SeasonParent));
+		Assert.Equal(new Color(0f, 0.8f, 0f, 0.7f), UI_NEW_CONTROLLER.MyUI.SeasonParent.transform.GetChild(2).GetComponent<Image>().color);
 	}
 
 	[Theory]
@@ -38,14 +46,19 @@ public class LeaderboardTests : GameTest
 	{
 		Reply(request, Page(points, ("ann", 5), ("bob", 9)));
 		Reply(request, Page(points, ("ann", 12)));
-		var list = season ? boards.SeasonPlayers : boards.GlobalPlayers;
-		Assert.Equal(new[] { "ann", "bob" }, list.Select(p => p.Name));
-		Assert.Equal(12, list[0].Points);
+		Assert.Equal(new[] { "1 ann 12", "2 bob 9" }, Rows(season ? UI_NEW_CONTROLLER.MyUI.SeasonParent : UI_NEW_CONTROLLER.MyUI.GlobalParent));
 	}
+}
 
+// The guild ranking's rules as GuildManager and the server's search use them (the lobby's guild window rows are not in the scene yet, so the search reply goes to Leaderboards alone).
+[Collection("Launchie")]
+public class GuildRankingTests : GameTest
+{
 	[Fact]
 	public void GuildSearchRanksGuildsWithIconsUntilTheGuildIsRemoved()
 	{
+		Leaderboards boards = Make<Leaderboards>("Leaderboards");
+		Server();
 		Reply("SearchGuild", "[{\"guild_name\":\"Owls\",\"guild_points\":\"3\",\"guild_icon\":\"owl\"},{\"guild_name\":\"Bats\",\"guild_points\":\"8\",\"guild_icon\":\"bat\"}]");
 		Assert.Equal(new[] { "Bats", "Owls" }, boards.Guilds.ConvertAll(g => g.Name));
 		Assert.Equal("owl", boards.RetIconName("Owls"));

@@ -1,10 +1,13 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using Steamworks;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using UnityEngine;
 using Xunit;
 
-// GameStats as the game feeds it (IncreaseStat from play, the server's GetPlayerStats reply) and the achievements its thresholds unlock.
+// GameStats as the game feeds it (crafting in the lobby, IncreaseStat from play, the server's GetPlayerStats reply), the stats page and the achievements its thresholds unlock.
 [Collection("Launchie")]
 public class StatsTests : GameTest
 {
@@ -30,6 +33,49 @@ public class StatsTests : GameTest
 	private List<bool> Unlocked()
 	{
 		return (List<bool>)typeof(AchievementList).GetField("AchievementsUnLocked", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(achievements);
+	}
+
+	// The stats page's row for a stat: its name and value.
+	private static string Row(string stat)
+	{
+		return string.Join(" ", Object.FindObjectsOfType<Text>().Where(t => t.name == "Name" && t.text == stat + " : ").Select(t => t.text + t.transform.parent.Find("Points").GetComponent<Text>().text));
+	}
+
+	private static void Press(string button)
+	{
+		Scenes.Find(button).GetComponent<Button>().Press();
+		Frames(1);
+	}
+
+	[Fact]
+	public void StatsListsTheStatsTwoCraftsRaiseNumOfCraftsOnSteamAndTheNextStartUnlocksItsAchievement()
+	{
+		SteamUserStats.Reset();
+		Lobby(("GetDroppableItemList", "{\"item_name\":\"Ruby\",\"item_type\":\"Gem\",\"item_baseid\":\"50100\",\"item_primary\":\"12\",\"item_rate\":\"1\",\"item_energy\":\"5\",\"item_weight\":\"8\",\"item_rarity\":\"Common\",\"icon_name\":\"i\",\"droppable\":\"true\",\"boss_dropable\":\"false\",\"item_craftable\":\"true\",\"pure_crystals\":\"10\",\"iron\":\"0\",\"gold\":\"0\",\"item_craftlevel\":\"1\"}"));
+		Frames(300);
+		Press("STATS");
+		Assert.Equal(new[] { "Criticals : 0", "DunCompleted : 0", "NumOfCrafts : 0" }, new[] { "Criticals", "DunCompleted", "NumOfCrafts" }.Select(Row));
+		for (int i = 0; i < 2; i++)
+		{
+			Press("BACK");
+			Press("CRAFT");
+			EventSystem.Click(player.RecipesButtons.Single());
+			Press("CraftButton");
+			Frames(200);
+			Reply("CraftItem", "[" + Item("101" + i, "Ruby", "Gem", "50100").Replace("}", ",\"pure_crystals\":\"" + (90 - 10 * i) + "\",\"iron\":\"3\",\"gold\":\"1\"}") + "]");
+			Frames(10);
+		}
+		Assert.True(SteamUserStats.GetStat("NumOfCrafts", out int crafts));
+		Assert.Equal((2, "2"), (crafts, GameStats.AllTheStats.RetValue("NumOfCrafts")));
+		Assert.False(SteamUserStats.GetAchievement("NumOfCraftsAch1", out bool achieved) && achieved);
+
+		// The next start reads the stats back from Steam and unlocks what they reach.
+		Engine.Reset();
+		PhotonNetwork.Reset();
+		Lobby();
+		Frames(300);
+		Assert.True(SteamUserStats.GetAchievement("NumOfCraftsAch1", out achieved) && achieved);
+		Assert.False(SteamUserStats.GetAchievement("NumOfCraftsAch2", out achieved) && achieved);
 	}
 
 	[Fact]
