@@ -9,6 +9,12 @@ using Xunit;
 [Collection("Launchie")]
 public class SlipTests : GameTest
 {
+	private static void Press(string button)
+	{
+		Scenes.Find(button).GetComponent<Button>().Press();
+		Frames(1);
+	}
+
 	private float[] Mods(params int[] skills)
 	{
 		return skills.Select(s => player.chara.PlayerSkillsMods[s]).ToArray();
@@ -18,14 +24,16 @@ public class SlipTests : GameTest
 	public void SavedPointsOfSkillsSixteenToEighteenRaiseTheirModifiersAndTheResetClearsThem()
 	{
 		Lobby();
-		SkillManagerV2 skills = SkillManagerV2.Skills;
-		foreach (int skill in new[] { 16, 17, 17, 18 })
-			skills.AddPointAt(skill);
-		skills.SendMessage("AddAllUnsavedPoints");
+		// The last group of rows opens at level 16.
+		player.chara.Player_Level = "16";
+		Press("SKILLS");
+		foreach (string row in new[] { "+16", "+17", "+17", "+18" })
+			Press(row);
+		Press("SAVE SKILLS");
 		for (int i = 0; i < 4; i++)
 			Reply("AddSkill", "[]");
 		Assert.Equal(new[] { 0.05f, 0.1f, 0.05f }, Mods(16, 17, 18));
-		skills.ResetSkills();
+		Press("RESET SKILLS");
 		Frames(2);
 		Assert.Contains("[\"ResetSkillTree\",\"76561197960265729\",\"1234\"]", Requests());
 		Reply("ResetSkillTree", "[]");
