@@ -299,6 +299,7 @@ public static partial class Scenes
 		Tutorial lesson = Root("_Tutorial", typeof(AudioSource), typeof(Tutorial)).GetComponent<Tutorial>();
 		lesson.SpawnPlayer = Prefab("host/TutorialPlayer", go => Player(go));
 		lesson.TheUI = Hud(Child(canvas, "PlayerUI", typeof(PlayerUI)));
+		Child(lesson.TheUI.gameObject, "BoostsHolder");
 		lesson.TutorialStepsDescription.AddRange(new[] { "Walk", "Aim", "Shoot", "Dash", "Special", "Item", "Kill", "Pick up", "Done" });
 		// The lesson's own camera rig: the dungeon creator switches the holder's camera off when it starts.
 		Child(Root("Camera Rig", typeof(CameraFollow)), "Main Camera", typeof(Camera), typeof(AudioListener), typeof(ClearSight)).tag = "MainCamera";

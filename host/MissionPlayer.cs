@@ -1,11 +1,12 @@
-// The player in a mission: what the player prefab holds for fighting, gear and death (the weapons' shot pools at their sockets, the armour's ability and invisibility, the off-hand slots with their placement ghost and the Turret, the death screen), and what the mission's canvas holds for it (the mission menu's close button, the maps, the place window, the gear's health bars).
+// The player in a mission: what the player prefab holds for fighting, gear and death (the weapons' shot pools at their sockets, the armour's ability and invisibility, the off-hand slots with their placement ghost, the Turret, the Shield's support effect and the Regenerator, the death screen), and what the mission's canvas holds for it (the mission menu's close button, the maps, the place window, the gear's health bars, the holder of the buffs' icons).
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
 public static partial class Scenes
 {
-	// The off-hand items with a prefab of their own, by the first three digits of their base id (the catalogue's Turret is 40100).
-	static readonly string[] OffHandIDs = { "401" };
+	// The off-hand items with a prefab of their own, by the first three digits of their base id (the catalogue's Turret is 40100, its Shield 40201, its Regenerator 40300); a base id whose fifth digit is 1 is a support item, which the player's buffs (BuffSkills) start by that number instead of placing it.
+	static readonly string[] OffHandIDs = { "401", "402", "403" };
 
 	// The player prefab's parts: each weapon shoots pooled Blaster shots from its socket; the light armour (201) turns the player invisible for a while; four off-hand slots and the ghost that places their items; the death screen with its respawn.
 	static void PlayerGear(GameObject go)
@@ -44,7 +45,7 @@ public static partial class Scenes
 		player.PlaceEquipObj.transform.localPosition = new Vector3(0, 0, 3);
 		player.PlaceEquipObj.GetComponent<PlaceScript>().Player = go;
 		setup.OffHandID = OffHandIDs;
-		setup.OffHand = new[] { Turret() };
+		setup.OffHand = new[] { Turret(), Shield(go.GetComponent<BuffSkills>()), Regenerator() };
 
 		go.AddComponent<DeathScreenWIndow>();
 	}
@@ -62,7 +63,49 @@ public static partial class Scenes
 		}, typeof(PhotonView), typeof(BoxCollider), typeof(Equipment), typeof(AreaMultiRocketLaucnher));
 	}
 
-	// The mission's canvas for the player: the mission menu (shown when the player spawns) whose close button lets the player play and flies the event camera back to the player's camera, as the pad's B does; the mini map shown and the world map closed; the place window; the holder of the gear's health bars.
+	// The Shield (402), a support item: for 10 seconds it lowers the damage its user takes (a quarter of its defence more for a common one, up to three quarters for a legendary one), shown by an icon among the HUD's buffs; its slot then cools down for 30 seconds.
+	static GameObject Shield(BuffSkills buffs)
+	{
+		buffs.BuffsUIImageInstatiate = Prefab("host/BuffIcon", null, typeof(Image));
+		GameObject effect = Prefab("Shield", null, typeof(SupportItem));
+		BuffSkills.Active shield = new BuffSkills.Active
+		{
+			Name = "Shield",
+			ID = 402,
+			Icon = new Sprite(),
+			ByPercent = true,
+			BuffTarget = BuffSkills.Active.Targets.Self,
+			TimeSpend = BuffSkills.Active.TimeSpendings.Once,
+			StatTarget = BuffSkills.Active.StatTargets.Defense,
+			ChangeValues = new[] { 25f, 35f, 50f, 75f },
+			TimeLasts = 10,
+			Cooldown = 30,
+			ParticleSpawn = effect,
+			Position = new Vector3(0, 1, 0),
+		};
+		typeof(BuffSkills).GetField("Actives", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(buffs, new[] { shield });
+		return effect;
+	}
+
+	// The Regenerator (403): once placed its model unfolds, its lights come on, and every hurt player of its team in its field is healed (its item's primary value each time its rate says), out of its energy; hit, its defence lessens the damage; empty, it folds back and goes.
+	static GameObject Regenerator()
+	{
+		return Prefab("Regenerator", go =>
+		{
+			GameObject model = Child(go, "Model", typeof(Animation));
+			model.GetComponent<Animation>().clip = new AnimationClip { name = "Take 001", length = 1 };
+			GameObject field = Child(go, "HealField", typeof(PhotonView), typeof(SphereCollider), typeof(Regenerator));
+			field.GetComponent<SphereCollider>().isTrigger = true;
+			field.transform.localScale = Vector3.one * 12;
+			Regenerator regenerator = field.GetComponent<Regenerator>();
+			regenerator.HealthRegenerator = true;
+			regenerator.AnimationHolder = model;
+			regenerator.LightsObj = Child(go, "Lights");
+			go.GetComponent<EnableObjectAfterTIME>().Obs = new[] { regenerator.LightsObj };
+		}, typeof(PhotonView), typeof(BoxCollider), typeof(Equipment), typeof(EnableObjectAfterTIME));
+	}
+
+	// The mission's canvas for the player: the mission menu (shown when the player spawns) whose close button lets the player play and flies the event camera back to the player's camera, as the pad's B does; the mini map shown and the world map closed; the place window; the holder of the gear's health bars; the HUD's holder of the buffs' icons, which the player's buffs find.
 	static void MissionPlayer(GameObject canvas)
 	{
 		DungeonStats dungeon = roots.Find(r => r.name == "_DungeonCreator").GetComponent<DungeonStats>();
@@ -85,6 +128,7 @@ public static partial class Scenes
 		dungeon.PlaceWindowXbox = Label(place, "PlaceWindowXbox", "LT: PLACE  RT: CANCEL").gameObject;
 		place.SetActive(false);
 		Child(canvas, "EnemiesHealthBars");
+		Child(canvas.transform.Find("PlayerUI").gameObject, "BoostsHolder");
 		// The sections' floors, which the placement ghost looks for below it (layer 25).
 		foreach (GameObject section in Resources.LoadAll<GameObject>("Dungeon"))
 		{

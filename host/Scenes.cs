@@ -188,6 +188,8 @@ public static partial class Scenes
 
 	// References a scene leaves empty for the scripts to find at run time.
 	static readonly HashSet<string> Unset = new HashSet<string> { "CharacterData.Stats", "ChangeProfiles.ProfileUiHolder", "PlayerScript.SpawnPosition", "PlayerScript.LastRoomPosition",
+		// The player's buffs find the HUD's holder of their icons (BoostsHolder) when they wake.
+		"BuffSkills.BuffsUIHolder",
 		// ShadowController tests its toggles and slider for null: on the camera it mirrors the ones it is given, on an option toggle it saves what its flags say.
 		"ShadowController.SetToggle", "ShadowController.Ssaoeffect", "ShadowController.Vignette", "ShadowController.VIGNETTESCRIPT", "ShadowController.Antializing", "ShadowController.AutoRotate", "ShadowController.AutoRotatedSpeed",
 		"ShadowController.Playersname", "ShadowController.Playerhealthbar", "ShadowController.Enemiehealthbar", "ShadowController.ClassicCamera", "ShadowController.ActionCamera", "ShadowController.ShakeCamera" };
