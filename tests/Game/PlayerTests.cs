@@ -1,8 +1,11 @@
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-// The player in a mission from the start program's lobby (SOLO GAME), driven by keys and buttons: once the mission menu is closed it shoots with both weapons, dashes and uses its armour's special; it places its off-hand Turret, which fires at an enemy in range; it dies and respawns.
+// The player in a mission from the start program's lobby (SOLO GAME), driven by keys and buttons: once the mission menu is closed it shoots with both weapons, dashes and uses its armour's special; it places its off-hand Turret, which fires at an enemy in range; worn in the lobby, the Shield guards it for a while and the placed Regenerator heals it; it dies and respawns.
 [Collection("Launchie")]
 public class PlayerTests : GameTest
 {
@@ -12,10 +15,28 @@ public class PlayerTests : GameTest
 		base.Dispose();
 	}
 
-	// The mission with its menu closed (the camera flies back to the player).
-	private PlayerScript Mission()
+	// The mission with its menu closed (the camera flies back to the player), after the lobby's profile window has put the given off-hand items (slot, id, name, base id) into their slots.
+	private PlayerScript Mission(params (string slot, string id, string name, string baseId)[] gear)
 	{
-		Lobby();
+		Inventory inv = Lobby(gear.Select(g => ("RefreshItems", Item(g.id, g.name, "OffHandItem", g.baseId))).ToArray());
+		if (gear.Length > 0)
+		{
+			Scenes.Find("PROFILE").GetComponent<Button>().Press();
+			Frames(40);
+			foreach (var item in gear)
+			{
+				EventSystem.Click(Scenes.Find(item.slot));
+				Frames(1);
+				EventSystem.Click(inv.AllButtons[3][0][inv.ItemsUniqueIds[3][0].IndexOf(item.id)]);
+				Scenes.Find("EQUIP").GetComponent<Button>().Press();
+				// The server answers with the worn profile as it saved it.
+				Reply("UpdateProfile", "[{" + string.Join(",", new[] { "id", "name", "head", "body", "rhand", "lhand", "ohand1", "ohand2", "ohand3", "ohand4" }.Select((key, i) => "\"profile_" + key + "\":\"" + player.chara.EquipedProfileUIDs[0][i] + "\""))
+					+ ",\"profile_effects\":\"300,300,300,300,300,300\"}]");
+			}
+			Scenes.Find("BACK").GetComponent<Button>().Press();
+			Scenes.Find("PLAY").GetComponent<Button>().Press();
+			Frames(2);
+		}
 		Scenes.Find("SOLO GAME").GetComponent<Button>().Press();
 		Frames(600);
 		Assert.Null(Camera.main);
@@ -99,6 +120,37 @@ public class PlayerTests : GameTest
 		Frames(100);
 		Assert.True(turret.CurEnegy < energy, "turret energy " + turret.CurEnegy);
 		Assert.NotNull(Object.FindObjectOfType<LobMissile>());
+	}
+
+	[Fact]
+	public void KeyTwoShieldsThePlayerForAWhileAndKeyThreePlacesARegeneratorThatHealsIt()
+	{
+		PlayerScript hero = Mission(("Offhand2", "1006", "Shield", "40201"), ("Offhand3", "1007", "Regenerator", "40300"));
+		Health health = hero.GetComponent<Health>();
+		Transform icons = GameObject.Find("BoostsHolder").transform;
+		// The common Shield takes a quarter of the player's defence off its penalty for 10 seconds, its icon shown meanwhile.
+		Press(KeyCode.Alpha2);
+		Assert.Equal((-health.Defense / 4, 1), (health.DefensePenalty, icons.childCount));
+		Frames(600);
+		Assert.Equal((0f, 0), (health.DefensePenalty, icons.childCount));
+
+		health.CurHealth = health.MaxHealth - 30;
+		Press(KeyCode.Alpha3);
+		Assert.True(hero.NoShootPlaceMode);
+		Press(KeyCode.Mouse0);
+		Regenerator regenerator = Object.FindObjectOfType<Regenerator>();
+		Assert.Equal(hero.PlaceEquipObj.transform.position, regenerator.transform.position);
+		// Once unfolded (a second), it heals 10 (the item's primary) out of its 5 energy in one go, beside the player's own slow regeneration, then goes.
+		var heals = new List<float>();
+		for (int i = 0; i < 180; i++)
+		{
+			float before = health.CurHealth;
+			Frames(1);
+			if (health.CurHealth - before > 5)
+				heals.Add(health.CurHealth - before);
+		}
+		Assert.Equal(new[] { 10f }, heals);
+		Assert.Null(Object.FindObjectOfType<Regenerator>());
 	}
 
 	[Fact]
