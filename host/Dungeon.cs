@@ -1,12 +1,14 @@
-// The dungeon of a mission: the parts its generator loads from its Resources folders, as plain sections: an entrance with the player's spawn, a corridor, two rooms, a dead end, an exit and an endless mission's exit; each has its bounds, a start waypoint and a joint at its far end (waypoint as child 0) where the next part attaches.
+// The dungeon of a mission: the parts its generator loads from its Resources folders, as plain sections: an entrance with the player's spawn, a corridor with a door, two rooms (a lever bridge and a hidden turret; a moving platform and a turning bridge), a dead end with a spike trap, an exit with the boss arena and the end portal, and an endless mission's exit. Each has its bounds (a trigger the player's entry reaches), a floor the map copies, a start waypoint and a joint at its far end (waypoint as child 0) where the next part attaches.
+using System;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static partial class Scenes
 {
 	// The folders the generator loads, in the order it looks a part's name up again when it rebuilds the level on the network.
 	static readonly string[] PartFolders = { "Collidors", "CornersLeft", "CornersRight", "DeadEnds", "Entrances", "EventRooms", "Exits", "MultipleCorners", "Rooms", "EndlessExits" };
 
-	// What the mission adds for its dungeon: the parts, the props filler, the level timer, the enemy cap per player count, the players' colours and map dots.
+	// What the mission adds for its dungeon: the parts, the props filler, the level timer, the enemy cap per player count, the players' colours and map dots, the map's colours, the action prompt, the score rows and the radar.
 	static void Dungeon()
 	{
 		GameObject creator = roots.Find(r => r.name == "_DungeonCreator");
@@ -14,28 +16,46 @@ public static partial class Scenes
 		creator.AddComponent<Countdown>();
 		creator.GetComponent<EnemiesSpawnController>().MaxEnemiesOut.AddRange(new[] { 6, 8, 10, 12 });
 		roots.Find(r => r.name == "_SelectRoom").GetComponent<SelectChar>().ParticleColors = new[] { Color.blue, Color.red, Color.green, Color.yellow };
-		roots.Find(r => r.name == "MapCamera").GetComponent<ZenreLorMap>().PlayersIcon = Prefab("host/MapDot", null, typeof(MeshRenderer), typeof(bl_MiniMapItem));
+		ZenreLorMap map = roots.Find(r => r.name == "MapCamera").GetComponent<ZenreLorMap>();
+		map.PlayersIcon = Prefab("host/MapDot", null, typeof(MeshRenderer), typeof(bl_MiniMapItem));
+		map.MapColor = new Material(Shader.Find("Standard")) { name = "MapColor" };
+		map.MapColorDisable = new Material(Shader.Find("Standard")) { name = "MapColorDisable" };
+		GameObject canvas = roots.Find(r => r.name == "Canvas");
+		Root("_UI_Elements", typeof(UI_Elements)).GetComponent<UI_Elements>().ReactUI = Child(canvas, "ReactUI");
+		Label(roots.Find(r => r.name == "_UI_Elements").GetComponent<UI_Elements>().ReactUI, "Text");
+		Scores(canvas);
+		Radar(canvas);
 		Part("Entrances", "Entrance", 10, true);
-		Part("Collidors", "Corridor", 10, true);
-		Part("Rooms", "RoomA", 20, true);
-		Part("Rooms", "RoomB", 20, true);
-		Part("DeadEnds", "DeadEnd", 5, false);
-		Part("Exits", "Exit", 20, false);
+		Part("Collidors", "Corridor", 10, true, DoorTo);
+		Part("Rooms", "RoomA", 20, true, LeverBridge, HiddenTurret);
+		Part("Rooms", "RoomB", 20, true, Platforms);
+		Part("DeadEnds", "DeadEnd", 5, false, SpikeTrap);
+		Part("Exits", "Exit", 20, false, BossArena);
 		Part("EndlessExits", "EndlessExit", 20, false);
 	}
 
-	static void Part(string folder, string name, float length, bool joint)
+	// A part: its bounds from its start to its joint, its floor, its waypoint and joint, then what the builders give it.
+	static void Part(string folder, string name, float length, bool joint, params Action<GameObject>[] contents)
 	{
 		GameObject go = new GameObject(name);
 		go.SetActive(false);
 		go.AddComponent<PhotonView>();
-		go.AddComponent<BoxCollider>().size = new Vector3(8, 4, length);
+		BoxCollider bounds = go.AddComponent<BoxCollider>();
+		bounds.size = new Vector3(8, 4, length);
+		bounds.center = new Vector3(0, 2, length / 2);
+		bounds.isTrigger = true;
 		Checking part = go.AddComponent<Checking>();
 		part.StartWaypoints = Waypoint(go);
+		GameObject ground = Child(go, "Ground", typeof(MeshRenderer));
+		ground.tag = "Floor";
+		ground.transform.localPosition = new Vector3(0, 0, length / 2);
+		ground.transform.localScale = new Vector3(8, 0.1f, length);
 		if (folder == "Entrances")
 			part.Spawners.Add(Child(go, "Spawner"));
 		if (joint)
 			Waypoint(Child(go, "_Part", typeof(BoxCollider), typeof(PartOfDungeon))).transform.parent.localPosition = new Vector3(0, 0, length);
+		foreach (Action<GameObject> content in contents)
+			content(go);
 		// A part is only in its own folder: the other folders answer nothing for its name.
 		foreach (string f in PartFolders)
 			Resources.Register("Dungeon/" + f + "/" + name, f == folder ? go : null);
@@ -47,5 +67,88 @@ public static partial class Scenes
 		GameObject go = Child(parent, "Waypoint", typeof(WaypointNode));
 		go.tag = "Waypoint";
 		return go;
+	}
+
+	// An object of a part at a place, with a trigger box of a size.
+	static GameObject Place(GameObject parent, string name, Vector3 position, Vector3 trigger, params Type[] types)
+	{
+		GameObject go = Child(parent, name);
+		go.transform.localPosition = position;
+		if (trigger != Vector3.zero)
+		{
+			BoxCollider box = go.AddComponent<BoxCollider>();
+			box.size = trigger;
+			box.isTrigger = true;
+		}
+		foreach (Type t in types)
+			go.AddComponent(t);
+		return go;
+	}
+
+	// Halfway along a corridor, a door whose bars sink when a player presses action in front of it.
+	static void DoorTo(GameObject part)
+	{
+		GameObject door = Place(part, "Door", new Vector3(0, 0, 5), new Vector3(8, 4, 2), typeof(PhotonView), typeof(Door));
+		door.GetComponent<Door>().DoorObs = Place(door, "Bars", new Vector3(0, 2, 0), Vector3.zero);
+	}
+
+	// A lever beside the walk that lowers the raised bridge ahead and turns its wheel.
+	static void LeverBridge(GameObject part)
+	{
+		BridgeLeveler lever = Place(part, "Lever", new Vector3(0, 0, 4), new Vector3(3, 4, 3), typeof(AudioSource), typeof(PhotonView), typeof(BridgeLeveler)).GetComponent<BridgeLeveler>();
+		lever.Rotator = Place(lever.gameObject, "Wheel", new Vector3(1.5f, 1, 0), Vector3.zero);
+		lever.BridgeActive = Place(part, "Bridge", new Vector3(0, 0, 12), Vector3.zero);
+		lever.BridgeActive.transform.localEulerAngles = new Vector3(80, 0, 0);
+		lever.Particles = Place(part, "BridgeDust", new Vector3(0, 0, 12), Vector3.zero);
+		lever.Particles.SetActive(false);
+	}
+
+	// A turret hidden in the floor that rises when the local player comes in sight.
+	static void HiddenTurret(GameObject part)
+	{
+		TrapFloorShow trap = Place(part, "FloorTurret", new Vector3(-3, 0, 16), Vector3.zero, typeof(PhotonView), typeof(Animator), typeof(TrapFloorShow)).GetComponent<TrapFloorShow>();
+		trap.ObjectsSpawn = new[] { Place(trap.gameObject, "Turret", Vector3.zero, Vector3.zero) };
+		trap.ObjectsSpawn[0].SetActive(false);
+		trap.EnableScripts = new MonoBehaviour[1];
+	}
+
+	// A platform that shuttles along the room's side; a bridge that turns a quarter at its switch; a floor turned at random.
+	static void Platforms(GameObject part)
+	{
+		MovingPlatform platform = Place(part, "Platform", new Vector3(3.5f, 0, 4), new Vector3(2, 1, 2), typeof(PhotonView), typeof(MovingPlatform)).GetComponent<MovingPlatform>();
+		platform.pointA = Place(part, "PointA", new Vector3(3.5f, 0, 4), Vector3.zero);
+		platform.pointB = Place(part, "PointB", new Vector3(3.5f, 0, 16), Vector3.zero);
+		platform.TimeAnim = 4;
+		platform.newParent = platform.transform;
+		RotatePlatformSwitches turn = Place(part, "BridgeSwitch", new Vector3(-3, 0, 18), new Vector3(2, 4, 2), typeof(PhotonView), typeof(RotatePlatformSwitches)).GetComponent<RotatePlatformSwitches>();
+		turn.ChiledPlatform = Place(part, "TurningBridge", new Vector3(-3, 0, 19), Vector3.zero);
+		Place(part, "TurningFloor", new Vector3(0, 0, 18), Vector3.zero, typeof(RotatePlatformCorridor)).GetComponent<RotatePlatformCorridor>().RotPositions = new[] { Vector3.zero, new Vector3(0, 90, 0), new Vector3(0, 180, 0), new Vector3(0, 270, 0) };
+	}
+
+	// Spikes the master starts at the end of a dead end.
+	static void SpikeTrap(GameObject part)
+	{
+		Place(part, "Spikes", new Vector3(0, 0, 4), Vector3.zero, typeof(PhotonView), typeof(Animator), typeof(AudioSource), typeof(EnableTrap));
+	}
+
+	// The last part: the exit's sphere where the players gather (then the field closes behind them and the boss comes), and behind it the portal that ends the run once the mission's event is done.
+	static void BossArena(GameObject part)
+	{
+		GameObject arena = Place(part, "Exit", new Vector3(0, 0, 6), Vector3.zero, typeof(PhotonView), typeof(SphereCollider), typeof(PlayerActionItem), typeof(Exit));
+		SphereCollider sphere = arena.GetComponent<SphereCollider>();
+		sphere.radius = 3;
+		sphere.isTrigger = true;
+		Exit exit = arena.GetComponent<Exit>();
+		exit.PlayerSpawner = Place(part, "PlayerSpawner", new Vector3(0, 0, 4), Vector3.zero);
+		exit.BossesSpawners.Add(Place(part, "BossSpawner", new Vector3(0, 0, 16), Vector3.zero));
+		exit.BossesNames.Add("Bosses/Boss");
+		exit.DisableDoorfieldInStart = true;
+		exit.DoorField = Place(part, "DoorField", new Vector3(0, 0, 2), new Vector3(8, 4, 1), typeof(PhotonView), typeof(Door));
+		exit.DoorField.GetComponent<Door>().EventDoor = true;
+		exit.DoorField.GetComponent<Door>().DoorObs = Place(exit.DoorField, "Field", new Vector3(0, -5, 0), Vector3.zero);
+		exit.Shield = Place(part, "BossShield", new Vector3(0, 0, 16), Vector3.zero);
+		exit.Shield.SetActive(false);
+		exit.PortalExit = Place(part, "Portal", new Vector3(0, 0, 12), new Vector3(3, 4, 2), typeof(MeshRenderer), typeof(EndPortal));
+		exit.EnableObjectAfterBossDeath = Place(part, "BossChest", new Vector3(0, 0, 16), Vector3.zero);
 	}
 }

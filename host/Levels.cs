@@ -337,20 +337,10 @@ public static partial class Scenes
 			events.ExitEventDesc.Add(e);
 			events.ExitEventDescEnd.Add(e + " done");
 			events.ExitEventIcons.Add(null);
-			events.ExitEventMulti.Add(false);
+			events.ExitEventMulti.Add(CountedEvents.Contains(e));
 			events.TypeOfDunegonOfExit.Add(0);
 		}
-		foreach (string e in Enum.GetNames(typeof(EventsController.SecondaryEvents)))
-		{
-			events.SecEventTitle.Add(e);
-			events.SecEventBigDesc.Add(e);
-			events.SecEventDesc.Add(e);
-			events.SecEventDescEnd.Add(e + " done");
-			events.SecEventIcons.Add(null);
-			events.SecEventAmmount.Add(0);
-			events.SecEventAmmountByLevel.Add(0);
-			events.SecEventOver.Add(false);
-		}
+		Challenges(events);
 		return canvas;
 	}
 

@@ -1,4 +1,5 @@
-// The mission's rescue pickups: the rooms' prop spawners, where the dungeon's props filler puts them, and the miner it puts there ("RescueSoldiers"): a miner in a force shield whose trigger a player's action opens.
+// The mission's event pickups: the rooms' prop spawners, where the dungeon's props filler puts them, and what it puts there: a miner in a force shield ("RescueSoldiers"), a crystal in one ("RescueCrystal"), a robot part ("RobotPart1") and a data collector that shows its beam once done ("EnableDataPrefab"); a player's action at one frees it.
+using System;
 using UnityEngine;
 
 public static partial class Scenes
@@ -7,15 +8,42 @@ public static partial class Scenes
 	{
 		foreach (string room in new[] { "RoomA", "RoomB" })
 			Child(Resources.Load("Dungeon/Rooms/" + room) as GameObject, "PropSpawner").tag = "PropSpawner";
-		Prefab("RescueSoldiers", go =>
+		EventPrefab("RescueSoldiers", EventsController.ExitEvent.SaveMiners, go =>
+		{
+			go.GetComponent<EventPickup>().SaveSolders = true;
+			Shielded(go, "RescueCharacter");
+		});
+		EventPrefab("RescueCrystal", EventsController.ExitEvent.CollectCrystals, go =>
+		{
+			go.GetComponent<EventPickup>().SaveCrystals = true;
+			Shielded(go, "TheCrystal");
+		});
+		EventPrefab("RobotPart1", EventsController.ExitEvent.CollectRobotParts, go => Child(go, "RobotPart"));
+		EventPrefab("EnableDataPrefab", EventsController.ExitEvent.DataCollector, go =>
+		{
+			Child(go, "Collector", typeof(Animation));
+			go.AddComponent<EnableObjectAfterTIME>().Obs = new[] { Child(go, "DataBeam") };
+		});
+	}
+
+	// A pickup of a mission event: its trigger, where a player's action frees it, and its mark on the mini map.
+	static void EventPrefab(string name, EventsController.ExitEvent exitEvent, Action<GameObject> build)
+	{
+		Prefab(name, go =>
 		{
 			go.GetComponent<SphereCollider>().isTrigger = true;
-			go.GetComponent<EventPickup>().SelectedExitEvent = EventsController.ExitEvent.SaveMiners;
-			go.GetComponent<EventPickup>().SaveSolders = true;
-			Child(go, "trigger", typeof(Animator));
-			Child(go, "ForceShieldMobile");
-			Child(go, "CharacterSpawn_v2").SetActive(false);
-			Child(go, "RescueCharacter");
+			go.GetComponent<SphereCollider>().radius = 1.5f;
+			go.GetComponent<EventPickup>().SelectedExitEvent = exitEvent;
+			build(go);
 		}, typeof(PhotonView), typeof(SphereCollider), typeof(EventPickup), typeof(PlayerActionItem), typeof(bl_MiniMapItem));
+	}
+
+	// What a force shield holds: the trigger that opens it, the shield, the effect shown when it opens and what is inside.
+	static void Shielded(GameObject go, string inside)
+	{
+		Child(go, "trigger", typeof(Animator));
+		Child(go, "ForceShieldMobile");
+		Child(go, "CharacterSpawn_v2").SetActive(false);
+		Child(go, inside);
 	}
 }

@@ -55,14 +55,14 @@ namespace UnityEngine
 	}
 	public class BoxCollider : Collider
 	{
-		internal Vector3 center;
+		public Vector3 center;
 		public Vector3 size { get; set; } = Vector3.one;
 		internal override Bounds Box => new Bounds(transform.TransformPoint(center), Abs(Vector3.Scale(size, transform.lossyScale)));
 	}
 	public class SphereCollider : Collider
 	{
-		internal Vector3 center;
-		internal float radius = 0.5f;
+		public Vector3 center;
+		public float radius = 0.5f;
 		Vector3 C => transform.TransformPoint(center);
 		float R { get { var s = Abs(transform.lossyScale); return radius * Math.Max(s.x, Math.Max(s.y, s.z)); } }
 		internal override Bounds Box => new Bounds(C, Vector3.one * (2 * R));

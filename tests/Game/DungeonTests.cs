@@ -1,0 +1,133 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// The dungeon of a mission from the start program's lobby (SOLO GAME), walked with the keys: the map reveals the sections the player enters, F opens a door and lowers a lever's bridge, the mission's pickups count up while the challenge shown is the one drawn, Tab shows the score and the end portal finishes the run.
+[Collection("Launchie")]
+public class DungeonTests : GameTest
+{
+	public override void Dispose()
+	{
+		Engine.Reset();
+		base.Dispose();
+	}
+
+	private GameObject player;
+
+	private void Mission(string exitEvent = null)
+	{
+		Lobby();
+		Scenes.Find("SOLO GAME").GetComponent<Button>().Press();
+		while (exitEvent != null && PhotonNetwork.room == null)
+			Frames(1);
+		if (exitEvent != null)
+			PhotonNetwork.room.SetCustomProperties(new ExitGames.Client.Photon.Hashtable { { "Event", exitEvent } });
+		Frames(600);
+		Assert.Equal(3, Application.loadedLevel);
+		player = PlayerScript.LocalPlayerScript.gameObject;
+	}
+
+	// Holds a key until the condition holds (or the player has walked for 25 s).
+	private void Walk(KeyCode key, Func<bool> until)
+	{
+		Input.SetKey(key, true);
+		for (int i = 0; i < 1500 && !until(); i++)
+			Frames(1);
+		Input.SetKey(key, false);
+		Assert.True(until(), "walked to " + player.transform.position);
+	}
+
+	private void Press(KeyCode key)
+	{
+		Input.SetKey(key, true);
+		Frames(1);
+		Input.SetKey(key, false);
+		Frames(1);
+	}
+
+	private static T[] Ahead<T>() where T : Component
+	{
+		return UnityEngine.Object.FindObjectsOfType<T>().OrderBy(c => c.transform.position.z).ToArray();
+	}
+
+	[Fact]
+	public void WalkingIntoTheNextSectionRevealsItOnTheMap()
+	{
+		Mission();
+		ZenreLorMap map = ZenreLorMap.TheMiniMap;
+		Renderer Copy(string part) => map.AllFloorsMap.Single(f => f && f.name == part).GetComponent<Renderer>();
+		Assert.Same(map.MapColor, Copy("0").sharedMaterial);
+		Assert.Same(map.MapColorDisable, Copy("1").sharedMaterial);
+
+		Checking next = Ahead<Checking>().Single(c => c.name == "1");
+		Walk(KeyCode.W, () => next.PlayersIn > 0);
+		Frames(1);
+		Assert.Same(map.MapColor, Copy("1").sharedMaterial);
+	}
+
+	[Fact]
+	public void FAtADoorSinksItsBarsAndFAtALeverLowersTheBridge()
+	{
+		Mission();
+		Door door = Ahead<Door>().First(d => !d.EventDoor);
+		float bars = door.DoorObs.transform.position.y;
+		Walk(KeyCode.W, () => door.PlayersIn.Count > 0);
+		Press(KeyCode.F);
+		Frames(120);
+		Assert.Equal(bars - 5, door.DoorObs.transform.position.y, 1);
+		Assert.False(door.GetComponent<Collider>().enabled);
+
+		BridgeLeveler lever = Ahead<BridgeLeveler>().First();
+		Transform bridge = lever.BridgeActive.transform;
+		Walk(KeyCode.W, () => lever.PlayerIsIn);
+		Press(KeyCode.F);
+		Frames(600);
+		Assert.Equal(0, bridge.localEulerAngles.x, 1);
+		Assert.False(lever);
+	}
+
+	[Fact]
+	public void CrystalsFreedWithFCountUpAndTheChallengeShownIsTheOneDrawn()
+	{
+		Mission("7");
+		EventsController events = EventsController.Events;
+		Assert.Equal(events.MySecondaryEvent.ToString(), events.ChallengeEventMissionTitle.text);
+		Assert.Contains("/", events.SecEventText.text);
+
+		EventPickup[] crystals = Ahead<EventPickup>();
+		Assert.Equal(2, crystals.Length);
+		Assert.Equal("CollectCrystals : 0/2", events.MainEventText.text);
+		foreach (EventPickup crystal in crystals)
+		{
+			Walk(KeyCode.W, () => crystal.GetComponent<PlayerActionItem>().PlayersIn.Contains(player));
+			Press(KeyCode.F);
+		}
+		Frames(150);
+		Assert.True(events.CompletedExitEventRequirements());
+		Assert.False(crystals[0].transform.Find("TheCrystal").gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void TabShowsTheScoreAndTheEndPortalFinishesTheRun()
+	{
+		Mission("5");
+		Press(KeyCode.Tab);
+		Assert.Equal("(5) Ann", GameObject.Find("User1").transform.Find("name").GetComponent<Text>().text);
+		Press(KeyCode.Tab);
+		Assert.Null(GameObject.Find("User1"));
+
+		foreach (EventPickup miner in Ahead<EventPickup>())
+		{
+			Walk(KeyCode.W, () => miner.GetComponent<PlayerActionItem>().PlayersIn.Contains(player));
+			Press(KeyCode.F);
+		}
+		EndPortal portal = Ahead<EndPortal>().First();
+		int sent = socket.Emitted.Count;
+		Walk(KeyCode.W, () => portal.SendEnding);
+		Frames(300);
+		Assert.Equal(2, Application.loadedLevel);
+		Assert.Contains(socket.Emitted.Skip(sent), e => e.name == "request" && e.data[0].str == "PickItem");
+	}
+}
