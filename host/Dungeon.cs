@@ -23,6 +23,12 @@ public static partial class Scenes
 		GameObject canvas = roots.Find(r => r.name == "Canvas");
 		Root("_UI_Elements", typeof(UI_Elements)).GetComponent<UI_Elements>().ReactUI = Child(canvas, "ReactUI");
 		Label(roots.Find(r => r.name == "_UI_Elements").GetComponent<UI_Elements>().ReactUI, "Text");
+		// The notices the mission posts to the chat (events, the boss) are lines of text.
+		ChatController chat = roots.Find(r => r.name == "_Server").GetComponent<PhotonServerManager>().ChatRoom;
+		chat.PartyChatP = chat.InfoChatP = chat.GlobalChatP = chat.GuildChatP = Prefab("host/ChatLine", null, typeof(Text));
+		// The boss's health bar, and the grey filter the results switch off.
+		roots.Find(r => r.name == "_Events").GetComponent<EventsController>().Bar = Child(canvas, "BossBar", typeof(Image));
+		roots.Find(r => r.name == "Main Camera Holder").transform.GetChild(0).gameObject.AddComponent<CameraFilterPack_Color_GrayScale>();
 		Scores(canvas);
 		Radar(canvas);
 		Part("Entrances", "Entrance", 10, true);

@@ -11,7 +11,10 @@ public static partial class Scenes
 	// The stats the scripts count (GameStats' lists are scene data).
 	static readonly string[] Stats = { "NumOfCrafts", "DunCompleted", "DungeonsFinInRow", "PickUps", "Crystals", "Criticals", "Purifies", "Immortals", "Untouchable", "EnergyMissileKill", "EnergyMissileDmg", "SelfSupportItemsUsed", "MassSupportItemsUsed", "BadgeSuppporter", "BadgePlayerOverall", "BadgeKiller", "BadgeDestroyer", "BadgeDefender" };
 
-	// Level 1: the objects kept for the whole game (character data with the socket link, Steam, the loading overlay, the connection watch) and the register form.
+	// The achievements the scripts unlock.
+	static readonly string[] Achievements = { "03_Dungeon", "CareTaker", "Champion", "FirstDungeon", "FoundPure", "Gladiator", "HealthyEscort", "LegendaryFound", "NoHelp", "NoSupport", "Savior", "TheBodyguard", "Uniform" };
+
+	// Level 1: the objects kept for the whole game (character data with the socket link, the connection watch and the achievements, Steam with its achievements, the loading overlay) and the register form.
 	static void Login()
 	{
 		if (!GameObject.Find("_CharacterLocalData"))
@@ -24,6 +27,8 @@ public static partial class Scenes
 			character.chara = new CharacterDataClass { GameVersion = Globals.ClientVersion };
 			character.RecipesItemTypeIcons = new List<Sprite> { new Sprite(), new Sprite(), new Sprite(), new Sprite() };
 			character.RecipeButton = Prefab("host/RecipeButton", go => { Label(go, "Text"); Child(go, "Locked"); }, typeof(Toggle), typeof(CraftButton));
+			data.AddComponent<ConnectionStatus>();
+			data.AddComponent<AchievementList>().AchievementsCodeNames.AddRange(Achievements);
 			GameStats stats = data.GetComponent<GameStats>();
 			stats.StatsCodeNames.AddRange(Stats);
 			stats.StatsNames.AddRange(Stats);
@@ -32,8 +37,7 @@ public static partial class Scenes
 				stats.AchievementStat.Add(false);
 				stats.AchievementStatAmmount.Add(string.Empty);
 			}
-			Root("SteamManager", typeof(SteamManager));
-			Root("ConnectionStatus", typeof(ConnectionStatus));
+			Root("SteamManager", typeof(SteamManager), typeof(ZENRELORSteamAchievements));
 			Loading loading = Root("Loading", typeof(Loading)).GetComponent<Loading>();
 			loading.LoadingPanel = Child(loading.gameObject, "LoadingPanel");
 			loading.LoadingText = Label(loading.LoadingPanel, "LoadingText", loading.DefaultText);
