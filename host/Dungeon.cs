@@ -1,4 +1,4 @@
-// The dungeon of a mission: the parts its generator loads from its Resources folders, as plain sections: an entrance with the player's spawn, a corridor with a door, two rooms (a lever bridge and a hidden turret; a moving platform and a turning bridge), a dead end with a spike trap, an exit with the boss arena and the end portal, and an endless mission's exit. Each has its bounds (a trigger the player's entry reaches), a floor the map copies, a start waypoint and a joint at its far end (waypoint as child 0) where the next part attaches.
+// The dungeon of a mission: the parts its generator loads from its Resources folders, as plain sections: an entrance with the player's spawn, a corridor with a door, two rooms (a lever bridge, a hidden turret and an elevator's landing; a moving platform and a turning bridge), a dead end with a spike trap, an exit with an elevator down, the boss arena and the end portal, and an endless mission's exit. Each has its bounds (a trigger the player's entry reaches), a floor the map copies, a start waypoint and a joint at its far end (waypoint as child 0) where the next part attaches.
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -33,10 +33,10 @@ public static partial class Scenes
 		Radar(canvas);
 		Part("Entrances", "Entrance", 10, true);
 		Part("Collidors", "Corridor", 10, true, DoorTo);
-		Part("Rooms", "RoomA", 20, true, LeverBridge, HiddenTurret);
+		Part("Rooms", "RoomA", 20, true, LeverBridge, HiddenTurret, ElevatorLanding);
 		Part("Rooms", "RoomB", 20, true, Platforms);
 		Part("DeadEnds", "DeadEnd", 5, false, SpikeTrap);
-		Part("Exits", "Exit", 20, false, BossArena);
+		Part("Exits", "Exit", 20, false, ElevatorDown, BossArena);
 		Part("EndlessExits", "EndlessExit", 20, false);
 	}
 
@@ -116,6 +116,20 @@ public static partial class Scenes
 		trap.ObjectsSpawn = new[] { Place(trap.gameObject, "Turret", Vector3.zero, Vector3.zero) };
 		trap.ObjectsSpawn[0].SetActive(false);
 		trap.EnableScripts = new MonoBehaviour[1];
+	}
+
+	// A room an elevator can lower players into: the generator puts a copy of it 50 below a part with an elevator, whose ray down meets the top of its shaft and takes the landing beside it.
+	static void ElevatorLanding(GameObject part)
+	{
+		part.GetComponent<Checking>().Elevator = true;
+		Place(part, "ElevatorLandPlatform", new Vector3(-2.5f, 0, 1), Vector3.zero);
+		Place(Place(part, "ElevatorShaft", new Vector3(-2.5f, 0, 1), Vector3.zero), "ShaftTop", new Vector3(0, 5, 0), Vector3.zero, typeof(BoxCollider)).GetComponent<BoxCollider>().size = new Vector3(2, 1, 2);
+	}
+
+	// An elevator beside the walk at the exit's door, down to the room the generator puts below (its stop there is the scene's until the ray has found the landing).
+	static void ElevatorDown(GameObject part)
+	{
+		Place(part, "Elevator", new Vector3(-2.5f, 0, 1), new Vector3(2, 4, 2), typeof(PhotonView), typeof(Elevator)).GetComponent<Elevator>().LandPlatForm = Place(part, "ElevatorStop", new Vector3(-2.5f, -50, 1), Vector3.zero);
 	}
 
 	// A platform that shuttles along the room's side; a bridge that turns a quarter at its switch; a floor turned at random.

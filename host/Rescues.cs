@@ -6,8 +6,13 @@ public static partial class Scenes
 {
 	static void Rescues()
 	{
-		foreach (string room in new[] { "RoomA", "RoomB" })
-			Child(Resources.Load("Dungeon/Rooms/" + room) as GameObject, "PropSpawner").tag = "PropSpawner";
+		// Not in the room an elevator lowers players into: its copy below keeps the room's name, which the props filler reads as a section number.
+		foreach (float z in new[] { 2f, 12f })
+		{
+			GameObject spawner = Child(Resources.Load("Dungeon/Rooms/RoomB") as GameObject, "PropSpawner");
+			spawner.tag = "PropSpawner";
+			spawner.transform.localPosition = new Vector3(0, 0, z);
+		}
 		EventPrefab("RescueSoldiers", EventsController.ExitEvent.SaveMiners, go =>
 		{
 			go.GetComponent<EventPickup>().SaveSolders = true;

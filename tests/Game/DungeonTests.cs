@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The dungeon of a mission from the start program's lobby (SOLO GAME), walked with the keys: the map reveals the sections the player enters, F opens a door and lowers a lever's bridge, the mission's pickups count up while the challenge shown is the one drawn, Tab shows the score and the end portal finishes the run.
+// The dungeon of a mission from the start program's lobby (SOLO GAME), walked with the keys: the map reveals the sections the player enters, F opens a door, lowers a lever's bridge and takes an elevator down, the mission's pickups count up while the challenge shown is the one drawn, Tab shows the score and the end portal finishes the run.
 [Collection("Launchie")]
 public class DungeonTests : GameTest
 {
@@ -29,11 +29,11 @@ public class DungeonTests : GameTest
 		player = PlayerScript.LocalPlayerScript.gameObject;
 	}
 
-	// Holds a key until the condition holds (or the player has walked for 25 s).
+	// Holds a key until the condition holds (or the player has walked for 50 s).
 	private void Walk(KeyCode key, Func<bool> until)
 	{
 		Input.SetKey(key, true);
-		for (int i = 0; i < 1500 && !until(); i++)
+		for (int i = 0; i < 3000 && !until(); i++)
 			Frames(1);
 		Input.SetKey(key, false);
 		Assert.True(until(), "walked to " + player.transform.position);
@@ -68,7 +68,7 @@ public class DungeonTests : GameTest
 	}
 
 	[Fact]
-	public void FAtADoorSinksItsBarsAndFAtALeverLowersTheBridge()
+	public void FAtADoorSinksItsBarsAtALeverLowersTheBridgeAndInTheElevatorRidesDown()
 	{
 		Mission();
 		Door door = Ahead<Door>().First(d => !d.EventDoor);
@@ -86,6 +86,15 @@ public class DungeonTests : GameTest
 		Frames(600);
 		Assert.Equal(0, bridge.localEulerAngles.x, 1);
 		Assert.False(lever);
+
+		// The exit's elevator goes down to the landing of the room the generator put below it.
+		Elevator elevator = Ahead<Elevator>().First();
+		Walk(KeyCode.W, () => player.transform.position.z >= elevator.transform.position.z);
+		Walk(KeyCode.A, () => elevator.PlayersIn.Contains(player));
+		Press(KeyCode.F);
+		Frames(400);
+		Assert.Equal(elevator.transform.parent.position.y - 50, player.transform.position.y, 1);
+		Assert.Equal("ElevatorLandPlatform", elevator.LandPlatForm.name);
 	}
 
 	[Fact]

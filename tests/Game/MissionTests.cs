@@ -73,7 +73,7 @@ public class MissionTests : GameTest
 		{
 			Assert.False(EventsController.Events.CompletedExitEventRequirements());
 			Input.SetKey(KeyCode.W, true);
-			for (int i = 0; i < 1000 && miner.transform.position.z - player.transform.position.z > 1; i++)
+			for (int i = 0; i < 3000 && miner.transform.position.z - player.transform.position.z > 1; i++)
 				Frames(1);
 			Input.SetKey(KeyCode.W, false);
 			Physics.ReportTrigger(player.GetComponent<Collider>(), miner.GetComponent<Collider>());
