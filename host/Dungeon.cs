@@ -21,8 +21,10 @@ public static partial class Scenes
 		map.MapColor = new Material(Shader.Find("Standard")) { name = "MapColor" };
 		map.MapColorDisable = new Material(Shader.Find("Standard")) { name = "MapColorDisable" };
 		GameObject canvas = roots.Find(r => r.name == "Canvas");
-		Root("_UI_Elements", typeof(UI_Elements)).GetComponent<UI_Elements>().ReactUI = Child(canvas, "ReactUI");
-		Label(roots.Find(r => r.name == "_UI_Elements").GetComponent<UI_Elements>().ReactUI, "Text");
+		// The prompt shown while a door, lever, switch or elevator waits for the player's action.
+		UI_Elements prompt = Root("_UI_Elements", typeof(UI_Elements)).GetComponent<UI_Elements>();
+		prompt.ReactUI = Child(canvas, "ReactUI");
+		Label(prompt.ReactUI, "Text");
 		// The notices the mission posts to the chat (events, the boss) are lines of text.
 		ChatController chat = roots.Find(r => r.name == "_Server").GetComponent<PhotonServerManager>().ChatRoom;
 		chat.PartyChatP = chat.InfoChatP = chat.GlobalChatP = chat.GuildChatP = Prefab("host/ChatLine", null, typeof(Text));
@@ -98,7 +100,7 @@ public static partial class Scenes
 		door.GetComponent<Door>().DoorObs = Place(door, "Bars", new Vector3(0, 2, 0), Vector3.zero);
 	}
 
-	// A lever beside the walk that lowers the raised bridge ahead and turns its wheel.
+	// A lever on the walk that lowers the raised bridge ahead and turns its wheel.
 	static void LeverBridge(GameObject part)
 	{
 		BridgeLeveler lever = Place(part, "Lever", new Vector3(0, 0, 4), new Vector3(3, 4, 3), typeof(AudioSource), typeof(PhotonView), typeof(BridgeLeveler)).GetComponent<BridgeLeveler>();
