@@ -12,7 +12,10 @@ public static partial class Scenes
 	// The stats the scripts count (GameStats' lists are scene data).
 	static readonly string[] Stats = { "NumOfCrafts", "DunCompleted", "DungeonsFinInRow", "PickUps", "Crystals", "Criticals", "Purifies", "Immortals", "Untouchable", "EnergyMissileKill", "EnergyMissileDmg", "SelfSupportItemsUsed", "MassSupportItemsUsed", "BadgeSuppporter", "BadgePlayerOverall", "BadgeKiller", "BadgeDestroyer", "BadgeDefender" };
 
-	// Level 1: the objects kept for the whole game (character data with the socket link, Steam, the loading overlay, the connection watch) and the register form.
+	// The achievements the scripts unlock by name.
+	static readonly string[] NamedAchievements = { "03_Dungeon", "CareTaker", "Champion", "FirstDungeon", "FoundPure", "Gladiator", "HealthyEscort", "LegendaryFound", "NoHelp", "NoSupport", "Savior", "TheBodyguard", "Uniform" };
+
+	// Level 1: the objects kept for the whole game (character data with the socket link and the connection watch, Steam with its stats, achievements and leaderboard, the controller check, the loading overlay) and the register form.
 	static void Login()
 	{
 		if (!GameObject.Find("_CharacterLocalData"))
@@ -26,6 +29,7 @@ public static partial class Scenes
 			character.RecipesItemTypeIcons = new List<Sprite> { new Sprite(), new Sprite(), new Sprite(), new Sprite() };
 			character.LevelUpGuildExpsPoints.AddRange(new[] { 1000, 2000, 4000, 7000, 11000, 16000, 22000, 29000, 37000, 46000 });
 			character.RecipeButton = Prefab("host/RecipeButton", go => { Label(go, "Text"); Child(go, "Locked"); UnityEventTools.AddVoidPersistentListener(go.GetComponent<Toggle>().onValueChanged, go.GetComponent<CraftButton>().CraftThis); }, typeof(Toggle), typeof(CraftButton));
+			data.AddComponent<ConnectionStatus>();
 			GameStats stats = data.GetComponent<GameStats>();
 			stats.StatsCodeNames.AddRange(Stats);
 			stats.StatsNames.AddRange(Stats);
@@ -36,7 +40,6 @@ public static partial class Scenes
 			}
 			Root("SteamManager", typeof(SteamManager), typeof(ZENRELORSteamStats), typeof(ZENRELORSteamAchievements), typeof(AchievementList), typeof(ControllerChecker), typeof(ZENRELORSteamLeaderboard));
 			Achievements(stats, roots.Find(r => r.name == "SteamManager"));
-			Root("ConnectionStatus", typeof(ConnectionStatus));
 			Loading loading = Root("Loading", typeof(Loading)).GetComponent<Loading>();
 			loading.LoadingPanel = Child(loading.gameObject, "LoadingPanel");
 			loading.LoadingText = Label(loading.LoadingPanel, "LoadingText", loading.DefaultText);
@@ -346,20 +349,10 @@ public static partial class Scenes
 			events.ExitEventDesc.Add(e);
 			events.ExitEventDescEnd.Add(e + " done");
 			events.ExitEventIcons.Add(null);
-			events.ExitEventMulti.Add(false);
+			events.ExitEventMulti.Add(CountedEvents.Contains(e));
 			events.TypeOfDunegonOfExit.Add(0);
 		}
-		foreach (string e in Enum.GetNames(typeof(EventsController.SecondaryEvents)))
-		{
-			events.SecEventTitle.Add(e);
-			events.SecEventBigDesc.Add(e);
-			events.SecEventDesc.Add(e);
-			events.SecEventDescEnd.Add(e + " done");
-			events.SecEventIcons.Add(null);
-			events.SecEventAmmount.Add(0);
-			events.SecEventAmmountByLevel.Add(0);
-			events.SecEventOver.Add(false);
-		}
+		Challenges(events);
 		return canvas;
 	}
 

@@ -18,15 +18,20 @@ public static partial class Scenes
 			stats.AchievementStat[i] = true;
 			stats.AchievementStatAmmount[i] = thresholds;
 			for (int n = 1; n <= thresholds.Split(',').Length; n++)
-			{
-				list.AchievementsCodeNames.Add(stat + "Ach" + n);
-				list.AchievementsNames.Add(stat + "Ach" + n);
-				list.AchievementsDescriptions.Add(string.Empty);
-				achievements.AchievementNames.Add(stat + "Ach" + n);
-				achievements.AchievementAchieved.Add(false);
-				achievements.AchievementDesc.Add(string.Empty);
-			}
+				Achievement(list, achievements, stat + "Ach" + n);
 		}
+		foreach (string name in NamedAchievements)
+			Achievement(list, achievements, name);
+	}
+
+	static void Achievement(AchievementList list, ZENRELORSteamAchievements achievements, string name)
+	{
+		list.AchievementsCodeNames.Add(name);
+		list.AchievementsNames.Add(name);
+		list.AchievementsDescriptions.Add(string.Empty);
+		achievements.AchievementNames.Add(name);
+		achievements.AchievementAchieved.Add(false);
+		achievements.AchievementDesc.Add(string.Empty);
 	}
 
 	static void LobbyBoards(UI_NEW_CONTROLLER ui, Inventory inventory)
