@@ -22,6 +22,7 @@ public static partial class Scenes
 		Part("DeadEnds", "DeadEnd", 5, false);
 		Part("Exits", "Exit", 20, false);
 		Part("EndlessExits", "EndlessExit", 20, false);
+		Enemies();
 	}
 
 	static void Part(string folder, string name, float length, bool joint)

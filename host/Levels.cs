@@ -40,6 +40,7 @@ public static partial class Scenes
 			loading.LoadingAnimation = Child(loading.LoadingPanel, "LoadingAnimation");
 			loading.RestartPanel = Child(loading.gameObject, "RestartPanel");
 			loading.RestartPanel.SetActive(false);
+			PickUpNotice(data);
 		}
 		Root("EventSystem", typeof(EventSystem));
 		SocketManagerV2 sockets = GameObject.Find("_CharacterLocalData")?.GetComponent<SocketManagerV2>() ?? roots[0].GetComponent<SocketManagerV2>();
