@@ -9,4 +9,11 @@ public static partial class Scenes
 		animator.AddState(2, "ShootingLeft", "ShootingLeft", 0.5f, new ShootBehaviour());
 		animator.AddState(3, "ShootingRight", "ShootingRight", 0.5f, new ShootBehaviour());
 	}
+
+	// An enemy's model: the death state (its behaviour has the body removed once it has played) comes before the attack state, whose behaviour lands the hit near the end of the swing.
+	static void EnemyStates(Animator animator)
+	{
+		animator.AddState(0, "Death", "Death", 1f, new DeathBehaviour());
+		animator.AddState(0, "Attack", "Attack", 1f, new AttackBehaviour());
+	}
 }

@@ -46,8 +46,16 @@ public static partial class Scenes
 			Melee(go, "Fire Lord", EnemyController.EnemyType.Boss, EnemyController.EnemyAttackType.Special, 20, 400);
 			go.GetComponent<BossSpecials>().MySpecial = new[] { BossSpecials.SpecialOptions.SpawnGroundCrystals };
 		}, typeof(PhotonView), typeof(Rigidbody), typeof(CapsuleCollider), typeof(EnemyController), typeof(Pathfinding2), typeof(DropEnemyController), typeof(BossSpecials)).tag = "Enemy";
+		// The exit's boss list names it, to appear in the middle of the exit room.
+		GameObject exitRoom = Resources.Load("Dungeon/Exits/Exit") as GameObject;
+		Exit exit = exitRoom.GetComponentInChildren<Exit>(true);
+		if (exit && exit.BossesNames.Count == 0)
+		{
+			exit.BossesNames.Add("Bosses/FireLord");
+			exit.BossesSpawners.Add(Child(exitRoom, "BossSpawner"));
+		}
 		// Its special: the crystals that rise where the exit room marks them, counted by the exit as the boss's summonings.
-		Child(Resources.Load("Dungeon/Exits/Exit") as GameObject, "Boss_Ground_Crystals").transform.localPosition = new Vector3(0, 0, 5);
+		Child(exitRoom, "Boss_Ground_Crystals").transform.localPosition = new Vector3(0, 0, 5);
 		Prefab("Boss_Ground_Crystals", go =>
 		{
 			go.GetComponent<EnableGroundCrystals>().AutoStart = true;
@@ -89,8 +97,7 @@ public static partial class Scenes
 		enemy.Defense = 1;
 		enemy.VisionDistance = 15;
 		enemy.anim = Child(go, "Model", typeof(Animator)).GetComponent<Animator>();
-		enemy.anim.AddState(0, "Death", "Death", 1f, new DeathBehaviour());
-		enemy.anim.AddState(0, "Attack", "Attack", 1f, new AttackBehaviour());
+		EnemyStates(enemy.anim);
 		go.GetComponent<Pathfinding2>().MoveSpeed = 3;
 		Drops(go);
 	}
