@@ -53,6 +53,7 @@ public class EnemyTests : GameTest
 				if (enemy.MyTarget && !enemy.isDead)
 					enemy.GetDamaged(enemy.CurHealth * 10, hero);
 		Input.SetKey(KeyCode.W, false);
+		// A light enemy is worth 2 points to the killer's team (the score rows that show them are not in this scene yet, so the team's count is read).
 		object points = typeof(PointSystem).GetField("_TeamPoints", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(PointSystem.Points);
 		Assert.True(((System.Collections.Generic.List<int>)points)[0] >= (int)EnemyController.EnemyType.Light);
 		PickUp drop = Object.FindObjectOfType<PickUp>();
