@@ -40,22 +40,14 @@ public static partial class Scenes
 		Prefab("Fire/Light/FireImp", go => Melee(go, "Fire Imp", EnemyController.EnemyType.Light, EnemyController.EnemyAttackType.Melee, 10, 100), typeof(PhotonView), typeof(Rigidbody), typeof(CapsuleCollider), typeof(EnemyController), typeof(Pathfinding2), typeof(DropEnemyController)).tag = "Enemy";
 		Prefab("Fire/Heavy/FireRobot", Robot, typeof(PhotonView), typeof(Rigidbody), typeof(CapsuleCollider), typeof(Health), typeof(Pathfinding2), typeof(RobotEnemyAi), typeof(DropEnemyController)).tag = "Enemy";
 		Prefab("Fire/Flying/FireDrone", Drone, typeof(PhotonView), typeof(Rigidbody), typeof(SphereCollider), typeof(Health), typeof(Pathfinding2), typeof(DroneAi), typeof(DropEnemyController)).tag = "Enemy";
-		// The boss the exit brings ("Bosses/" is cut off for its shown name): a heavy melee fighter that uses its specials in reach.
-		Prefab("Bosses/FireLord", go =>
+		// The boss the exit's list names ("Bosses/" is cut off for its shown name): a heavy fighter that uses its special in reach.
+		Prefab("Bosses/Boss", go =>
 		{
 			Melee(go, "Fire Lord", EnemyController.EnemyType.Boss, EnemyController.EnemyAttackType.Special, 20, 400);
 			go.GetComponent<BossSpecials>().MySpecial = new[] { BossSpecials.SpecialOptions.SpawnGroundCrystals };
 		}, typeof(PhotonView), typeof(Rigidbody), typeof(CapsuleCollider), typeof(EnemyController), typeof(Pathfinding2), typeof(DropEnemyController), typeof(BossSpecials)).tag = "Enemy";
-		// The exit's boss list names it, to appear in the middle of the exit room.
-		GameObject exitRoom = Resources.Load("Dungeon/Exits/Exit") as GameObject;
-		Exit exit = exitRoom.GetComponentInChildren<Exit>(true);
-		if (exit && exit.BossesNames.Count == 0)
-		{
-			exit.BossesNames.Add("Bosses/FireLord");
-			exit.BossesSpawners.Add(Child(exitRoom, "BossSpawner"));
-		}
 		// Its special: the crystals that rise where the exit room marks them, counted by the exit as the boss's summonings.
-		Child(exitRoom, "Boss_Ground_Crystals").transform.localPosition = new Vector3(0, 0, 5);
+		Child(Resources.Load("Dungeon/Exits/Exit") as GameObject, "Boss_Ground_Crystals").transform.localPosition = new Vector3(0, 0, 14);
 		Prefab("Boss_Ground_Crystals", go =>
 		{
 			go.GetComponent<EnableGroundCrystals>().AutoStart = true;
