@@ -43,7 +43,7 @@ public static partial class Scenes
 		// The boss the exit's list names ("Bosses/" is cut off for its shown name): a heavy fighter that uses its special in reach.
 		Prefab("Bosses/Boss", go =>
 		{
-			Melee(go, "Fire Lord", EnemyController.EnemyType.Boss, EnemyController.EnemyAttackType.Special, 20, 400);
+			Melee(go, "Fire Lord", EnemyController.EnemyType.Boss, EnemyController.EnemyAttackType.Special, 6, 400);
 			go.GetComponent<BossSpecials>().MySpecial = new[] { BossSpecials.SpecialOptions.SpawnGroundCrystals };
 		}, typeof(PhotonView), typeof(Rigidbody), typeof(CapsuleCollider), typeof(EnemyController), typeof(Pathfinding2), typeof(DropEnemyController), typeof(BossSpecials)).tag = "Enemy";
 		// Its special: the crystals that rise where the exit room marks them, counted by the exit as the boss's summonings.

@@ -46,12 +46,10 @@ public class EnemyTests : GameTest
 	public void AKilledEnemyGivesPointsAndItsDropIsPickedUpWithTheServersAnswer()
 	{
 		GameObject hero = Mission();
-		// Walking on, every enemy that hunts the player falls to its shot (as the player's bullets hit: the player is the hitter) until one drops an item.
+		// Walking on, the hunters fall to the player's shots until one drops an item.
 		Input.SetKey(KeyCode.W, true);
 		for (int i = 0; i < 6000 && !Object.FindObjectOfType<PickUp>(); i++, Frames(1))
-			foreach (EnemyController enemy in Object.FindObjectsOfType<EnemyController>())
-				if (enemy.MyTarget && !enemy.isDead)
-					enemy.GetDamaged(enemy.CurHealth * 10, hero);
+			Shoot(hero);
 		Input.SetKey(KeyCode.W, false);
 		// A light enemy is worth 2 points to the killer's team (the score rows that show them are not in this scene yet, so the team's count is read).
 		object points = typeof(PointSystem).GetField("_TeamPoints", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(PointSystem.Points);
@@ -75,6 +73,14 @@ public class EnemyTests : GameTest
 		Assert.Contains("2001", player.Inv_Items.Item_Unigue_ID);
 		Assert.Equal("Turret", Scenes.Find("Canvas").transform.Find("PickUpNotice(Clone)/Text").GetComponent<Text>().text);
 		Assert.Equal("Turret", PointSystem.Points.FinalUIDungeon.transform.Find("ResultiitemssWindow/Craftedbuttons/Items_INV_Parent/0/Name").GetComponent<Text>().text);
+	}
+
+	// Every enemy but the boss that hunts the player falls to its shot (the player is the hitter, as its bullets make it).
+	private static void Shoot(GameObject hero)
+	{
+		foreach (EnemyController enemy in Object.FindObjectsOfType<EnemyController>())
+			if (enemy.MyTarget && !enemy.isDead && enemy.enemyType != EnemyController.EnemyType.Boss)
+				enemy.GetDamaged(enemy.CurHealth * 10, hero);
 	}
 
 	// Walks the player with the keys until it stands by the point.
