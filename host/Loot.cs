@@ -4,11 +4,12 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-	// On the kept data object: the server's item list decides the drops, and each item the server gives shows a notice; a legendary pickup reports its achievement to the list (the Steam achievements are not in the scenes, so it lists none).
+	// On the kept data object: the server's item list decides the drops, and each item the server gives shows a notice; a legendary pickup reports its achievement to the achievement list, which the scene may already hold.
 	static void PickUpNotice(GameObject data)
 	{
 		Unset.Add("PickUpWindow.ParentPickUp");
-		data.AddComponent<AchievementList>();
+		if (!data.GetComponent<AchievementList>())
+			data.AddComponent<AchievementList>();
 		data.GetComponent<SocketManagerV2>().DatabasePickUpSystem = true;
 		data.AddComponent<PickUpWindow>().PickUpPrefab = Prefab("host/PickUpNotice", go =>
 		{
@@ -32,10 +33,13 @@ public static partial class Scenes
 		}
 		Child(Child(Child(points.FinalUIDungeon, "ResultiitemssWindow"), "Craftedbuttons"), "Items_INV_Parent", typeof(ToggleGroup));
 		points.Reward = Prefab("host/Reward", ItemButton, typeof(Toggle));
-		// The action prompt a player in reach of a drop sees.
-		UI_Elements elements = Child(roots.Find(r => r.name == "Canvas"), "_UI_Elements", typeof(UI_Elements)).GetComponent<UI_Elements>();
-		elements.ReactUI = Child(elements.gameObject, "React");
-		Label(elements.ReactUI, "Text");
+		// The action prompt a player in reach of a drop sees (one for the level: the dungeon's parts may have brought it).
+		if (!roots.Exists(r => r.name == "_UI_Elements"))
+		{
+			UI_Elements elements = Root("_UI_Elements", typeof(UI_Elements)).GetComponent<UI_Elements>();
+			elements.ReactUI = Child(elements.gameObject, "React");
+			Label(elements.ReactUI, "Text");
+		}
 	}
 
 	// A drop in reach of the action key: its glow takes the rarity's colour, an icon shows the item's kind (weapon, head, body, off-hand, gem).
