@@ -3,7 +3,7 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	// The serialized references an enemy prefab leaves empty: its target, the floor under it and its part are found at run time, its bars come from the level's bar holder.
+	// The serialized references the enemies, their bars and the boss's crystals leave empty: an enemy's target, floor and part are found at run time, its bars come from the level's bar holder, the big bar follows whom the player hits, the crystals are their own children.
 	static readonly string[] EnemyUnset = { "EnemyController.MyTarget", "EnemyController.HittingFloor", "EnemyController.PartOfDungeonEnemyIn", "EnemyController.SpawnEffect", "EnemyController.ParticleDeath", "EnemyController.UIBar", "EnemyController.SecondUIBar", "RobotEnemyAi.MyTarget", "RobotEnemyAi.HolderBigBar", "DroneAi.HolderBigBar", "DroneAi.HittingFloor", "DroneAi.HttingObejct", "Health.UIBar", "Health.SecUIBar", "Health.DeathEffect", "Health.HitParticle", "Health.HitObj", "Health.HitImage", "EnableGroundCrystals.ParentObj", "BIGBARSET.Target", "BIGBARSET.HealthBarMain", "BIGBARSET.EnergyBarMain", "FlaotingPoints.PointPrefab" };
 
 	static void Enemies()
