@@ -40,6 +40,7 @@ public static partial class Scenes
 		Part("DeadEnds", "DeadEnd", 5, false, SpikeTrap);
 		Part("Exits", "Exit", 20, false, ElevatorDown, BossArena);
 		Part("EndlessExits", "EndlessExit", 20, false);
+		Enemies();
 	}
 
 	// A part: its bounds from its start to its joint, its floor, its waypoint and joint, then what the builders give it.
