@@ -41,6 +41,7 @@ public static partial class Scenes
 		Part("Exits", "Exit", 20, false, ElevatorDown, BossArena);
 		Part("EndlessExits", "EndlessExit", 20, false);
 		Enemies();
+		Protect();
 	}
 
 	// A part: its bounds from its start to its joint, its floor, its waypoint and joint, then what the builders give it.
