@@ -56,7 +56,7 @@ public class EnemyTests : GameTest
 		Assert.True(((System.Collections.Generic.List<int>)points)[0] >= (int)EnemyController.EnemyType.Light);
 		PickUp drop = Object.FindObjectOfType<PickUp>();
 		Frames(1);
-		Assert.Contains(drop.ItemName, new[] { "Helmet", "Vest", "Blaster", "Turret" });
+		Assert.Contains(drop.ItemName, new[] { "Helmet", "Vest", "Blaster", "Turret", "Shield", "Regenerator" });
 
 		WalkTo(hero, drop.transform.position);
 		Input.SetKey(KeyCode.F, true);
