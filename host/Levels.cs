@@ -289,16 +289,16 @@ public static partial class Scenes
 		Rescues();
 	}
 
-	// The tutorial: the lesson script with the player prefab it spawns, its spawn place and HUD, in the world every played level has.
+	// The tutorial: the lesson script with the player prefab it spawns and HUD, its course (TutorialScene.cs), in the world every played level has.
 	static void Tutorial()
 	{
 		GameObject canvas = World();
 		Tutorial lesson = Root("_Tutorial", typeof(AudioSource), typeof(Tutorial)).GetComponent<Tutorial>();
 		lesson.SpawnPlayer = Prefab("host/TutorialPlayer", go => Player(go));
 		lesson.TheUI = Hud(Child(canvas, "PlayerUI", typeof(PlayerUI)));
-		lesson.TutorialStepsDescription.AddRange(new[] { "Walk", "Aim", "Shoot", "Dash", "Special", "Item", "Kill", "Pick up", "Done" });
 		// The lesson's own camera rig: the dungeon creator switches the holder's camera off when it starts.
 		Child(Root("Camera Rig", typeof(CameraFollow)), "Main Camera", typeof(Camera), typeof(AudioListener), typeof(ClearSight)).tag = "MainCamera";
+		TutorialScene(lesson, canvas);
 	}
 
 	// What every played level holds: event system, camera rig, lights, waypoints, spells, the events controller and its texts.
