@@ -20,6 +20,8 @@ public static partial class Scenes
 			GameObject data = Root("_CharacterLocalData", typeof(CharacterData), typeof(SendToAccount), typeof(SocketManagerV2), typeof(LootV2), typeof(Loot), typeof(ResolutionManager), typeof(CrystalsStats), typeof(GameStats), typeof(SeasonScript), typeof(AudioSource), typeof(AudioController));
 			SocketIOComponent link = Child(data, "SocketIO", typeof(SocketIOComponent)).GetComponent<SocketIOComponent>();
 			data.GetComponent<SocketManagerV2>().socket = link;
+			// Drops roll from the server's item table (GetDroppableItemList) and are claimed from the server (PickItem).
+			data.GetComponent<SocketManagerV2>().DatabasePickUpSystem = true;
 			CharacterData character = data.GetComponent<CharacterData>();
 			character.chara = new CharacterDataClass { GameVersion = Globals.ClientVersion };
 			character.RecipesItemTypeIcons = new List<Sprite> { new Sprite(), new Sprite(), new Sprite(), new Sprite() };

@@ -184,8 +184,8 @@ public static partial class Scenes
 			}
 	}
 
-	// References a scene leaves empty for the scripts to find at run time.
-	static readonly HashSet<string> Unset = new HashSet<string> { "CharacterData.Stats", "ChangeProfiles.ProfileUiHolder" };
+	// References a scene leaves empty for the scripts to find or make at run time (another player's health bar), or leaves out (a body's hit effect, which a body without a network view cannot show).
+	static readonly HashSet<string> Unset = new HashSet<string> { "CharacterData.Stats", "ChangeProfiles.ProfileUiHolder", "Health.SecUIBar", "Health.HitParticle" };
 
 	static object Plain(Type type, string name, GameObject owner)
 	{

@@ -43,16 +43,21 @@ public static partial class Scenes
 		lesson.RewardIcon = Child(lesson.TutorialComplete, "Reward", typeof(Image)).GetComponent<Image>();
 		Press(lesson.TutorialComplete, "ContinueButton", "CONTINUE", () => lesson.SendMessage("CompletedTutorial2"));
 		lesson.TutorialComplete.SetActive(false);
+		// The action prompt a player in reach of the pickup gets (PlayerScript's EnableReactButton).
+		UI_Elements elements = Root("_UI_Elements", typeof(UI_Elements)).GetComponent<UI_Elements>();
+		elements.ReactUI = Child(canvas, "ReactUI");
+		Label(elements.ReactUI, "Text");
+		lesson.ReactUI = elements.ReactUI;
 		GameObject hint = Child(canvas, "TutorialHint", typeof(Image));
 		lesson.TutorialCompleteImage = hint.GetComponent<Image>();
 		lesson.TutorialText = Label(hint, "TutorialText");
 		roots.Find(r => r.name == "Camera Rig").AddComponent<UserRotateCamera>().speed = 2;
 	}
 
-	// Something to shoot: a body with health, destroyed when it dies.
+	// Something to shoot: a body with health, destroyed when it dies (no network view: the tutorial plays unconnected, where a scene view is nobody's).
 	static GameObject Target(GameObject parent, string name, Vector3 position, float health)
 	{
-		GameObject go = Child(parent, name, typeof(BoxCollider), typeof(PhotonView), typeof(Health));
+		GameObject go = Child(parent, name, typeof(BoxCollider), typeof(Health));
 		go.transform.position = position;
 		go.GetComponent<BoxCollider>().size = new Vector3(2, 4, 2);
 		Health life = go.GetComponent<Health>();
