@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Logging in from the login level the start program builds, with the test as the game server: the answers of the start program's example session fill the character and open the lobby, whose solo game builds a dungeon and spawns the player; a player without an account gets the register form and, registered, the tutorial.
+// Logging in from the login level the start program builds, with the test as the game server: the answers of the start program's example session fill the character and open the lobby, whose solo game builds a dungeon and spawns the player (the register path is TutorialTests').
 [Collection("Launchie")]
 public class LoginTests : GameTest
 {
@@ -41,7 +41,7 @@ public class LoginTests : GameTest
 	private static SocketIOComponent Link => Scenes.Socket;
 
 	// Runs frames until the client emits the event (after the first `from` emits), as the session's "wait" lines do.
-	private static int Await(string name, int from)
+	internal static int Await(string name, int from)
 	{
 		for (int i = 0; i < 600; i++)
 		{
@@ -53,10 +53,10 @@ public class LoginTests : GameTest
 		throw new Exception("the client never emitted " + name);
 	}
 
-	private static IEnumerable<string> Session => File.ReadLines(Path.Combine(AppContext.BaseDirectory, "session.txt")).Where(l => l.Length > 0 && l[0] != '#' && l != "ui");
+	internal static IEnumerable<string> Session => File.ReadLines(Path.Combine(AppContext.BaseDirectory, "session.txt")).Where(l => l.Length > 0 && l[0] != '#' && l != "ui");
 
 	// Answers the client as the start program's example session does, each wait taking the next such emit.
-	private static void Serve(IEnumerable<string> lines)
+	internal static void Serve(IEnumerable<string> lines)
 	{
 		int seen = 0;
 		foreach (string line in lines)
@@ -95,37 +95,6 @@ public class LoginTests : GameTest
 		Assert.Equal(3, Application.loadedLevel);
 		Assert.True(DungeonStats.DunStats.LevelReady && PlayerScript.LocalPlayerScript);
 		Assert.NotEmpty(WaypointPathfinder.Instance.TheWaypoints);
-		Assert.Empty(errors);
-	}
-
-	[Fact]
-	public void APlayerWithoutAccountGetsTheRegisterFormRegistersTheCheckedNameAndPlaysTheTutorial()
-	{
-		SocketManagerV2 sockets = SocketManagerV2.ZENRELORSockets;
-		Link.Deliver("check maintenance", "{\"message\":\"ok\",\"version\":\"\"}");
-		Await("login request", 0);
-		Assert.False(sockets.RegisterForm.activeSelf);
-
-		Link.Deliver("login response", "[[{\"email\":\"null\"}]]");
-		Frames(2);
-		Assert.True(sockets.RegisterForm.activeSelf);
-		Assert.False(sockets.RegisterButton.interactable);
-
-		sockets.TestNickNameInput.text = "Ann";
-		Scenes.Find("CHECK NAME").GetComponent<Button>().Press();
-		Assert.Equal("[\"Ann\"]", Link.Emitted[Await("check nickname", 0)].data.ToString());
-		Link.Deliver("check nickname", "[[{\"server_nickexists\":\"false\"}]]");
-		Frames(2);
-		Assert.Equal("NAME IS VALID", sockets.validText.text);
-
-		UnityEngine.EventSystems.EventSystem.Click(sockets.RegisterButton.gameObject);
-		Assert.Equal("[\"Register\",\"76561197960265729\",\"1234\",\"" + Application.platform + " Ann email\",\"Ann\"]", Link.Emitted[Await("register request", 0)].data.ToString());
-		Assert.False(sockets.RegisterForm.activeSelf);
-
-		// The login's answer as the register answer, then the data the client asks for (not the lobby's last request).
-		Serve(Session.Skip(3).Take(9).Select(l => l.Replace("login response", "register response")));
-		Frames(300);
-		Assert.Equal("Tutorial", Application.loadedLevelName);
 		Assert.Empty(errors);
 	}
 }
