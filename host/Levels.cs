@@ -24,6 +24,8 @@ public static partial class Scenes
 			GameObject data = Root("_CharacterLocalData", typeof(CharacterData), typeof(SendToAccount), typeof(SocketManagerV2), typeof(LootV2), typeof(Loot), typeof(ResolutionManager), typeof(CrystalsStats), typeof(GameStats), typeof(SeasonScript), typeof(AudioSource), typeof(AudioController));
 			SocketIOComponent link = Child(data, "SocketIO", typeof(SocketIOComponent)).GetComponent<SocketIOComponent>();
 			data.GetComponent<SocketManagerV2>().socket = link;
+			// Drops roll from the server's item table (GetDroppableItemList) and are claimed from the server (PickItem).
+			data.GetComponent<SocketManagerV2>().DatabasePickUpSystem = true;
 			CharacterData character = data.GetComponent<CharacterData>();
 			character.chara = new CharacterDataClass { GameVersion = Globals.ClientVersion };
 			character.RecipesItemTypeIcons = new List<Sprite> { new Sprite(), new Sprite(), new Sprite(), new Sprite() };
@@ -300,7 +302,7 @@ public static partial class Scenes
 		MissionPlayer(canvas);
 	}
 
-	// The tutorial: the lesson script with the player prefab it spawns, its spawn place and HUD, in the world every played level has.
+	// The tutorial: the lesson script with the player prefab it spawns and HUD, its course (TutorialScene.cs), in the world every played level has.
 	static void Tutorial()
 	{
 		GameObject canvas = World();
@@ -308,9 +310,9 @@ public static partial class Scenes
 		lesson.SpawnPlayer = Prefab("host/TutorialPlayer", go => Player(go));
 		lesson.TheUI = Hud(Child(canvas, "PlayerUI", typeof(PlayerUI)));
 		Child(lesson.TheUI.gameObject, "BoostsHolder");
-		lesson.TutorialStepsDescription.AddRange(new[] { "Walk", "Aim", "Shoot", "Dash", "Special", "Item", "Kill", "Pick up", "Done" });
 		// The lesson's own camera rig: the dungeon creator switches the holder's camera off when it starts.
 		Child(Root("Camera Rig", typeof(CameraFollow)), "Main Camera", typeof(Camera), typeof(AudioListener), typeof(ClearSight)).tag = "MainCamera";
+		TutorialScene(lesson, canvas);
 	}
 
 	// What every played level holds: event system, camera rig, lights, waypoints, spells, the events controller and its texts.

@@ -186,8 +186,8 @@ public static partial class Scenes
 			}
 	}
 
-	// References a scene leaves empty for the scripts to find at run time.
-	static readonly HashSet<string> Unset = new HashSet<string> { "CharacterData.Stats", "ChangeProfiles.ProfileUiHolder", "PlayerScript.SpawnPosition", "PlayerScript.LastRoomPosition",
+	// References a scene leaves empty for the scripts to find or make at run time (another player's health bar), or leaves out (a body's hit effect, which a body without a network view cannot show).
+	static readonly HashSet<string> Unset = new HashSet<string> { "CharacterData.Stats", "ChangeProfiles.ProfileUiHolder", "PlayerScript.SpawnPosition", "PlayerScript.LastRoomPosition", "Health.SecUIBar", "Health.HitParticle",
 		// The player's buffs find the HUD's holder of their icons (BoostsHolder) when they wake.
 		"BuffSkills.BuffsUIHolder",
 		// ShadowController tests its toggles and slider for null: on the camera it mirrors the ones it is given, on an option toggle it saves what its flags say.
