@@ -16,19 +16,6 @@ public class DungeonTests : GameTest
 
 	private GameObject player;
 
-	private void Mission(string exitEvent = null)
-	{
-		Lobby();
-		Scenes.Find("SOLO GAME").GetComponent<Button>().Press();
-		while (exitEvent != null && PhotonNetwork.room == null)
-			Frames(1);
-		if (exitEvent != null)
-			PhotonNetwork.room.SetCustomProperties(new ExitGames.Client.Photon.Hashtable { { "Event", exitEvent } });
-		Frames(600);
-		Assert.Equal(3, Application.loadedLevel);
-		player = PlayerScript.LocalPlayerScript.gameObject;
-	}
-
 	// Holds a key until the condition holds (or the player has walked for 50 s).
 	private void Walk(KeyCode key, Func<bool> until)
 	{
@@ -55,7 +42,7 @@ public class DungeonTests : GameTest
 	[Fact]
 	public void WalkingIntoTheNextSectionRevealsItOnTheMap()
 	{
-		Mission();
+		player = Mission();
 		ZenreLorMap map = ZenreLorMap.TheMiniMap;
 		Renderer Copy(string part) => map.AllFloorsMap.Single(f => f && f.name == part).GetComponent<Renderer>();
 		Assert.Same(map.MapColor, Copy("0").sharedMaterial);
@@ -70,7 +57,7 @@ public class DungeonTests : GameTest
 	[Fact]
 	public void FAtADoorSinksItsBarsAtALeverLowersTheBridgeAndInTheElevatorRidesDown()
 	{
-		Mission();
+		player = Mission();
 		Door door = Ahead<Door>().First(d => !d.EventDoor);
 		float bars = door.DoorObs.transform.position.y;
 		Walk(KeyCode.W, () => door.PlayersIn.Count > 0);
@@ -100,7 +87,7 @@ public class DungeonTests : GameTest
 	[Fact]
 	public void CrystalsFreedWithFCountUpAndTheChallengeShownIsTheOneDrawn()
 	{
-		Mission("7");
+		player = Mission("7");
 		EventsController events = EventsController.Events;
 		Assert.Equal(events.MySecondaryEvent.ToString(), events.ChallengeEventMissionTitle.text);
 		Assert.Contains("/", events.SecEventText.text);
@@ -121,7 +108,7 @@ public class DungeonTests : GameTest
 	[Fact]
 	public void TabShowsTheScoreAndTheEndPortalFinishesTheRun()
 	{
-		Mission("5");
+		player = Mission("5");
 		Press(KeyCode.Tab);
 		Assert.Equal("(5) Ann", GameObject.Find("User1").transform.Find("name").GetComponent<Text>().text);
 		Press(KeyCode.Tab);

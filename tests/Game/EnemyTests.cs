@@ -14,15 +14,6 @@ public class EnemyTests : GameTest
 		base.Dispose();
 	}
 
-	private GameObject Mission()
-	{
-		Lobby();
-		Scenes.Find("SOLO GAME").GetComponent<Button>().Press();
-		Frames(600);
-		Assert.Equal(3, Application.loadedLevel);
-		return PlayerScript.LocalPlayerScript.gameObject;
-	}
-
 	[Fact]
 	public void EnemiesSpawnAheadOfThePlayerHuntItAndHurtIt()
 	{

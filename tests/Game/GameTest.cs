@@ -4,6 +4,8 @@ using System.IO;
 using System.Linq;
 using SocketIO;
 using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
 
 // Every game test starts from an empty engine, Photon offline state and its own prefs file.
 public abstract class GameTest : IDisposable
@@ -112,6 +114,21 @@ public abstract class GameTest : IDisposable
 		for (int i = 1; i <= 4; i++)
 			row += ",\"item_slot" + i + "\":\"" + (i <= filled.Length ? filled[i - 1] : "--") + "\",\"item_xtrastat" + i + "\":\"-\"";
 		return row + "}";
+	}
+
+	// A solo mission (SOLO GAME, level 3) from the lobby the test has reached, or else from the example session's; the room's mission event is set as a lobby area with its event sets it (the solo game draws one at random). Returns the local player (none for a spectator).
+	protected GameObject Mission(string exitEvent = null)
+	{
+		if (Application.loadedLevel != 2)
+			Lobby();
+		Scenes.Find("SOLO GAME").GetComponent<Button>().Press();
+		while (exitEvent != null && PhotonNetwork.room == null)
+			Frames(1);
+		if (exitEvent != null)
+			PhotonNetwork.room.SetCustomProperties(new ExitGames.Client.Photon.Hashtable { { "Event", exitEvent } });
+		Frames(600);
+		Assert.Equal(3, Application.loadedLevel);
+		return PlayerScript.LocalPlayerScript ? PlayerScript.LocalPlayerScript.gameObject : null;
 	}
 
 	protected static void Frames(int n)

@@ -129,9 +129,7 @@ public class InventoryTests : GameTest
 	[Fact]
 	public void InAMissionTheOpenedProfileMenuTakesTheNumberKeys()
 	{
-		Lobby();
-		Press("SOLO GAME");
-		Frames(600);
+		Mission();
 		Press("PROFILES");
 		Input.SetKey(KeyCode.Alpha2, true);
 		Frames(1);

@@ -90,9 +90,7 @@ public class LoginTests : GameTest
 		Assert.Equal("Ann", GameObject.Find("PlayerName").transform.Find("Text").GetComponent<Text>().text);
 		Assert.Empty(errors);
 
-		Scenes.Find("SOLO GAME").GetComponent<Button>().Press();
-		Frames(600);
-		Assert.Equal(3, Application.loadedLevel);
+		Mission();
 		Assert.True(DungeonStats.DunStats.LevelReady && PlayerScript.LocalPlayerScript);
 		Assert.NotEmpty(WaypointPathfinder.Instance.TheWaypoints);
 		Assert.Empty(errors);

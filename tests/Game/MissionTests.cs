@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 // A mission from the start program's lobby (SOLO GAME): the player walks with the keys and the camera rig follows; a spectator gets no character and follows a player; pressing action at a rescued miner counts the mission's event.
@@ -12,25 +11,10 @@ public class MissionTests : GameTest
 		base.Dispose();
 	}
 
-	private void Mission(int spectator = 0, string exitEvent = null)
-	{
-		Lobby();
-		PlayerPrefs.SetInt("SpectatorMode", spectator);
-		Scenes.Find("SOLO GAME").GetComponent<Button>().Press();
-		// The room's mission event, as a lobby area with its event sets it (the solo game picks one at random).
-		while (exitEvent != null && PhotonNetwork.room == null)
-			Frames(1);
-		if (exitEvent != null)
-			PhotonNetwork.room.SetCustomProperties(new ExitGames.Client.Photon.Hashtable { { "Event", exitEvent } });
-		Frames(600);
-		Assert.Equal(3, Application.loadedLevel);
-	}
-
 	[Fact]
 	public void HoldingWWalksThePlayerAndTheCameraRigFollows()
 	{
-		Mission();
-		GameObject player = PlayerScript.LocalPlayerScript.gameObject;
+		GameObject player = Mission();
 		Transform rig = GameObject.Find("Main Camera Holder").transform;
 		Vector3 start = player.transform.position;
 		Assert.Equal(start, rig.position);
@@ -50,7 +34,9 @@ public class MissionTests : GameTest
 	[Fact]
 	public void ASpectatorGetsNoCharacterAndTheCameraRigFollowsAPlayer()
 	{
-		Mission(1);
+		Lobby();
+		PlayerPrefs.SetInt("SpectatorMode", 1);
+		Mission();
 		Assert.Empty(GameObject.FindGameObjectsWithTag("Player"));
 		Transform rig = GameObject.Find("Main Camera Holder").transform;
 		Assert.True(rig.GetChild(0).GetComponent<Camera>().enabled);
@@ -64,8 +50,7 @@ public class MissionTests : GameTest
 	[Fact]
 	public void PressingFAtARescuedMinerCountsTheEvent()
 	{
-		Mission(exitEvent: "5");
-		GameObject player = PlayerScript.LocalPlayerScript.gameObject;
+		GameObject player = Mission("5");
 		EventPickup[] miners = Object.FindObjectsOfType<EventPickup>();
 		System.Array.Sort(miners, (a, b) => a.transform.position.z.CompareTo(b.transform.position.z));
 		Assert.Equal(2, miners.Length);

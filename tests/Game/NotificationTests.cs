@@ -11,8 +11,7 @@ public class NotificationTests : SocialTest
 	public void ANoticeShowsAnimatedAndTheMasterPostsItToTheChat()
 	{
 		Social();
-		Press("SOLO GAME");
-		Frames(600);
+		Mission();
 		NotificationController notices = DungeonStats.DunStats.GetComponent<NotificationController>();
 		notices.ShowNotification("Boss ahead");
 		Assert.Equal("Boss ahead", notices.NotificationTextFx.text);

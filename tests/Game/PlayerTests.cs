@@ -16,7 +16,7 @@ public class PlayerTests : GameTest
 	}
 
 	// The mission with its menu closed (the camera flies back to the player), after the lobby's profile window has put the given off-hand items (slot, id, name, base id) into their slots.
-	private PlayerScript Mission(params (string slot, string id, string name, string baseId)[] gear)
+	private PlayerScript Play(params (string slot, string id, string name, string baseId)[] gear)
 	{
 		Inventory inv = Lobby(gear.Select(g => ("RefreshItems", Item(g.id, g.name, "OffHandItem", g.baseId))).ToArray());
 		if (gear.Length > 0)
@@ -37,13 +37,12 @@ public class PlayerTests : GameTest
 			Scenes.Find("PLAY").GetComponent<Button>().Press();
 			Frames(2);
 		}
-		Scenes.Find("SOLO GAME").GetComponent<Button>().Press();
-		Frames(600);
+		GameObject hero = Mission();
 		Assert.Null(Camera.main);
 		Scenes.Find("CLOSE").GetComponent<Button>().Press();
 		Frames(60);
 		Assert.NotNull(Camera.main);
-		return PlayerScript.LocalPlayerScript;
+		return hero.GetComponent<PlayerScript>();
 	}
 
 	// A plain enemy as the game's scripts find one (its tag and Health), since the enemy prefabs are not part of this branch.
@@ -66,7 +65,7 @@ public class PlayerTests : GameTest
 	[Fact]
 	public void ThePlayerShootsWithBothButtonsDashesAndTurnsInvisibleWithItsArmour()
 	{
-		PlayerScript hero = Mission();
+		PlayerScript hero = Play();
 		Health enemy = Enemy(hero.transform.position + hero.transform.forward * 6);
 		// Each button fires its weapon at once, once a second (the Blaster's rate), which costs its 5 energy, and the shot hits the enemy ahead.
 		Assert.Equal((1.0, 1.0), (hero.ShootingDelaySpeedLeft, hero.ShootingDelaySpeedRight));
@@ -102,7 +101,7 @@ public class PlayerTests : GameTest
 	[Fact]
 	public void KeyOnePlacesTheTurretWithAClickAndItFiresAtAnEnemyInRange()
 	{
-		PlayerScript hero = Mission();
+		PlayerScript hero = Play();
 		Press(KeyCode.Alpha2);
 		Assert.False(hero.NoShootPlaceMode);
 		Press(KeyCode.Alpha1);
@@ -125,7 +124,7 @@ public class PlayerTests : GameTest
 	[Fact]
 	public void KeyTwoShieldsThePlayerForAWhileAndKeyThreePlacesARegeneratorThatHealsIt()
 	{
-		PlayerScript hero = Mission(("Offhand2", "1006", "Shield", "40201"), ("Offhand3", "1007", "Regenerator", "40300"));
+		PlayerScript hero = Play(("Offhand2", "1006", "Shield", "40201"), ("Offhand3", "1007", "Regenerator", "40300"));
 		Health health = hero.GetComponent<Health>();
 		Transform icons = GameObject.Find("BoostsHolder").transform;
 		// The common Shield takes a quarter of the player's defence off its penalty for 10 seconds, its icon shown meanwhile.
@@ -156,7 +155,7 @@ public class PlayerTests : GameTest
 	[Fact]
 	public void ThePlayerWhoLosesAllHealthOrFallsBelowTheFloorSeesTheDeathScreenAndRespawns()
 	{
-		PlayerScript hero = Mission();
+		PlayerScript hero = Play();
 		GameObject panel = DungeonStats.DunStats.MyDeathPanel;
 		Health health = hero.GetComponent<Health>();
 		health.GetDamaged(1000, false, Enemy(hero.transform.position + hero.transform.forward * 2).gameObject);
