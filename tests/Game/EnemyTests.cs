@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -42,9 +41,15 @@ public class EnemyTests : GameTest
 		for (int i = 0; i < 6000 && !Object.FindObjectOfType<PickUp>(); i++, Frames(1))
 			Shoot(hero);
 		Input.SetKey(KeyCode.W, false);
-		// A light enemy is worth 2 points to the killer's team (the score rows that show them are not in this scene yet, so the team's count is read).
-		object points = typeof(PointSystem).GetField("_TeamPoints", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(PointSystem.Points);
-		Assert.True(((System.Collections.Generic.List<int>)points)[0] >= (int)EnemyController.EnemyType.Light);
+		// A light enemy is worth 2 points to the killer, shown in its row of the score board (Tab).
+		Input.SetKey(KeyCode.Tab, true);
+		Frames(1);
+		Input.SetKey(KeyCode.Tab, false);
+		Frames(1);
+		Assert.True(int.Parse(GameObject.Find("User1").transform.Find("points").GetComponent<Text>().text) >= (int)EnemyController.EnemyType.Light);
+		Input.SetKey(KeyCode.Tab, true);
+		Frames(1);
+		Input.SetKey(KeyCode.Tab, false);
 		PickUp drop = Object.FindObjectOfType<PickUp>();
 		Frames(1);
 		Assert.Contains(drop.ItemName, new[] { "Helmet", "Vest", "Blaster", "Turret" });
