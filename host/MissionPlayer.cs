@@ -54,7 +54,6 @@ public static partial class Scenes
 	static GameObject Turret()
 	{
 		Prefab("MissileLauncher 2", null, typeof(LobMissile));
-		Prefab("HealthBars/Bar", bar => Child(bar, "SpellTime"), typeof(EnergyBar), typeof(EnergyBarToolkit.EnergyBarFollowObject));
 		return Prefab("Turret", go =>
 		{
 			AreaMultiRocketLaucnher launcher = go.GetComponent<AreaMultiRocketLaucnher>();
@@ -127,7 +126,6 @@ public static partial class Scenes
 		dungeon.PlaceWindowPc = Label(place, "PlaceWindowPc", "LEFT CLICK: PLACE  RIGHT CLICK: CANCEL").gameObject;
 		dungeon.PlaceWindowXbox = Label(place, "PlaceWindowXbox", "LT: PLACE  RT: CANCEL").gameObject;
 		place.SetActive(false);
-		Child(canvas, "EnemiesHealthBars");
 		Child(canvas.transform.Find("PlayerUI").gameObject, "BoostsHolder");
 		// The sections' floors, which the placement ghost looks for below it (layer 25).
 		foreach (GameObject section in Resources.LoadAll<GameObject>("Dungeon"))

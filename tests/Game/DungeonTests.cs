@@ -26,14 +26,6 @@ public class DungeonTests : GameTest
 		Assert.True(until(), "walked to " + player.transform.position);
 	}
 
-	private void Press(KeyCode key)
-	{
-		Input.SetKey(key, true);
-		Frames(1);
-		Input.SetKey(key, false);
-		Frames(1);
-	}
-
 	private static T[] Ahead<T>() where T : Component
 	{
 		return UnityEngine.Object.FindObjectsOfType<T>().OrderBy(c => c.transform.position.z).ToArray();

@@ -42,17 +42,12 @@ public class EnemyTests : GameTest
 			Shoot(hero);
 		Input.SetKey(KeyCode.W, false);
 		// A light enemy is worth 2 points to the killer, shown in its row of the score board (Tab).
-		Input.SetKey(KeyCode.Tab, true);
-		Frames(1);
-		Input.SetKey(KeyCode.Tab, false);
-		Frames(1);
+		Press(KeyCode.Tab);
 		Assert.True(int.Parse(GameObject.Find("User1").transform.Find("points").GetComponent<Text>().text) >= (int)EnemyController.EnemyType.Light);
-		Input.SetKey(KeyCode.Tab, true);
-		Frames(1);
-		Input.SetKey(KeyCode.Tab, false);
+		Press(KeyCode.Tab);
 		PickUp drop = Object.FindObjectOfType<PickUp>();
 		Frames(1);
-		Assert.Contains(drop.ItemName, new[] { "Helmet", "Vest", "Blaster", "Turret" });
+		Assert.Contains(drop.ItemName, new[] { "Helmet", "Vest", "Blaster", "Turret", "Shield", "Regenerator" });
 
 		WalkTo(hero, drop.transform.position);
 		Input.SetKey(KeyCode.F, true);

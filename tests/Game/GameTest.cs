@@ -131,6 +131,15 @@ public abstract class GameTest : IDisposable
 		return PlayerScript.LocalPlayerScript ? PlayerScript.LocalPlayerScript.gameObject : null;
 	}
 
+	// Holds a key for the frames given, then lets it go.
+	protected static void Press(KeyCode key, int frames = 1)
+	{
+		Input.SetKey(key, true);
+		Frames(frames);
+		Input.SetKey(key, false);
+		Frames(1);
+	}
+
 	protected static void Frames(int n)
 	{
 		for (int i = 0; i < n; i++)

@@ -54,14 +54,6 @@ public class PlayerTests : GameTest
 		return Make<Health>(null, h => (h.MaxHealth, h.CurHealth) = (100, 100), go);
 	}
 
-	private static void Press(KeyCode key, int frames = 1)
-	{
-		Input.SetKey(key, true);
-		Frames(frames);
-		Input.SetKey(key, false);
-		Frames(1);
-	}
-
 	[Fact]
 	public void ThePlayerShootsWithBothButtonsDashesAndTurnsInvisibleWithItsArmour()
 	{
