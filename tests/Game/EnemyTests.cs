@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -12,15 +11,6 @@ public class EnemyTests : GameTest
 	{
 		Engine.Reset();
 		base.Dispose();
-	}
-
-	private GameObject Mission()
-	{
-		Lobby();
-		Scenes.Find("SOLO GAME").GetComponent<Button>().Press();
-		Frames(600);
-		Assert.Equal(3, Application.loadedLevel);
-		return PlayerScript.LocalPlayerScript.gameObject;
 	}
 
 	[Fact]
@@ -51,9 +41,10 @@ public class EnemyTests : GameTest
 		for (int i = 0; i < 6000 && !Object.FindObjectOfType<PickUp>(); i++, Frames(1))
 			Shoot(hero);
 		Input.SetKey(KeyCode.W, false);
-		// A light enemy is worth 2 points to the killer's team (the score rows that show them are not in this scene yet, so the team's count is read).
-		object points = typeof(PointSystem).GetField("_TeamPoints", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(PointSystem.Points);
-		Assert.True(((System.Collections.Generic.List<int>)points)[0] >= (int)EnemyController.EnemyType.Light);
+		// A light enemy is worth 2 points to the killer, shown in its row of the score board (Tab).
+		Press(KeyCode.Tab);
+		Assert.True(int.Parse(GameObject.Find("User1").transform.Find("points").GetComponent<Text>().text) >= (int)EnemyController.EnemyType.Light);
+		Press(KeyCode.Tab);
 		PickUp drop = Object.FindObjectOfType<PickUp>();
 		Frames(1);
 		Assert.Contains(drop.ItemName, new[] { "Helmet", "Vest", "Blaster", "Turret", "Shield", "Regenerator" });
@@ -73,6 +64,29 @@ public class EnemyTests : GameTest
 		Assert.Contains("2001", player.Inv_Items.Item_Unigue_ID);
 		Assert.Equal("Turret", Scenes.Find("Canvas").transform.Find("PickUpNotice(Clone)/Text").GetComponent<Text>().text);
 		Assert.Equal("Turret", PointSystem.Points.FinalUIDungeon.transform.Find("ResultiitemssWindow/Craftedbuttons/Items_INV_Parent/0/Name").GetComponent<Text>().text);
+	}
+
+	[Fact]
+	public void TheExitBringsTheBossWhichRaisesItsCrystals()
+	{
+		GameObject hero = Mission("1");
+		// Walking into the exit's sphere closes the arena and brings the boss; the enemies that hunt the player on the way fall to its shots.
+		Input.SetKey(KeyCode.W, true);
+		EnemyController boss = null;
+		for (int i = 0; i < 6000 && !boss; i++, Frames(1))
+		{
+			Shoot(hero);
+			boss = Object.FindObjectsOfType<EnemyController>().FirstOrDefault(e => e.enemyType == EnemyController.EnemyType.Boss);
+		}
+		Input.SetKey(KeyCode.W, false);
+		Assert.NotNull(boss);
+		Assert.Equal("Defeat the Boss to finish the Dungeon", EventsController.Events.MainEventText.text);
+		for (int i = 0; i < 6000 && !GameObject.Find("Boss_Ground_Crystals(Clone)"); i++, Frames(1))
+			Shoot(hero);
+		Assert.Equal(hero.transform, boss.MyTarget);
+		Animator[] crystals = GameObject.Find("Boss_Ground_Crystals(Clone)").GetComponentsInChildren<Animator>();
+		Assert.All(crystals, c => Assert.True(c.GetBool("EnableParts")));
+		Assert.Equal(crystals.Select(c => c.gameObject), Exit.MyExit.Summonings);
 	}
 
 	// Every enemy but the boss that hunts the player falls to its shot (the player is the hitter, as its bullets make it).
