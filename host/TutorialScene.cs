@@ -18,6 +18,8 @@ public static partial class Scenes
 		}
 		lesson.EnemyTarget = Target(course, "EnemyTarget", new Vector3(0, 0, 35), 1100);
 		lesson.EnemyTarget.tag = "Enemy";
+		// A training target: its low defence lets the player's first Blaster shots bring it down in a few seconds.
+		lesson.EnemyTarget.GetComponent<Health>().Defense = 0.05f;
 		lesson.EnemyTarget.SetActive(false);
 		GameObject drop = Child(course, "PickUp", typeof(BoxCollider), typeof(ParticleSystem), typeof(PickUp));
 		drop.transform.position = new Vector3(0, 0, 30);
@@ -38,6 +40,9 @@ public static partial class Scenes
 		lesson.PickUp = drop;
 		// The drop asks whether the server manager has started (in the tutorial it never does).
 		Root("_Server", typeof(PhotonView), typeof(PhotonServerManager)).GetComponent<PhotonServerManager>().SelectionRoom = roots.Find(r => r.name == "_SelectRoom");
+
+		// The relay the player's stopped shots and moves are announced through.
+		Root("_RPCManager", typeof(PhotonView), typeof(RPCManager));
 
 		lesson.TutorialComplete = Child(canvas, "TutorialComplete");
 		lesson.RewardIcon = Child(lesson.TutorialComplete, "Reward", typeof(Image)).GetComponent<Image>();

@@ -57,6 +57,15 @@ public class TutorialTests : GameTest
 		Engine.Frame();
 	}
 
+	// Puts the mouse where the main camera shows the point (the player turns to where the mouse points on the ground).
+	private static void Aim(Vector3 point)
+	{
+		Transform eye = Camera.main.transform;
+		Vector3 local = Quaternion.Inverse(eye.rotation) * (point - eye.position);
+		float tan = (float)Math.Tan(Camera.main.fieldOfView * Mathf.Deg2Rad / 2), aspect = (float)Screen.width / Screen.height;
+		Input.mousePosition = new Vector3((local.x / (local.z * tan * aspect) + 1) / 2 * Screen.width, (local.y / (local.z * tan) + 1) / 2 * Screen.height, 0);
+	}
+
 	private static void Press(KeyCode key)
 	{
 		Hold(key, () => true);
@@ -109,16 +118,20 @@ public class TutorialTests : GameTest
 		Assert.True(PlayerScript.LocalPlayerScript.Dashed);
 		Step(3);
 
-		// The player's shots as their bullets deliver them (the player's weapons are not built yet).
-		lesson.Crystals[1].GetComponent<Health>().GetDamaged(100, false, hero);
+		// The player aims at a crystal and holds the left button until it breaks, then at the target until its health is low, and after key 1 until it dies.
+		GameObject crystal = lesson.Crystals[1];
+		Aim(crystal.transform.position);
+		Hold(KeyCode.Mouse0, () => crystal == null);
 		Step(4);
 		Health target = lesson.EnemyTarget.GetComponent<Health>();
-		target.GetDamaged(300, false, hero);
+		Aim(target.transform.position);
+		Hold(KeyCode.Mouse0, () => lesson.curStep == 5);
 		Step(5);
 		Assert.Empty(errors);
 		Press(KeyCode.Alpha1);
 		Step(6);
-		target.GetDamaged(3000, false, hero);
+		Aim(target.transform.position);
+		Hold(KeyCode.Mouse0, () => target == null);
 		Step(7);
 		Hold(KeyCode.W, () => Vector3.Distance(hero.transform.position, lesson.PickUp.transform.position) < 1);
 		Press(KeyCode.F);
