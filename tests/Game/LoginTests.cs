@@ -7,13 +7,12 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Logging in from the login level the start program builds, with the test as the game server: the answers of the start program's example session fill the character and open the lobby, whose solo game builds a dungeon and spawns the player (the register path is TutorialTests').
-[Collection("Launchie")]
-public class LoginTests : GameTest
+// The start program's login level, with the exceptions the scripts log kept, and the example session played with the test as the server.
+public abstract class LoginLevelTest : GameTest
 {
-	private readonly List<string> errors = new List<string>();
+	protected readonly List<string> errors = new List<string>();
 
-	public LoginTests()
+	protected LoginLevelTest()
 	{
 		Engine.LogToConsole = false;
 		Engine.Logged += Log;
@@ -38,10 +37,10 @@ public class LoginTests : GameTest
 			errors.Add(text);
 	}
 
-	private static SocketIOComponent Link => Scenes.Socket;
+	protected static SocketIOComponent Link => Scenes.Socket;
 
 	// Runs frames until the client emits the event (after the first `from` emits), as the session's "wait" lines do.
-	internal static int Await(string name, int from)
+	protected static int Await(string name, int from)
 	{
 		for (int i = 0; i < 600; i++)
 		{
@@ -53,10 +52,10 @@ public class LoginTests : GameTest
 		throw new Exception("the client never emitted " + name);
 	}
 
-	internal static IEnumerable<string> Session => File.ReadLines(Path.Combine(AppContext.BaseDirectory, "session.txt")).Where(l => l.Length > 0 && l[0] != '#' && l != "ui");
+	protected static IEnumerable<string> Session => File.ReadLines(Path.Combine(AppContext.BaseDirectory, "session.txt")).Where(l => l.Length > 0 && l[0] != '#' && l != "ui");
 
 	// Answers the client as the start program's example session does, each wait taking the next such emit.
-	internal static void Serve(IEnumerable<string> lines)
+	protected static void Serve(IEnumerable<string> lines)
 	{
 		int seen = 0;
 		foreach (string line in lines)
@@ -71,6 +70,12 @@ public class LoginTests : GameTest
 		}
 	}
 
+}
+
+// Logging in from the login level the start program builds, with the test as the game server: the answers of the start program's example session fill the character and open the lobby, whose solo game builds a dungeon and spawns the player (the register path is TutorialTests').
+[Collection("Launchie")]
+public class LoginTests : LoginLevelTest
+{
 	[Fact]
 	public void TheSessionsAnswersFillTheCharacterAndOpenTheLobbyWhoseSoloGameBuildsADungeon()
 	{

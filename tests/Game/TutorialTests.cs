@@ -7,33 +7,9 @@ using Xunit;
 
 // A player without an account registers from the login level the start program builds and plays its tutorial: every step taken with the keys and the mouse, then CONTINUE to the lobby.
 [Collection("Launchie")]
-public class TutorialTests : GameTest
+public class TutorialTests : LoginLevelTest
 {
-	private readonly List<string> errors = new List<string>();
 	private Tutorial lesson;
-
-	public TutorialTests()
-	{
-		Engine.LogToConsole = false;
-		Engine.Logged += Log;
-		Scenes.Setup("http://127.0.0.1:9/");
-		Application.LoadLevel(1);
-		Frames(1);
-	}
-
-	public override void Dispose()
-	{
-		Engine.Logged -= Log;
-		Engine.LogToConsole = true;
-		Engine.Reset();
-		base.Dispose();
-	}
-
-	private void Log(string text, LogType type)
-	{
-		if (type == LogType.Exception)
-			errors.Add(text);
-	}
 
 	// Runs frames until the lesson shows the step's hint.
 	private void Step(int step)
@@ -77,7 +53,7 @@ public class TutorialTests : GameTest
 		SocketManagerV2 sockets = SocketManagerV2.ZENRELORSockets;
 		socket = Scenes.Socket;
 		socket.Deliver("check maintenance", "{\"message\":\"ok\",\"version\":\"\"}");
-		LoginTests.Await("login request", 0);
+		Await("login request", 0);
 		Assert.False(sockets.RegisterForm.activeSelf);
 
 		socket.Deliver("login response", "[[{\"email\":\"null\"}]]");
@@ -87,17 +63,17 @@ public class TutorialTests : GameTest
 
 		sockets.TestNickNameInput.text = "Ann";
 		Scenes.Find("CHECK NAME").GetComponent<Button>().Press();
-		Assert.Equal("[\"Ann\"]", socket.Emitted[LoginTests.Await("check nickname", 0)].data.ToString());
+		Assert.Equal("[\"Ann\"]", socket.Emitted[Await("check nickname", 0)].data.ToString());
 		socket.Deliver("check nickname", "[[{\"server_nickexists\":\"false\"}]]");
 		Frames(2);
 		Assert.Equal("NAME IS VALID", sockets.validText.text);
 
 		UnityEngine.EventSystems.EventSystem.Click(sockets.RegisterButton.gameObject);
-		Assert.Equal("[\"Register\",\"76561197960265729\",\"1234\",\"" + Application.platform + " Ann email\",\"Ann\"]", socket.Emitted[LoginTests.Await("register request", 0)].data.ToString());
+		Assert.Equal("[\"Register\",\"76561197960265729\",\"1234\",\"" + Application.platform + " Ann email\",\"Ann\"]", socket.Emitted[Await("register request", 0)].data.ToString());
 		Assert.False(sockets.RegisterForm.activeSelf);
 
 		// The login's answer as the register answer, then the data the client asks for (not the lobby's last request).
-		LoginTests.Serve(LoginTests.Session.Skip(3).Take(9).Select(l => l.Replace("login response", "register response")));
+		Serve(Session.Skip(3).Take(9).Select(l => l.Replace("login response", "register response")));
 		Frames(60);
 		Assert.Equal("Tutorial", Application.loadedLevelName);
 		lesson = UnityEngine.Object.FindObjectOfType<Tutorial>();
