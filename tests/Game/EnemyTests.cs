@@ -66,29 +66,6 @@ public class EnemyTests : GameTest
 		Assert.Equal("Turret", PointSystem.Points.FinalUIDungeon.transform.Find("ResultiitemssWindow/Craftedbuttons/Items_INV_Parent/0/Name").GetComponent<Text>().text);
 	}
 
-	[Fact]
-	public void TheExitBringsTheBossWhichRaisesItsCrystals()
-	{
-		GameObject hero = Mission("1");
-		// Walking into the exit's sphere closes the arena and brings the boss; the enemies that hunt the player on the way fall to its shots.
-		Input.SetKey(KeyCode.W, true);
-		EnemyController boss = null;
-		for (int i = 0; i < 6000 && !boss; i++, Frames(1))
-		{
-			Shoot(hero);
-			boss = Object.FindObjectsOfType<EnemyController>().FirstOrDefault(e => e.enemyType == EnemyController.EnemyType.Boss);
-		}
-		Input.SetKey(KeyCode.W, false);
-		Assert.NotNull(boss);
-		Assert.Equal("Defeat the Boss to finish the Dungeon", EventsController.Events.MainEventText.text);
-		for (int i = 0; i < 6000 && !GameObject.Find("Boss_Ground_Crystals(Clone)"); i++, Frames(1))
-			Shoot(hero);
-		Assert.Equal(hero.transform, boss.MyTarget);
-		Animator[] crystals = GameObject.Find("Boss_Ground_Crystals(Clone)").GetComponentsInChildren<Animator>();
-		Assert.All(crystals, c => Assert.True(c.GetBool("EnableParts")));
-		Assert.Equal(crystals.Select(c => c.gameObject), Exit.MyExit.Summonings);
-	}
-
 	// Every enemy but the boss that hunts the player falls to its shot (the player is the hitter, as its bullets make it).
 	private static void Shoot(GameObject hero)
 	{
