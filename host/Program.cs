@@ -94,7 +94,7 @@ static class Program
 		return waiting == null;
 	}
 
-	// One stdin line: a wait for the client, a drawn button or toggle, a server event, a key, the network's drop or refusal, a text typed into a field, a slider set, a level jump, the UI listing, or a UI button to press.
+	// One stdin line: a wait for the client, a drawn button or toggle, a server event, a key, the network's drop, refusal or another player's arrival, a text typed into a field, a slider set, a level jump, the UI listing, or a UI button to press.
 	static void Command(string line)
 	{
 		string[] w = line.Split(' ');
@@ -115,6 +115,8 @@ static class Program
 			PhotonNetwork.Disconnect();
 		else if (w[0] == "photon" && w.Length == 3 && w[1] == "fail")
 			PhotonNetwork.Refuse((DisconnectCause)Enum.Parse(typeof(DisconnectCause), w[2], true));
+		else if (w[0] == "photon" && w.Length == 3 && w[1] == "join")
+			PhotonNetwork.Arrive(w[2]);
 		else if (w[0] == "key" && w.Length == 3)
 			Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true), w[2] == "down");
 		else if (w[0] == "type" && w.Length >= 2)

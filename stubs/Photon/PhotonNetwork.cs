@@ -1,4 +1,4 @@
-// Stand-in for Photon PUN (offline mode): the network front; one local player, rooms, lobby and friends kept in this process.
+// Stand-in for Photon PUN (offline mode): the network front; one local player (others only join its room by Arrive, with no client of their own), rooms, lobby and friends kept in this process.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -116,6 +116,20 @@ public static class PhotonNetwork
 
 	// The network's part (the host or a test): the connection being made, or the next one, is refused with the cause; every script hears OnFailedToConnectToPhoton.
 	public static void Refuse(DisconnectCause cause) => refusal = cause;
+
+	// The network's part: a remote player joins the current room (no client of its own runs here, so RPCs to Others still reach nobody); every script hears OnPhotonPlayerConnected.
+	public static void Arrive(string name)
+	{
+		var room = current;
+		if (room == null || offline) { Debug.LogError("No player can join: the client is not in an online room."); return; }
+		Later(() =>
+		{
+			if (room != current || !room.open || (room.maxPlayers > 0 && room.playerCount >= room.maxPlayers)) { Debug.LogWarning(name + " could not join the room " + room.name + ": gone, closed or full."); return; }
+			var other = new PhotonPlayer(false, ++room.lastActor, name);
+			room.players.Add(other);
+			Send("OnPhotonPlayerConnected", other);
+		});
+	}
 
 	public static bool JoinLobby()
 	{
