@@ -286,6 +286,12 @@ public static partial class Scenes
 		manager.ChatRoom = ChatWindow(Child(canvas, "Chat", typeof(AudioSource), typeof(PhotonView), typeof(ChatController)).GetComponent<ChatController>());
 		manager.UIObj = Child(canvas, "UIObj");
 		manager.UIObj.SetActive(false);
+		// The room's panel: START (shown once a second player joins a co-op room) counts down, then starts the game; QUIT leaves the room. The game hides the panel and shows it again with the results.
+		GameObject room = Child(canvas, "RoomPanel");
+		manager.StartGameButtonCoop = Press(room, "StartGameButtonCoop", "START", () => server.SendMessage("CountingStartCoop")).gameObject;
+		manager.StartGameButtonCoop.SetActive(false);
+		manager.CoopCountDownTimeMax = 5;
+		Press(room, "QuitRoom", "QUIT", manager.DisconnectMe);
 		PointSystem points = Root("_PointSystem", typeof(PhotonView), typeof(PointSystem)).GetComponent<PointSystem>();
 		points.UIScoresEnabled = Child(canvas, "Scores");
 		Child(points.UIScoresEnabled, "UserHolder");
@@ -300,6 +306,7 @@ public static partial class Scenes
 		Rescues();
 		MissionProfiles(canvas);
 		MissionPlayer(canvas);
+		Results();
 	}
 
 	// The tutorial: the lesson script with the player prefab it spawns and HUD, its course (TutorialScene.cs), in the world every played level has.

@@ -18,7 +18,7 @@ public static partial class Scenes
 			Prefab("DungeonProtect/Protect" + diff, ProtectArena, typeof(PhotonView), typeof(BoxCollider), typeof(Checking), typeof(ProtectEventBase)).tag = "Dungeon";
 	}
 
-	// The arena: the players' spawns at its south end, the base in the middle inside the exit's circle, four spawn points at the corners; three waves (the second and third begin at 20 and 10 seconds left) of 30 seconds.
+	// The arena: the players' spawns at its south end, the base in the middle inside the exit's circle, four spawn points at the corners; a defence of 15 seconds in three waves (the second and third begin at 10 and 5 seconds left).
 	static void ProtectArena(GameObject go)
 	{
 		BoxCollider bounds = go.GetComponent<BoxCollider>();
@@ -41,7 +41,8 @@ public static partial class Scenes
 			protect.Spawners.Add(Place(go, "EnemySpawn" + i, new Vector3(i % 2 == 0 ? -12 : 12, 0, i < 2 ? 26 : 20), Vector3.zero, typeof(BoxCollider), typeof(MeshRenderer)));
 		protect.EnemiesPath.AddRange(new[] { "Fire/Light/FireImp", "Fire/Light/FireImp", "Fire/Light/FireImp" });
 		protect.EnemiesWave.AddRange(new[] { 0, 1, 2 });
-		protect.EnemiesWaveTimeRemainedLimit.AddRange(new[] { 20, 10 });
+		protect.EventTime = 15;
+		protect.EnemiesWaveTimeRemainedLimit.AddRange(new[] { 10, 5 });
 		protect.maxEnemiesOut = new[] { 3, 4, 5, 6 };
 		protect.SpawnDelay = 1;
 		protect.SpawnRepeatDelay = 2;

@@ -148,7 +148,7 @@ public class ProtectEventBase : Photon.MonoBehaviour {
                     TimeRemained--;
                 } while (TimeRemained > 0);
 
-            RPCManager.RPCS.AddRPC(DungeonStats.DunStats.gameObject.name, PhotonTargets.Others, "SendCountDown", "00:00");
+            RPCManager.RPCS.AddRPC(DungeonStats.DunStats.gameObject.name, PhotonTargets.All, "SendCountDown", "00:00");
 
             //When the time is over, kill all the enemies out
             EventFinished = true;
