@@ -33,19 +33,39 @@ public static partial class Scenes
 		roots.Find(r => r.name == "Main Camera Holder").transform.GetChild(0).gameObject.AddComponent<CameraFilterPack_Color_GrayScale>();
 		Scores(canvas);
 		Radar(canvas);
-		Part("Entrances", "Entrance", 10, true);
-		Part("Collidors", "Corridor", 10, true, DoorTo);
-		Part("Rooms", "RoomA", 20, true, LeverBridge, HiddenTurret, ElevatorLanding);
-		Part("Rooms", "RoomB", 20, true, Platforms);
-		Part("DeadEnds", "DeadEnd", 5, false, SpikeTrap);
-		Part("Exits", "Exit", 20, false, ElevatorDown, BossArena);
-		Part("EndlessExits", "EndlessExit", 20, false);
+		Part("Dungeon", "Entrances", "Entrance", 10, true);
+		Part("Dungeon", "Collidors", "Corridor", 10, true, DoorTo);
+		Part("Dungeon", "Rooms", "RoomA", 20, true, LeverBridge, HiddenTurret, ElevatorLanding);
+		Part("Dungeon", "Rooms", "RoomB", 20, true, Platforms);
+		Part("Dungeon", "DeadEnds", "DeadEnd", 5, false, SpikeTrap);
+		Part("Dungeon", "Exits", "Exit", 20, false, ElevatorDown, BossArena);
+		Part("Dungeon", "EndlessExits", "EndlessExit", 20, false);
 		Enemies();
 		Protect();
+		GuildDungeon(creator.GetComponent<DungeonStats>(), canvas);
 	}
 
-	// A part: its bounds from its start to its joint, its floor, its waypoint and joint, then what the builders give it.
-	static void Part(string folder, string name, float length, bool joint, params Action<GameObject>[] contents)
+	// A guild's siege (game type 4) loads the guild's variant of the category: the same parts, but its entrance is shut by a gate that opens on a timer (its seconds on the HUD) and then starts the siege's clock.
+	static void GuildDungeon(DungeonStats dungeon, GameObject canvas)
+	{
+		dungeon.SecondCountDown = Label(canvas, "SecondCountDown").gameObject;
+		dungeon.SecondCountDown.SetActive(false);
+		Part("GuildDungeon", "Entrances", "Entrance", 10, true, SiegeGate);
+		foreach (string f in PartFolders)
+			foreach (string name in new[] { "Corridor", "RoomA", "RoomB", "DeadEnd", "Exit", "EndlessExit" })
+				Resources.Register("GuildDungeon/" + f + "/" + name, Resources.Load("Dungeon/" + f + "/" + name));
+	}
+
+	// At the entrance's far end, the siege's gate: its bars sink by themselves once its time is up.
+	static void SiegeGate(GameObject part)
+	{
+		AutoDoor gate = Place(part, "AutoDoor", new Vector3(0, 0, 9), Vector3.zero, typeof(PhotonView), typeof(AutoDoor)).GetComponent<AutoDoor>();
+		gate.DoorObs = Place(gate.gameObject, "Bars", new Vector3(0, 2, 0), Vector3.zero);
+		gate.TimeLimitSecs = 10;
+	}
+
+	// A part of a category's folder: its bounds from its start to its joint, its floor, its waypoint and joint, then what the builders give it.
+	static void Part(string category, string folder, string name, float length, bool joint, params Action<GameObject>[] contents)
 	{
 		GameObject go = new GameObject(name);
 		go.SetActive(false);
@@ -68,7 +88,7 @@ public static partial class Scenes
 			content(go);
 		// A part is only in its own folder: the other folders answer nothing for its name.
 		foreach (string f in PartFolders)
-			Resources.Register("Dungeon/" + f + "/" + name, f == folder ? go : null);
+			Resources.Register(category + "/" + f + "/" + name, f == folder ? go : null);
 		go.SetActive(true);
 	}
 

@@ -130,13 +130,22 @@ public class PlayMenuTests : GameTest
 		Assert.True(UI_NEW_CONTROLLER.MyUI.PlayMenu.activeSelf);
 	}
 
-	// The server's answer to "guild coop" opens the guild's siege room on the chosen area.
+	// The server's answer to "guild coop" opens the guild's siege room on the chosen area; a minute after a second member joins, the guild's dungeon is built, its entrance gate counts its seconds down, sinks and starts the siege's clock.
 	[Fact]
-	public void AReadyGuildCoopOpensTheGuildsRoomOnTheArea()
+	public void AReadyGuildCoopOpensTheGuildsRoomOnTheAreaWhoseSiegeOpensItsGateOnTime()
 	{
 		Keep("Bats", "Owls");
 		socket.Deliver("guild coop", "[\"Ready\",[{\"dungeon_difficulty\":\"2\"}]]");
 		Frames(2);
 		Assert.Equal(("Keep", 4, "Owls", "2", "Bats", "600"), (PhotonNetwork.room.name, Room["GameType"], Room["GuildName"], Room["Diff"], Room["MasterGuildName"], Room["Time"]));
+
+		PhotonNetwork.Arrive("Bob");
+		Frames(70 * 60);
+		AutoDoor gate = UnityEngine.Object.FindObjectOfType<AutoDoor>();
+		float bars = gate.DoorObs.transform.position.y;
+		Assert.True(DungeonStats.DunStats.SecondCountDown.activeSelf);
+		Frames(11 * 60);
+		Assert.Equal(bars - 5, gate.DoorObs.transform.position.y, 1);
+		Assert.Matches("^09:", DungeonStats.DunStats.GetComponent<Countdown>().CountdownText.text);
 	}
 }
