@@ -336,7 +336,11 @@ public static partial class Scenes
 		}
 
 		Root("EventSystem", typeof(EventSystem));
-		Child(Root("Main Camera Holder", typeof(CameraFollow)), "Main Camera", typeof(Camera), typeof(AudioListener), typeof(ClearSight), typeof(BlurControl)).tag = "MainCamera";
+		// The rig follows the player; its camera sits above and behind the player, looking down at it (the mouse aims on the ground).
+		GameObject eye = Child(Root("Main Camera Holder", typeof(CameraFollow)), "Main Camera", typeof(Camera), typeof(AudioListener), typeof(ClearSight), typeof(BlurControl));
+		eye.tag = "MainCamera";
+		eye.transform.localPosition = new Vector3(0, 10, -10);
+		eye.transform.localRotation = Quaternion.Euler(45, 0, 0);
 		_DungeonLightController lights = Root("_LightControllers", typeof(_DungeonLightController)).GetComponent<_DungeonLightController>();
 		lights.EnvSelection = new[] { (_DungeonLightController.Setup)Fill(new _DungeonLightController.Setup()) };
 		Root("WaypointPathfinder", typeof(WaypointPathfinder));

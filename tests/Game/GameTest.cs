@@ -147,4 +147,13 @@ public abstract class GameTest : IDisposable
 			Engine.Frame();
 		}
 	}
+
+	// Puts the mouse where the main camera shows the point (the player turns to where the mouse points on the ground).
+	protected static void Aim(Vector3 point)
+	{
+		Transform eye = Camera.main.transform;
+		Vector3 local = Quaternion.Inverse(eye.rotation) * (point - eye.position);
+		float tan = (float)Math.Tan(Camera.main.fieldOfView * Mathf.Deg2Rad / 2), aspect = (float)Screen.width / Screen.height;
+		Input.mousePosition = new Vector3((local.x / (local.z * tan * aspect) + 1) / 2 * Screen.width, (local.y / (local.z * tan) + 1) / 2 * Screen.height, 0);
+	}
 }

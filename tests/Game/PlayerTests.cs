@@ -59,7 +59,8 @@ public class PlayerTests : GameTest
 	{
 		PlayerScript hero = Play();
 		Health enemy = Enemy(hero.transform.position + hero.transform.forward * 6);
-		// Each button fires its weapon at once, once a second (the Blaster's rate), which costs its 5 energy, and the shot hits the enemy ahead.
+		Aim(enemy.transform.position);
+		// Each button fires its weapon at once, once a second (the Blaster's rate), which costs its 5 energy, and the shot hits the enemy ahead, where the mouse points.
 		Assert.Equal((1.0, 1.0), (hero.ShootingDelaySpeedLeft, hero.ShootingDelaySpeedRight));
 		foreach (KeyCode button in new[] { KeyCode.Mouse0, KeyCode.Mouse1 })
 		{

@@ -33,15 +33,6 @@ public class TutorialTests : LoginLevelTest
 		Engine.Frame();
 	}
 
-	// Puts the mouse where the main camera shows the point (the player turns to where the mouse points on the ground).
-	private static void Aim(Vector3 point)
-	{
-		Transform eye = Camera.main.transform;
-		Vector3 local = Quaternion.Inverse(eye.rotation) * (point - eye.position);
-		float tan = (float)Math.Tan(Camera.main.fieldOfView * Mathf.Deg2Rad / 2), aspect = (float)Screen.width / Screen.height;
-		Input.mousePosition = new Vector3((local.x / (local.z * tan * aspect) + 1) / 2 * Screen.width, (local.y / (local.z * tan) + 1) / 2 * Screen.height, 0);
-	}
-
 	private static void Press(KeyCode key)
 	{
 		Hold(key, () => true);
