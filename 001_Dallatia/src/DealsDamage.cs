@@ -82,6 +82,11 @@ public class DealsDamage : Photon.MonoBehaviour {
 			}
 		}
 
+		//The player's weapon pool hands the shot its shooter
+		void AssignPlayer(GameObject newPlayer){
+			NewCaster(newPlayer.transform);
+		}
+
 		void RemoveChild(){
 		for (int i = 0; i < Chieldto.Length; i++) {
 			Chieldto[i].transform.parent = null;
