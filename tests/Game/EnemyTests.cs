@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -35,12 +36,13 @@ public class EnemyTests : GameTest
 	[Fact]
 	public void AKilledEnemyGivesPointsAndItsDropIsPickedUpWithTheServersAnswer()
 	{
-		GameObject hero = Mission();
+		GameObject hero = Play();
 		// Walking on, the hunters fall to the player's shots until one drops an item.
 		Input.SetKey(KeyCode.W, true);
 		for (int i = 0; i < 6000 && !Object.FindObjectOfType<PickUp>(); i++, Frames(1))
 			Shoot(hero);
 		Input.SetKey(KeyCode.W, false);
+		Input.SetKey(KeyCode.Mouse0, false);
 		// A light enemy is worth 2 points to the killer, shown in its row of the score board (Tab).
 		Press(KeyCode.Tab);
 		Assert.True(int.Parse(GameObject.Find("User1").transform.Find("points").GetComponent<Text>().text) >= (int)EnemyController.EnemyType.Light);
@@ -66,12 +68,60 @@ public class EnemyTests : GameTest
 		Assert.Equal("Turret", PointSystem.Points.FinalUIDungeon.transform.Find("ResultiitemssWindow/Craftedbuttons/Items_INV_Parent/0/Name").GetComponent<Text>().text);
 	}
 
-	// Every enemy but the boss that hunts the player falls to its shot (the player is the hitter, as its bullets make it).
+	[Fact]
+	public void TheExitBringsTheBossWhichRaisesItsCrystals()
+	{
+		GameObject hero = Play("1");
+		// Walking into the exit's sphere closes the arena and brings the boss; the enemies that hunt the player on the way fall to its shots.
+		Input.SetKey(KeyCode.W, true);
+		EnemyController boss = null;
+		for (int i = 0; i < 6000 && !boss; i++, Frames(1))
+		{
+			Shoot(hero);
+			boss = Object.FindObjectsOfType<EnemyController>().FirstOrDefault(e => e.enemyType == EnemyController.EnemyType.Boss);
+		}
+		Input.SetKey(KeyCode.W, false);
+		Assert.NotNull(boss);
+		Assert.Equal("Defeat the Boss to finish the Dungeon", EventsController.Events.MainEventText.text);
+		for (int i = 0; i < 6000 && !GameObject.Find("Boss_Ground_Crystals(Clone)"); i++, Frames(1))
+			Shoot(hero);
+		Assert.Equal(hero.transform, boss.MyTarget);
+		Animator[] crystals = GameObject.Find("Boss_Ground_Crystals(Clone)").GetComponentsInChildren<Animator>();
+		Assert.All(crystals, c => Assert.True(c.GetBool("EnableParts")));
+		Assert.Equal(crystals.Select(c => c.gameObject), Exit.MyExit.Summonings);
+	}
+
+	// The mission with its menu closed (the camera flies back to the player, who can aim), the left hand holding a strong Blaster (primary 3000) the server lists, worn from the lobby's PROFILE.
+	private GameObject Play(string exitEvent = null)
+	{
+		Inventory inv = Lobby(("RefreshItems", Item("3001", "Blaster", "Weapon", "30100").Replace("\"item_primary\":\"10\"", "\"item_primary\":\"3000\"")));
+		Scenes.Find("PROFILE").GetComponent<Button>().Press();
+		Frames(40);
+		EventSystem.Click(Scenes.Find("WeaponL"));
+		Frames(1);
+		EventSystem.Click(inv.AllButtons[1][0][0]);
+		Scenes.Find("EQUIP").GetComponent<Button>().Press();
+		Reply("UpdateProfile", "[{" + string.Join(",", new[] { "id", "name", "head", "body", "rhand", "lhand", "ohand1", "ohand2", "ohand3", "ohand4" }.Select((key, i) => "\"profile_" + key + "\":\"" + player.chara.EquipedProfileUIDs[0][i] + "\""))
+			+ ",\"profile_effects\":\"300,300,300,300,300,300\"}]");
+		Scenes.Find("BACK").GetComponent<Button>().Press();
+		// The play map asks for the player and then the maps.
+		Scenes.Find("PLAY").GetComponent<Button>().Press();
+		Reply("RefreshPlayer", "[{\"user_guildrole\":\"Member\",\"guild_points\":\"0\",\"guild_name\":\"null\",\"user_experience\":\"120\",\"user_level\":\"5\",\"user_seasonthesis\":\"1\",\"user_alltimethesis\":\"1\",\"xp_to_next_level\":\"1000\"}]");
+		Reply("GetMaps", "[]");
+		GameObject hero = Mission(exitEvent);
+		Scenes.Find("CLOSE").GetComponent<Button>().Press();
+		Frames(60);
+		return hero;
+	}
+
+	// Aims the mouse at the nearest enemy but the boss within its reach and holds the left button while there is one (the player turns to where the mouse points on the ground, and its shots fly there).
 	private static void Shoot(GameObject hero)
 	{
-		foreach (EnemyController enemy in Object.FindObjectsOfType<EnemyController>())
-			if (enemy.MyTarget && !enemy.isDead && enemy.enemyType != EnemyController.EnemyType.Boss)
-				enemy.GetDamaged(enemy.CurHealth * 10, hero);
+		Vector3 at = hero.transform.position;
+		GameObject enemy = GameObject.FindGameObjectsWithTag("Enemy").Where(e => !e.GetComponent<BossSpecials>() && Vector3.Distance(e.transform.position, at) < 15).OrderBy(e => Vector3.Distance(e.transform.position, at)).FirstOrDefault();
+		if (enemy && Camera.main)
+			Aim(new Vector3(enemy.transform.position.x, at.y, enemy.transform.position.z));
+		Input.SetKey(KeyCode.Mouse0, enemy && Camera.main);
 	}
 
 	// Walks the player with the keys until it stands by the point.
