@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading;
 using UnityEngine;
@@ -94,7 +95,7 @@ static class Program
 		return waiting == null;
 	}
 
-	// One stdin line: a wait for the client, a drawn button or toggle, a server event, a key, the network's drop, refusal or another player's arrival, a text typed into a field, a slider set, a level jump, the UI listing, or a UI button to press.
+	// One stdin line: a wait for the client, a drawn button or toggle, a server event, a key, the mouse's point, the network's drop, refusal or another player's arrival, a text typed into a field, a slider set, a level jump, the UI listing, or a UI button to press.
 	static void Command(string line)
 	{
 		string[] w = line.Split(' ');
@@ -119,6 +120,8 @@ static class Program
 			PhotonNetwork.Arrive(w[2]);
 		else if (w[0] == "key" && w.Length == 3)
 			Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true), w[2] == "down");
+		else if (w[0] == "mouse" && w.Length == 3)
+			Input.mousePosition = new Vector3(float.Parse(w[1], CultureInfo.InvariantCulture), float.Parse(w[2], CultureInfo.InvariantCulture), 0);
 		else if (w[0] == "type" && w.Length >= 2)
 			Type(w[1], string.Join(" ", w.Skip(2)));
 		else if (w[0] == "load" && w.Length == 2)
