@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-// The mission's enemies and loot from the start program's lobby (SOLO GAME): walking on brings the spawner groups' enemies, which hunt the player and hurt it; a killed enemy gives points and drops loot the player picks up with F, the server's answer shows in the pickup notice.
+// The mission's enemies and loot from the start program's lobby (SOLO GAME): walking on brings the spawner groups' enemies, which show on the radar, hunt the player and hurt it; a killed enemy gives points and drops loot the player picks up with F, the server's answer shows in the pickup notice.
 [Collection("Launchie")]
 public class EnemyTests : GameTest
 {
@@ -15,7 +15,7 @@ public class EnemyTests : GameTest
 	}
 
 	[Fact]
-	public void EnemiesSpawnAheadOfThePlayerHuntItAndHurtIt()
+	public void EnemiesSpawnAheadOfThePlayerShowOnTheRadarHuntItAndHurtIt()
 	{
 		GameObject hero = Mission();
 		Health health = hero.GetComponent<Health>();
@@ -26,6 +26,7 @@ public class EnemyTests : GameTest
 			hunter = Object.FindObjectsOfType<EnemyController>().FirstOrDefault(e => e.MyTarget == hero.transform);
 		Input.SetKey(KeyCode.W, false);
 		Assert.NotNull(hunter);
+		Assert.Contains(GUI.Drawn, d => d.Kind == "texture" && d.Text == "BlipEnemy");
 		float start = Vector3.Distance(hunter.transform.position, hero.transform.position), full = health.CurHealth;
 		for (int i = 0; i < 600 && health.CurHealth == full; i++)
 			Frames(1);
