@@ -45,7 +45,7 @@ public static partial class Scenes
 		GuildDungeon(creator.GetComponent<DungeonStats>(), canvas);
 	}
 
-	// A guild's siege (game type 4) loads the guild's variant of the category: the same parts, but its entrance is shut by a gate that opens on a timer (its seconds on the HUD) and then starts the siege's clock.
+	// A guild's siege (game type 4) loads the guild's variant of the category: the same parts, but its entrance is shut by a gate that opens on a timer (its seconds on the HUD) and then sets the siege's clock to ten minutes.
 	static void GuildDungeon(DungeonStats dungeon, GameObject canvas)
 	{
 		dungeon.SecondCountDown = Label(canvas, "SecondCountDown").gameObject;

@@ -130,7 +130,7 @@ public class PlayMenuTests : GameTest
 		Assert.True(UI_NEW_CONTROLLER.MyUI.PlayMenu.activeSelf);
 	}
 
-	// The server's answer to "guild coop" opens the guild's siege room on the chosen area; a minute after a second member joins, the guild's dungeon is built, its entrance gate counts its seconds down, sinks and starts the siege's clock.
+	// The server's answer to "guild coop" opens the guild's siege room on the chosen area; a minute after a second member joins, the guild's dungeon is built, its entrance gate counts its seconds down, sinks and sets the siege's clock to ten minutes.
 	[Fact]
 	public void AReadyGuildCoopOpensTheGuildsRoomOnTheAreaWhoseSiegeOpensItsGateOnTime()
 	{
@@ -146,6 +146,7 @@ public class PlayMenuTests : GameTest
 		Assert.True(DungeonStats.DunStats.SecondCountDown.activeSelf);
 		Frames(11 * 60);
 		Assert.Equal(bars - 5, gate.DoorObs.transform.position.y, 1);
-		Assert.Matches("^09:", DungeonStats.DunStats.GetComponent<Countdown>().CountdownText.text);
+		// The siege's clock ran from the level's start; the open gate sets it to 10:00 again.
+		Assert.Matches("^09:5", DungeonStats.DunStats.GetComponent<Countdown>().CountdownText.text);
 	}
 }
