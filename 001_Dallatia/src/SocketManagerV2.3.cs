@@ -3550,39 +3550,28 @@ public partial class SocketManagerV2 : MonoBehaviour {
 				if(isLastGuild)
 					Leaderboards.AllLeaderBoards.SendMessage("SortGuild");
 			}
-
-			// Shared tail for a handled reply. It resets the retry count, stops the
-			// dropped-connection watchdog, removes the answered request from the front of AllJsons
-			// and sends the next queued request after 0.01 s. The early-return branches for empty
-			// lists repeat these same steps because they skip this block.
-			tries = 0;
-
-			StopCoroutine("Resend");
-
-			WaitingForAnswer = false;
-			
-			if(AllJsons.Count > 0)
-				AllJsons.RemoveAt(0);
-
-			Invoke("SendJsons", .01f);
 		}
 		catch(Exception ex)
 		{
-			// When a handler throws, the exception is logged and the shared tail is applied, so
-			// the answered request leaves the queue and the next one is sent.
+			// When a handler throws, the exception is logged and the shared tail below is still
+			// applied, so the answered request leaves the queue and the next one is sent.
 			UnityEngine.Debug.Log(ex.ToString());
-
-			tries = 0;
-
-			StopCoroutine("Resend");
-
-			WaitingForAnswer = false;
-
-			if(AllJsons.Count > 0)
-				AllJsons.RemoveAt(0);
-
-			Invoke("SendJsons", .01f);
 		}
+
+		// Shared tail for a handled reply. It resets the retry count, stops the
+		// dropped-connection watchdog, removes the answered request from the front of AllJsons
+		// and sends the next queued request after 0.01 s. The early-return branches for empty
+		// lists repeat these same steps because they skip this block.
+		tries = 0;
+
+		StopCoroutine("Resend");
+
+		WaitingForAnswer = false;
+		
+		if(AllJsons.Count > 0)
+			AllJsons.RemoveAt(0);
+
+		Invoke("SendJsons", .01f);
 	}
 
 	#endregion
