@@ -1,5 +1,6 @@
 // The dungeon of a mission: the parts its generator loads from its Resources folders, as plain sections: an entrance with the player's spawn, a corridor with a door, two rooms (a lever bridge, a hidden turret and an elevator's landing; a moving platform and a turning bridge), a dead end with a spike trap, an exit with an elevator down, the boss arena and the end portal, and an endless mission's exit. Each has its bounds (a trigger the player's entry reaches), a floor the map copies, a start waypoint and a joint at its far end (waypoint as child 0) where the next part attaches.
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -51,9 +52,9 @@ public static partial class Scenes
 		dungeon.SecondCountDown = Label(canvas, "SecondCountDown").gameObject;
 		dungeon.SecondCountDown.SetActive(false);
 		Part("GuildDungeon", "Entrances", "Entrance", 10, true, SiegeGate);
-		foreach (string f in PartFolders)
-			foreach (string name in new[] { "Corridor", "RoomA", "RoomB", "DeadEnd", "Exit", "EndlessExit" })
-				Resources.Register("GuildDungeon/" + f + "/" + name, Resources.Load("Dungeon/" + f + "/" + name));
+		foreach (UnityEngine.Object part in Resources.LoadAll("Dungeon").Except(Resources.LoadAll("Dungeon/Entrances")))
+			foreach (string f in PartFolders)
+				Resources.Register("GuildDungeon/" + f + "/" + part.name, Resources.Load("Dungeon/" + f + "/" + part.name));
 	}
 
 	// At the entrance's far end, the siege's gate: its bars sink by themselves once its time is up.
