@@ -13,8 +13,7 @@ public static partial class Scenes
 		ui.MainMenu.transform.Find("PLAY").GetComponent<Button>().onClick.AddListener(() => SocketManagerV2.ZENRELORSockets.SendMessage("ReturnMaps"));
 		map.SoloGameBut = Press(window, "SoloGameBut", "SOLO GAME", () => map.SendMessage("JoinSoloGamev2"));
 		map.CoopGameBut = Press(window, "CoopGameBut", "CO-OP GAME", () => map.SendMessage("JoinCoopGamev2"));
-		map.GuildCoopBut = Child(window, "GuildCoopBut", typeof(Image), typeof(Button)).GetComponent<Button>();
-		Label(map.GuildCoopBut.gameObject, "Text", "GUILD CO-OP");
+		map.GuildCoopBut = Press(window, "GuildCoopBut", "GUILD CO-OP", map.gameObject, "JoinGuildCoopGame");
 		string[] pvp = { "1 VS 1", "2 VS 2", "4 VS 4" };
 		map.PvpsModes = new Button[pvp.Length];
 		for (int i = 0; i < pvp.Length; i++)

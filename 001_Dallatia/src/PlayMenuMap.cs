@@ -898,6 +898,19 @@ public class PlayMenuMap : MonoBehaviour
         PhotonNetwork.CreateRoom (CharacterData.Data.chara.Player_NickName+UnityEngine.Random.Range(1,101),true,true,PlayersNum, hash, CustomPropertiesPhoton);
     }
 
+    void JoinGuildCoopGame()
+    {
+        Loading.LoadingScreen.StartLoading();
+        GuildCoop = true;
+        isLoading = true;
+        ExitGames.Client.Photon.Hashtable hash = new ExitGames.Client.Photon.Hashtable() {
+            { "Area", AreaNameTry },
+            { "GuildName", CharacterData.Data.chara.GuildName }
+        };
+        UI_NEW_CONTROLLER.MyUI.SendMessage("CancelFriendLoading");
+        PhotonNetwork.JoinRandomRoom(hash, 4);
+    }
+
     void OnPhotonJoinRoomFailed(object[] codeAndMsg){
         Loading.LoadingScreen.StopLoading();
         PhotonNetwork.LoadLevel(2);

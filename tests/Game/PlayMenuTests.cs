@@ -130,11 +130,13 @@ public class PlayMenuTests : GameTest
 		Assert.True(UI_NEW_CONTROLLER.MyUI.PlayMenu.activeSelf);
 	}
 
-	// The server's answer to "guild coop" opens the guild's siege room on the chosen area; a minute after a second member joins, the guild's dungeon is built, its entrance gate counts its seconds down, sinks and sets the siege's clock to ten minutes.
+	// GUILD CO-OP on an area with no siege room asks the server ("guild coop"); its answer opens the guild's siege room on the chosen area; a minute after a second member joins, the guild's dungeon is built, its entrance gate counts its seconds down, sinks and sets the siege's clock to ten minutes.
 	[Fact]
-	public void AReadyGuildCoopOpensTheGuildsRoomOnTheAreaWhoseSiegeOpensItsGateOnTime()
+	public void GuildCoopAsksTheServerWhoseReadyOpensTheGuildsRoomOnTheAreaWhoseSiegeOpensItsGateOnTime()
 	{
 		Keep("Bats", "Owls");
+		Click("GUILD CO-OP");
+		Assert.Equal("[\"76561197960265729\",\"1234\",\"Keep\",\"Owls\",\"Ann\"]", socket.Emitted.Last(e => e.name == "guild coop").data.ToString());
 		socket.Deliver("guild coop", "[\"Ready\",[{\"dungeon_difficulty\":\"2\"}]]");
 		Frames(2);
 		Assert.Equal(("Keep", 4, "Owls", "2", "Bats", "600"), (PhotonNetwork.room.name, Room["GameType"], Room["GuildName"], Room["Diff"], Room["MasterGuildName"], Room["Time"]));
