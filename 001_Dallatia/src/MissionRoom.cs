@@ -81,7 +81,7 @@ public class MissionRoom : MonoBehaviour {
             Mode.text = "SURVIVE";
 
         }
-        else if (TheMode == "2")
+        else if (TheMode == "8")
         {
             ModeIcon.sprite = UI_NEW_CONTROLLER.MyUI.gameObject.GetComponent<PlayMenuMap>().DefendArea;
             Mode.text = "DEFENSE";

@@ -87,16 +87,19 @@ public class PlayMenuTests : GameTest
 		Assert.Equal(new[] { "EndlessExit" }, DungeonStats.DunStats.EndingsEndless.Select(p => p.name));
 	}
 
-	// The player back in the lobby while the co-op room is up sees its row; once the room is gone its JOIN fails with Photon's message and the loading stops.
-	[Fact]
-	public void ARoomListsAsARowWhoseJoinFailsOnceTheRoomIsGone()
+	// The player back in the lobby while the co-op room is up sees its row, named by its mode; once the room is gone its JOIN fails with Photon's message and the loading stops.
+	[Theory]
+	[InlineData("EXPLORE", "MISSION")]
+	[InlineData("DEFENSE", "DEFENSE")]
+	public void ARoomListsAsARowWhoseJoinFailsOnceTheRoomIsGone(string mode, string shown)
 	{
+		Click(mode);
 		Click("CO-OP GAME");
 		Frames(5);
 		Application.LoadLevel(2);
 		Frames(5);
 		MissionRoom row = GameObject.Find("RoomsContainer").GetComponentInChildren<MissionRoom>();
-		Assert.Equal(("MISSION", "1/4", "Easy", "Ann"), (row.Mode.text, row.Members.text, row.Difficulty.text, row.Owner.text));
+		Assert.Equal((shown, "1/4", "Easy", "Ann"), (row.Mode.text, row.Members.text, row.Difficulty.text, row.Owner.text));
 		Assert.Equal("1 AVAILABLE ROOMS", Shown("RoomsCounterText"));
 		PhotonNetwork.LeaveRoom();
 		Frames(2);
