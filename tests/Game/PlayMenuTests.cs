@@ -87,16 +87,19 @@ public class PlayMenuTests : GameTest
 		Assert.Equal(new[] { "EndlessExit" }, DungeonStats.DunStats.EndingsEndless.Select(p => p.name));
 	}
 
-	// The player back in the lobby while the co-op room is up sees its row; once the room is gone its JOIN fails with Photon's message and the loading stops.
-	[Fact]
-	public void ARoomListsAsARowWhoseJoinFailsOnceTheRoomIsGone()
+	// The player back in the lobby while the co-op room is up sees its row, named by its mode; once the room is gone its JOIN fails with Photon's message and the loading stops.
+	[Theory]
+	[InlineData("EXPLORE", "MISSION")]
+	[InlineData("DEFENSE", "DEFENSE")]
+	public void ARoomListsAsARowWhoseJoinFailsOnceTheRoomIsGone(string mode, string shown)
 	{
+		Click(mode);
 		Click("CO-OP GAME");
 		Frames(5);
 		Application.LoadLevel(2);
 		Frames(5);
 		MissionRoom row = GameObject.Find("RoomsContainer").GetComponentInChildren<MissionRoom>();
-		Assert.Equal(("MISSION", "1/4", "Easy", "Ann"), (row.Mode.text, row.Members.text, row.Difficulty.text, row.Owner.text));
+		Assert.Equal((shown, "1/4", "Easy", "Ann"), (row.Mode.text, row.Members.text, row.Difficulty.text, row.Owner.text));
 		Assert.Equal("1 AVAILABLE ROOMS", Shown("RoomsCounterText"));
 		PhotonNetwork.LeaveRoom();
 		Frames(2);
@@ -130,11 +133,13 @@ public class PlayMenuTests : GameTest
 		Assert.True(UI_NEW_CONTROLLER.MyUI.PlayMenu.activeSelf);
 	}
 
-	// The server's answer to "guild coop" opens the guild's siege room on the chosen area; a minute after a second member joins, the guild's dungeon is built, its entrance gate counts its seconds down, sinks and sets the siege's clock to ten minutes.
+	// GUILD CO-OP on an area with no siege room asks the server ("guild coop"); its answer opens the guild's siege room on the chosen area; a minute after a second member joins, the guild's dungeon is built, its entrance gate counts its seconds down, sinks and sets the siege's clock to ten minutes.
 	[Fact]
-	public void AReadyGuildCoopOpensTheGuildsRoomOnTheAreaWhoseSiegeOpensItsGateOnTime()
+	public void GuildCoopAsksTheServerWhoseReadyOpensTheGuildsRoomOnTheAreaWhoseSiegeOpensItsGateOnTime()
 	{
 		Keep("Bats", "Owls");
+		Click("GUILD CO-OP");
+		Assert.Equal("[\"76561197960265729\",\"1234\",\"Keep\",\"Owls\",\"Ann\"]", socket.Emitted.Last(e => e.name == "guild coop").data.ToString());
 		socket.Deliver("guild coop", "[\"Ready\",[{\"dungeon_difficulty\":\"2\"}]]");
 		Frames(2);
 		Assert.Equal(("Keep", 4, "Owls", "2", "Bats", "600"), (PhotonNetwork.room.name, Room["GameType"], Room["GuildName"], Room["Diff"], Room["MasterGuildName"], Room["Time"]));
