@@ -30,6 +30,16 @@ public static partial class Scenes
 			character.chara = new CharacterDataClass { GameVersion = Globals.ClientVersion };
 			character.RecipesItemTypeIcons = new List<Sprite> { new Sprite(), new Sprite(), new Sprite(), new Sprite() };
 			character.LevelUpGuildExpsPoints.AddRange(new[] { 1000, 2000, 4000, 7000, 11000, 16000, 22000, 29000, 37000, 46000 });
+			// The catalogue's body armour (201, the Vest) and off-hands (401 Turret, 402 Shield, 403 Regenerator) by the first three digits of their base id; the active descriptions go by the player's OffHandID, the same order.
+			character.SpecialAbilitiesIds.Add("201");
+			character.SpecialAbilitiesNames.Add("INVISIBILITY");
+			character.SpecialAbilitiesDesc.Add("The enemies lose sight of you for 5 seconds.");
+			character.OffhandsIds = new[] { "401", "402", "403" };
+			character.OffhandsDescription = character.ActiveOffhandsDescription = new[] { "Placed on the ground, it fires missiles at the enemies in its range while its energy lasts.", "Lowers the damage you take for 10 seconds.", "Placed on the ground, it heals the hurt players in its field out of its energy." };
+			// The gems (50100, the Ruby) and the code an item's slot row gives its crystal (A_5: A, then the amount) with the stat they raise.
+			CrystalsStats crystals = data.GetComponent<CrystalsStats>();
+			crystals.CrystalId.AddRange(new[] { "50100", "A" });
+			crystals.CrystalStat.AddRange(new[] { "ATT", "ATT" });
 			character.RecipeButton = Prefab("host/RecipeButton", go => { Label(go, "Text"); Child(go, "Locked"); UnityEventTools.AddVoidPersistentListener(go.GetComponent<Toggle>().onValueChanged, go.GetComponent<CraftButton>().CraftThis); }, typeof(Toggle), typeof(CraftButton));
 			data.AddComponent<ConnectionStatus>();
 			GameStats stats = data.GetComponent<GameStats>();

@@ -27,6 +27,9 @@ public static partial class Scenes
 		Press(inventory.gameObject, "Rename", "RENAME", inventory.RenameProfile);
 		GameObject bar = inventory.SelectedItemInfos.transform.Find("Actions").gameObject;
 		Press(bar, "Delete", "DELETE", inventory.DeleteSelectItem);
+		// The off-hands' descriptions as the character data holds them (the equipped slots 2-4 and the fallback read the inventory's own).
+		inventory.OffhandsDescription = CharacterData.Data.OffhandsDescription;
+		inventory.ActiveOffhandsDescription = CharacterData.Data.ActiveOffhandsDescription;
 		inventory.EmptyButton = Press(inventory.gameObject, "EmptyButton", "EMPTY", () => inventory.SendMessage("EmptySelected")).gameObject;
 		// The crystal count stays shown beside the profile window, where an upgrade writes it.
 		ui.MainMenu.transform.Find("PlayerCrystals").SetParent(ui.PlayerRightInfo.transform, false);

@@ -64,6 +64,10 @@ public class InventoryTests : GameTest
 		Press("EMPTY");
 		Assert.Equal("null", player.chara.EquipedProfileUIDs[0][6]);
 		Assert.False(inv.AllButtons[3][0][0].transform.Find("Equip").gameObject.activeSelf);
+
+		// The special slot shows the worn Vest's ability.
+		Press("Special");
+		Assert.Equal(("INVISIBILITY", "The enemies lose sight of you for 5 seconds."), (inv.SelectedItemInfos.ItemName.text, inv.SelectedItemInfos.transform.Find("SpecialDesc").GetComponent<Text>().text));
 	}
 
 	[Fact]
@@ -168,9 +172,6 @@ public class InventoryTests : GameTest
 		const string gem = "{\"item_name\":\"Ruby\",\"item_type\":\"Gem\",\"item_baseid\":\"50100\",\"item_primary\":\"10\",\"item_weight\":\"0\",\"item_rarity\":\"Common\",\"icon_name\":\"ruby\",\"droppable\":\"true\",\"boss_dropable\":\"false\",\"item_craftable\":\"false\"}";
 		Open(("GetDroppableItemList", gem), ("RefreshItems", Item("1007", "Ruby", "Gem", "50100")), ("RefreshItems", Item("1008", "Ruby", "Gem", "50100")),
 			("RefreshItems", Item("1009", "Blaster", "Weapon", "30100", slots: 2, filled: Enumerable.Repeat("A_5", filled).ToArray())));
-		// Gems of base 50100 raise attack.
-		player.GetComponent<CrystalsStats>().CrystalId.Add("50100");
-		player.GetComponent<CrystalsStats>().CrystalStat.Add("ATT");
 		Pick(1, 0, "WeaponL", 0);
 		float attack = player.chara.PlayerAttackMod;
 		int sent = Requests().Count;
@@ -179,6 +180,7 @@ public class InventoryTests : GameTest
 		if (slot == null)
 			return;
 		EventSystem.Click(inv._CrystalsButtons[1]);
+		Assert.Equal("DAMAGE : + 10% ", inv.CryStalAssign.transform.Find("Window/Item_NAME (5)").GetComponent<Text>().text);
 		Press("ASSIGN CRYSTAL");
 		Frames(2);
 		Assert.Equal("[\"ChangeItemSlotNr\",\"76561197960265729\",\"1234\",\"1009\",\"" + slot + "\",\"1007\"]", Requests().Skip(sent).Single());
