@@ -69,6 +69,8 @@ public static partial class Scenes
 		inventory.LoadingPurifyText.gameObject.SetActive(false);
 		inventory.PurifyButton = Press(ui.PurifyWindow, "PurifyButton", "CONFIRM", () => inventory.SendMessage("AcceptPurify"));
 		inventory.ClosePurifyWindow = Press(ui.PurifyWindow, "ClosePurifyWindow", "CLOSE", inventory.FinishedPurify);
+		// The results panel's close goes back to the profile window.
+		Press(inventory.PurifyResults.gameObject, "ClosePurifyResults", "CLOSE", inventory.FinishedPurify);
 	}
 
 	// An item picture with its rarity frame and four slot marks.
