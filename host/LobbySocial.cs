@@ -97,7 +97,8 @@ public static partial class Scenes
 		Press(ui.ContibuteWindow, "IncreaseContributeSlider", "+", guild.IncreaseContributeSlider);
 		Answers(ui, ui.ContibuteWindow, guild.GiveCrystalsToGuild);
 		Answers(ui, ui.LeaveGuildWindow, guild.LeaveGuild);
-		Answers(ui, ui.DisolveGuildWindow, guild.DissolveGuild);
+		// Dissolving goes back to the window as DissolveGuild leaves it: a re-read before the server's DeleteGuild answer still sees the guild and turns the rows' JOIN off.
+		Answers(ui, ui.DisolveGuildWindow, () => { ui.DisolveGuildWindow.SetActive(false); guild.gameObject.SetActive(true); guild.DissolveGuild(); }, false);
 	}
 
 	static void Tab(GuildManager guild, GameObject tab)
@@ -113,10 +114,10 @@ public static partial class Scenes
 		window.SetActive(true);
 	}
 
-	// YES does the window's work, and either answer goes back to the guild window.
-	static void Answers(UI_NEW_CONTROLLER ui, GameObject window, Action yes)
+	// YES does the window's work, and either answer goes back to the guild window (YES re-reads it unless told not to).
+	static void Answers(UI_NEW_CONTROLLER ui, GameObject window, Action yes, bool reread = true)
 	{
-		Press(window, "YES", "YES", () => { yes(); ui.SwitchMenu(10); });
+		Press(window, "YES", "YES", () => { yes(); if (reread) ui.SwitchMenu(10); });
 		Press(window, "NO", "NO", () => ui.SwitchMenu(10));
 	}
 

@@ -92,6 +92,10 @@ public class GuildTests : SocialTest
 		Answer("DeleteGuild", "\"ok\"");
 		Assert.Equal(new[] { "Bats" }, guild.GuildsName);
 		Assert.Equal(("", "No Guild"), (player.chara.GuildName, ui.GuildName.text));
+		// With no guild the listed public guild may be joined again.
+		Answer("SearchGuild", GuildRows("Bats:Public:3:2"));
+		Press("JOIN");
+		Assert.Equal("[\"JoinGuild\"," + Account + ",\"Bats\"]", Sent("JoinGuild"));
 	}
 
 	// A guild row the window cannot take (a level beyond the scene's XP table) still lets the next request go.
