@@ -530,6 +530,11 @@ public class ChatController : Photon.MonoBehaviour {
                 }
             }
         }
+        else if (AllChatB.isOn) {
+            for (int i = 0; i < Messages.Count; i++) {
+                Messages[i].SetActive(true);
+            }
+        }
     }
     void DisableInfolChat() {
         for (int i = 0; i < MessagesInfo.Count; i++) {

@@ -114,6 +114,10 @@ public class ChatTests : SocialTest
 		Assert.True(chat.UnreadGlobal.enabled);
 		Assert.False(chat.UnreadGuild.enabled);
 		Assert.True(chat.UnreadSystem.enabled);
+		Press("Party");
+		Say("go");
+		Press("All");
+		Assert.Equal(new[] { "global", "guild", "<color=yellow> (System) : </color><color=white>news</color>", "<color=lime>Ann (Party) : </color>go" }, Shown);
 	}
 
 	[Theory]
