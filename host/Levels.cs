@@ -12,6 +12,9 @@ public static partial class Scenes
 	// The stats the scripts count (GameStats' lists are scene data).
 	static readonly string[] Stats = { "NumOfCrafts", "DunCompleted", "DungeonsFinInRow", "PickUps", "Crystals", "Criticals", "Purifies", "Immortals", "Untouchable", "EnergyMissileKill", "EnergyMissileDmg", "SelfSupportItemsUsed", "MassSupportItemsUsed", "BadgeSuppporter", "BadgePlayerOverall", "BadgeKiller", "BadgeDestroyer", "BadgeDefender" };
 
+	// The float stats the scripts read by name.
+	static readonly string[] FloatStats = { "PlayWithLightArmourTimeHours", "PlayWithMedicArmourTimeHours", "PlayWithHeavyArmourTimeHours" };
+
 	// The achievements the scripts unlock by name.
 	static readonly string[] NamedAchievements = { "03_Dungeon", "CareTaker", "Champion", "FirstDungeon", "FoundPure", "Gladiator", "HealthyEscort", "LegendaryFound", "NoHelp", "NoSupport", "Savior", "TheBodyguard", "Uniform" };
 
@@ -39,6 +42,13 @@ public static partial class Scenes
 			{
 				stats.AchievementStat.Add(false);
 				stats.AchievementStatAmmount.Add(string.Empty);
+			}
+			stats.FloatStatsCodeNames.AddRange(FloatStats);
+			stats.FloatStatsNames.AddRange(FloatStats);
+			foreach (string s in FloatStats)
+			{
+				stats.FloatAchievementStat.Add(false);
+				stats.FloatAchievementStatAmmount.Add(string.Empty);
 			}
 			Root("SteamManager", typeof(SteamManager), typeof(ZENRELORSteamStats), typeof(ZENRELORSteamAchievements), typeof(AchievementList), typeof(ControllerChecker), typeof(ZENRELORSteamLeaderboard));
 			Achievements(stats, roots.Find(r => r.name == "SteamManager"));

@@ -39,15 +39,20 @@ namespace Steamworks
 			return true;
 		}
 
+		// The app defines the stats the game reads: one never set reads as its default, of the type it is first read or set as.
 		public static bool GetStat(string pchName, out int pData)
 		{
 			pData = 0;
+			if (statsReceived && !floatStats.ContainsKey(pchName))
+				intStats.TryAdd(pchName, 0);
 			return statsReceived && intStats.TryGetValue(pchName, out pData);
 		}
 
 		public static bool GetStat(string pchName, out float pData)
 		{
 			pData = 0;
+			if (statsReceived && !intStats.ContainsKey(pchName))
+				floatStats.TryAdd(pchName, 0);
 			return statsReceived && floatStats.TryGetValue(pchName, out pData);
 		}
 

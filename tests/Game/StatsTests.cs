@@ -67,6 +67,9 @@ public class StatsTests : GameTest
 		}
 		Assert.True(SteamUserStats.GetStat("NumOfCrafts", out int crafts));
 		Assert.Equal((2, "2"), (crafts, GameStats.AllTheStats.RetValue("NumOfCrafts")));
+		Press("BACK");
+		Press("STATS");
+		Assert.Equal("NumOfCrafts : 2", Row("NumOfCrafts"));
 		Assert.False(SteamUserStats.GetAchievement("NumOfCraftsAch1", out bool achieved) && achieved);
 
 		// The next start reads the stats back from Steam and unlocks what they reach.
