@@ -197,6 +197,7 @@ public static partial class Scenes
 		for (int i = 1; i <= 9; i++)
 			Label(Child(detail, "Player Stat" + i), "Text");
 		LobbyInventory(ui, inventory);
+		LobbyColors(ui, inventory);
 		LobbyOptions(ui, options);
 		LobbyCraft(ui, craft, skills);
 		LobbyBoards(ui, inventory);
@@ -262,7 +263,12 @@ public static partial class Scenes
 		setup.ArmorDashRegen = new[] { 1f };
 		setup.MyHealWeaponOptions = new[] { default(MainCharacterSetupEquipment.HealOptions) };
 		foreach (string id in new[] { "10100", "20100", "20100_Sh", "30100" })
-			Resources.Register("EquipmentMaterials/" + id, new Material(Shader.Find("Standard")) { name = id });
+		{
+			// A piece's own colours (white, no glow) and texture, which the colour window tints, greys and compares.
+			Material material = new Material(Shader.Find("Standard")) { name = id, color = Color.white, mainTexture = new Texture2D(1, 1) { name = id } };
+			material.SetColor("_EmissionColor", Color.black);
+			Resources.Register("EquipmentMaterials/" + id, material);
+		}
 		ShootingStates(go.GetComponent<Animator>());
 		PlayerScript player = go.GetComponent<PlayerScript>();
 		player.LeftWeapon = Child(go, "LeftWeapon", typeof(F3DFXController));

@@ -76,7 +76,7 @@ public static partial class Scenes
 		return GameObject.Find(nameOrLabel);
 	}
 
-	// The active UI: buttons, toggles and fields by name (and label), and the texts that say something.
+	// The active UI: buttons, toggles and fields by name (and label), the texts that say something and the tinted images.
 	public static string Describe()
 	{
 		List<string> lines = new List<string>();
@@ -87,6 +87,10 @@ public static partial class Scenes
 		foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
 			if (t.gameObject.activeInHierarchy && t.text.Length > 0 && !t.GetComponentInParent<Selectable>())
 				lines.Add("[text] " + t.name + ": " + t.text);
+		// The visible images tinted other than white (the colour window's swatch images) with their colour.
+		foreach (Image i in UnityEngine.Object.FindObjectsOfType<Image>())
+			if (i.gameObject.activeInHierarchy && i.color != Color.white && i.color.a > 0 && !i.GetComponentInParent<Selectable>())
+				lines.Add("[image] " + i.name + " = " + i.color);
 		return string.Join("\n", lines);
 	}
 

@@ -125,6 +125,35 @@ public class InventoryTests : GameTest
 		Assert.Equal("Tank", player.chara.EquipedProfileUIDs[1][1]);
 	}
 
+	// The colour window (COLORS): a swatch tints the worn helm, whose swatch image shows it; switching the profile with the window open sends the profile's colours, switching back wears them again; the helm's reset puts back its own colour and CLOSE sends that.
+	[Fact]
+	public void TheColourWindowTintsTheWornHelmAndSendsTheProfilesColours()
+	{
+		Open();
+		Renderer helm = inv.Player.GetComponent<MainCharacterSetupEquipment>().HeadLight[0].GetComponent<Renderer>();
+		string rest = string.Concat(Enumerable.Repeat("|300,300,300,300,300,300", 4)), request = "[\"UpdateProfile\",\"1\",\"76561197960265729\",\"1234\",\"profile_effects\",\"";
+		Press("COLORS");
+		Press("HeadRed");
+		Frames(1);
+		Assert.Equal((Color.red, Color.red, true), (helm.material.GetColor("_Color"), inv.HeadMain.color, inv.HeadMain.gameObject.activeInHierarchy));
+		string[] sent = Requests().ToArray();
+		Press("Profile1");
+		Frames(2);
+		Assert.Equal(request + "1,0,0,300,300,300" + rest + "\"]", Requests().Except(sent).Single());
+		Reply("UpdateProfile", "[{\"profile_id\":\"1\",\"profile_name\":\"Profile 1\",\"profile_head\":\"1001\",\"profile_body\":\"1002\",\"profile_rhand\":\"1003\",\"profile_lhand\":\"1004\",\"profile_ohand1\":\"1005\",\"profile_ohand2\":\"null\",\"profile_ohand3\":\"null\",\"profile_ohand4\":\"null\",\"profile_effects\":\"1,0,0,300,300,300" + rest + "\"}]");
+		Assert.Equal(Color.white, helm.material.GetColor("_Color"));
+		Press("Profile0");
+		Assert.Equal(Color.red, helm.material.GetColor("_Color"));
+		Press("HeadReset");
+		Frames(1);
+		Assert.Equal((Color.white, false), (helm.material.GetColor("_Color"), inv.HeadMain.gameObject.activeInHierarchy));
+		sent = Requests().ToArray();
+		Press("CloseColorize");
+		Frames(2);
+		Assert.Equal(request + "300,300,300,300,300,300" + rest + "\"]", Requests().Except(sent).Single());
+		Assert.False(inv.ColorizeWindow.activeSelf);
+	}
+
 	// In a mission PROFILES opens the profile menu, where the number keys switch the profile.
 	[Fact]
 	public void InAMissionTheOpenedProfileMenuTakesTheNumberKeys()
