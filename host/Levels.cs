@@ -312,6 +312,7 @@ public static partial class Scenes
 		Rescues();
 		MissionProfiles(canvas);
 		MissionPlayer(canvas);
+		HudTips(canvas.transform.Find("HUD/PlayersUI/PUI0").gameObject);
 		Results();
 	}
 

@@ -82,7 +82,7 @@ public static partial class Scenes
 			ParticleSpawn = effect,
 			Position = new Vector3(0, 1, 0),
 		};
-		typeof(BuffSkills).GetField("Actives", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(buffs, new[] { shield });
+		typeof(BuffSkills).GetField("Actives", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(buffs, new[] { shield, TurretTip(), RegeneratorTip() });
 		return effect;
 	}
 

@@ -95,7 +95,7 @@ static class Program
 		return waiting == null;
 	}
 
-	// One stdin line: a wait for the client, a drawn button or toggle, a server event, a key, the mouse's point, the network's drop, refusal or another player's arrival, a text typed into a field, a slider set, a level jump, the UI listing, or a UI button to press.
+	// One stdin line: a wait for the client, a drawn button or toggle, a server event, a key, the mouse's point, the network's drop, refusal or another player's arrival, a text typed into a field, a slider set, a level jump, the pointer moved onto a UI object or off, the UI listing, or a UI button to press.
 	static void Command(string line)
 	{
 		string[] w = line.Split(' ');
@@ -128,12 +128,24 @@ static class Program
 			Scenes.Jump(w[1]);
 		else if (w[0] == "slider" && w.Length == 3)
 			Slide(w[1], w[2]);
+		else if (w[0] == "hover")
+			Hover(line.Substring(5).Trim());
 		else if (line == "ui")
 			Console.WriteLine(Scenes.Describe());
 		else if (Scenes.Find(line) is GameObject go)
 			UnityEngine.EventSystems.EventSystem.Click(go);
 		else
 			Console.WriteLine("[host] nothing named \"" + line + "\" to press");
+	}
+
+	// The pointer moves onto the UI object of that name (none: off the UI); the event system sends exit and enter.
+	static void Hover(string name)
+	{
+		GameObject go = name.Length > 0 ? Scenes.Find(name) : null;
+		if (name.Length > 0 && go == null)
+			Console.WriteLine("[host] nothing named \"" + name + "\" to point at");
+		else
+			UnityEngine.EventSystems.EventSystem.PointerOver(go);
 	}
 
 	static void Slide(string name, string value)

@@ -114,6 +114,21 @@ public class PlayerTests : GameTest
 		Assert.NotNull(Object.FindObjectOfType<LobMissile>());
 	}
 
+	// The pointer on the HUD's first slot shows the worn Turret's buff and cooldown in the tooltip panel, an empty slot's header says so, and off the slots the panel hides.
+	[Fact]
+	public void TheHudsSlotsTellWhatTheyHoldWhileThePointerIsOnThem()
+	{
+		Play();
+		Transform panel = PlayerUI.TheLocalUi.transform.Find("DescHolder");
+		EventSystem.PointerOver(Scenes.Find("ITEM 2"));
+		Assert.Equal("Nothing equiped", panel.Find("Header").GetComponent<Text>().text);
+		EventSystem.PointerOver(Scenes.Find("ITEM 1"));
+		Assert.True(panel.gameObject.activeInHierarchy);
+		Assert.Equal(("Buff : 10", "Cooldown : 60 secs"), (panel.Find("Description2").GetComponent<Text>().text, panel.Find("Description3").GetComponent<Text>().text));
+		EventSystem.PointerOver(null);
+		Assert.False(panel.gameObject.activeSelf);
+	}
+
 	[Fact]
 	public void KeyTwoShieldsThePlayerForAWhileAndKeyThreePlacesARegeneratorThatHealsIt()
 	{
