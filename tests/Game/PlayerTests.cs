@@ -124,7 +124,7 @@ public class PlayerTests : GameTest
 		Assert.Equal("Nothing equiped", panel.Find("Header").GetComponent<Text>().text);
 		EventSystem.PointerOver(Scenes.Find("ITEM 1"));
 		Assert.True(panel.gameObject.activeInHierarchy);
-		Assert.Equal(("Buff : 10", "Cooldown : 60 secs"), (panel.Find("Description2").GetComponent<Text>().text, panel.Find("Description3").GetComponent<Text>().text));
+		Assert.Equal(("Turret", "Buff : 10", "Cooldown : 60 secs"), (panel.Find("Header").GetComponent<Text>().text, panel.Find("Description2").GetComponent<Text>().text, panel.Find("Description3").GetComponent<Text>().text));
 		EventSystem.PointerOver(null);
 		Assert.False(panel.gameObject.activeSelf);
 	}
