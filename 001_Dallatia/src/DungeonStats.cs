@@ -1692,7 +1692,7 @@ public class DungeonStats : Photon.MonoBehaviour {
         clone.SendMessage("AssignTeam", PlayerPrefs.GetInt("PlayerTeam"));
         List<string> AllIds = new List<string>();
         AllIds.Add( (PlayerPrefs.GetInt( "PlayerTeam" )-1).ToString() );
-        AllIds.Add( PlayerId.ToString() );
+        AllIds.Add( ( PlayerId - 1 ).ToString() );
         AllIds.Add( CharacterData.Data.chara.Player_NickName);
         PointSystem.Points.SendMessage("AddTeamPlayer", AllIds);
 
