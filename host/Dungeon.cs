@@ -43,6 +43,7 @@ public static partial class Scenes
 		Part("Dungeon", "EndlessExits", "EndlessExit", 20, false);
 		Enemies();
 		Protect();
+		Pvp(canvas);
 		GuildDungeon(creator.GetComponent<DungeonStats>(), canvas);
 	}
 

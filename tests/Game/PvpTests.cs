@@ -1,0 +1,40 @@
+using UnityEngine;
+using Xunit;
+
+// A PvP match from the start program's lobby (PVP, 1 VS 1): the player takes a team slot, a second player joins, the room's START counts down and builds the arena, the player stands at its team's base and its row of the score board (Tab) is its own.
+[Collection("Launchie")]
+public class PvpTests : GameTest
+{
+	public override void Dispose()
+	{
+		Engine.Reset();
+		base.Dispose();
+	}
+
+	private static void Click(string label)
+	{
+		UnityEngine.EventSystems.EventSystem.Click(Scenes.Find(label));
+		Frames(2);
+	}
+
+	[Fact]
+	public void TheRoomsStartBuildsTheArenaAndThePlayerStandsAtItsTeamsBase()
+	{
+		Lobby();
+		Click("PVP");
+		Click("1 VS 1");
+		Frames(10);
+		int team = PlayerPrefs.GetInt("PlayerTeam");
+		PhotonServerManager manager = PhotonServerManager.MyServerManager;
+		Assert.True((team == 1 ? manager.TogglesPvpTeam1 : manager.TogglesPvpTeam2)[0].isOn, "team " + team);
+		PhotonNetwork.Arrive("Bob");
+		Frames(2);
+		Click("START");
+		Frames(120);
+		GameObject player = GameObject.Find("Player1" + team);
+		Vector3 spawn = GameObject.Find("Base" + team).transform.Find("Spawners").GetChild(0).position;
+		Assert.True(Vector3.Distance(spawn, player.transform.position) < 1, spawn + " " + player.transform.position);
+		Press(KeyCode.Tab);
+		Assert.Equal("(5) Ann", PointSystem.Points.UIScoresEnabled.transform.Find("UserHolder/User" + (team * 4 - 3) + "/name").GetComponent<UnityEngine.UI.Text>().text);
+	}
+}
