@@ -22,6 +22,8 @@ public static partial class Scenes
 		}
 		manager.StartGameButtonPvp = Press(blue, "StartGameButtonPvp", "START", () => server.SendMessage("CountingStartPvp")).gameObject;
 		manager.StartGameButtonPvp.SetActive(false);
+		// The count START counts down from until even teams set it.
+		manager.RemainingTime = 5;
 		// Each slot's name and level labels, which the selection room fills.
 		for (int i = 0; i < select.Players.Length; i++)
 			foreach (string label in new[] { "_name", "_lvl" })

@@ -30,7 +30,8 @@ public class PvpTests : GameTest
 		PhotonNetwork.Arrive("Bob");
 		Frames(2);
 		Click("START");
-		Frames(120);
+		Assert.Equal("5", DungeonStats.DunStats.GetComponent<Countdown>().CountdownText.text);
+		Frames(420);
 		GameObject player = GameObject.Find("Player1" + team);
 		Vector3 spawn = GameObject.Find("Base" + team).transform.Find("Spawners").GetChild(0).position;
 		Assert.True(Vector3.Distance(spawn, player.transform.position) < 1, spawn + " " + player.transform.position);
