@@ -317,8 +317,11 @@ public static partial class Scenes
 		lesson.SpawnPlayer = Prefab("host/TutorialPlayer", go => Player(go));
 		lesson.TheUI = Hud(Child(canvas, "PlayerUI", typeof(PlayerUI)));
 		Child(lesson.TheUI.gameObject, "BoostsHolder");
-		// The lesson's own camera rig: the dungeon creator switches the holder's camera off when it starts.
-		Child(Root("Camera Rig", typeof(CameraFollow)), "Main Camera", typeof(Camera), typeof(AudioListener), typeof(ClearSight)).tag = "MainCamera";
+		// The lesson's own camera rig: the dungeon creator switches the holder's camera off when it starts. Its camera has the mission camera's place (above and behind the player, looking down), so the mouse aims on the ground.
+		GameObject eye = Child(Root("Camera Rig", typeof(CameraFollow)), "Main Camera", typeof(Camera), typeof(AudioListener), typeof(ClearSight));
+		eye.tag = "MainCamera";
+		eye.transform.localPosition = new Vector3(0, 10, -10);
+		eye.transform.localRotation = Quaternion.Euler(45, 0, 0);
 		TutorialScene(lesson, canvas);
 	}
 

@@ -85,8 +85,8 @@ public class TutorialTests : LoginLevelTest
 		Assert.True(PlayerScript.LocalPlayerScript.Dashed);
 		Step(3);
 
-		// The player aims at a crystal and holds the left button until it breaks, then at the target until its health is low, and after key 1 until it dies.
-		GameObject crystal = lesson.Crystals[1];
+		// The player aims at a crystal to the side and holds the left button until it breaks, then at the target until its health is low, and after key 1 until it dies.
+		GameObject crystal = lesson.Crystals[0];
 		Aim(crystal.transform.position);
 		Hold(KeyCode.Mouse0, () => crystal == null);
 		Step(4);
