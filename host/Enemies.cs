@@ -6,6 +6,18 @@ public static partial class Scenes
 	// The serialized references the enemies, their bars and the boss's crystals leave empty: an enemy's target, floor and part are found at run time, its bars come from the level's bar holder, the big bar follows whom the player hits, the crystals are their own children.
 	static readonly string[] EnemyUnset = { "EnemyController.MyTarget", "EnemyController.HittingFloor", "EnemyController.PartOfDungeonEnemyIn", "EnemyController.SpawnEffect", "EnemyController.ParticleDeath", "EnemyController.UIBar", "EnemyController.SecondUIBar", "RobotEnemyAi.MyTarget", "RobotEnemyAi.HolderBigBar", "DroneAi.HolderBigBar", "DroneAi.HittingFloor", "DroneAi.HttingObejct", "Health.UIBar", "Health.SecUIBar", "Health.DeathEffect", "Health.HitParticle", "Health.HitObj", "Health.HitImage", "EnableGroundCrystals.ParentObj", "BIGBARSET.Target", "BIGBARSET.HealthBarMain", "BIGBARSET.EnergyBarMain", "FlaotingPoints.PointPrefab" };
 
+	// The canvas's holder of the health bars of the enemies and the placed gear (a Turret's energy), and the bar they take.
+	static void HealthBars(GameObject canvas)
+	{
+		Child(canvas, "EnemiesHealthBars");
+		Prefab("HealthBars/Bar", go =>
+		{
+			Bar(go, "SpellTime");
+			Child(go, "FloatingPoints", typeof(RectTransform), typeof(FlaotingPoints));
+			Child(go, "ICONS");
+		}, typeof(RectTransform), typeof(EnergyBar), typeof(EnergyBarToolkit.FilledRendererUGUI), typeof(EnergyBarToolkit.EnergyBarFollowObject));
+	}
+
 	static void Enemies()
 	{
 		Unset.UnionWith(EnemyUnset);
@@ -18,19 +30,13 @@ public static partial class Scenes
 		stats.DamageMod = new[] { 0.8f, 1f, 1.5f, 2f, 3f };
 		stats.XPMod = new[] { 1f, 1f, 1f, 1f, 1f };
 		stats.PlayerMods = new[] { 1f, 1.2f, 1.4f, 1.6f };
-		Child(canvas, "EnemiesHealthBars");
+		HealthBars(canvas);
 		BIGBARSET big = Child(canvas, "IngameGenericBar", typeof(BIGBARSET)).GetComponent<BIGBARSET>();
 		big.ActiveHolder = Child(big.gameObject, "ActiveHolder");
 		big.HealthBar = Bar(big.ActiveHolder, "HealthBar");
 		big.EnergyBar = Bar(big.ActiveHolder, "EnergyBar");
 		big.Name = Label(big.ActiveHolder, "Name");
 		big.Level = Label(big.ActiveHolder, "Level");
-		Prefab("HealthBars/Bar", go =>
-		{
-			Bar(go, "SpellTime");
-			Child(go, "FloatingPoints", typeof(RectTransform), typeof(FlaotingPoints));
-			Child(go, "ICONS");
-		}, typeof(RectTransform), typeof(EnergyBar), typeof(EnergyBarToolkit.FilledRendererUGUI), typeof(EnergyBarToolkit.EnergyBarFollowObject));
 
 		// Each corridor and room holds a group of spawn points; the spawner keeps some of each group and fills them when a player comes near.
 		SpawnGroup("Collidors", "Corridor", SpawnTypes.TypesOfSpawning.OnlyLight, SpawnTypes.TypesOfSpawning.OnlyLight, SpawnTypes.TypesOfSpawning.OnlyFlying);

@@ -317,6 +317,7 @@ public static partial class Scenes
 		lesson.SpawnPlayer = Prefab("host/TutorialPlayer", go => Player(go));
 		lesson.TheUI = Hud(Child(canvas, "PlayerUI", typeof(PlayerUI)));
 		Child(lesson.TheUI.gameObject, "BoostsHolder");
+		HealthBars(canvas);
 		// The lesson's own camera rig: the dungeon creator switches the holder's camera off when it starts. Its camera has the mission camera's place (above and behind the player, looking down), so the mouse aims on the ground.
 		GameObject eye = Child(Root("Camera Rig", typeof(CameraFollow)), "Main Camera", typeof(Camera), typeof(AudioListener), typeof(ClearSight));
 		eye.tag = "MainCamera";

@@ -23,7 +23,8 @@ public class PlaceScript : Photon.MonoBehaviour
 
     void Start()
     {
-        if (photonView.isMine)
+        // A view with ID 0 belongs to a player spawned without the network, as the tutorial's.
+        if (photonView.isMine || photonView.viewID == 0)
         {
             Data = CharacterData.Data;
 
@@ -80,7 +81,12 @@ public class PlaceScript : Photon.MonoBehaviour
                 }
                 // The prefab is spawned over the network by name, so Item.name must match a prefab
                 // Photon can load.
-                item = PhotonNetwork.Instantiate(Item.name, transform.position, Quaternion.identity, 0);
+                // Outside a room (the tutorial, which plays unconnected) the prefab is cloned locally, as
+                // the player's dash effect is.
+                if (PhotonNetwork.room != null)
+                    item = PhotonNetwork.Instantiate(Item.name, transform.position, Quaternion.identity, 0);
+                else
+                    item = Instantiate(Item, transform.position, Quaternion.identity) as GameObject;
 
                 //  Scaling Damage Here
                 int Lvl = 1;

@@ -85,7 +85,7 @@ public class TutorialTests : LoginLevelTest
 		Assert.True(PlayerScript.LocalPlayerScript.Dashed);
 		Step(3);
 
-		// The player aims at a crystal to the side and holds the left button until it breaks, then at the target until its health is low, and after key 1 until it dies.
+		// The player aims at a crystal to the side and holds the left button until it breaks, then at the target until its health is low; key 1 and a left click place the Turret, then the target is shot until it dies.
 		GameObject crystal = lesson.Crystals[0];
 		Aim(crystal.transform.position);
 		Hold(KeyCode.Mouse0, () => crystal == null);
@@ -94,8 +94,12 @@ public class TutorialTests : LoginLevelTest
 		Aim(target.transform.position);
 		Hold(KeyCode.Mouse0, () => lesson.curStep == 5);
 		Step(5);
-		Assert.Empty(errors);
 		Press(KeyCode.Alpha1);
+		GameObject turret = GameObject.Find("Turret");
+		Assert.Equal("Untagged", turret.tag);
+		Press(KeyCode.Mouse0);
+		Assert.Equal("Player", turret.tag);
+		Assert.Empty(errors);
 		Step(6);
 		Aim(target.transform.position);
 		Hold(KeyCode.Mouse0, () => target == null);
