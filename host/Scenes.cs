@@ -76,7 +76,7 @@ public static partial class Scenes
 		return GameObject.Find(nameOrLabel);
 	}
 
-	// The active UI: buttons, toggles and fields by name (and label), and the texts that say something.
+	// The active UI: buttons, toggles and fields by name (and label), the bars with their values, and the texts that say something.
 	public static string Describe()
 	{
 		List<string> lines = new List<string>();
@@ -84,6 +84,9 @@ public static partial class Scenes
 			if (s.gameObject.activeInHierarchy)
 				lines.Add("[" + s.GetType().Name.ToLower() + (s.interactable ? "" : ", off") + "] " + s.name + (s is InputField f ? " = " + f.text : " " + string.Join(" ", s.GetComponentsInChildren<Text>().Select(t => t.text)))
 					+ (s is Toggle g ? (g.isOn ? " = on" : " = off") : s is Slider l ? "= " + l.value + " (" + l.minValue + ".." + l.maxValue + ")" : ""));
+		foreach (EnergyBar b in UnityEngine.Object.FindObjectsOfType<EnergyBar>())
+			if (b.gameObject.activeInHierarchy)
+				lines.Add("[bar] " + b.transform.parent?.name + "/" + b.name + " = " + b.valueCurrent + " (" + b.valueMin + ".." + b.valueMax + ")");
 		foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
 			if (t.gameObject.activeInHierarchy && t.text.Length > 0 && !t.GetComponentInParent<Selectable>())
 				lines.Add("[text] " + t.name + ": " + t.text);
