@@ -79,8 +79,10 @@ public static partial class Scenes
 		part.StartWaypoints = Waypoint(go);
 		GameObject ground = Child(go, "Ground", typeof(MeshRenderer));
 		ground.tag = "Floor";
-		ground.transform.localPosition = new Vector3(0, 0, length / 2);
-		ground.transform.localScale = new Vector3(8, 0.1f, length);
+		// The entrance's floor reaches back behind its start, where a player who dies in it respawns (2 behind the last part's origin) and around the spawn.
+		float back = folder == "Entrances" ? 4 : 0;
+		ground.transform.localPosition = new Vector3(0, 0, (length - back) / 2);
+		ground.transform.localScale = new Vector3(8, 0.1f, length + back);
 		if (folder == "Entrances")
 			part.Spawners.Add(Child(go, "Spawner"));
 		if (joint)

@@ -146,6 +146,10 @@ public static partial class Scenes
 		}
 		skills.SkillGroupLock = new[] { Child(ui.SkillWindow, "Lock1"), Child(ui.SkillWindow, "Lock2"), Child(ui.SkillWindow, "Lock3"), Child(ui.SkillWindow, "Lock4"), Child(ui.SkillWindow, "Lock5") };
 
+		// The floor the figure stands on.
+		GameObject floor = Root("Floor", typeof(BoxCollider));
+		floor.GetComponent<BoxCollider>().size = new Vector3(20, 0.1f, 20);
+		floor.transform.position = new Vector3(0, -0.1f, 0);
 		Root("Main Camera", typeof(Camera), typeof(AudioListener), typeof(CameraPosition)).tag = "MainCamera";
 		foreach (string part in new[] { "Initial", "Head", "Body", "LWeapon", "RWeapon" })
 			foreach (string heavy in new[] { "", "B" })

@@ -1,4 +1,5 @@
 // The player in a mission: what the player prefab holds for fighting, gear and death (the weapons' shot pools at their sockets, the armour's ability and invisibility, the off-hand slots with their placement ghost, the Turret, the Shield's support effect and the Regenerator, the death screen), and what the mission's canvas holds for it (the mission menu's close button, the maps, the place window, the gear's health bars, the holder of the buffs' icons).
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -127,15 +128,16 @@ public static partial class Scenes
 		dungeon.PlaceWindowXbox = Label(place, "PlaceWindowXbox", "LT: PLACE  RT: CANCEL").gameObject;
 		place.SetActive(false);
 		Child(canvas.transform.Find("PlayerUI").gameObject, "BoostsHolder");
-		// The sections' floors, which the placement ghost looks for below it (layer 25).
-		foreach (GameObject section in Resources.LoadAll<GameObject>("Dungeon"))
+		// The sections' floors (the dungeon's, the guild's entrance, the protect arenas), which the walkers stand on and the placement ghost looks for below it (layer 25), each under the whole of its part's floor.
+		foreach (GameObject section in new[] { "Dungeon", "GuildDungeon", "DungeonProtect" }.SelectMany(Resources.LoadAll<GameObject>).Distinct())
 		{
 			if (!section.GetComponent<Checking>())
 				continue;
+			Transform floor = section.transform.Find("Ground");
 			GameObject ground = Child(section, "Ground", typeof(BoxCollider));
 			ground.layer = 25;
-			ground.GetComponent<BoxCollider>().size = new Vector3(8, 0.1f, section.GetComponent<BoxCollider>().size.z);
-			ground.transform.localPosition = new Vector3(0, -0.1f, 0);
+			ground.GetComponent<BoxCollider>().size = floor.localScale;
+			ground.transform.localPosition = floor.localPosition + new Vector3(0, -0.1f, 0);
 		}
 	}
 }

@@ -13,6 +13,10 @@ public static partial class Scenes
 			select.Players[i] = Child(select.gameObject, "Slot" + (i + 1));
 			select.PlayersEffects[i] = Child(select.Players[i], "Effect");
 		}
+		// The floor the room's characters stand on.
+		GameObject floor = Child(select.gameObject, "Floor", typeof(BoxCollider));
+		floor.GetComponent<BoxCollider>().size = new Vector3(10, 0.1f, 10);
+		floor.transform.localPosition = new Vector3(0, -0.1f, 0);
 		Prefab("HealthBars/Bar2", null, typeof(RectTransform), typeof(EnergyBar), typeof(EnergyBarToolkit.FilledRendererUGUI), typeof(EnergyBarToolkit.EnergyBarFollowObject));
 		for (int diff = 1; diff <= 5; diff++)
 			Prefab("DungeonProtect/Protect" + diff, ProtectArena, typeof(PhotonView), typeof(BoxCollider), typeof(Checking), typeof(ProtectEventBase)).tag = "Dungeon";

@@ -11,6 +11,11 @@ public static partial class Scenes
 		lesson.SpawnPlace = Child(lesson.gameObject, "SpawnPlace");
 		lesson.PlayerUI = lesson.TheUI.gameObject;
 		GameObject course = Root("TutorialCourse");
+		// The course's floor, from behind the spawn to past the target, which the player walks on and the placement ghost looks for (layer 25).
+		GameObject ground = Child(course, "Ground", typeof(BoxCollider));
+		ground.layer = 25;
+		ground.GetComponent<BoxCollider>().size = new Vector3(30, 0.1f, 50);
+		ground.transform.localPosition = new Vector3(0, -0.1f, 20);
 		lesson.Crystals = new GameObject[3];
 		for (int i = 0; i < lesson.Crystals.Length; i++)
 		{

@@ -65,6 +65,8 @@ public class PlayerMovement : MonoBehaviour {
 		}
 		if(axis.magnitude < 0.2f)
 		{
+			// Standing still, the controller still falls where nothing holds it up.
+			Controller.SimpleMove(Vector3.zero);
 			return;
 		}
 		// Up on the axis is away from the camera, whichever way the camera is turned.

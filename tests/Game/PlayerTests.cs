@@ -159,12 +159,18 @@ public class PlayerTests : GameTest
 		Frames(300);
 		Assert.Equal("Player", hero.tag);
 
-		// Where the engine's gravity would take a player who walks off the floor.
-		hero.transform.position = new Vector3(0, -20, 0);
-		Frames(2);
+		// A player who walks off the floor's side falls below the game's fall line.
+		Input.SetKey(KeyCode.D, true);
+		for (int i = 0; i < 600 && hero.tag != "Dead"; i++)
+			Frames(1);
+		Input.SetKey(KeyCode.D, false);
 		Assert.Equal(("Dead", true), (hero.tag, panel.activeSelf));
+		Assert.True(hero.transform.position.y < -15, "died at " + hero.transform.position);
 		Frames(330);
 		Assert.False(panel.activeSelf);
 		Assert.True(hero.transform.position.y > -15, "respawned at " + hero.transform.position);
+		// It respawns on a floor and stays alive there.
+		Frames(300);
+		Assert.Equal(("Player", false), (hero.tag, panel.activeSelf));
 	}
 }

@@ -89,13 +89,25 @@ namespace UnityEngine
 		internal override Bounds Box => new Bounds(transform.position, Abs(Vector3.Scale(new Vector3(1, 2, 1), transform.lossyScale)));
 		public bool isGrounded { get; private set; }
 		public Vector3 velocity { get; private set; }
+		float fall;
+		// As the engine's: the speed's y is dropped and gravity builds a fall speed while the controller is not grounded; the body stops on the first solid (not trigger) collider below it.
 		public bool SimpleMove(Vector3 speed)
 		{
-			velocity = new Vector3(speed.x, 0, speed.z);
-			transform.position += velocity * Time.deltaTime;
-			var b = Box;
-			isGrounded = Physics.Raycast(b.center, Vector3.down, out _, b.extents.y + 0.1f);
+			fall = isGrounded ? 0 : fall + Physics.gravity.y * Time.deltaTime;
+			velocity = new Vector3(speed.x, fall, speed.z);
+			var p = transform.position + new Vector3(speed.x, 0, speed.z) * Time.deltaTime;
+			float half = Box.extents.y, drop = -fall * Time.deltaTime;
+			if (Below(p, half + drop, out float t)) drop = Math.Max(0, t - half);
+			transform.position = p + Vector3.down * drop;
+			isGrounded = Below(transform.position, half + 0.1f, out _);
 			return isGrounded;
+		}
+		bool Below(Vector3 from, float reach, out float hit)
+		{
+			hit = float.MaxValue;
+			foreach (var c in Physics.Live(-1))
+				if (c != this && !c.isTrigger && c.Cast(new Ray(from, Vector3.down), out float t, out _) && t < hit) hit = t;
+			return hit <= reach;
 		}
 	}
 
@@ -117,7 +129,7 @@ namespace UnityEngine
 		const int DefaultRaycastLayers = ~(1 << 2), AllLayers = -1;
 		public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
 
-		static IEnumerable<Collider> Live(int mask)
+		internal static IEnumerable<Collider> Live(int mask)
 		{
 			foreach (var c in Object.FindObjectsOfType<Collider>())
 				if (c.enabled && (mask & (1 << c.gameObject.layer)) != 0) yield return c;
