@@ -1,4 +1,4 @@
-// The dungeon of a mission: the parts its generator loads from its Resources folders, as plain sections: an entrance with the player's spawn, a corridor with a door, two rooms (a lever bridge, a hidden turret and an elevator's landing; a moving platform and a turning bridge), a dead end with a spike trap, an exit with an elevator down, the boss arena and the end portal, and an endless mission's exit. Each has its bounds (a trigger the player's entry reaches), a floor the map copies, a start waypoint and a joint at its far end (waypoint as child 0) where the next part attaches.
+// The dungeon of a mission: the parts its generator loads from its Resources folders, as plain sections: an entrance with the player's spawn, a corridor with a door, two rooms (a lever bridge, a hidden turret and an elevator's landing; a moving platform and a turning bridge), a dead end with a spike trap, an exit with an elevator up, the boss arena and the end portal, and an endless mission's exit. Each has its bounds (a trigger the player's entry reaches), a floor the map copies, a start waypoint and a joint at its far end (waypoint as child 0) where the next part attaches.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -39,7 +39,7 @@ public static partial class Scenes
 		Part("Dungeon", "Rooms", "RoomA", 20, true, LeverBridge, HiddenTurret, ElevatorLanding);
 		Part("Dungeon", "Rooms", "RoomB", 20, true, Platforms);
 		Part("Dungeon", "DeadEnds", "DeadEnd", 5, false, SpikeTrap);
-		Part("Dungeon", "Exits", "Exit", 20, false, ElevatorDown, BossArena);
+		Part("Dungeon", "Exits", "Exit", 20, false, ElevatorUp, BossArena);
 		Part("Dungeon", "EndlessExits", "EndlessExit", 20, false);
 		Enemies();
 		Protect();
@@ -145,7 +145,7 @@ public static partial class Scenes
 		trap.EnableScripts = new MonoBehaviour[1];
 	}
 
-	// A room an elevator can lower players into: the generator puts a copy of it 50 below a part with an elevator, whose ray down meets the top of its shaft and takes the landing beside it.
+	// A room an elevator can take players to: the generator puts a copy of it 50 below or above a part with an elevator; a ray down from an elevator above meets the top of its shaft and takes the landing beside it.
 	static void ElevatorLanding(GameObject part)
 	{
 		part.GetComponent<Checking>().Elevator = true;
@@ -153,10 +153,12 @@ public static partial class Scenes
 		Place(Place(part, "ElevatorShaft", new Vector3(-2.5f, 0, 1), Vector3.zero), "ShaftTop", new Vector3(0, 5, 0), Vector3.zero, typeof(BoxCollider)).GetComponent<BoxCollider>().size = new Vector3(2, 1, 2);
 	}
 
-	// An elevator beside the walk at the exit's door, down to the room the generator puts below (its stop there is the scene's until the ray has found the landing).
-	static void ElevatorDown(GameObject part)
+	// An elevator beside the walk at the exit's door, up to the room the generator puts 50 above (one below would lie under the game's fall line, y -15, where a player dies); its ray up from below meets its own floor first, so its stop is the scene's, where that room's landing comes.
+	static void ElevatorUp(GameObject part)
 	{
-		Place(part, "Elevator", new Vector3(-2.5f, 0, 1), new Vector3(2, 4, 2), typeof(PhotonView), typeof(Elevator)).GetComponent<Elevator>().LandPlatForm = Place(part, "ElevatorStop", new Vector3(-2.5f, -50, 1), Vector3.zero);
+		Elevator elevator = Place(part, "Elevator", new Vector3(-2.5f, 0, 1), new Vector3(2, 4, 2), typeof(PhotonView), typeof(Elevator)).GetComponent<Elevator>();
+		elevator.UpElevator = true;
+		elevator.LandPlatForm = Place(part, "ElevatorStop", new Vector3(-2.5f, 50, 1), Vector3.zero);
 	}
 
 	// A platform that shuttles along the room's side; a bridge that turns a quarter at its switch; a floor turned at random.

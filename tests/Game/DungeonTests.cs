@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The dungeon of a mission from the start program's lobby (SOLO GAME), walked with the keys: the map reveals the sections the player enters, F opens a door, lowers a lever's bridge and takes an elevator down, the mission's pickups count up while the challenge shown is the one drawn, Tab shows the score and the end portal finishes the run.
+// The dungeon of a mission from the start program's lobby (SOLO GAME), walked with the keys: the map reveals the sections the player enters, F opens a door, lowers a lever's bridge and takes an elevator up, the mission's pickups count up while the challenge shown is the one drawn, Tab shows the score and the end portal finishes the run.
 [Collection("Launchie")]
 public class DungeonTests : GameTest
 {
@@ -47,9 +47,10 @@ public class DungeonTests : GameTest
 	}
 
 	[Fact]
-	public void FAtADoorSinksItsBarsAtALeverLowersTheBridgeAndInTheElevatorRidesDown()
+	public void FAtADoorSinksItsBarsAtALeverLowersTheBridgeAndInTheElevatorRidesUp()
 	{
 		player = Mission();
+		Scenes.Find("CLOSE").GetComponent<Button>().Press();
 		Door door = Ahead<Door>().First(d => !d.EventDoor);
 		float bars = door.DoorObs.transform.position.y;
 		Walk(KeyCode.W, () => door.PlayersIn.Count > 0);
@@ -66,14 +67,16 @@ public class DungeonTests : GameTest
 		Assert.Equal(0, bridge.localEulerAngles.x, 1);
 		Assert.False(lever);
 
-		// The exit's elevator goes down to the landing of the room the generator put below it.
+		// The exit's elevator goes up to the room the generator put above it.
 		Elevator elevator = Ahead<Elevator>().First();
 		Walk(KeyCode.W, () => player.transform.position.z >= elevator.transform.position.z);
 		Walk(KeyCode.A, () => elevator.PlayersIn.Contains(player));
 		Press(KeyCode.F);
 		Frames(400);
-		Assert.Equal(elevator.transform.parent.position.y - 50, player.transform.position.y, 1);
-		Assert.Equal("ElevatorLandPlatform", elevator.LandPlatForm.name);
+		Assert.Equal(elevator.transform.parent.position.y + 50, player.transform.position.y, 1);
+		// It arrives alive: no death screen, its health untouched.
+		Health health = player.GetComponent<Health>();
+		Assert.Equal((false, health.MaxHealth), (DungeonStats.DunStats.MyDeathPanel.activeSelf, health.CurHealth));
 	}
 
 	[Fact]
