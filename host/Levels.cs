@@ -192,7 +192,10 @@ public static partial class Scenes
 		inventory.CrystalContainer = Child(Child(inventory.gameObject, "Crystals", typeof(ToggleGroup)), "CrystalContainer");
 		inventory.Button_inv = Prefab("host/InventoryButton", ItemButton, typeof(Toggle), typeof(Inv_ButtonsScript));
 		inventory.Button_crystal = Prefab("host/CrystalButton", go => Child(Child(go, "Image"), "ImageIcon", typeof(Image)), typeof(Toggle), typeof(Inv_ButtonsScript));
+		// The figure the profile window dresses: the player character whose play is switched off (its script only wakes, for the animator the equipment reads), so it neither walks, shoots, places nor dies in the lobby.
 		inventory.Player = Player(Root("MainCharacter"));
+		inventory.Player.GetComponent<PlayerScript>().enabled = false;
+		inventory.Player.GetComponent<DeathScreenWIndow>().enabled = false;
 		GameObject detail = Child(ui.Profiles, "CharacterStatsDetail");
 		for (int i = 1; i <= 9; i++)
 			Label(Child(detail, "Player Stat" + i), "Text");

@@ -9,10 +9,24 @@ using Xunit;
 [Collection("Launchie")]
 public class PlayerTests : GameTest
 {
+	private readonly List<string> exceptions = new List<string>();
+
+	public PlayerTests()
+	{
+		Engine.Logged += Log;
+	}
+
 	public override void Dispose()
 	{
+		Engine.Logged -= Log;
 		Engine.Reset();
 		base.Dispose();
+	}
+
+	private void Log(string text, LogType type)
+	{
+		if (type == LogType.Exception)
+			exceptions.Add(text);
 	}
 
 	// The mission with its menu closed (the camera flies back to the player), after the lobby's profile window has put the given off-hand items (slot, id, name, base id) into their slots.
@@ -36,6 +50,8 @@ public class PlayerTests : GameTest
 			Scenes.Find("BACK").GetComponent<Button>().Press();
 			Scenes.Find("PLAY").GetComponent<Button>().Press();
 			Frames(2);
+			// The lobby's figure wears them and nothing throws.
+			Assert.Empty(exceptions);
 		}
 		GameObject hero = Mission();
 		Assert.Null(Camera.main);
