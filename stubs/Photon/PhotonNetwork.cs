@@ -8,7 +8,7 @@ using UnityEngine;
 public static class PhotonNetwork
 {
 	internal const int MaxViewIds = 1000;
-	static bool offline, inLobby, fetchingFriends, busy;
+	static bool offline, inLobby, fetchingFriends, busy, loadingLevel;
 	static ConnectionState state;
 	static Room current;
 	static string lobby = "";
@@ -25,7 +25,7 @@ public static class PhotonNetwork
 
 	public static void Reset()
 	{
-		offline = inLobby = fetchingFriends = busy = false;
+		offline = inLobby = fetchingFriends = busy = loadingLevel = false;
 		state = ConnectionState.Disconnected;
 		current = null;
 		lobby = "";
@@ -265,7 +265,12 @@ public static class PhotonNetwork
 		return true;
 	}
 
-	public static void LoadLevel(int levelNumber) => Application.LoadLevel(levelNumber);
+	// As PUN's: the message queue pauses until the level is loaded, so what answers arrive meanwhile (a left room's OnLeftRoom) reach the new level's scripts.
+	public static void LoadLevel(int levelNumber)
+	{
+		loadingLevel = true;
+		Application.LoadLevel(levelNumber);
+	}
 
 	public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, int group, object[] data = null)
 		=> Spawn(prefabName, position, rotation, data, player.ID);
@@ -345,6 +350,8 @@ public static class PhotonNetwork
 
 	internal static void Tick()
 	{
+		if (loadingLevel && Application.isLoadingLevel) return;
+		loadingLevel = false;
 		for (int n = pending.Count; n > 0; n--) pending.Dequeue()();
 		if (current == null) return;
 		foreach (var v in UnityEngine.Object.FindObjectsOfType<PhotonView>())

@@ -1,17 +1,32 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The dungeon of a mission from the start program's lobby (SOLO GAME), walked with the keys: the map reveals the sections the player enters, F opens a door, lowers a lever's bridge and takes an elevator down, the mission's pickups count up while the challenge shown is the one drawn, Tab shows the score and the end portal finishes the run.
+// The dungeon of a mission from the start program's lobby (SOLO GAME), walked with the keys: the map reveals the sections the player enters, F opens a door, lowers a lever's bridge and takes an elevator down, the mission's pickups count up while the challenge shown is the one drawn, Tab shows the score and the end portal finishes the run (the results, the room left, the lobby) with no exception.
 [Collection("Launchie")]
 public class DungeonTests : GameTest
 {
+	private readonly List<string> exceptions = new List<string>();
+
+	public DungeonTests()
+	{
+		Engine.Logged += Log;
+	}
+
 	public override void Dispose()
 	{
+		Engine.Logged -= Log;
 		Engine.Reset();
 		base.Dispose();
+	}
+
+	private void Log(string text, LogType type)
+	{
+		if (type == LogType.Exception)
+			exceptions.Add(text);
 	}
 
 	private GameObject player;
@@ -101,6 +116,9 @@ public class DungeonTests : GameTest
 	public void TabShowsTheScoreAndTheEndPortalFinishesTheRun()
 	{
 		player = Mission("5");
+		// As a user plays it: the mission menu closed first (the camera flies back to the player).
+		Scenes.Find("CLOSE").GetComponent<Button>().Press();
+		Frames(60);
 		Press(KeyCode.Tab);
 		Assert.Equal("(5) Ann", GameObject.Find("User1").transform.Find("name").GetComponent<Text>().text);
 		Press(KeyCode.Tab);
@@ -114,8 +132,17 @@ public class DungeonTests : GameTest
 		EndPortal portal = Ahead<EndPortal>().First();
 		int sent = socket.Emitted.Count;
 		Walk(KeyCode.W, () => portal.SendEnding);
+		// The run's experience goes first, the guild's and season's points follow (the client waits for each answer), then the reward is asked for.
+		for (int i = 0, n = sent; i < 300 && !socket.Emitted.Skip(sent).Any(e => e.name == "request" && e.data[0].str == "PickItem"); i++, Frames(1))
+			for (; n < socket.Emitted.Count; n++)
+				if (socket.Emitted[n].name == "request")
+					Reply(socket.Emitted[n].data[0].str, socket.Emitted[n].data[0].str == "AddPlayerXP" ? "[{\"user_experience\":\"228\",\"user_level\":\"5\",\"xp_to_next_level\":\"1000\"}]" : "[]");
+		List<string> asked = socket.Emitted.Skip(sent).Where(e => e.name == "request").Select(e => e.data[0].str).ToList();
+		Assert.Equal("AddPlayerXP", asked[0]);
+		Assert.Contains("PickItem", asked);
 		Frames(300);
 		Assert.Equal(2, Application.loadedLevel);
-		Assert.Contains(socket.Emitted.Skip(sent), e => e.name == "request" && e.data[0].str == "PickItem");
+		// The results window took the run's page and the room was left on the way: nothing threw.
+		Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
 	}
 }
