@@ -195,5 +195,15 @@ public static partial class Scenes
 		exit.Shield.SetActive(false);
 		exit.PortalExit = Place(part, "Portal", new Vector3(0, 0, 12), new Vector3(3, 4, 2), typeof(MeshRenderer), typeof(EndPortal));
 		exit.EnableObjectAfterBossDeath = Place(part, "BossChest", new Vector3(0, 0, 16), Vector3.zero);
+		// The arena's waypoints, linked from the entrance's to the boss's spawner: the boss walks across the arena to a player inside it, not back by the entrance first.
+		WaypointNode last = part.GetComponent<Checking>().StartWaypoints.GetComponent<WaypointNode>();
+		foreach (float z in new[] { 6f, 12f, 16f })
+		{
+			WaypointNode node = Waypoint(part).GetComponent<WaypointNode>();
+			node.transform.localPosition = new Vector3(0, 0, z);
+			node.neighbors.Add(last);
+			last.neighbors.Add(node);
+			last = node;
+		}
 	}
 }

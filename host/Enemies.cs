@@ -55,6 +55,19 @@ public static partial class Scenes
 			for (int i = 0; i < 3; i++)
 				Child(go, "Crystal" + i, typeof(Animator)).transform.localPosition = new Vector3(2 * i - 2, 0, 0);
 		}, typeof(PhotonView), typeof(EnableGroundCrystals));
+		Explosion();
+	}
+
+	// The burst the exit sets off where the boss's summonings stand when it dies (and at a broken pillar): it hurts what is in it, locally, then its collider goes.
+	static void Explosion()
+	{
+		Prefab("ExplosionMagma", go =>
+		{
+			go.GetComponent<SphereCollider>().isTrigger = true;
+			go.GetComponent<SphereCollider>().radius = 2;
+			go.GetComponent<DealsDamage>().AutoDestroy = true;
+			go.GetComponent<DealsDamage>().DestroyAfterTime = 0.5f;
+		}, typeof(PhotonView), typeof(SphereCollider), typeof(DealsDamage));
 	}
 
 	static void SpawnGroup(string folder, string part, params SpawnTypes.TypesOfSpawning[] kinds)

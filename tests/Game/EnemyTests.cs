@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-// The mission's enemies and loot from the start program's lobby (SOLO GAME): walking on brings the spawner groups' enemies, which show on the radar, hunt the player and hurt it; a killed enemy gives points and drops loot the player picks up with F, the server's answer shows in the pickup notice.
+// The mission's enemies and loot from the start program's lobby (SOLO GAME): walking on brings the spawner groups' enemies, which show on the radar, hunt the player and hurt it; a killed enemy gives points and drops loot the player picks up with F, the server's answer shows in the pickup notice; the exit's boss hunts a player who walks into its arena, raises its crystals and falls to a strong weapon.
 [Collection("Launchie")]
 public class EnemyTests : GameTest
 {
@@ -70,26 +70,44 @@ public class EnemyTests : GameTest
 	}
 
 	[Fact]
-	public void TheExitBringsTheBossWhichRaisesItsCrystals()
+	public void TheExitBringsTheBossWhichHuntsThePlayerRaisesItsCrystalsAndFallsToAStrongWeapon()
 	{
-		GameObject hero = Play("1");
-		// Walking into the exit's sphere closes the arena and brings the boss; the enemies that hunt the player on the way fall to its shots.
+		GameObject hero = Play("5");
+		// Walking into the exit's sphere closes the arena and brings the boss; the player walks on through the arena, past the end portal (the miners left in their shields, it lets no one out) and the boss's spawn, as a user does; the enemies that hunt it on the way fall to its shots.
+		Transform spawn = Object.FindObjectOfType<Exit>().BossesSpawners[0].transform;
 		Input.SetKey(KeyCode.W, true);
 		EnemyController boss = null;
-		for (int i = 0; i < 6000 && !boss; i++, Frames(1))
+		for (int i = 0; i < 6000 && (!boss || hero.transform.position.z < spawn.position.z + 2); i++, Frames(1))
 		{
 			Shoot(hero);
-			boss = Object.FindObjectsOfType<EnemyController>().FirstOrDefault(e => e.enemyType == EnemyController.EnemyType.Boss);
+			boss = boss ?? Object.FindObjectsOfType<EnemyController>().FirstOrDefault(e => e.enemyType == EnemyController.EnemyType.Boss);
 		}
 		Input.SetKey(KeyCode.W, false);
 		Assert.NotNull(boss);
 		Assert.Equal("Defeat the Boss to finish the Dungeon", EventsController.Events.MainEventText.text);
+		// It comes across the arena at the player and hurts it, then raises its crystals.
+		Health health = hero.GetComponent<Health>();
+		float full = health.CurHealth;
+		for (int i = 0; i < 300 && health.CurHealth >= full; i++, Frames(1))
+			Shoot(hero);
+		Assert.True(health.CurHealth < full, "the boss stayed at " + Vector3.Distance(boss.transform.position, hero.transform.position) + " from the player");
 		for (int i = 0; i < 6000 && !GameObject.Find("Boss_Ground_Crystals(Clone)"); i++, Frames(1))
 			Shoot(hero);
 		Assert.Equal(hero.transform, boss.MyTarget);
 		Animator[] crystals = GameObject.Find("Boss_Ground_Crystals(Clone)").GetComponentsInChildren<Animator>();
 		Assert.All(crystals, c => Assert.True(c.GetBool("EnableParts")));
 		Assert.Equal(crystals.Select(c => c.gameObject), Exit.MyExit.Summonings);
+		// The strong Blaster aimed at it kills it, a shot a second (the button let go now and then, as a player who died meanwhile must press it again).
+		for (int i = 0; i < 6000 && boss.CurHealth > 0; i++, Frames(1))
+		{
+			Aim(boss.transform.position);
+			Input.SetKey(KeyCode.Mouse0, i % 120 != 0);
+		}
+		Input.SetKey(KeyCode.Mouse0, false);
+		Assert.True(boss.CurHealth <= 0, "the boss kept " + boss.CurHealth);
+		// Its crystals go up in bursts, and five seconds on the run's results show.
+		Frames(360);
+		Assert.True(PointSystem.Points.FinalUIDungeon.activeInHierarchy);
 	}
 
 	// The mission with its menu closed (the camera flies back to the player, who can aim), the left hand holding a strong Blaster (primary 3000) the server lists, worn from the lobby's PROFILE.
