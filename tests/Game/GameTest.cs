@@ -131,6 +131,13 @@ public abstract class GameTest : IDisposable
 		return PlayerScript.LocalPlayerScript ? PlayerScript.LocalPlayerScript.gameObject : null;
 	}
 
+	// Clicks the UI object of that name or label, as a user does, and lets two frames run.
+	protected static void Click(string label)
+	{
+		UnityEngine.EventSystems.EventSystem.Click(Scenes.Find(label));
+		Frames(2);
+	}
+
 	// Holds a key for the frames given, then lets it go.
 	protected static void Press(KeyCode key, int frames = 1)
 	{

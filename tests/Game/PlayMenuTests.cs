@@ -31,12 +31,6 @@ public class PlayMenuTests : GameTest
 
 	private static ExitGames.Client.Photon.Hashtable Room => PhotonNetwork.room?.customProperties;
 
-	private static void Click(string label)
-	{
-		UnityEngine.EventSystems.EventSystem.Click(Scenes.Find(label));
-		Frames(2);
-	}
-
 	private static string Shown(string name) => GameObject.Find(name).GetComponent<Text>().text;
 
 	// PLAY, the player's refresh (with a guild when given) and the map list with the guild area Keep, which is then chosen.

@@ -13,12 +13,6 @@ public class ProtectTests : GameTest
 		base.Dispose();
 	}
 
-	private static void Click(string label)
-	{
-		UnityEngine.EventSystems.EventSystem.Click(Scenes.Find(label));
-		Frames(2);
-	}
-
 	[Fact]
 	public void TheDefenceStartsInTheBasesCircleAndItsEndFinishesTheRun()
 	{

@@ -11,12 +11,6 @@ public class PvpTests : GameTest
 		base.Dispose();
 	}
 
-	private static void Click(string label)
-	{
-		UnityEngine.EventSystems.EventSystem.Click(Scenes.Find(label));
-		Frames(2);
-	}
-
 	[Fact]
 	public void TheRoomsStartBuildsTheArenaAndThePlayerStandsAtItsTeamsBase()
 	{
