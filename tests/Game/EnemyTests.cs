@@ -83,22 +83,24 @@ public class EnemyTests : GameTest
 			boss = boss ?? Object.FindObjectsOfType<EnemyController>().FirstOrDefault(e => e.enemyType == EnemyController.EnemyType.Boss);
 		}
 		Input.SetKey(KeyCode.W, false);
+		Input.SetKey(KeyCode.Mouse0, false);
 		Assert.NotNull(boss);
 		Assert.Equal("Defeat the Boss to finish the Dungeon", EventsController.Events.MainEventText.text);
-		// It comes across the arena at the player and hurts it, then raises its crystals.
+		// It comes across the arena at the player and hurts it, then raises its crystals (the player holds its fire: a shot at a hunter by the boss hits the boss, which may fall before its special; a player who dies respawns where it stood).
 		Health health = hero.GetComponent<Health>();
 		float full = health.CurHealth;
-		for (int i = 0; i < 300 && health.CurHealth >= full; i++, Frames(1))
-			Shoot(hero);
+		for (int i = 0; i < 300 && health.CurHealth >= full; i++)
+			Frames(1);
 		Assert.True(health.CurHealth < full, "the boss stayed at " + Vector3.Distance(boss.transform.position, hero.transform.position) + " from the player");
-		for (int i = 0; i < 6000 && !GameObject.Find("Boss_Ground_Crystals(Clone)"); i++, Frames(1))
-			Shoot(hero);
+		for (int i = 0; i < 12000 && !GameObject.Find("Boss_Ground_Crystals(Clone)"); i++)
+			Frames(1);
+		Assert.True(GameObject.Find("Boss_Ground_Crystals(Clone)"), "no crystals; the boss kept " + boss.CurHealth);
 		Assert.Equal(hero.transform, boss.MyTarget);
 		Animator[] crystals = GameObject.Find("Boss_Ground_Crystals(Clone)").GetComponentsInChildren<Animator>();
 		Assert.All(crystals, c => Assert.True(c.GetBool("EnableParts")));
 		Assert.Equal(crystals.Select(c => c.gameObject), Exit.MyExit.Summonings);
 		// The strong Blaster aimed at it kills it, a shot a second (the button let go now and then, as a player who died meanwhile must press it again).
-		for (int i = 0; i < 6000 && boss.CurHealth > 0; i++, Frames(1))
+		for (int i = 0; i < 12000 && boss.CurHealth > 0; i++, Frames(1))
 		{
 			Aim(boss.transform.position);
 			Input.SetKey(KeyCode.Mouse0, i % 120 != 0);
