@@ -46,12 +46,14 @@ public static partial class Scenes
 		Prefab("PVPRooms/PVPRoom 1", PvpArena, typeof(PhotonView)).tag = "Dungeon";
 	}
 
-	// The arena: a floor 40 long, the blue base (Base1) at its south end and the red one (Base2) at its north end, each with four spawn points in a row.
+	// The arena: a floor 80 long, room to walk behind each base (solid, on the placement ghost's layer 25 and just below the spawn points, as the sections' floors are), the blue base (Base1) at its south end and the red one (Base2) at its north end, each with four spawn points in a row.
 	static void PvpArena(GameObject go)
 	{
-		GameObject ground = Child(go, "Ground", typeof(MeshRenderer));
+		GameObject ground = Child(go, "Ground", typeof(MeshRenderer), typeof(BoxCollider));
 		ground.tag = "Floor";
-		ground.transform.localScale = new Vector3(30, 0.1f, 40);
+		ground.layer = 25;
+		ground.transform.localScale = new Vector3(30, 0.1f, 80);
+		ground.transform.localPosition = new Vector3(0, -0.1f, 0);
 		for (int team = 1; team <= 2; team++)
 		{
 			GameObject spawners = Child(Place(go, "Base" + team, new Vector3(0, 0, team == 1 ? -17 : 17), Vector3.zero), "Spawners");
