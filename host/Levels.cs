@@ -10,7 +10,7 @@ using UnityEngine.UI;
 public static partial class Scenes
 {
 	// The stats the scripts count (GameStats' lists are scene data).
-	static readonly string[] Stats = { "NumOfCrafts", "DunCompleted", "DungeonsFinInRow", "PickUps", "Crystals", "Criticals", "Purifies", "Immortals", "Untouchable", "EnergyMissileKill", "EnergyMissileDmg", "SelfSupportItemsUsed", "MassSupportItemsUsed", "BadgeSuppporter", "BadgePlayerOverall", "BadgeKiller", "BadgeDestroyer", "BadgeDefender" };
+	static readonly string[] Stats = { "NumOfCrafts", "DunCompleted", "DungeonsFinInRow", "PickUps", "Crystals", "Criticals", "Purifies", "Immortals", "Untouchable", "EnergyMissileKill", "EnergyMissileDmg", "SelfSupportItemsUsed", "MassSupportItemsUsed", "BadgeSuppporter", "BadgePlayerOverall", "BadgeKiller", "BadgeDestroyer", "BadgeDefender", "PlayWithLightArmourTime", "PlayWithMedicArmourTime", "PlayWithHeavyArmourTime" };
 
 	// The float stats the scripts read by name.
 	static readonly string[] FloatStats = { "PlayWithLightArmourTimeHours", "PlayWithMedicArmourTimeHours", "PlayWithHeavyArmourTimeHours" };
@@ -24,6 +24,9 @@ public static partial class Scenes
 		if (!GameObject.Find("_CharacterLocalData"))
 		{
 			Register();
+			// The catalogue's item icons (blank), one a base id, which the inventory, the crafts and the rewards show by an item's base id.
+			foreach (string id in new[] { "10100", "20100", "30100", "40100", "40201", "40300", "50100" })
+				Resources.Register("EquipmentIcons/" + id, new Sprite { name = id });
 			GameObject data = Root("_CharacterLocalData", typeof(CharacterData), typeof(SendToAccount), typeof(SocketManagerV2), typeof(LootV2), typeof(Loot), typeof(ResolutionManager), typeof(CrystalsStats), typeof(GameStats), typeof(SeasonScript), typeof(AudioSource), typeof(AudioController));
 			SocketIOComponent link = Child(data, "SocketIO", typeof(SocketIOComponent)).GetComponent<SocketIOComponent>();
 			data.GetComponent<SocketManagerV2>().socket = link;

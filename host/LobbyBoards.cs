@@ -63,7 +63,7 @@ public static partial class Scenes
 		page.OtherStatsParent = Child(ui.TheGameStats, "OtherStats");
 		page.WeaponStats.AddRange(new[] { "Criticals", "EnergyMissileKill", "EnergyMissileDmg", "Immortals", "Untouchable" });
 		page.DungeonStats.AddRange(new[] { "DunCompleted", "DungeonsFinInRow", "PickUps", "Crystals", "SelfSupportItemsUsed", "MassSupportItemsUsed" });
-		page.OtherStats.AddRange(new[] { "NumOfCrafts", "Purifies", "BadgeSuppporter", "BadgePlayerOverall", "BadgeKiller", "BadgeDestroyer", "BadgeDefender" });
+		page.OtherStats.AddRange(new[] { "NumOfCrafts", "Purifies", "BadgeSuppporter", "BadgePlayerOverall", "BadgeKiller", "BadgeDestroyer", "BadgeDefender", "PlayWithLightArmourTime", "PlayWithMedicArmourTime", "PlayWithHeavyArmourTime" });
 		Prefab("Stat", go => { Label(go, "Name"); Label(go, "Points"); });
 	}
 

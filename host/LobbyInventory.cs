@@ -69,8 +69,9 @@ public static partial class Scenes
 		inventory.LoadingPurifyText.gameObject.SetActive(false);
 		inventory.PurifyButton = Press(ui.PurifyWindow, "PurifyButton", "CONFIRM", () => inventory.SendMessage("AcceptPurify"));
 		inventory.ClosePurifyWindow = Press(ui.PurifyWindow, "ClosePurifyWindow", "CLOSE", inventory.FinishedPurify);
-		// The results panel's close goes back to the profile window.
+		// The results panel, shown once a purify's answers are in; its close goes back to the profile window.
 		Press(inventory.PurifyResults.gameObject, "ClosePurifyResults", "CLOSE", inventory.FinishedPurify);
+		inventory.PurifyResults.gameObject.SetActive(false);
 	}
 
 	// An item picture with its rarity frame and four slot marks.

@@ -106,6 +106,9 @@ public abstract class GameTest : IDisposable
 		return Inventory.MyItemInventory;
 	}
 
+	// The server's catalogue row (GetDroppableItemList) of the Ruby (50100), a droppable gem.
+	protected const string RubyRow = "{\"item_name\":\"Ruby\",\"item_type\":\"Gem\",\"item_baseid\":\"50100\",\"item_primary\":\"10\",\"item_weight\":\"0\",\"item_rarity\":\"Common\",\"icon_name\":\"ruby\",\"droppable\":\"true\",\"boss_dropable\":\"false\",\"item_craftable\":\"false\"}";
+
 	// A server item row: id, name, type, base id, rarity, then optional level, pick-up level, slot count and slots.
 	protected static string Item(string id, string name, string type, string baseId, string rarity = "Common", string level = "1", string picked = "1", int slots = 0, params string[] filled)
 	{

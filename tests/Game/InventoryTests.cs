@@ -198,8 +198,7 @@ public class InventoryTests : GameTest
 	[InlineData(2, null)]
 	public void ACrystalGoesIntoTheFirstFreeSlotAndLeavesTheStatsOfAnUnwornItemAndAFullItemRefusesIt(int filled, string slot)
 	{
-		const string gem = "{\"item_name\":\"Ruby\",\"item_type\":\"Gem\",\"item_baseid\":\"50100\",\"item_primary\":\"10\",\"item_weight\":\"0\",\"item_rarity\":\"Common\",\"icon_name\":\"ruby\",\"droppable\":\"true\",\"boss_dropable\":\"false\",\"item_craftable\":\"false\"}";
-		Open(("GetDroppableItemList", gem), ("RefreshItems", Item("1007", "Ruby", "Gem", "50100")), ("RefreshItems", Item("1008", "Ruby", "Gem", "50100")),
+		Open(("GetDroppableItemList", RubyRow), ("RefreshItems", Item("1007", "Ruby", "Gem", "50100")), ("RefreshItems", Item("1008", "Ruby", "Gem", "50100")),
 			("RefreshItems", Item("1009", "Blaster", "Weapon", "30100", slots: 2, filled: Enumerable.Repeat("A_5", filled).ToArray())));
 		Pick(1, 0, "WeaponL", 0);
 		float attack = player.chara.PlayerAttackMod;

@@ -41,13 +41,14 @@ public class PurifyTests : GameTest
 		Pick(rarity, level, picked, slots, "A_5", "A_5");
 		Assert.True(inv.PurifyWindow.activeSelf);
 		Assert.Equal("x " + crystals, inv.PurifyResults.value.text);
-		Assert.Equal("Pure Crystal x " + crystals, inv.PurifyResults.purifiesParent.GetComponentInChildren<Text>().text);
+		Assert.Equal("Pure Crystal x " + crystals, inv.PurifyResults.purifiesParent.GetComponentInChildren<Text>(true).text);
 	}
 
 	[Fact]
 	public void AcceptingCreditsTheCrystalsAndTheServersAnswersDeleteTheItemAndShowTheRewards()
 	{
 		Pick("Common", "1", "1", 0);
+		Assert.False(inv.PurifyResults.gameObject.activeSelf);
 		int sent = Requests().Count;
 		Press("PurifyButton");
 		Assert.Equal("PURIFIES LEFT : 1", inv.LoadingPurifyText.text);
@@ -65,6 +66,33 @@ public class PurifyTests : GameTest
 		Assert.True(inv.PurifyResults.gameObject.activeSelf);
 		Assert.True(inv.ClosePurifyWindow.gameObject.activeSelf);
 		Assert.False(inv.PurifyWindow.activeSelf);
+	}
+
+	// A purify whose roll asks a gem (above 89, one in ten; the test makes that roll's call): the server's Ruby shows in the results and, after their CLOSE, joins the crystal list with its icon.
+	[Fact]
+	public void AGemFromAPurifyShowsInTheResultsAndJoinsTheCrystalList()
+	{
+		Open("Common", "1", "1", 0, new string[0], ("GetDroppableItemList", RubyRow));
+		EventSystem.Click(inv.AllButtons[1][0][0]);
+		Press("PURIFY");
+		Press("PurifyButton");
+		if (SocketManagerV2.ZENRELORSockets.GemsRewardsName.Count == 0)
+			LootV2.TheLootSystem.GemReward();
+		Frames(2);
+		while (!Requests().Last().Contains("DeleteItem"))
+		{
+			if (Requests().Last().Contains("PickItem"))
+				Reply("PickItem", "[" + Item("1010", "Ruby", "Gem", "50100") + "]");
+			else
+				Reply("AddCrystal", "[{\"pure_crystals\":\"105\",\"iron\":\"3\",\"gold\":\"1\"}]");
+			Frames(40);
+		}
+		Reply("DeleteItem", "[]");
+		Frames(2);
+		Assert.True(inv.PurifyResults.gameObject.activeSelf);
+		Assert.Contains("Ruby", inv.PurifyResults.purifiesParent.GetComponentsInChildren<Text>().Select(t => t.text));
+		Press("ClosePurifyResults");
+		Assert.Equal("50100", Assert.Single(inv._CrystalsButtons).transform.Find("Image/ImageIcon").GetComponent<Image>().sprite.name);
 	}
 
 	// Mass purify with the Rare 1006 shown, the Common 1007 and the worn 1004 picked: the worn one is dropped, the other two are paid in one total and deleted.
