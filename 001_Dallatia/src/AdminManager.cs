@@ -65,7 +65,7 @@ public class AdminManager : MonoBehaviour
         {
             mySocket = new TcpClient(Host, Port);
             theStream = mySocket.GetStream();
-            theStream.ReadTimeout = 10;
+            theStream.ReadTimeout = System.Threading.Timeout.Infinite;
             theWriter = new StreamWriter(theStream);
             theReader = new StreamReader(theStream);
 
@@ -165,7 +165,7 @@ public class AdminManager : MonoBehaviour
                     // Strips the outer brackets and splits between objects, which removes the
                     // braces at each cut. For "[{a},{b},{c}]" the pieces are "{a", "b" and "c}",
                     // so each piece gets back only the braces it lost.
-                    ReturnValues = ReadValue.Substring(1, ReadValue.Length - 2).Split(ReturnsplitValues, StringSplitOptions.None);
+                    ReturnValues = ReadValue.Substring(1, ReadValue.Length - 2).Split(ReturnsplitValues, StringSplitOptions.RemoveEmptyEntries);
 
                     for (int a = 0; a < ReturnValues.Length; a++)
                     {
@@ -238,18 +238,17 @@ public class AdminManager : MonoBehaviour
 
                 else if (WhatYouSend[0] == "ReturnOnline")
                 {
-                    // An empty list "[]" skips this block, so the online flags from the previous
-                    // cycle stay as they were.
+                    // Clears every flag first so players missing from this reply show as
+                    // offline.
+                    for (int a = 0; a < PlayersOnline.Count; a++)
+                        PlayersOnline[a] = false;
+
+                    // An empty list "[]" skips this block, so every online flag stays cleared.
                     if (ReadValue.Trim() != "[]")
                     {
                         string[] OnlineplitValues = { "," };
                         // Drops the last two characters of the reply before splitting on commas.
                         ReturnValues = ReadValue.Substring(0, ReadValue.Length - 2).Split(OnlineplitValues, StringSplitOptions.None);
-
-                        // Clears every flag first so players missing from this reply show as
-                        // offline.
-                        for (int a = 0; a < PlayersOnline.Count; a++)
-                            PlayersOnline[a] = false;
 
                         for (int a = 0; a < ReturnValues.Length; a++)
                         {
@@ -341,6 +340,7 @@ public class AdminManager : MonoBehaviour
                     WhatYouSend.Add("Sending Message");
                     theWriter.Write(messageSend);
                     theWriter.Flush();
+                    Invoke("Read", 0.5f);
                 }
             }
         }

@@ -172,4 +172,42 @@ public class AdminTests : GameTest
 			Thread.Sleep(10);
 		Assert.Equal(new[] { "Login\t,\tAdministrator\t,\t<ADMIN_PASSWORD>", "GetAllRegisteredPlayers", "GetOnlinePlayers", "SendMessageTo\t,\tHello\t,\tbob" }, received);
 	}
+
+	// After a message to a ticked player, the next poll's player list is read under its own request, so the online query follows it.
+	[Fact]
+	public void AfterAMessageTheNextPollOfTheLegacyConsoleStillAsksWhoIsOnline()
+	{
+		server = new TcpListener(IPAddress.Loopback, 7890);
+		server.Start();
+		new Thread(() =>
+		{
+			try
+			{
+				using TcpClient client = server.AcceptTcpClient();
+				StreamReader reader = new StreamReader(client.GetStream());
+				StreamWriter writer = new StreamWriter(client.GetStream()) { AutoFlush = true };
+				for (string line; (line = reader.ReadLine()) != null;)
+				{
+					lock (received)
+						received.Add(line);
+					string body = line == "GetAllRegisteredPlayers" ? "[" + Player("ann", "null", "5") + "," + Player("bob", "7", "2") + "]" : line == "GetOnlinePlayers" ? "[\"bob\"]" : "ok";
+					writer.Write(body.Length + "\n" + body + "\n");
+				}
+			}
+			catch (IOException)
+			{
+			}
+		}) { IsBackground = true }.Start();
+		Admin();
+		GUI.PressButton("MESSAGE WINDOW");
+		Frames(1);
+		GUI.PressAt(Scenes.DrawnAfter("toggle", "Nbob").Value);
+		GUI.SetText("#0", "Hello");
+		Frames(1);
+		GUI.PressButton("SEND");
+		Frames(30 * 60);
+		for (int i = 0; i < 100 && received.Count(l => l == "GetOnlinePlayers") < 2; i++)
+			Thread.Sleep(10);
+		Assert.Equal(new[] { "SendMessageTo\t,\tHello\t,\tbob", "GetAllRegisteredPlayers", "GetOnlinePlayers" }, received.Skip(3));
+	}
 }
