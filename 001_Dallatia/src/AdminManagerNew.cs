@@ -519,18 +519,14 @@ public class AdminManagerNew : MonoBehaviour {
         Debug.Log(e.data.ToString());
         Debug.Log(SendToSocket[0]);
         string[] splitObj = { "},{" };
-        // Nothing here removes the tag, so while "GetSeasonLeaderBoard" is at the head of the
-        // queue every later reply also lands in this branch.
-        if (SendToSocket[0] == "GetSeasonLeaderBoard") {
-           
-        } else if (SendToSocket[0] == "GetRegisters") {
+        if (SendToSocket[0] == "GetRegisters") {
             SendToSocket.RemoveAt(0);
             // Rows are split by hand instead of being parsed as one array. list[1] is stringified,
             // the outer [ ] are stripped, and the text is split on "},{". For example,
             // [{"a":1},{"b":2},{"c":3}] gives {"a":1 then "b":2 then "c":3}. Each branch below
             // restores the braces the split removed. Any "},{" inside a string value would also
             // split a row.
-            string[] listIndMsg = e.data.list[1].ToString().Substring(1, (e.data.list[1].ToString().Length - 2)).Split(splitObj, System.StringSplitOptions.None);
+            string[] listIndMsg = e.data.list[1].ToString().Substring(1, (e.data.list[1].ToString().Length - 2)).Split(splitObj, System.StringSplitOptions.RemoveEmptyEntries);
             for (int m = 0; m < listIndMsg.Length; m++) {
                 // The first row keeps its leading "{" and only lost the trailing "}". A single-row
                 // reply is handled here too, since m == 0 is tested before the last-row case. Such
@@ -598,7 +594,7 @@ public class AdminManagerNew : MonoBehaviour {
             gameObject.SendMessage("Login");
         } else if (SendToSocket[0] == "GetAllSeasons") {
             SendToSocket.RemoveAt(0);
-            string[] listIndMsg = e.data.list[1].ToString().Substring(1, (e.data.list[1].ToString().Length - 2)).Split(splitObj, System.StringSplitOptions.None);
+            string[] listIndMsg = e.data.list[1].ToString().Substring(1, (e.data.list[1].ToString().Length - 2)).Split(splitObj, System.StringSplitOptions.RemoveEmptyEntries);
             for (int m = 0; m < listIndMsg.Length; m++) {
                 if (m == 0) {
                     if (listIndMsg[m][listIndMsg[m].Length - 1] != '}') {
@@ -624,7 +620,7 @@ public class AdminManagerNew : MonoBehaviour {
             SendToSocket.RemoveAt(0);
         } else if (SendToSocket[0] == "GetItemList") {
             SendToSocket.RemoveAt(0);
-            string[] listIndMsg = e.data.list[1].ToString().Substring(1, (e.data.list[1].ToString().Length - 2)).Split(splitObj, System.StringSplitOptions.None);
+            string[] listIndMsg = e.data.list[1].ToString().Substring(1, (e.data.list[1].ToString().Length - 2)).Split(splitObj, System.StringSplitOptions.RemoveEmptyEntries);
             for (int i = 0; i < listIndMsg.Length; i++) {
                 if (i == 0) {
                     if (listIndMsg[i][listIndMsg[i].Length - 1] != '}') {
@@ -694,7 +690,7 @@ public class AdminManagerNew : MonoBehaviour {
             SendSocket(arr);
          } else if (SendToSocket[0] == "GetDefaultEquipment") {
             SendToSocket.RemoveAt(0);
-            string[] listIndMsg = e.data.list[1].ToString().Substring(1, (e.data.list[1].ToString().Length - 2)).Split(splitObj, System.StringSplitOptions.None);
+            string[] listIndMsg = e.data.list[1].ToString().Substring(1, (e.data.list[1].ToString().Length - 2)).Split(splitObj, System.StringSplitOptions.RemoveEmptyEntries);
             for (int i = 0; i < listIndMsg.Length; i++) {
                 if (i == 0) {
                     if (listIndMsg[i][listIndMsg[i].Length - 1] != '}') {
@@ -766,14 +762,13 @@ public class AdminManagerNew : MonoBehaviour {
     }
 
     /// <summary>
-    /// Goes out on the "request" event rather than "admin request". Its tag is queued like the
-    /// others, and OnRead leaves it in place.
+    /// Goes out on the "request" event rather than "admin request", so its reply comes on
+    /// "response", which this panel does not read; no tag is queued for it.
     /// </summary>
     public void RequestCurrentSeasonLeaderBoard() {
         JSONObject arr = new JSONObject(JSONObject.Type.ARRAY);
         arr.Add("GetCurrentSeasonLeaderboards");
         arr.Add("1");
-        SendToSocket.Add("GetSeasonLeaderBoard");
         socket.Emit("request", arr);
        
     }

@@ -118,6 +118,17 @@ public class AdminTests : GameTest
 		Assert.True(Drawn("Vest") && Drawn("20100"));
 	}
 
+	// An empty default equipment list still goes on to ask for the item list.
+	[Fact]
+	public void AnEmptyDefaultEquipmentListStillLoadsTheItemList()
+	{
+		Admin();
+		Answer("[" + Player("ann", "Owls", "5") + "]");
+		Answer("[]");
+		Assert.Equal(new[] { "[\"GetDefaultEquipment\"]", "[\"GetItemList\"]" }, Sent().Skip(1));
+		Assert.Empty(errors);
+	}
+
 	[Fact]
 	public void ResetSendsResetPlayerAndItsAnswerIsReadUnderItsOwnRequest()
 	{
