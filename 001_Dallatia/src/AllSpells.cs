@@ -64,8 +64,8 @@ public class AllSpells : UnityEngine.MonoBehaviour
     {
         List<string> ReturningSpells = new List<string>();
         
-        // Shared by both loops, so an index taken by an attack spell is also skipped when boost
-        // spells are drawn.
+        // Reused by both loops; cleared before boost spells are drawn, since the two lists are
+        // indexed separately.
         List<int> IndexesAssigned = new List<int>();
         
         int NumberMAX = (Level / 3) + 1;
@@ -91,6 +91,9 @@ public class AllSpells : UnityEngine.MonoBehaviour
         if (NumberMAX > BoostSpellsNames.Count)
             NumberMAX = BoostSpellsNames.Count;
 
+        IndexesAssigned.Clear();
+        int AttackCount = ReturningSpells.Count;
+
         do
         {
             int RandomSpell = Random.Range(0, BoostSpellsNames.Count);
@@ -102,7 +105,7 @@ public class AllSpells : UnityEngine.MonoBehaviour
                 IndexesAssigned.Add(RandomSpell);
             }
         }
-        while (ReturningSpells.Count < NumberMAX-2);
+        while (ReturningSpells.Count - AttackCount < NumberMAX);
 
         return ReturningSpells;
     }
