@@ -176,6 +176,10 @@ public class AreaMultiRocketLaucnher : Photon.MonoBehaviour {
             CurEnegy -= EnergyCost;
             photonView.RPC("ShootMissileNet", PhotonTargets.Others, PlayersInRange[TargetRand].transform.position, Damage, CurEnegy);
         }
+        else
+        {
+            Destroy(Missile);
+        }
         if (TheEnergyBar)
         {
             TheEnergyBar.GetComponent<EnergyBar>().valueCurrent = (int)CurEnegy;
