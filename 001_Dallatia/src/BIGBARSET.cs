@@ -38,7 +38,7 @@ public class BIGBARSET : MonoBehaviour
 	/// </summary>
 	private void Update()
 	{
-		if (this.Target != null && this.HealthBarMain != null && this.EnergyBar != null)
+		if (this.Target != null && this.HealthBarMain != null && this.EnergyBarMain != null)
 		{
 			// Clears the fallback so that once a target is chosen, losing it hides the bar instead
 			// of showing a stale health source.
