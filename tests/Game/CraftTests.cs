@@ -103,4 +103,19 @@ public class CraftTests : GameTest
 		EventSystem.Click(results.GetChild(1).gameObject);
 		Assert.Equal(Color.green, craft.MyCraft.ItemName.color);
 	}
+
+	// Five rubies crafted in one go are five crafts; the crafter level the window shows as they are counted stays 1 (one level per 15 crafts).
+	[Fact]
+	public void FiveCraftsLeaveTheCrafterAtLevelOne()
+	{
+		GameObject ruby = Open()[1];
+		for (int i = 0; i < 4; i++)
+			Press("Plus");
+		EventSystem.Click(ruby);
+		Press("CraftButton");
+		for (int i = 0; i < 600 && GameStats.AllTheStats.RetValue("NumOfCrafts") == "0"; i++)
+			Frames(1);
+		Assert.Equal("5", GameStats.AllTheStats.RetValue("NumOfCrafts"));
+		Assert.Equal("1", craft.CrafterLvl.text);
+	}
 }

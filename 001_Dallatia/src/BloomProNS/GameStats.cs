@@ -284,8 +284,8 @@ public class GameStats : MonoBehaviour {
 					EventsController.Events.AddToSecondaryEvent(1);	
 				}
 				if(Stat == "NumOfCrafts" && UI_NEW_CONTROLLER.MyUI){
-					// One crafter level per 5 crafts: 12 crafts gives level 3.
-					int CrafterLvl = (StatsCurValues[WhichStat]/5) + 1;
+					// One crafter level per 15 crafts: 32 crafts gives level 3.
+					int CrafterLvl = (StatsCurValues[WhichStat]/15) + 1;
 					UI_NEW_CONTROLLER.MyUI.CraftWindow.GetComponent<CraftManager>().CrafterLvl.text = CrafterLvl.ToString();
 					UI_NEW_CONTROLLER.MyUI.CraftWindow.GetComponent<CraftManager>().CrafterExp.fillAmount =  (float)(StatsCurValues[StatsCodeNames.IndexOf("NumOfCrafts")] - ((CrafterLvl-1)*15))*1/15;
 				}
