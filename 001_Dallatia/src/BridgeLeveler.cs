@@ -123,11 +123,10 @@ public class BridgeLeveler : Photon.MonoBehaviour
 
 	public void CompleteIt ()
 	{
-		// Entries are not null-checked here, so a destroyed player still in the list would fail
-		// this call.
+		// Entries are null-checked here, so a destroyed player still in the list is skipped.
 		for(int i = 0; i < PlayersIn.Count; i++)
 		{
-			if(PlayersIn[i].GetComponent<PlayerScript>())
+			if(PlayersIn[i] != null && PlayersIn[i].GetComponent<PlayerScript>())
 				PlayersIn[i].SendMessage("DisableReactButton", SendMessageOptions.RequireReceiver);
 		}
 
