@@ -123,6 +123,9 @@ public class BulletScript : Photon.MonoBehaviour {
 		if ( gameObject.GetComponent<DealsDamage>().RaycastDamage ) {
 			gameObject.SendMessage ("EnableRaycastDamage");
 		}
+		if (transform.parent != null) {
+			Parent = transform.parent;
+		}
 		transform.parent = null;
 		for( int i = 0; i < transform.childCount; i++ ){
 			transform.GetChild(i).gameObject.SetActive(true);
@@ -147,6 +150,9 @@ public class BulletScript : Photon.MonoBehaviour {
 	
 	[PunRPC]
 	void EnableAtNet( Vector3 StartPosition, Quaternion startRotation ){
+		if (transform.parent != null) {
+			Parent = transform.parent;
+		}
 		transform.parent = null;
 		transform.position = StartPosition;
 		transform.rotation = startRotation;
@@ -171,9 +177,9 @@ public class BulletScript : Photon.MonoBehaviour {
 	IEnumerator StartDestruction(){
 		yield return new WaitForSeconds(LifeTime); 
         if (PhotonNetwork.connected) {
-            // On expiry the master client broadcasts the destroy; a non-owner asks the owner to do
+            // On expiry the owner broadcasts the destroy; a non-owner asks the owner to do
             // it.
-            if (PhotonNetwork.isMasterClient && !Disabled) {
+            if (photonView.isMine && !Disabled) {
         		Disabled = true;
 				photonView.RPC ("DestroyIt", PhotonTargets.All);
 			} else if (!photonView.isMine) {
