@@ -57,8 +57,8 @@ public class ChangeProfiles : MonoBehaviour {
 	}
 	//profile stuffs
 	public void ReEquipProfile () {
-		// MLand is always 0 here, so this method reads profile 0 whatever SelectedProfile holds.
-		int MLand = 0;
+		// MLand is the selected profile, so this method reloads whatever SelectedProfile holds.
+		int MLand = CharacterData.Data.chara.SelectedProfile;
 		{
 			//starts current profile examinasion breaks into different sections Removing current stat 
 			CharacterData.Data.RemoveBase("DEF" + CharacterData.Data.Inv_Items.Item_Base_Primary[CharacterData.Data.Inv_Items.Item_Unigue_ID.IndexOf(CharacterData.Data.chara.Equiped_Head_Item_UID)]);
