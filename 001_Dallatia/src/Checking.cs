@@ -174,7 +174,7 @@ public class Checking:Photon.MonoBehaviour
 				
 			}
 		}
-		else if (other.gameObject.GetComponent<Checking>() && other.gameObject.transform.parent != null && !Trigerrings.Contains(other.gameObject.transform.parent.gameObject) && other.gameObject.transform.parent.gameObject.GetComponent<Checking>() && other.gameObject.transform.parent.gameObject.GetComponent<Checking>().Id != Id - 1 && other.gameObject.transform.parent.gameObject.GetComponent<Checking>().Id != Id + 1 && other.gameObject.transform.parent.gameObject.GetComponent<Checking>().Id != Id)
+		else if (!other.gameObject.GetComponent<Checking>() && other.gameObject.transform.parent != null && !Trigerrings.Contains(other.gameObject.transform.parent.gameObject) && other.gameObject.transform.parent.gameObject.GetComponent<Checking>() && other.gameObject.transform.parent.gameObject.GetComponent<Checking>().Id != Id - 1 && other.gameObject.transform.parent.gameObject.GetComponent<Checking>().Id != Id + 1 && other.gameObject.transform.parent.gameObject.GetComponent<Checking>().Id != Id)
 		{
 			// Covers a child collider of another section by recording its parent section instead.
 			if (MultibleExitId > 0)
