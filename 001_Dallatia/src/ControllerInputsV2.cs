@@ -310,7 +310,7 @@ public class ControllerInputsV2 : MonoBehaviour
 			InputsKeyCodes.Add (KeyCode.JoystickButton3);
 			AxisOrNot.Add (false);
             AxisInvOrNot.Add(false);
-			Id.Add (3);
+			Id.Add (11);
 
 			InputNames.Add ("RB");
 			InputsKeyCodes.Add (KeyCode.JoystickButton5);
@@ -340,7 +340,7 @@ public class ControllerInputsV2 : MonoBehaviour
 			InputsKeyCodes.Add (KeyCode.JoystickButton7);
 			AxisOrNot.Add (false);
             AxisInvOrNot.Add(false);
-			Id.Add (6);
+			Id.Add (12);
 
 			InputNames.Add ("Back");
 			InputsKeyCodes.Add (KeyCode.JoystickButton6);
