@@ -230,6 +230,7 @@ public class CraftManager : MonoBehaviour {
         CloseButton.enabled = false;
         float Load = 0;
         float WaitTime = 2;
+        int CraftCount = MultiCraftNumber;
         bool EnableCraft = true;
         for (int j = 0; j < MultiCraftNumber; j++)
         {
@@ -270,7 +271,7 @@ public class CraftManager : MonoBehaviour {
             }
         }
         yield return new WaitForSeconds(0.25f);
-        GameStats.AllTheStats.IncreaseStat("NumOfCrafts", MultiCraftNumber);
+        GameStats.AllTheStats.IncreaseStat("NumOfCrafts", CraftCount);
         MyCraft.gameObject.SetActive(true);
         PureCrystals.text = CharacterData.Data.chara.Crystals.ToString();
         if (CharacterData.Data.chara.Crystals < Crystals[0] * MultiCraftNumber)

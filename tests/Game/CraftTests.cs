@@ -118,4 +118,16 @@ public class CraftTests : GameTest
 		Assert.Equal("5", GameStats.AllTheStats.RetValue("NumOfCrafts"));
 		Assert.Equal("1", craft.CrafterLvl.text);
 	}
+
+	// The crafts counted are those started: Plus pressed while the bar runs does not add to them.
+	[Fact]
+	public void PlusDuringTheBarDoesNotChangeTheCraftsCounted()
+	{
+		GameObject rifle = Open()[0];
+		EventSystem.Click(rifle);
+		Press("CraftButton");
+		Press("Plus");
+		Frames(200);
+		Assert.Equal("1", GameStats.AllTheStats.RetValue("NumOfCrafts"));
+	}
 }
