@@ -128,6 +128,11 @@ public static partial class Scenes
 		craft.MyCraft.RestOfTexts = new Text[6];
 		for (int i = 0; i < 6; i++)
 			craft.MyCraft.RestOfTexts[i] = Label(craft.MyCraft.gameObject, "Stat" + i);
+		craft.MyCraft.CrystalSlots = Label(craft.MyCraft.gameObject, "CrystalSlots");
+		craft.MyCraft.SkillSlots = Label(Child(craft.MyCraft.gameObject, "SkillSlotsPanel"), "SkillSlots");
+		// No 3D previews: the lists a saved scene keeps empty.
+		craft.MyCraft.Armours = craft.MyCraft.Heads = craft.MyCraft.Weapons = new GameObject[0];
+		craft.MyCraft.ArmoursIds = craft.MyCraft.HeadsIds = craft.MyCraft.WeaponsIds = new string[0];
 		craft.MyCraft.gameObject.SetActive(false);
 		Prefab("INV_Button_Cratf_Result", ItemButton, typeof(Toggle), typeof(CraftResultButton));
 

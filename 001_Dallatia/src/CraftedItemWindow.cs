@@ -44,23 +44,24 @@ public class CraftedItemWindow : MonoBehaviour {
         RestOfTexts[4].text = Stat5;
         RestOfTexts[5].text = Stat6;
 
-        // Every armour, head and weapon preview is hidden, and the skill slot panel is hidden too,
-        // whatever the item type.
+        // Only the armour, head or weapon preview whose id matches the base id is shown, and the
+        // skill slot panel is shown only when skill slot text is given.
         for (int j = 0; j < Armours.Length; j++)
         {
-            Armours[j].SetActive(false);
+            Armours[j].SetActive(j < ArmoursIds.Length && ArmoursIds[j] == ItemBaseId);
         }
         for (int j = 0; j < Heads.Length; j++)
         {
-            Heads[j].SetActive(false);
+            Heads[j].SetActive(j < HeadsIds.Length && HeadsIds[j] == ItemBaseId);
         }
         for (int j = 0; j < Weapons.Length; j++)
         {
-            Weapons[j].SetActive(false);
+            Weapons[j].SetActive(j < WeaponsIds.Length && WeaponsIds[j] == ItemBaseId);
         }
         CrystalSlots.text = slots.ToString();
-        SkillSlots.transform.parent.gameObject.SetActive(false);
-        SkillSlots.gameObject.SetActive(false);
+        SkillSlots.text = SkillSlotsText;
+        SkillSlots.transform.parent.gameObject.SetActive(!string.IsNullOrEmpty(SkillSlotsText));
+        SkillSlots.gameObject.SetActive(!string.IsNullOrEmpty(SkillSlotsText));
 	}
     /// <summary>
     /// Matching ignores surrounding whitespace. An unrecognised rarity returns the colour from the

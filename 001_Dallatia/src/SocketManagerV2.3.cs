@@ -1355,6 +1355,8 @@ public partial class SocketManagerV2 : MonoBehaviour {
 												
 											resultButton.GetComponent<CraftResultButton>().CraftBaseId = CraftBaseIds[CraftBaseIds.Count - 1];
 
+											resultButton.GetComponent<CraftResultButton>().CraftSkillSlot = CraftSkillSlots[CraftSkillSlots.Count - 1];
+
 											if(CraftIcons.Count == 1)
 											{
                                                 UI_NEW_CONTROLLER.MyUI.CraftWindow.GetComponent<CraftManager>().MyCraft.ShowCraftedItem(craftedIcon, ItName, "Defense:" + CraftedBase1, "Health:" + CraftedBase2, "Energy:" + CraftedBase3, string.Empty, Name, R1, R2, R3, int.Parse(myJson["item_totalslots"].Value), myJson["item_rarity"].Value, myJson["item_type"].Value, myJson["item_baseid"].Value, myJson["item_rate"].Value);
@@ -1405,6 +1407,8 @@ public partial class SocketManagerV2 : MonoBehaviour {
 											resultButton.GetComponent<CraftResultButton>().CraftType = myJson["item_type"].Value;
 												
 											resultButton.GetComponent<CraftResultButton>().CraftBaseId = myJson["item_baseid"].Value;
+
+											resultButton.GetComponent<CraftResultButton>().CraftSkillSlot = myJson["item_rate"].Value;
 
                                             UI_NEW_CONTROLLER.MyUI.CraftWindow.GetComponent<CraftManager>().MyCraft.ShowCraftedItem(craftedIcon, ItName, "Defense:" + CraftedBase1, "Health:" + CraftedBase2, "Energy:" + CraftedBase3, string.Empty, Name, R1, R2, R3, int.Parse(myJson["item_totalslots"].Value), myJson["item_rarity"].Value, myJson["item_type"].Value, myJson["item_baseid"].Value, myJson["item_rate"].Value);
 										}
@@ -1793,7 +1797,7 @@ public partial class SocketManagerV2 : MonoBehaviour {
 									// layout. '0' shows damage, fire cost and energy.
 									if(myJson["item_baseid"].Value.ToString()[4] == '0')//Spec Power
 									{
-                                        UI_NEW_CONTROLLER.MyUI.CraftWindow.GetComponent<CraftManager>().MyCraft.ShowCraftedItem(craftedIcon, ItName, "Damage:" + CraftedBase1.ToString(), "Fire Cost:" + myJson["item_weight"].Value, "Energy:" + CraftedBase3.ToString(), string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, 0, string.Empty, myJson["item_rarity"].Value, myJson["item_type"].Value, myJson["item_baseid"].Value);
+                                        UI_NEW_CONTROLLER.MyUI.CraftWindow.GetComponent<CraftManager>().MyCraft.ShowCraftedItem(craftedIcon, ItName, "Damage:" + CraftedBase1.ToString(), "Fire Cost:" + myJson["item_weight"].Value, "Energy:" + CraftedBase3.ToString(), string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, 0, myJson["item_rarity"].Value, myJson["item_type"].Value, myJson["item_baseid"].Value, string.Empty);
 									}
 									else
 									{
