@@ -35,7 +35,7 @@ public class CustomMouse : MonoBehaviour
 	{
 		// Outside the editor, except on Xbox One, the image and this component are switched off,
 		// so Update never runs.
-		if(!Application.isEditor || Application.platform == RuntimePlatform.XboxOne)
+		if(!Application.isEditor && Application.platform != RuntimePlatform.XboxOne)
 		{
 			GetComponent<Image>().enabled = false; 
 			this.enabled = false;
@@ -237,7 +237,7 @@ public class CustomMouse : MonoBehaviour
 		for(int i = 0; i < objectsHit.Count; i++)
 		{
 			
-			if(objectsWasIn.Contains(objectsHit[i].gameObject))
+			if(!objectsWasIn.Contains(objectsHit[i].gameObject))
 			{
 				
 				objectsHit[i].gameObject.SendMessage("XBoxPointerEnter", SendMessageOptions.DontRequireReceiver);
