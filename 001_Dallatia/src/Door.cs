@@ -93,8 +93,11 @@ public class Door:Photon.MonoBehaviour
 		GetComponent<Collider>().enabled = false;
 		for (int i = 0; i < PlayersIn.Count; i++)
 		{
-			PlayersIn[i].SendMessage("DisableReactButton", SendMessageOptions.DontRequireReceiver);
+			if (PlayersIn[i] != null)
+				PlayersIn[i].SendMessage("DisableReactButton", SendMessageOptions.DontRequireReceiver);
 		}
+		PlayersIn.Clear();
+		playerisin = false;
 	}
 
 	/// <summary>
@@ -172,6 +175,8 @@ public class Door:Photon.MonoBehaviour
 					if (PlayersIn[i].GetComponent<PlayerScript>().PressAction())
 					{
 						OpenDoorAndDisable();
+						playerisin = false;
+						break;
 					}
 					float Dis = Vector3.Distance(transform.position, PlayersIn[i].transform.position);
 
