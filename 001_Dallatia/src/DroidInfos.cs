@@ -103,17 +103,21 @@ public class DroidInfos : MonoBehaviour {
 			if(dist > MaximumRangeFromMaster - (MaximumRangeFromMaster / 3) && dist < MaximumRangeFromMaster) {
 				DroidCamera.BroadcastMessage("ChangeLvlDistortion", (MaximumRangeFromMaster - dist) / 3f);
 			}else if(dist >= MaximumRangeFromMaster) {
+				FollowPlayer = true;
 				FollowMaster();
+				return;
 			}else{
 				DroidCamera.BroadcastMessage("ChangeLvlDistortion", 0f);
 			}
 			if(Input.GetKeyDown(KeyCode.T)) {
-				FollowMaster();
+				ChangeMode();
+				return;
 			}
 		}
 		if(FollowPlayer == false && DroidCamera != null) {
 			dist =  Vector3.Distance(transform.position, Master.transform.position);
 			if(dist >= MaximumRangeFromMaster) {
+				FollowPlayer = true;
 				FollowMaster();
 			}
 		}
