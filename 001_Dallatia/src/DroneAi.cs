@@ -215,8 +215,8 @@ public class DroneAi : Photon.MonoBehaviour {
 
 	[PunRPC]
 	void ReSetTarget(){
-		// Reads CurTarget without a null check, so this RPC expects a target to be set.
-		if(CurTarget.gameObject && CurTarget.gameObject.GetComponent<PlayerScript>()){
+		// The lock notice is only removed when a target is set.
+		if(CurTarget && CurTarget.gameObject.GetComponent<PlayerScript>()){
 			if(CurTarget.gameObject.GetPhotonView().isMine){
 				CurTarget.SendMessage("RemoveLock", transform.name,SendMessageOptions.DontRequireReceiver);
 			}
@@ -519,7 +519,7 @@ public class DroneAi : Photon.MonoBehaviour {
 								}
 							}else{
 								
-								if(Vector3.Distance(LastPositionChecked, ThePath.FleeToWaypoint.transform.position) > 1){
+								if(ThePath.FleeToWaypoint != null && Vector3.Distance(LastPositionChecked, ThePath.FleeToWaypoint.transform.position) > 1){
 									photonView.RPC("NewLastLokingAtPosition", PhotonTargets.All, ThePath.FleeToWaypoint.transform.position);
 								}
 								
