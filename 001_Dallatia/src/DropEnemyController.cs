@@ -193,7 +193,7 @@ public class DropEnemyController : MonoBehaviour {
 						DropItems = possibleDropItems[0];
 					}else{
 						//Spawn the high end item..
-						if(id >= possibleDropItems.Length){
+						if(id > possibleDropItems.Length){
 							//Error out, item does not exist..
 							StopCoroutine("DropEnemyCrystals");
 						}else{
