@@ -1517,6 +1517,7 @@ public class DungeonStats : Photon.MonoBehaviour {
             int Playerid = PlayersNamePVP.IndexOf(name);
             Destroy(EnemyPlayers[Playerid]);
             EnemyPlayers.RemoveAt(Playerid);
+            EnemyId--;
             PlayersNamePVP.RemoveAt(Playerid);
             PlayersNamePVPGuild.RemoveAt(Playerid);
             PlayersPvpPhoton.RemoveAt(Playerid);
@@ -1536,11 +1537,13 @@ public class DungeonStats : Photon.MonoBehaviour {
     void AddPlayer( string name, string RealName, PhotonPlayer Player, string Level, string Off1, string Off2, string Off3, string Off4, string Guild)
     {
 
-        // This busy-waits on the main thread until the named object exists. Since nothing yields,
-        // the object can't appear during the wait, so if it is missing the loop never ends.
-        do
+        // If the named object does not exist yet, the add is run again from a coroutine once it
+        // appears.
+        if (GameObject.Find(name) == null)
         {
-        } while (GameObject.Find(name) == null);
+            StartCoroutine(AddPlayerWhenFound(name, RealName, Player, Level, Off1, Off2, Off3, Off4, Guild));
+            return;
+        }
         if (!Players.Contains(GameObject.Find(name)))
         {
             // The local player is always inserted at index 0, which matches panel slot 0 and is
@@ -1601,13 +1604,24 @@ public class DungeonStats : Photon.MonoBehaviour {
 
     }
 
+    private IEnumerator AddPlayerWhenFound(string name, string RealName, PhotonPlayer Player, string Level, string Off1, string Off2, string Off3, string Off4, string Guild)
+    {
+        do
+        {
+            yield return null;
+        } while (GameObject.Find(name) == null);
+        AddPlayer(name, RealName, Player, Level, Off1, Off2, Off3, Off4, Guild);
+    }
+
     [PunRPC]
     void AddPvpPlayer(string name, string RealName, int Team, PhotonPlayer Player, string Level, string Off1, string Off2, string Off3, string Off4, string Guild)
     {
 
-        do
+        if (GameObject.Find(name) == null)
         {
-        } while (GameObject.Find(name) == null);
+            StartCoroutine(AddPvpPlayerWhenFound(name, RealName, Team, Player, Level, Off1, Off2, Off3, Off4, Guild));
+            return;
+        }
         // Players on this client's team go to the party panels, with the offhand slots shown
         // blank. Players on the other team go to the enemy panels.
         if (!Players.Contains(GameObject.Find(name)) && PlayerPrefs.GetInt("PlayerTeam") == Team)
@@ -1656,6 +1670,15 @@ public class DungeonStats : Photon.MonoBehaviour {
 
         }
 
+    }
+
+    private IEnumerator AddPvpPlayerWhenFound(string name, string RealName, int Team, PhotonPlayer Player, string Level, string Off1, string Off2, string Off3, string Off4, string Guild)
+    {
+        do
+        {
+            yield return null;
+        } while (GameObject.Find(name) == null);
+        AddPvpPlayer(name, RealName, Team, Player, Level, Off1, Off2, Off3, Off4, Guild);
     }
 
     void GeneratePvpArea( )
@@ -2055,10 +2078,12 @@ public class DungeonStats : Photon.MonoBehaviour {
     }
     void CheckTimer()
     {
-        // The timer only starts on the master, and only once the counter is greater than
+        // The timer only starts on the master, and only once the counter reaches
         // playerCount.
-        if (SendForTimerCounter > PhotonNetwork.room.playerCount && PhotonNetwork.isMasterClient)
+        if (SendForTimerCounter >= PhotonNetwork.room.playerCount && PhotonNetwork.isMasterClient)
         {
+            CancelInvoke("CheckTimer");
+            SendForTimerCounter = 0;
            
 
             int Min = 0;
