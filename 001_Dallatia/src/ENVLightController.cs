@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 public class _DungeonLightController : MonoBehaviour {
 
@@ -6,6 +7,8 @@ public Light[] AllLights;
 public Setup[] EnvSelection;
 
 public int SelectedEnv;
+
+private HashSet<Light> retaggedLights = new HashSet<Light>();
 
 [System.Serializable] 
 public class EnvironmentSetups
@@ -52,7 +55,7 @@ public void SetLighting()
 		foreach (Light light in AllLights)
 	 {
 
-				if (light.tag != "OFFCHARDUNGEON") {
+				if (light.tag != "OFFCHARDUNGEON" || retaggedLights.Contains(light)) {
 					
 					if (light.tag != "CharacterLight" && light.tag != "OffBasicLight") {
 					
@@ -82,7 +85,7 @@ public void CallAgain()
 		foreach (Light light in AllLights)
 	 {
 				
-				if (light.tag != "OFFCHARDUNGEON") {
+				if (light.tag != "OFFCHARDUNGEON" || retaggedLights.Contains(light)) {
 					if (light.tag != "CharacterLight" && light.tag != "OffBasicLight") {
 					
 						light.color = EnvSelection[SelectedEnv].LightsEnv.LightColor;
@@ -120,6 +123,7 @@ AllLights = FindObjectsOfType(typeof(Light)) as Light[];
 						light.color = EnvSelection[SelectedEnv].LightsEnv.LightColor;
 						light.shadows = LightShadows.None;
 						light.tag = "OFFCHARDUNGEON";
+						retaggedLights.Add(light);
 						
 					}
 					else
