@@ -51,7 +51,7 @@ public class Elevator : Photon.MonoBehaviour
 				// parent when there is no grandparent.
 				if(Physics.Raycast(transform.position - transform.up*2, transform.up, out hit))
 				{
-					if(hit.collider != null)
+					if(hit.collider != null && hit.collider.transform.parent != null)
 					{
 						if(hit.collider.transform.parent.parent != null)
 						{
@@ -59,10 +59,8 @@ public class Elevator : Photon.MonoBehaviour
 							{
 								_DownRoom = hit.collider.transform.parent.parent.gameObject;
 								LandPlatForm = _DownRoom.transform.FindChild("ElevatorLandPlatform").gameObject;
-								// Finding a room above means the elevator starts at the lower
-								// stop, so the next trip goes up.
-								IsUp = false;
-								IsDown = true;
+								// The first trip (the GoingDown branch of Move) goes to the
+								// landing, above here, and the next back to the start.
 							}
 						}
 						else
@@ -71,8 +69,6 @@ public class Elevator : Photon.MonoBehaviour
 							{
 								_DownRoom = hit.collider.transform.parent.gameObject;
 								LandPlatForm = _DownRoom.transform.FindChild("ElevatorLandPlatform").gameObject;
-								IsUp = false;
-								IsDown = true;
 							}
 						}
 					}
@@ -82,7 +78,7 @@ public class Elevator : Photon.MonoBehaviour
 			{
 				if(Physics.Raycast(transform.position - transform.up*2, -transform.up, out hit))
 				{
-					if(hit.collider != null)
+					if(hit.collider != null && hit.collider.transform.parent != null)
 					{
 						if(hit.collider.transform.parent.parent != null)
 						{
@@ -107,6 +103,7 @@ public class Elevator : Photon.MonoBehaviour
 					}
 				}
 			}
+			yield return null;
 		} while(LandPlatForm == null);
 		if(LandPlatForm != null)
 		{
@@ -269,9 +266,10 @@ public class Elevator : Photon.MonoBehaviour
 			// position the elevator had when it last left.
 			startpoint = transform.position;
 			endpoint = LandPlatForm.transform.position;
-			// Player is the local rider set in OnTriggerEnter, so this assumes a local player has
-			// entered the trigger at least once.
-			Player.SendMessage("DisableReactButton", SendMessageOptions.DontRequireReceiver);
+			// Player is the local rider set in OnTriggerEnter and stays null until a local player
+			// has entered the trigger.
+			if(Player != null)
+				Player.SendMessage("DisableReactButton", SendMessageOptions.DontRequireReceiver);
 			for(int i = 0; i < PlayersIn.Count; i++)
 			{
 				// Riders are tagged OnCutscene for the trip and set back to Player afterwards, and
@@ -286,7 +284,7 @@ public class Elevator : Photon.MonoBehaviour
 			{
 				PlayersIn[i].SendMessage("ChangeTag", "Player");
 			}
-			if(PhotonNetwork.player == Player.GetPhotonView().owner)
+			if(Player != null && PhotonNetwork.player == Player.GetPhotonView().owner)
 			{
 				Player.SendMessage("EnableReactButton",SendMessageOptions.DontRequireReceiver);
 			}
@@ -302,7 +300,7 @@ public class Elevator : Photon.MonoBehaviour
 		}	
 		if(GoingUp)
 		{
-			if(PhotonNetwork.player == Player.GetPhotonView().owner)
+			if(Player != null && PhotonNetwork.player == Player.GetPhotonView().owner)
 			{
 				Player.SendMessage("DisableReactButton", SendMessageOptions.DontRequireReceiver);
 			}
@@ -317,7 +315,7 @@ public class Elevator : Photon.MonoBehaviour
 			{
 				PlayersIn[i].SendMessage("ChangeTag", "Player");
 			}
-			if(PhotonNetwork.player == Player.GetPhotonView().owner)
+			if(Player != null && PhotonNetwork.player == Player.GetPhotonView().owner)
 			{
 				Player.SendMessage("EnableReactButton",SendMessageOptions.DontRequireReceiver);
 			}
@@ -376,12 +374,12 @@ public class Elevator : Photon.MonoBehaviour
 					{
 						PlayersIn[E].SendMessage("ChangeMove", false);
 					}
-					// Only the master client runs the movement; other clients follow through
-					// OnPhotonSerializeView and the lerp in LateUpdate.
-					photonView.RPC("MoveAtNetwork",PhotonTargets.MasterClient);
 					// Sent via the server so every client, this one included, gets the flags in
 					// the same order, which keeps a second press from starting another trip.
 					photonView.RPC("ChangeGoing", PhotonTargets.AllViaServer, GoingDown, GoingUp);
+					// Only the master client runs the movement; other clients follow through
+					// OnPhotonSerializeView and the lerp in LateUpdate.
+					photonView.RPC("MoveAtNetwork",PhotonTargets.MasterClient);
 				}
 				if(PlayersIn[i].GetComponent<PlayerScript>().PressAction() && IsDown)
 				{
@@ -390,8 +388,8 @@ public class Elevator : Photon.MonoBehaviour
 					{
 						PlayersIn[E].SendMessage("ChangeMove", false);
 					}
-					photonView.RPC("MoveAtNetwork", PhotonTargets.MasterClient);
 					photonView.RPC("ChangeGoing", PhotonTargets.AllViaServer, GoingDown, GoingUp);
+					photonView.RPC("MoveAtNetwork", PhotonTargets.MasterClient);
 				}
 				// Riders more than 5 units away leave the list even if no trigger exit arrived.
 				// After RemoveAt the next entry shifts into slot i and is skipped until the next
