@@ -310,7 +310,7 @@ public class EnemiesSpawnController : Photon.MonoBehaviour {
 								// A LightAndFlying point is permanently rewritten to OnlyLight
 								// when no flying prefabs are loaded. It then takes the OnlyLight
 								// branch below, including its guild roll.
-								if (EnemiesSpawners [i][k].GetComponent<SpawnTypes> ().TypeOfSpawn == SpawnTypes.TypesOfSpawning.LightAndFlying 
+								if (EnemiesSpawners [i][k] != null && EnemiesSpawners [i][k].GetComponent<SpawnTypes> ().TypeOfSpawn == SpawnTypes.TypesOfSpawning.LightAndFlying 
 									&& FlyingEnemies.Count == 0) {
 									EnemiesSpawners [i][k].GetComponent<SpawnTypes> ().TypeOfSpawn = SpawnTypes.TypesOfSpawning.OnlyLight;
 								}
