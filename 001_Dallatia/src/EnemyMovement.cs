@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// Runs its AI only on the owning client. Other clients disable this component and only receive
-/// synchronized position, rotation and animation flags.
+/// Runs its AI only on the owning client. Other clients only receive synchronized position,
+/// rotation and animation flags, and ease toward the received pose.
 /// </summary>
 public class EnemyMovement : Photon.MonoBehaviour {
 
@@ -43,9 +43,10 @@ public class EnemyMovement : Photon.MonoBehaviour {
         }
         else
         {
-            // A disabled component gets no Update calls, so remote copies never run the AI
-            // themselves.
-            enabled = false;
+            // Remote copies never run the AI themselves; Update only eases them toward the
+            // last synchronized pose.
+            lastPosition = transform.position;
+            lastRotation = transform.rotation;
         }
 	}
 
