@@ -81,9 +81,7 @@ public class EnergyCrystalField : Photon.MonoBehaviour {
 
     [PunRPC]
     void DisableCrystal() {
-        if (EventCrystal) {
-            gameObject.SetActive(false);
-        }
+        gameObject.SetActive(false);
         // The master relays the call to the others, and a non-master disables only its own copy.
         if (PhotonNetwork.isMasterClient) {
             photonView.RPC("DisableCrystal", PhotonTargets.Others);
