@@ -539,7 +539,7 @@ public class EventsController : Photon.MonoBehaviour
 		MainEventText.text = Desc;
 		if ((int)MyExitEvent != EventId && (int)MyExitEvent != 0)
 		{
-			for (int i = 0; i < MainTargets.Count; i++)
+			for (int i = MainTargets.Count - 1; i >= 0; i--)
 			{
 				if (MyExitEvent == ExitEvent.DestroyTheField)
 				{
