@@ -283,9 +283,12 @@ public class Exit : Photon.MonoBehaviour
         if(ShieldsPillars.Count == PillarsDestroyed)
         {
 
-            // Needs Boss to be set. On clients other than the master, Boss is never assigned here.
-            Boss.SendMessage("IsNotInvisible", SendMessageOptions.DontRequireReceiver);
-            Boss.SendMessage("StopRecharging", SendMessageOptions.DontRequireReceiver);
+            // Sent only when Boss is set. On clients other than the master, Boss is never assigned here.
+            if (Boss)
+            {
+                Boss.SendMessage("IsNotInvisible", SendMessageOptions.DontRequireReceiver);
+                Boss.SendMessage("StopRecharging", SendMessageOptions.DontRequireReceiver);
+            }
 
             RPCManager.RPCS.AddRPC(this.transform.name, PhotonTargets.All, "DisableShield");
             RPCManager.RPCS.AddRPC(this.transform.name, PhotonTargets.All, "DisableTraps");
