@@ -17,7 +17,7 @@ public class FallingFoor : MonoBehaviour {
 		if (Chance == 0){
 		
 		this.GetComponent<Rigidbody>().useGravity = true;
-		this.GetComponent<Rigidbody>().isKinematic = true;
+		this.GetComponent<Rigidbody>().isKinematic = false;
 		// Int Range(-2, 2) gives -2 to 1 on each axis.
 		this.GetComponent<Rigidbody>().AddTorque(new Vector3(Random.Range(-2, 2), Random.Range(-2, 2), Random.Range(-2, 2)), ForceMode.Impulse);
 		Destroy(this.gameObject,5);
