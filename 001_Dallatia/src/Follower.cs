@@ -254,7 +254,7 @@ public class Follower : Photon.MonoBehaviour
 			HealPoints = fix;
 			if (MyAI.Health > MaxHealth)
 			{
-				MyAI.Health = 1;
+				MyAI.Health = MaxHealth;
 			}
 			if (UIBar)
 			{
@@ -357,6 +357,11 @@ public class Follower : Photon.MonoBehaviour
 
 	void IsDead()
 	{
+		if (isDead)
+		{
+			return;
+		}
+		isDead = true;
 		MyAI.Health = 0;
 		if (UIBar)
 		{
