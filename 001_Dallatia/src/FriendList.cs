@@ -65,7 +65,8 @@ public class FriendList : Photon.MonoBehaviour {
 			return;
 		}			
 
-		// GuiRect is never assigned, so the area keeps its default value.
+		// The area fills the window.
+		GuiRect = new Rect(0, 0, windowRect.width, windowRect.height);
 		GUILayout.BeginArea(GuiRect);
 		GUILayout.Label("Your name: " + PhotonNetwork.playerName);
 		GUILayout.BeginHorizontal();
