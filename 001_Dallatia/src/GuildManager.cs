@@ -228,9 +228,10 @@ public class GuildManager : MonoBehaviour
             GuildIcon.enabled = false;
             GuildName.text = string.Empty;
         }
-        // The icon picker shows the first icon, but currentIcon is not reset here.
+        // The icon picker shows the first icon, and currentIcon is reset to match it.
         if (GuildIcons.Length > 0)
         {
+            currentIcon = 0;
             IconHolderImage.sprite = GuildIcons[0];
         }
         if (PlayerData.chara.GuildName == string.Empty)

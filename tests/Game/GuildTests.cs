@@ -98,6 +98,24 @@ public class GuildTests : SocialTest
 		Assert.Equal("[\"JoinGuild\"," + Account + ",\"Bats\"]", Sent("JoinGuild"));
 	}
 
+	// Icons browsed before the window was closed are forgotten: the new guild gets the icon shown on reopening.
+	[Fact]
+	public void AReopenedGuildWindowCreatesTheGuildWithTheIconItShows()
+	{
+		Open();
+		Press("NEW GUILD");
+		Press(">");
+		Press("BACK");
+		Press("GUILD");
+		Answer("RefreshGuildMembers", "[]");
+		Answer("SearchGuild", "[]");
+		Press("NEW GUILD");
+		Type("newGuildName", "Hawks");
+		Press("CREATE");
+		Assert.Equal("Bat", guild.IconHolderImage.sprite.name);
+		Assert.Equal("[\"CreateGuild\"," + Account + ",\"Hawks\",\"Bat\",\"\"]", Sent("CreateGuild"));
+	}
+
 	// A guild row the window cannot take (a level beyond the scene's XP table) still lets the next request go.
 	[Fact]
 	public void AFailedGuildRowDoesNotHoldBackTheNextRequest()
