@@ -69,8 +69,7 @@ public class GuildRaidNotification : MonoBehaviour {
         if (UI_NEW_CONTROLLER.MyUI)
         {
             // isLoading blocks a second join while one is in progress. Each path that does not
-            // call PhotonNetwork.JoinRoom sets it back to false, except when the room is not
-            // found.
+            // call PhotonNetwork.JoinRoom sets it back to false.
             if (UI_NEW_CONTROLLER.MyUI.gameObject.GetComponent<PlayMenuMap>().isLoading) {
                 return;
             }
@@ -103,6 +102,10 @@ public class GuildRaidNotification : MonoBehaviour {
         }
         if (Found == false)
         {
+            if (UI_NEW_CONTROLLER.MyUI)
+            {
+                UI_NEW_CONTROLLER.MyUI.gameObject.GetComponent<PlayMenuMap>().isLoading = false;
+            }
             Destroy(this.gameObject);
         }
     }

@@ -26,4 +26,14 @@ public class RaidNoticeTests : SocialTest
 		Frames(1);
 		Assert.False(notice);
 	}
+
+	// Joining when the raid's room is not there lets the lobby's play map join again.
+	[Fact]
+	public void JoiningARaidWhoseRoomIsGoneDoesNotHoldBackTheNextJoin()
+	{
+		notice.JoinRoom();
+		Frames(1);
+		Assert.False(notice);
+		Assert.False(ui.GetComponent<PlayMenuMap>().isLoading);
+	}
 }
