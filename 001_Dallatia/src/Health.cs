@@ -623,7 +623,7 @@ public class Health : Photon.MonoBehaviour
 	}
 
 	private void OnMasterClientSwitched(PhotonPlayer newMasterClient) {
-		if (newMasterClient.isLocal) {
+		if (photonView && photonView.isMine) {
 			if(!IsInvoking("SyncHealth")) InvokeRepeating("SyncHealth", 0f, 0.1f + UnityEngine.Random.Range(0f,0.2f));
 		} else {
 			if(IsInvoking("SyncHealth")) CancelInvoke ("SyncHealth");
@@ -956,7 +956,7 @@ public class Health : Photon.MonoBehaviour
 					}
 					if(HitParticle!=null)
 					{
-					if(photonView.isMine)
+					if(!photonView || photonView.isMine)
 						{
 							GotHit();
 						}
@@ -1102,7 +1102,7 @@ public class Health : Photon.MonoBehaviour
 			}
 			if(HitParticle!=null)
 			{
-				if(photonView.isMine)
+				if(!photonView || photonView.isMine)
 				{
 					GotHit();
 				}
@@ -1252,7 +1252,7 @@ public class Health : Photon.MonoBehaviour
 			SendMessage("PlayVoices",0,SendMessageOptions.DontRequireReceiver);
 		}
 		CurHealth=0;	
-		if(photonView.viewID != 0) 
+		if(photonView && photonView.viewID != 0) 
 		photonView.RPC("NewHealth",PhotonTargets.All,CurHealth);
 		if(GetComponent<PhotonView>())
 		{
