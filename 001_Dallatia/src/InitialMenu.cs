@@ -276,7 +276,7 @@ public class InitialMenu : Photon.MonoBehaviour
           	// Display names and real names are appended together, so an index into one is valid in
           	// the other.
           	SelectedCustomRoom = GUILayout.SelectionGrid(SelectedCustomRoom, CustomRoomListName.ToArray(), 1);
-            if(SelectedCustomRoom >= 0)
+            if(SelectedCustomRoom >= 0 && Event.current.type == EventType.Layout)
                 RealName = CustomRoomListRealName[SelectedCustomRoom];
             
             GUILayout.EndScrollView();
@@ -336,7 +336,7 @@ public class InitialMenu : Photon.MonoBehaviour
 
                         CustomRoomListRealName.Add(game.name);
                         
-                        string customroom = GameName;  
+                        string customroom = game.name;  
                         CustomRoomListName.Add(customroom);
                     }
                     _CustomGames ++;

@@ -40,6 +40,15 @@ namespace UnityEngine
 		}
 	}
 
+	public enum EventType { MouseDown, MouseUp, Repaint, Layout }
+
+	// The one GUI pass a frame lays out, takes the clicks and draws at once, so it is told as a layout event.
+	public class Event
+	{
+		public static Event current { get; } = new Event();
+		public EventType type => EventType.Layout;
+	}
+
 	public sealed class GUILayoutOption
 	{
 		internal readonly string kind; internal readonly float value;
