@@ -629,8 +629,8 @@ public partial class Inventory : MonoBehaviour {
 				if ( ItemsUniqueIds[SelectedCategory][SelectedSubCategory].Count > SelectedItem && Inv.chara.EquipedProfileUIDs[i2].Contains( ItemsUniqueIds[SelectedCategory][SelectedSubCategory][SelectedItem] ) ){
 					int LevelTenCount = 0;
 					for ( int i3 = 2 ; i3 < Inv.chara.EquipedProfileUIDs[i2].Count -5 ; i3++ ){
-						int ItemIndex = Inv.Inv_Items.Item_Unigue_ID.IndexOf( ItemsUniqueIds[SelectedCategory][SelectedSubCategory][SelectedItem]);
-						if ( Inv.Inv_Items.Item_Level[ ItemIndex ] == "10" ){
+						int ItemIndex = Inv.Inv_Items.Item_Unigue_ID.IndexOf( Inv.chara.EquipedProfileUIDs[i2][i3] );
+						if ( ItemIndex != -1 && Inv.Inv_Items.Item_Level[ ItemIndex ] == "10" ){
 							LevelTenCount += 1;
 						}
 					}
