@@ -784,6 +784,9 @@ public partial class Inventory : MonoBehaviour {
                 SelectedItemInfos.ItemLevel.transform.parent.gameObject.SetActive(true);
                 SelectedItemInfos.PickUpLvl.transform.parent.gameObject.SetActive(true);
                 SelectedItemInfos.CrystalSlotsNum.transform.parent.gameObject.SetActive(true);
+                ItemInfosEquiped.ItemLevel.transform.parent.gameObject.SetActive(true);
+                ItemInfosEquiped.PickUpLvl.transform.parent.gameObject.SetActive(true);
+                ItemInfosEquiped.CrystalSlotsNum.transform.parent.gameObject.SetActive(true);
 
                 // int.Parse on level and slot count requires plain integer strings, otherwise it
                 // throws.
