@@ -381,6 +381,7 @@ public partial class Inventory : MonoBehaviour {
             // This index has to point at an owned item because its base rate sets how many
             // off-hand slots stay open.
             int SelectedLoootId = Inv.Inv_Items.Item_Unigue_ID.IndexOf(Inv.chara.Equiped_Body_Item_UID);
+            SelectedProfile = CharacterData.Data.chara.SelectedProfile;
             // Lock OffHand buttons the body item does not allow
             for (cnt = Buttons.Length - (4 - int.Parse(Inv.Inv_Items.Item_Base_Rate[SelectedLoootId])); cnt < Buttons.Length; cnt++)
             {
