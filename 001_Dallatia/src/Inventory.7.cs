@@ -29,8 +29,8 @@ public partial class Inventory : MonoBehaviour
                     // Skips the first two entries and the last five of each profile list.
                     for (int k = 2; k < (this.Inv.chara.EquipedProfileUIDs[j].Count - 5); k++)
                     {
-                        int num4 = this.Inv.Inv_Items.Item_Unigue_ID.IndexOf(this.ItemsUniqueIds[this.SelectedCategory][this.SelectedSubCategory][this.SelectedItem]);
-                        if (this.Inv.Inv_Items.Item_Level[num4] == "10")
+                        int num4 = this.Inv.Inv_Items.Item_Unigue_ID.IndexOf(this.Inv.chara.EquipedProfileUIDs[j][k]);
+                        if ((num4 >= 0) && (this.Inv.Inv_Items.Item_Level[num4] == "10"))
                         {
                             num3++;
                         }
