@@ -29,7 +29,7 @@ public class Invisibility_Switch_Light : MonoBehaviour {
 
 	public void SetInvisibility ()
 	{
-		if(Invisibility_Is_On)
+		if(!Invisibility_Is_On)
 		{	
 			SaveDefaultMaterial();
 			InvisibleOn() ;
