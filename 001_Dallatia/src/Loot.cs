@@ -860,13 +860,13 @@ public class Loot : MonoBehaviour {
 	public void DecideLoot(ref int RarityId, ref int RandomItem, ref int RandomType) {
 		RandomItem = -1;
 		PossiblePickUps = new List<int>();
-		if (LoadedAll) {	if (Name [0].Count > 0)
+		if (LoadedAll) {	if (_Armors && Name [0].Count > 0)
 			PossiblePickUps.Add(0);
-			if (Name [1].Count > 0)
+			if (_Weapons && Name [1].Count > 0)
 				PossiblePickUps.Add(1);
-			if (Name [2].Count > 0)
+			if (_Gems && Name [2].Count > 0)
 				PossiblePickUps.Add(2);
-			if (Name [3].Count > 0)
+			if (_Offhand && Name [3].Count > 0)
 				PossiblePickUps.Add(3);
 			//Location Of Drop
 			int Rarityx = Random.Range (0, 101);
