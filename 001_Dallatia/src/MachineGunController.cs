@@ -233,7 +233,7 @@ public class MachineGunController : Photon.MonoBehaviour
             if (CheckDot > 0)
             {
                 Debug.Log("SHOOTING");
-                if (ShootingSound != null)
+                if (ShootingSound != null && ShootingSound.Length > 0)
                 {
                     int ClipNumber = Random.Range(0, ShootingSound.Length);
                     ShootingSoundSource.PlayOneShot(ShootingSound[ClipNumber]);
