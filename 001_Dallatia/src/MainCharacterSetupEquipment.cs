@@ -1067,7 +1067,7 @@ public class MainCharacterSetupEquipment : Photon.MonoBehaviour {
 				GetComponent<PlayerScript> ().LeftWeapon.GetComponent<F3DFXController> ().SpecialEffect = Data.Inv_Items.Item_Effects [Data.Inv_Items.Item_Unigue_ID.IndexOf (Data.chara.Equiped_L_Weapon_Item_UID)];
 			}
 
-			if (Data.Inv_Items.Item_Type [Data.Inv_Items.Item_Unigue_ID.IndexOf (Data.chara.Equiped_Body_Item_UID)] == "Armor_Body_Heavy") {
+			if (Data.Inv_Items.Item_Unigue_ID.Contains (Data.chara.Equiped_Body_Item_UID) && Data.Inv_Items.Item_Type [Data.Inv_Items.Item_Unigue_ID.IndexOf (Data.chara.Equiped_Body_Item_UID)] == "Armor_Body_Heavy") {
 				
 				WeaponsLeftHeavy [index].SetActive (true);
 				GetComponent<WeaponAura> ().EnableAuraHeavy (index, true);
@@ -1147,7 +1147,7 @@ public class MainCharacterSetupEquipment : Photon.MonoBehaviour {
 				GetComponent<PlayerScript> ().RightWeapon.GetComponent<F3DFXController> ().SpecialValueType = Data.Inv_Items.Item_Bullets_Values [Data.Inv_Items.Item_Unigue_ID.IndexOf (Data.chara.Equiped_R_Weapon_Item_UID)];
 				GetComponent<PlayerScript> ().RightWeapon.GetComponent<F3DFXController> ().SpecialEffect = Data.Inv_Items.Item_Effects [Data.Inv_Items.Item_Unigue_ID.IndexOf (Data.chara.Equiped_R_Weapon_Item_UID)];
 			}
-			if (Data.Inv_Items.Item_Type [Data.Inv_Items.Item_Unigue_ID.IndexOf (Data.chara.Equiped_Body_Item_UID)] == "Armor_Body_Heavy") {
+			if (Data.Inv_Items.Item_Unigue_ID.Contains (Data.chara.Equiped_Body_Item_UID) && Data.Inv_Items.Item_Type [Data.Inv_Items.Item_Unigue_ID.IndexOf (Data.chara.Equiped_Body_Item_UID)] == "Armor_Body_Heavy") {
 				WeaponsRightHeavy [index].SetActive (true);
 				GetComponent<WeaponAura> ().EnableAuraHeavy (index, false);
 				int tempItemInt = CharacterData.Data.Inv_Items.Item_Unigue_ID.IndexOf (CharacterData.Data.chara.Equiped_R_Weapon_Item_UID);
