@@ -59,7 +59,7 @@ public class MovingPlatform : Photon.MonoBehaviour
                         this.transform.position = pointB.transform.position;
                     }
 
-                    iTween.MoveTo(this.gameObject, iTween.Hash("position", pointB.transform.position, "time", TimeAnim, "easetype", iTween.EaseType.linear, "loopType", "pingPong", "delay", 1));
+                    iTween.MoveTo(this.gameObject, iTween.Hash("position", (PlatformPosChoise.ToString() == "_PointB" ? pointA : pointB).transform.position, "time", TimeAnim, "easetype", iTween.EaseType.linear, "loopType", "pingPong", "delay", 1));
                 }
             }
         }
@@ -115,7 +115,7 @@ public class MovingPlatform : Photon.MonoBehaviour
                         this.transform.position = pointB.transform.position;
                     }
 
-                    iTween.MoveTo(this.gameObject, iTween.Hash("position", pointB.transform.position, "time", TimeAnim, "easetype", iTween.EaseType.linear, "loopType", "pingPong", "delay", 1));
+                    iTween.MoveTo(this.gameObject, iTween.Hash("position", (PlatformPosChoise.ToString() == "_PointB" ? pointA : pointB).transform.position, "time", TimeAnim, "easetype", iTween.EaseType.linear, "loopType", "pingPong", "delay", 1));
                 }
             }
 
