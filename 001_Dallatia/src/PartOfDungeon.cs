@@ -589,8 +589,8 @@ public class PartOfDungeon : Photon.MonoBehaviour {
 									RandomCollidorId = Random.Range(0,Dungeon.CornersLeft.Length);
 									RandomPart = Dungeon.CornersLeft[RandomCollidorId] as GameObject;
 									IsCorner = true;
-									Dungeon.WasLeftCornner = false;
-									Dungeon.WasRightCornner = true;
+									Dungeon.WasLeftCornner = true;
+									Dungeon.WasRightCornner = false;
 								}
 							}
 							else if(Dungeon.MultibleCorners.Length == 0){
@@ -797,8 +797,8 @@ public class PartOfDungeon : Photon.MonoBehaviour {
 									RandomCollidorId = Random.Range(0,Dungeon.CornersLeft.Length);
 									RandomPart = Dungeon.CornersLeft[RandomCollidorId] as GameObject;
 									IsCorner = true;
-									Dungeon.WasLeftCornner = false;
-									Dungeon.WasRightCornner = true;
+									Dungeon.WasLeftCornner = true;
+									Dungeon.WasRightCornner = false;
 								}
 							}
 							else if(Dungeon.MultibleCorners.Length == 0){
