@@ -235,7 +235,7 @@ public class PhotonServerManager : Photon.MonoBehaviour {
         PlayerPingPlayers.Add(Player);
         PlayerPings.Add(PingValue);
 
-        if (playersSentPing >= PhotonNetwork.room.playerCount)
+        if (playersSentPing >= PhotonNetwork.room.playerCount - 1)
         {
             int myPing = PhotonNetwork.GetPing();
             PhotonPlayer lowestPing = PhotonNetwork.player;
@@ -355,7 +355,7 @@ public class PhotonServerManager : Photon.MonoBehaviour {
 
     void CheckPlayersReady()
     {
-        if (PhotonNetwork.room.customProperties["GameType"].ToString() == "5" && Started && PhotonNetwork.isMasterClient && PhotonNetwork.room.maxPlayers > 1 )
+        if (PhotonNetwork.room.customProperties["GameType"].ToString() == "5" && (Started || endedLevelSur) && PhotonNetwork.isMasterClient && PhotonNetwork.room.maxPlayers > 1 )
         {
             if(PhotonNetwork.room.playerCount <= PlayersReady)
             {
