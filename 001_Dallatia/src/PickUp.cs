@@ -214,7 +214,7 @@ public class PickUp : MonoBehaviour
                                     SoundManager.PlaySFX("Robot - This will surely Come in handy!");
                                 }
 
-                                MyLoot.AddSpecificItem(RandomType, RandomItem, RarityId);
+                                GrantItem();
 
                                 GetComponent<Collider>().enabled = false;
                                 Destroy(this.gameObject, 0.2f);
@@ -235,7 +235,7 @@ public class PickUp : MonoBehaviour
                                 SoundManager.PlaySFX("Robot - This will surely Come in handy!");
                             }
 
-                            MyLoot.AddSpecificItem(RandomType, RandomItem, RarityId);
+                            GrantItem();
 
                             GetComponent<Collider>().enabled = false;
                             Destroy(this.gameObject, 0.2f);
@@ -266,6 +266,30 @@ public class PickUp : MonoBehaviour
                     }
                 }
             }
+        }
+    }
+
+    private void GrantItem()
+    {
+        if (SocketManagerV2.ZENRELORSockets.DatabasePickUpSystem)
+        {
+            if (TutorialPickUp)
+            {
+                SocketManagerV2.ZENRELORSockets.PickUpItemReward(ItemName, RarityId);
+            }
+            else
+            {
+                GameStats.AllTheStats.IncreaseStat("PickUps", 1);
+                if (RarityId == 4)
+                {
+                    AchievementList.Achievements.UnlockAchievement("LegendaryFound");
+                }
+                SocketManagerV2.ZENRELORSockets.PickUpItem(ItemName, RarityId);
+            }
+        }
+        else
+        {
+            MyLoot.AddSpecificItem(RandomType, RandomItem, RarityId);
         }
     }
 

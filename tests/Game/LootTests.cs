@@ -123,6 +123,23 @@ public class LootTests : GameTest
 		Assert.Equal(drop.RarityColours[drop.RarityId - 1], drop.EffectsChild.startColor);
 	}
 
+	// A tutorial drop set to auto-pickup is claimed from the server when the player walks into it, as pressing F claims it.
+	[Fact]
+	public void AnAutoPickUpDropThePlayerTouchesIsClaimedFromTheServer()
+	{
+		SocketManagerV2.ZENRELORSockets.DatabasePickUpSystem = true;
+		Items(Row("Helm", "201", "Armor_Head", "Common", true));
+		PickUp drop = Drop();
+		(drop.AutoPickUp, drop.TutorialPickUp) = (true, true);
+		drop.gameObject.AddComponent<SphereCollider>().isTrigger = true;
+		Frames(1);
+		GameObject hero = new GameObject("Hero", typeof(SphereCollider), typeof(PhotonView)) { tag = "Player" };
+		hero.AddComponent<PlayerScript>().enabled = false;
+		Physics.ReportTrigger(drop.GetComponent<Collider>(), hero.GetComponent<Collider>());
+		Frames(2);
+		Assert.Equal(("Helm", drop.RarityId.ToString()), Assert.Single(Picks()));
+	}
+
 	private static string Xml(string enabled, params string[] names)
 	{
 		string Col(string tag, System.Func<string, string> v) => "<" + tag + ">" + string.Concat(names.Select(n => "<i>" + v(n) + "</i>")) + "</" + tag + ">";
