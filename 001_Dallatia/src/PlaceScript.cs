@@ -97,9 +97,8 @@ public class PlaceScript : Photon.MonoBehaviour
                     // lookups below then throw.
                     int Index = Data.Inv_Items.Item_Unigue_ID.IndexOf(Data.chara.Equiped_Offhand_1_Item_UID);
                     float Damage = float.Parse(Data.Inv_Items.Item_Base_Primary[Index]);
-                    // This level is looked up by base item ID, not unique ID, so the first
-                    // inventory entry with that base ID supplies it.
-                    Lvl = int.Parse(Data.Inv_Items.Item_Picked_Up_Lvl[Data.Inv_Items.Item_Base_ID.IndexOf(Data.chara.Equiped_Offhand_1_Item_ID)]);
+                    // This level is looked up by the equipped item's unique ID, through Index.
+                    Lvl = int.Parse(Data.Inv_Items.Item_Picked_Up_Lvl[Index]);
 
                     item.BroadcastMessage("AssignNewDamage", Damage, SendMessageOptions.DontRequireReceiver);
                     item.BroadcastMessage("SetLevel", Lvl, SendMessageOptions.DontRequireReceiver);
