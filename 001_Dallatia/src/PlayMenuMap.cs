@@ -219,7 +219,7 @@ public class PlayMenuMap : MonoBehaviour
                 AreasIsGuildArea.Add(isGuildArea);
                 if(isGuildArea)
                 {
-                    DateTime UnlockDateTime = DateTime.UtcNow;
+                    DateTime UnlockDateTime = DateTime.Now;
                     if(TimeToUnlock != string.Empty && TimeToUnlock != "null")
                     {
                         UnlockDateTime = DateTime.Parse(TimeToUnlock);
@@ -310,7 +310,7 @@ public class PlayMenuMap : MonoBehaviour
                     bonuses.Add(the_bonuses[i]);
                 }
                 AreasGuildBonuses[AreaGuildId] = bonuses;
-                DateTime UnlockDateTime = DateTime.UtcNow;
+                DateTime UnlockDateTime = DateTime.Now;
                 if(TimeToUnlock != string.Empty && TimeToUnlock != "null")
                 {
                     UnlockDateTime = DateTime.Parse(TimeToUnlock);
