@@ -205,7 +205,7 @@ public class PlayerScript : Photon.MonoBehaviour
 					LockerObjs.Add (GameObject.Find(name));
 				}
 			}
-			else
+			else if(!isLocal)
 			{
 				photonView.RPC("AddLock", photonView.owner, name);
 			}
@@ -1957,7 +1957,7 @@ public class PlayerScript : Photon.MonoBehaviour
 		
 		if(isLocal)
 		{
-			if(PhotonNetwork.connected && PhotonNetwork.room.customProperties["GameType"].ToString() == "2")
+			if(PhotonNetwork.connected && PhotonNetwork.room != null && PhotonNetwork.room.customProperties["GameType"].ToString() == "2")
 			{
 				FindPlayers();
 			}
