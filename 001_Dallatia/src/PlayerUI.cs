@@ -106,7 +106,7 @@ public class PlayerUI : MonoBehaviour
 				}
                 // Set when at least one slot holds an item. It is never reset to false here.
                 EquipedSlot = true;
-			} else {
+			} else if(transform.FindChild("ITEM 1")) {
 				// Range -1 to 0 with a current value of 0 is the empty-slot state. Slot 1 is never
 				// shown as locked.
 				transform.FindChild("ITEM 1").GetComponent<EnergyBar>().valueMin = -1;
@@ -130,7 +130,7 @@ public class PlayerUI : MonoBehaviour
 					transform.FindChild("ITEM 2").GetComponent<EnergyBar>().valueCurrent = int.Parse(Data.Inv_Items.Item_Base_Secondary[Inc]);
 				}
 				EquipedSlot = true;
-			} else {
+			} else if(transform.FindChild("ITEM 2")) {
 				transform.FindChild("ITEM 2").GetComponent<EnergyBar>().valueMin = -1;
 				transform.FindChild("ITEM 2").GetComponent<EnergyBar>().valueMax = 0;
 				transform.FindChild("ITEM 2").GetComponent<EnergyBar>().valueCurrent = 0;
@@ -159,7 +159,7 @@ public class PlayerUI : MonoBehaviour
 					transform.FindChild("ITEM 3").GetComponent<EnergyBar>().valueCurrent = int.Parse(Data.Inv_Items.Item_Base_Secondary[Inc]);
 				}
                 EquipedSlot = true;
-            } else {
+            } else if(transform.FindChild("ITEM 3")) {
 				transform.FindChild("ITEM 3").GetComponent<EnergyBar>().valueMin = -1;
 				transform.FindChild("ITEM 3").GetComponent<EnergyBar>().valueMax = 0;
 				transform.FindChild("ITEM 3").GetComponent<EnergyBar>().valueCurrent = 0;
@@ -185,7 +185,7 @@ public class PlayerUI : MonoBehaviour
 					transform.FindChild("ITEM 4").GetComponent<EnergyBar>().valueCurrent = int.Parse(Data.Inv_Items.Item_Base_Secondary[Inc]);
 				}
                 EquipedSlot = true;
-            } else {
+            } else if(transform.FindChild("ITEM 4")) {
 				transform.FindChild("ITEM 4").GetComponent<EnergyBar>().valueMin = -1;
 				transform.FindChild("ITEM 4").GetComponent<EnergyBar>().valueMax = 0;
 				transform.FindChild("ITEM 4").GetComponent<EnergyBar>().valueCurrent = 0;
