@@ -722,11 +722,11 @@ public class PointSystem : Photon.MonoBehaviour
 		//Set the lost or Win the match
         if (PhotonNetwork.room.customProperties["GameType"].ToString() == "5" && PhotonNetwork.room.maxPlayers > 1)
         {
-            PlayerScript.LocalPlayerScript.gameObject.SendMessage("StopShootingLeft", SendMessageOptions.DontRequireReceiver);
-            PlayerScript.LocalPlayerScript.gameObject.SendMessage("StopShootingRight", SendMessageOptions.DontRequireReceiver);
-            PlayerScript.LocalPlayerScript.gameObject.SendMessage("DisableScreen", SendMessageOptions.DontRequireReceiver);
             if (PlayerScript.LocalPlayerScript != null)
             {
+                PlayerScript.LocalPlayerScript.gameObject.SendMessage("StopShootingLeft", SendMessageOptions.DontRequireReceiver);
+                PlayerScript.LocalPlayerScript.gameObject.SendMessage("StopShootingRight", SendMessageOptions.DontRequireReceiver);
+                PlayerScript.LocalPlayerScript.gameObject.SendMessage("DisableScreen", SendMessageOptions.DontRequireReceiver);
                 RPCManager.RPCS.AddRPC(PlayerScript.LocalPlayerScript.gameObject.name, PhotonTargets.All, "DestroyPlayer");
             }
         }
@@ -1254,7 +1254,7 @@ public class PointSystem : Photon.MonoBehaviour
         FinalUIDungeon.transform.FindChild("Infos").FindChild("MenuProfiles").FindChild("NAMES").FindChild("PLAYER (3)").GetComponent<UnityEngine.UI.Text>().text = string.Empty;
         FinalUIDungeon.transform.FindChild("Infos").FindChild("MenuProfiles").FindChild("NAMES").FindChild("PLAYER (4)").GetComponent<UnityEngine.UI.Text>().text = string.Empty;
 
-        if (PhotonNetwork.room.customProperties["GameType"].ToString() == "0")
+        if (PhotonNetwork.room.customProperties["GameType"].ToString() == "0" && newName == CharacterData.Data.chara.Player_NickName)
         {
             FinalUIDungeon.transform.FindChild("Infos").FindChild("MenuProfiles").FindChild("NAMES").FindChild("PLAYER (1)").GetComponent<UnityEngine.UI.Text>().text = CharacterData.Data.chara.Player_NickName;
             FinalUIDungeon.transform.FindChild("Infos").FindChild("MenuProfiles").FindChild("NAMES").FindChild("PLAYER (1)").GetComponent<UnityEngine.UI.Text>().color = Color.yellow;
@@ -1374,11 +1374,11 @@ public class PointSystem : Photon.MonoBehaviour
         }
 
         //Track the dungeons completed in a row
-        if (CompletedDungeon)
+        if (CompletedDungeon && newName == CharacterData.Data.chara.Player_NickName)
         {
             GameStats.AllTheStats.IncreaseStat("DungeonsFinInRow", 1);
         }
-        else
+        else if (newName == CharacterData.Data.chara.Player_NickName)
         {
             GameStats.AllTheStats.ResetStat("DungeonsFinInRow");
         }
@@ -1447,7 +1447,7 @@ public class PointSystem : Photon.MonoBehaviour
                                 int BestTankValue = 0;
                                 int BestKillerValue = 0;
                                 //Transferred the code here since the data syncr earlier on EndGame was not done on last clients coming in during the last level
-                                for (int b = 0; b < _TeamPlayerNames[0].Count - 1; b++)
+                                for (int b = 0; b < _TeamPlayerNames[0].Count; b++)
                                 {
                                     if (_TeamHealthLostByPlayer[0][b] > _TeamHealthLostByPlayer[0][BestTank])
                                     {
@@ -1746,7 +1746,7 @@ public class PointSystem : Photon.MonoBehaviour
                             SeasonExp = (8 - i) * 5 * int.Parse(PhotonNetwork.room.customProperties["Diff"].ToString());
 
                             //Loser reward
-                            if (FinalWinningTeam != Team)
+                            if (FinalWinningTeam != PlayerPrefs.GetInt("PlayerTeam") - 1)
                             {
                                 CharacterData.Data.chara.Pvp_First_Place_In_Row = 0;
                                 GuildExp /= 2;
@@ -1799,7 +1799,7 @@ public class PointSystem : Photon.MonoBehaviour
                                 int BestTankValue = 0;
                                 int BestKillerValue = 0;
                                 //Transferred the code here since the data syncr earlier on EndGame was not done on last clients coming in during the last level
-                                for (int b = 0; b < _TeamPlayerNames[0].Count - 1; b++)
+                                for (int b = 0; b < _TeamPlayerNames[0].Count; b++)
                                 {
                                     if (_TeamHealthLostByPlayer[0][b] > _TeamHealthLostByPlayer[0][BestTank])
                                     {
@@ -1903,11 +1903,11 @@ public class PointSystem : Photon.MonoBehaviour
                             SeasonExpsEndless.Add(SeasonExp);
 
                             //Amount to award
-                            for (int j = 0; j < GuildExpsEndless.Count; j++)
+                            for (int j = 0; j < GuildExpsEndless.Count - 1; j++)
                             {
                                 GuildExp += GuildExpsEndless[j];
                             }
-                            for (int j = 0; j < SeasonExpsEndless.Count; j++)
+                            for (int j = 0; j < SeasonExpsEndless.Count - 1; j++)
                             {
                                 SeasonExp += SeasonExpsEndless[j];
                             }
