@@ -280,6 +280,10 @@ public class ProtectEventBase : Photon.MonoBehaviour {
             //Get the random enemy
             int Enemy = UnityEngine.Random.Range(0, EnemiesWave.Count);
 
+            //No enemy available for the current wave
+            if (!EnemiesWave.Exists(w => w < currentWave))
+                return;
+
             while(EnemiesWave[Enemy] >= currentWave)
             {
                 Enemy = UnityEngine.Random.Range(0, EnemiesWave.Count);
