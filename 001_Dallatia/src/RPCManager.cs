@@ -120,6 +120,8 @@ public class RPCManager : Photon.MonoBehaviour {
     {
         if (!PhotonNetwork.connected)
         {
+            if (targets == PhotonTargets.All)
+                GameObject.Find(TargetName).SendMessage(Method, value, SendMessageOptions.DontRequireReceiver);
             return;
         }
         photonView.RPC("CallMethodString", targets, TargetName, Method, value);
@@ -152,6 +154,8 @@ public class RPCManager : Photon.MonoBehaviour {
     {
         if (!PhotonNetwork.connected)
         {
+            if (targets == PhotonTargets.All)
+                GameObject.Find(TargetName).SendMessage(Method, value, SendMessageOptions.DontRequireReceiver);
             return;
         }
         photonView.RPC("CallMethodBool", targets, TargetName, Method, value);
