@@ -157,9 +157,8 @@ public class RobotEnemyAi : Photon.MonoBehaviour
     [PunRPC]
     void ReSetTarget()
     {
-        // MyTarget is dereferenced before its gameObject is tested, so this expects MyTarget to be
-        // set when the RPC arrives.
-        if (MyTarget.gameObject && MyTarget.gameObject.GetComponent<PlayerScript>() && MyTarget.gameObject.GetPhotonView().isMine)
+        // The lock notice is only removed when a target is set.
+        if (MyTarget && MyTarget.gameObject.GetComponent<PlayerScript>() && MyTarget.gameObject.GetPhotonView().isMine)
         {
             MyTarget.SendMessage("RemoveLock", transform.name, SendMessageOptions.DontRequireReceiver);
         }
@@ -420,9 +419,9 @@ public class RobotEnemyAi : Photon.MonoBehaviour
                         }
                         else
                         {
-                            // FleeToWaypoint is null in this branch, so reading its position
-                            // throws.
-                            if (Vector3.Distance(LastPositionChecked, ThePath.FleeToWaypoint.transform.position) > 1)
+                            // FleeToWaypoint is null in this branch, so its position is only
+                            // read once it has been set.
+                            if (ThePath.FleeToWaypoint != null && Vector3.Distance(LastPositionChecked, ThePath.FleeToWaypoint.transform.position) > 1)
                             {
                                 photonView.RPC("NewLastLokingAtPosition", PhotonTargets.All, ThePath.FleeToWaypoint.transform.position);
                             }
