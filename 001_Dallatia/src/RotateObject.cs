@@ -22,9 +22,9 @@ public class RotateObject : Photon.MonoBehaviour {
 		if(LocalRotation){
 		
 			if(XAxis){
-				// Axes are applied in the order X, Z, Y. Each write re-derives the angles from the
-				// rotation, so the values read back may differ from those set.
-				transform.localEulerAngles+=new Vector3(Speed*Time.deltaTime,0,0);
+				// Axes are applied in the order X, Z, Y. X turns the rotation itself, as its Euler
+				// angle, re-derived from the rotation, would stall near 90 degrees.
+				transform.Rotate(Speed*Time.deltaTime,0,0,Space.Self);
 			}
 			if(ZAxis){
 				transform.localEulerAngles+=new Vector3(0,0,Speed*Time.deltaTime);
@@ -37,7 +37,7 @@ public class RotateObject : Photon.MonoBehaviour {
 			}else{ 
 			
 			if(XAxis){
-				transform.eulerAngles+=new Vector3(Speed*Time.deltaTime,0,0);
+				transform.Rotate(Speed*Time.deltaTime,0,0,Space.World);
 			}
 			if(ZAxis){
 				transform.eulerAngles+=new Vector3(0,0,Speed*Time.deltaTime);
