@@ -84,21 +84,27 @@ public class RotatePlatformSwitches : Photon.MonoBehaviour
 
                 if (PlayersIn[i] && PlayersIn[i].GetComponent<PlayerScript>() && PlayersIn[i].GetComponent<PlayerScript>().PressAction())
                 {
-                    // A running iTween component on this object blocks new turns. The tween itself
-                    // runs on ChiledPlatform.
-                    if (!gameObject.GetComponent<iTween>())
+                    // A running iTween component on ChiledPlatform, where the tween runs, blocks
+                    // new turns.
+                    if (!ChiledPlatform.GetComponent<iTween>())
                     {
 
                         iTween.RotateAdd(ChiledPlatform, iTween.Hash("z", 90, "time", 3, "easetype", iTween.EaseType.easeInOutCubic));
-                        // Not buffered, so players who join later only see the start rotation, not
-                        // the turns made by players.
-                        photonView.RPC("StartRoatating", PhotonTargets.Others, 1);
+                        // Buffered, so players who join later also get the turns made by players.
+                        photonView.RPC("StartRoatating", PhotonTargets.OthersBuffered, 1);
 
 
                     }
 
                 }
 
+
+                if (!PlayersIn[i])
+                {
+                    PlayersIn.RemoveAt(i);
+                    i--;
+                    continue;
+                }
 
                 float DistanceBetween2 = Vector3.Distance(transform.position, PlayersIn[i].transform.position);
                 if (DistanceBetween2 > 5)
