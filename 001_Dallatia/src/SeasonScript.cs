@@ -50,15 +50,11 @@ public class SeasonScript : MonoBehaviour
 			yield return new WaitForSeconds(1f);
 
 			RemainingSeconds--;
-			// Minutes drop when seconds reach 0, not when they wrap, so a minute passes one tick
-			// early.
-			if (RemainingSeconds == 0)
-			{
-				RemainingMinutes--;
-			}
-			else if (RemainingSeconds < 0)
+			// Minutes drop when seconds wrap below 0.
+			if (RemainingSeconds < 0)
 			{
 				RemainingSeconds = 59;
+				RemainingMinutes--;
 			}
 
 			if (RemainingMinutes < 0)
@@ -86,8 +82,7 @@ public class SeasonScript : MonoBehaviour
 			if (UI_NEW_CONTROLLER.MyUI && UI_NEW_CONTROLLER.MyUI.SeasonTimeLeft)
 			{
 				UI_NEW_CONTROLLER.MyUI.SeasonTimeLeft.color = Color.green;
-				// Hours over 9 with minutes under 10 matches no branch, so the label keeps its
-				// previous text.
+				// Single-digit hours and minutes are shown with a leading zero.
 				if (RemainingHours > 9 && RemainingMinutes > 9)
 				{
 					UI_NEW_CONTROLLER.MyUI.SeasonTimeLeft.text = "OPEN: - " + RemainingDays + " DAYS " + RemainingHours + ":" + RemainingMinutes + " HOURS";
@@ -99,6 +94,10 @@ public class SeasonScript : MonoBehaviour
 				else if (RemainingHours < 10 && RemainingMinutes < 10)
 				{
 					UI_NEW_CONTROLLER.MyUI.SeasonTimeLeft.text = "OPEN: - " + RemainingDays + " DAYS 0" + RemainingHours + ":0" + RemainingMinutes + " HOURS";
+				}
+				else if (RemainingHours > 9 && RemainingMinutes < 10)
+				{
+					UI_NEW_CONTROLLER.MyUI.SeasonTimeLeft.text = "OPEN: - " + RemainingDays + " DAYS " + RemainingHours + ":0" + RemainingMinutes + " HOURS";
 				}
 			}
 		}

@@ -8,6 +8,8 @@ public class SeasonTests : GameTest
 	[Theory]
 	[InlineData(95430, "OPEN: - 1 DAYS 02:30 HOURS")]
 	[InlineData(-60, "CLOSED")]
+	// Ten hours or more with minutes under ten.
+	[InlineData(36330, "OPEN: - 0 DAYS 10:05 HOURS")]
 	public void TheSeasonEndFromTheServerCountsDownInTheMenu(int secondsLeft, string shown)
 	{
 		Lobby();
