@@ -565,6 +565,7 @@ public class SelectChar : Photon.MonoBehaviour
                     }
                 } while (stop);
 
+                nickname = _nickname;
                 _PvpSlotsName[Team - 1, OtherId] = name;
                 _PvpSlotsNickName[Team - 1, OtherId] = nickname;
                 _PvpSlotsLvl[Team - 1, OtherId] = Level;
@@ -660,12 +661,12 @@ public class SelectChar : Photon.MonoBehaviour
     }
     /// <summary>
     /// PlayerId here is the one-based id from ChangeLocalId, while DisableSlotNet expects a
-    /// zero-based slot index.
+    /// zero-based slot index, so it is converted before sending.
     /// </summary>
     void DisableSlot()
     {
       
-        photonView.RPC("DisableSlotNet", PhotonTargets.MasterClient,LocalTeam,DungeonStats.DunStats.PlayerId);
+        photonView.RPC("DisableSlotNet", PhotonTargets.MasterClient,LocalTeam,DungeonStats.DunStats.PlayerId - 1);
     }
     [PunRPC]
     void DisableSlotNet(int TeamId,int PlayerId)
