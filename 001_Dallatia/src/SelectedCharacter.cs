@@ -29,7 +29,7 @@ public class SelectedCharacter : Photon.MonoBehaviour
         // Wraps around, so stepping forward from the last character returns to index 0.
         if (EnabledId > Characters.Length - 1)
             EnabledId = 0;
-        Characters[EnabledId].SetActive(false);
+        Characters[EnabledId].SetActive(true);
 
 
     }
@@ -42,7 +42,7 @@ public class SelectedCharacter : Photon.MonoBehaviour
         // Stepping back from -1 or 0 wraps to the last character.
         if (EnabledId < 0)
             EnabledId = Characters.Length - 1;
-        Characters[EnabledId].SetActive(false);
+        Characters[EnabledId].SetActive(true);
 
     }
 }
