@@ -39,7 +39,7 @@ public static partial class Scenes
 		applied.SetToggle = EffectToggle(window, "Shadows", "SHADOWS", c => c.ShadowToggle = true);
 		applied.Ssaoeffect = EffectToggle(window, "SSAO", "AMBIENT OCCLUSION", c => c.SsaoToggle = true);
 		applied.Vignette = EffectToggle(window, "Vignette", "VIGNETTE", c => c.vignetteToggle = true);
-		applied.Antializing = EffectToggle(window, "Antialiasing", "ANTIALIASING", c => c.Antializing = c.GetComponent<Toggle>());
+		applied.Antializing = EffectToggle(window, "Antialiasing", "ANTIALIASING", c => c.antializing = true);
 		applied.AutoRotatedSpeed = Child(window, "RotateSpeed", typeof(Slider)).GetComponent<Slider>();
 		applied.AutoRotate = EffectToggle(window, "AutoRotate", "AUTO ROTATE", c => { c.AutoRotateB = true; c.AutoRotatedSpeed = applied.AutoRotatedSpeed; });
 		applied.Playersname = EffectToggle(window, "PlayersName", "PLAYERS NAME", c => c.PlayerNameB = true);

@@ -132,9 +132,9 @@ public class ShadowController : MonoBehaviour {
                 if (GetComponent<Toggle>().isOn) { PlayerPrefs.SetInt("DnRSSAO", 1); } else { PlayerPrefs.SetInt("DnRSSAO", 0); }
             }
 
-            // This tests the Antializing Toggle reference, not the antializing bool, so any object
-            // with that field assigned writes the antialiasing key.
-            if (Antializing)
+            // This tests the antializing bool, so only the object flagged for it writes the
+            // antialiasing key.
+            if (antializing)
             {
                 if (GetComponent<Toggle>().isOn) { PlayerPrefs.SetInt("ZenreLorAntializing", 1); } else { PlayerPrefs.SetInt("ZenreLorAntializing", 0); }
             }
