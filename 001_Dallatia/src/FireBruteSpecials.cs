@@ -31,6 +31,7 @@ public class FireBruteSpecials : Photon.MonoBehaviour {
 		
 		CancelInvoke("CheckForSpecialAttack");  
 		StopCoroutine( "ChestCannon" );
+		AiBasedEnemyController.SpecialAttackIsOn = false;
 		
 		photonView.RPC( "StopChestCannonNet", PhotonTargets.Others );         
 	}
@@ -49,7 +50,7 @@ public class FireBruteSpecials : Photon.MonoBehaviour {
 		// MyTarget must be set here, otherwise .position throws.
 		clone.SendMessage("ThrowFireball", GetComponent<EnemyController>().MyTarget.position, SendMessageOptions.DontRequireReceiver);
 		yield return new WaitForSeconds(0.1f);
-		// Only cleared if the coroutine runs to the end; StopChestCannon leaves the flag set.
+		// Cleared when the coroutine runs to the end, or by StopChestCannon.
 		AiBasedEnemyController.SpecialAttackIsOn = false;
 	}
 }

@@ -50,6 +50,7 @@ public class Shadow_Captain_Specials : Photon.MonoBehaviour
     void StopShadowBall()
     {
         StopCoroutine("ShadowBall");
+        AiBasedEnemyController.SpecialAttackIsOn = false;
         // Also stops the repeating attack check, so no further shadow balls start until it is
         // invoked again.
         CancelInvoke("CheckForSpecialAttack");
@@ -59,6 +60,7 @@ public class Shadow_Captain_Specials : Photon.MonoBehaviour
     void StopShadowBallNet()
     {
         StopCoroutine("ShadowBall");
+        AiBasedEnemyController.SpecialAttackIsOn = false;
     }
 
     IEnumerator ShadowBall()
