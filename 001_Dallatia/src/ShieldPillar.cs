@@ -46,7 +46,8 @@ public class ShieldPillar : Photon.MonoBehaviour
 		gameObject.GetComponent<Health> ().DestroyAtDeath = false;
 		GetComponent<MeshRenderer> ().enabled = false;
 		Crystal.SetActive (true);
-		GameObject clone = PhotonNetwork.Instantiate ("ExplosionMagma", Crystal.transform.position, Quaternion.identity, 0);
+		// The sender's networked explosion is already replicated to this client.
+		GameObject clone = null;
 		tag = "Enemy";
 		transform.SetParent (null);
 	}
