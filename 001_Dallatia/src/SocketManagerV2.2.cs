@@ -677,10 +677,12 @@ public partial class SocketManagerV2 : MonoBehaviour
 		
 		if(tries == 3)
 		{
+			tries = 0;
 			if(AllJsons.Count >0)
 			{
 				AllJsons.RemoveAt(0);
 			}
+			Invoke("SendJsons",0.01f);
 		}
 		else
 		{
@@ -705,7 +707,7 @@ public partial class SocketManagerV2 : MonoBehaviour
         }
         else if (itemRarity == "Rare")
         {
-            if (itemRarity == "101")
+            if (itemBaseId == "101")
             {
                 if (randomNumber < 50)
                 {
@@ -733,7 +735,7 @@ public partial class SocketManagerV2 : MonoBehaviour
                     itemAbility = 0;
                 }
             }
-            else if (itemRarity == "102")
+            else if (itemBaseId == "102")
             {
                 abilityMultiply = 0;
                 if (randomNumber2 < 20)
@@ -754,7 +756,7 @@ public partial class SocketManagerV2 : MonoBehaviour
                     itemAbility = 0;
                 }
             }
-            else if (itemRarity == "103")
+            else if (itemBaseId == "103")
             {
                 abilityMultiply = 0;
                 if (randomNumber2 < 20)
@@ -774,7 +776,7 @@ public partial class SocketManagerV2 : MonoBehaviour
                     itemAbility = 0;
                 }
             }
-            else if (itemRarity == "104")
+            else if (itemBaseId == "104")
             {
                 abilityMultiply = 0;
 
@@ -796,7 +798,7 @@ public partial class SocketManagerV2 : MonoBehaviour
                 }
 
             }
-            else if (itemRarity == "105")
+            else if (itemBaseId == "105")
             {
                 if (randomNumber < 33)
                 {
@@ -820,7 +822,7 @@ public partial class SocketManagerV2 : MonoBehaviour
                 }
 
             }
-            else if (itemRarity == "106")
+            else if (itemBaseId == "106")
             {
                 abilityMultiply = 0;
                 if (randomNumber2 < 20)
@@ -842,7 +844,7 @@ public partial class SocketManagerV2 : MonoBehaviour
 
 
             }
-            else if (itemRarity == "107")
+            else if (itemBaseId == "107")
             {
                 if (randomNumber < 50)
                 {
@@ -871,7 +873,7 @@ public partial class SocketManagerV2 : MonoBehaviour
                 }
 
             }
-            else if (itemRarity == "108")
+            else if (itemBaseId == "108")
             {
                 abilityMultiply = 0;
                 if (randomNumber2 < 20)
@@ -898,7 +900,7 @@ public partial class SocketManagerV2 : MonoBehaviour
         }
         else if (itemRarity == "Unique")
         {
-            if (itemRarity == "101")
+            if (itemBaseId == "101")
             {
                 abilityMultiply = 3;
                 if (randomNumber2 < 60)
@@ -920,7 +922,7 @@ public partial class SocketManagerV2 : MonoBehaviour
 
 
             }
-            else if (itemRarity == "102")
+            else if (itemBaseId == "102")
             {
                 abilityMultiply = 0;
                 if (randomNumber2 < 60)
@@ -940,7 +942,7 @@ public partial class SocketManagerV2 : MonoBehaviour
                     itemAbility = 0;
                 }
             }
-            else if (itemRarity == "103")
+            else if (itemBaseId == "103")
             {
                 abilityMultiply = 0;
                 if (randomNumber2 < 60)
@@ -960,7 +962,7 @@ public partial class SocketManagerV2 : MonoBehaviour
                     itemAbility = 0;
                 }
             }
-            else if (itemRarity == "104")
+            else if (itemBaseId == "104")
             {
                 abilityMultiply = 0;
                 if (randomNumber2 < 60)
@@ -980,7 +982,7 @@ public partial class SocketManagerV2 : MonoBehaviour
                     itemAbility = 0;
                 }
             }
-            else if (itemRarity == "105")
+            else if (itemBaseId == "105")
             {
                 abilityMultiply = 3;
                 if (randomNumber2 < 60)
@@ -992,7 +994,7 @@ public partial class SocketManagerV2 : MonoBehaviour
                     itemAbility = 0;
                 }
             }
-            else if (itemRarity == "106")
+            else if (itemBaseId == "106")
             {
                 abilityMultiply = 0;
 
@@ -1013,7 +1015,7 @@ public partial class SocketManagerV2 : MonoBehaviour
                     itemAbility = 0;
                 }
             }
-            else if (itemRarity == "107")
+            else if (itemBaseId == "107")
             {
                 abilityMultiply = 3;
                 if (randomNumber2 < 60)
@@ -1033,7 +1035,7 @@ public partial class SocketManagerV2 : MonoBehaviour
                     itemAbility = 0;
                 }
             }
-            else if (itemRarity == "108")
+            else if (itemBaseId == "108")
             {
                 abilityMultiply = 0;
                 if (randomNumber2 < 60)
@@ -1060,7 +1062,7 @@ public partial class SocketManagerV2 : MonoBehaviour
         }
         else if (itemRarity == "Legendary")
         {
-            if (itemRarity == "101")
+            if (itemBaseId == "101")
             {
                 if (randomNumber < 33)
                 {
@@ -1092,7 +1094,7 @@ public partial class SocketManagerV2 : MonoBehaviour
                     itemAbility = 0;
                 }
             }
-            else if (itemRarity == "102")
+            else if (itemBaseId == "102")
             {
                 abilityMultiply = 0;
                 if(randomNumber2 < 100)
@@ -1113,7 +1115,7 @@ public partial class SocketManagerV2 : MonoBehaviour
                 }
 
             }
-            else if (itemRarity == "103")
+            else if (itemBaseId == "103")
             {
                 abilityMultiply = 0;
                 if(randomNumber2 < 100)
@@ -1133,7 +1135,7 @@ public partial class SocketManagerV2 : MonoBehaviour
                     itemAbility = 0;
                 }
             }
-            else if (itemRarity == "104")
+            else if (itemBaseId == "104")
             {
                 abilityMultiply = 0;
 
@@ -1156,7 +1158,7 @@ public partial class SocketManagerV2 : MonoBehaviour
                 
 
             }
-            else if (itemRarity == "105")
+            else if (itemBaseId == "105")
             {
                 if (randomNumber < 20)
                 {
@@ -1191,7 +1193,7 @@ public partial class SocketManagerV2 : MonoBehaviour
                 }
 
             }
-            else if (itemRarity == "106")
+            else if (itemBaseId == "106")
             {
                 abilityMultiply = 0;
 
@@ -1214,7 +1216,7 @@ public partial class SocketManagerV2 : MonoBehaviour
 
 
             }
-            else if (itemRarity == "107")
+            else if (itemBaseId == "107")
             {
                 if (randomNumber < 33)
                 {
@@ -1247,7 +1249,7 @@ public partial class SocketManagerV2 : MonoBehaviour
                 }
 
             }
-            else if (itemRarity == "108")
+            else if (itemBaseId == "108")
             {
                 abilityMultiply = 0;
 
