@@ -49,7 +49,7 @@ public class Spell : Photon.MonoBehaviour
 	// Use this for initialization
 	void Start () 
     {
-		if(PlacedAction != Actions.None)
+		if(PlacedAction != Actions.None && PhotonNetwork.isMasterClient)
         {
 			photonView.RPC("DoActions",PhotonTargets.All);
         }
