@@ -510,13 +510,14 @@ public class SpellCaster : Photon.MonoBehaviour{
 				// destroyed, so the effect does not stack.
 				if(transform.FindChild(SpellName)){
 					
-					Destroy(clone);
+					PhotonNetwork.Destroy(clone);
 				}
 				else{
 					
 					clone.SendMessage("AssignCertainTarget",gameObject);
 					clone.transform.position=transform.position;
 					clone.transform.parent=transform;
+					clone.name=SpellName;
 				}
 				
 				List<GameObject> NearEnemies=new List<GameObject>();
@@ -644,7 +645,9 @@ public class SpellCaster : Photon.MonoBehaviour{
                 {
                     GetComponent<EnemyController>().UIBar.transform.FindChild("SpellTime").GetComponent<EnergyBar>().valueCurrent = 0;
                     PhotonNetwork.Destroy(clone);
+                    StartCoroutine(FinishAttack());
                     StopCoroutine("UseSpellRoutine");
+                    yield break;
                 }
                 
                 
@@ -652,8 +655,9 @@ public class SpellCaster : Photon.MonoBehaviour{
                 if ((clone == null) || (!gameObject.GetComponent<EnemyController>()) || (gameObject.GetComponent<EnemyController>() && gameObject.GetComponent<EnemyController>().MyTarget == null))
                 {
                     GetComponent<EnemyController>().UIBar.transform.FindChild("SpellTime").GetComponent<EnergyBar>().valueCurrent = 0;
+                    StartCoroutine(FinishAttack());
                     StopCoroutine("UseSpellRoutine");
-                    yield return null;
+                    yield break;
                 }
 
                 // The first clone goes to the current target. Only BoostItem spells are parented
@@ -797,13 +801,12 @@ public class SpellCaster : Photon.MonoBehaviour{
                     clone2.name = SpellName;
                     clone2.SendMessage("NewCaster", transform, SendMessageOptions.DontRequireReceiver);
                     clone2.SendMessage("NewSpellCaster", gameObject, SendMessageOptions.DontRequireReceiver);
-                    // The stats are assigned to the children of the first clone, not to the
-                    // children of clone2.
-                    if (clone.transform.GetChild(0).GetComponent<EnemyStats>())
+                    // Each extra summon's children get their stats as well.
+                    if (clone2.transform.GetChild(0).GetComponent<EnemyStats>())
                     {
-                        for (int cnt1 = 0; cnt1 < clone.transform.childCount; cnt1++)
+                        for (int cnt1 = 0; cnt1 < clone2.transform.childCount; cnt1++)
                         {
-                            DungeonStats.DunStats.gameObject.SendMessage("AssignStats", clone.transform.GetChild(cnt1).gameObject);
+                            DungeonStats.DunStats.gameObject.SendMessage("AssignStats", clone2.transform.GetChild(cnt1).gameObject);
                         }
                     }
                 }
