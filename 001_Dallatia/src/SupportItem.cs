@@ -20,6 +20,8 @@ public class SupportItem : Photon.MonoBehaviour
 	/// </summary>
 	private void OnDestroy()
 	{
+		// Every current target holds the effect, so none is skipped by the Contains checks below.
+		this.PreviousTargets = new List<GameObject>();
 		for (int i = 0; i < this.AllTheTargets.Count; i++)
 		{
 			if (this.AllTheTargets[i] == null)
@@ -175,7 +177,6 @@ public class SupportItem : Photon.MonoBehaviour
 			{
 				if (this.SupportItemStats.ByPercent)
 				{
-					// Enemies still in PreviousTargets are skipped here, unlike players.
 					if (!this.PreviousTargets.Contains(this.AllTheTargets[i]))
 					{
 						if (this.SupportItemStats.StatTarget == BuffSkills.Active.StatTargets.Defense)
@@ -699,8 +700,9 @@ public class SupportItem : Photon.MonoBehaviour
 		}
 		while (TimePassed < this.SupportItemStats.TimeLasts);
 
-		// Final undo for everything still targeted. In Repeat and WhileIn, PreviousTargets holds a
-		// copy of these same targets, so enemies are skipped here by the Contains check.
+		// Final undo for everything still targeted. PreviousTargets is emptied first, so enemies
+		// still in range are undone here as well and not skipped by the Contains check.
+		this.PreviousTargets = new List<GameObject>();
 		for (int cnt = 0; cnt < this.AllTheTargets.Count; cnt++)
 		{
 			GameObject target = this.AllTheTargets[cnt];
