@@ -60,7 +60,7 @@ public class TextureConvertGrayscale : MonoBehaviour
 	private void MakeInvertGrayscale(Texture2D tex)
 	{
 		string textureName = Tex_Colour.name;
-		Tex_Grey = Resources.Load<Texture2D>("MainCharItemsTexturesGrey/" + textureName);
+		Tex_Grey_Invert = Resources.Load<Texture2D>("MainCharItemsTexturesGrey/" + textureName);
 	}
 
 	public void SetColourTexture()
