@@ -19,7 +19,7 @@ public class TrapFloorShow : Photon.MonoBehaviour {
 		int number = 0;
 		if (RandomSet) {
 			// The upper bound is exclusive.
-			number = Random.Range (0, ObjectsSpawn.Length);
+			number = new System.Random (photonView.viewID).Next (0, ObjectsSpawn.Length);
 		} else {
 			number = SetDirect;		
 		}
