@@ -121,7 +121,7 @@ public class WeaponAura : Photon.MonoBehaviour
             }
 
             WeaponsAurasRightHeavy[Aura].SetActive(true);
-            WeaponsAurasRightHeavyMat[Aura].SetFloat("_Brightness", -Brightness);
+            WeaponsAurasRightHeavyMat[Aura].SetFloat("_Brightness", Brightness);
             WeaponsAurasRightHeavyMat[Aura].SetColor("_Solid_Color", new Color (colorR, colorG, colorB, colorA));
         }
     }
