@@ -287,22 +287,25 @@ public class ZENRELORSteamLeaderboard : MonoBehaviour
             LeaderNameSeasson = new List<string>();
             LeaderPointsSeasson = new List<string>();
             LeaderIDSeasson = new List<string>();
-            // Capped at 26, so a player ranked below the first 26 entries counts as not found and
-            // triggers another upload.
+            // Only the first 26 entries are listed, but every downloaded entry is checked for the
+            // local player.
             int count = Mathf.Min(pCallback.m_cEntryCount, 26);
-            LeaderboardEntry_t[] leaderboardEntries = new LeaderboardEntry_t[count];
+            LeaderboardEntry_t[] leaderboardEntries = new LeaderboardEntry_t[pCallback.m_cEntryCount];
 
 
 
 
             bool found = false;
-            for (int i = 0; i < count; i++)
+            for (int i = 0; i < pCallback.m_cEntryCount; i++)
             {
                 SteamUserStats.GetDownloadedLeaderboardEntry(pCallback.m_hSteamLeaderboardEntries, i, out leaderboardEntries[i], null, 0);
 
-                LeaderNameSeasson.Add(SteamFriends.GetFriendPersonaName(leaderboardEntries[i].m_steamIDUser).ToString());
-                LeaderIDSeasson.Add(leaderboardEntries[i].m_nGlobalRank.ToString());
-                LeaderPointsSeasson.Add(leaderboardEntries[i].m_nScore.ToString());
+                if (i < count)
+                {
+                    LeaderNameSeasson.Add(SteamFriends.GetFriendPersonaName(leaderboardEntries[i].m_steamIDUser).ToString());
+                    LeaderIDSeasson.Add(leaderboardEntries[i].m_nGlobalRank.ToString());
+                    LeaderPointsSeasson.Add(leaderboardEntries[i].m_nScore.ToString());
+                }
 
                 // The SteamID in decimal string form is compared with Player_Name, so Player_Name
                 // must hold that ID. The displayed names are persona names instead.
@@ -349,21 +352,23 @@ public class ZENRELORSteamLeaderboard : MonoBehaviour
             LeaderNameGlobal = new List<string>();
             LeaderPointsGlobal = new List<string>();
             LeaderIDGlobal = new List<string>();
-            // The same 26-entry cap applies to the all-time board.
+            // The same 26-entry list applies to the all-time board, and every downloaded entry is
+            // checked for the local player.
             int count = Mathf.Min(pCallback.m_cEntryCount, 26);
-            LeaderboardEntry_t[] leaderboardEntries = new LeaderboardEntry_t[count];
+            LeaderboardEntry_t[] leaderboardEntries = new LeaderboardEntry_t[pCallback.m_cEntryCount];
 
            
            
 
             bool found = false;
-            for (int i = 0; i < count; i++)
+            for (int i = 0; i < pCallback.m_cEntryCount; i++)
             {
                 SteamUserStats.GetDownloadedLeaderboardEntry(pCallback.m_hSteamLeaderboardEntries, i, out leaderboardEntries[i], null, 0);
 
                 // All-time entries go to Leaderboards rather than to the LeaderNameGlobal lists,
                 // so those lists stay empty after this Clear.
-                Leaderboards.AllLeaderBoards.AddGlobalPlayer(SteamFriends.GetFriendPersonaName(leaderboardEntries[i].m_steamIDUser).ToString(), leaderboardEntries[i].m_nScore);
+                if (i < count)
+                    Leaderboards.AllLeaderBoards.AddGlobalPlayer(SteamFriends.GetFriendPersonaName(leaderboardEntries[i].m_steamIDUser).ToString(), leaderboardEntries[i].m_nScore);
 
                 if (leaderboardEntries[i].m_steamIDUser.ToString() == CharacterData.Data.chara.Player_Name)
                 {
