@@ -10,6 +10,7 @@ public class ZENRELORSteamStats : MonoBehaviour
 {
 
     private SteamAPICall_t StatsRecieved;
+    private bool storeRetried;
     static public ZENRELORSteamStats SteamStats;
 
     void Awake()
@@ -89,6 +90,7 @@ public class ZENRELORSteamStats : MonoBehaviour
             {
                 // After a successful store, GameStats is refreshed from the values Steam now
                 // holds.
+                storeRetried = false;
                 int tmpInt = 0;
                 for (int i = 0; i < GameStats.AllTheStats.StatsCodeNames.Count; i++)
                 {
@@ -121,9 +123,12 @@ public class ZENRELORSteamStats : MonoBehaviour
             else
             {
                 Debug.Log("StoreStats - failed, " + pCallback.m_eResult);
-                // Any other failure retries the store right away, with no limit on the number of
-                // retries.
-                SteamUserStats.StoreStats();
+                // Any other failure retries the store right away, once until a store succeeds.
+                if (!storeRetried)
+                {
+                    storeRetried = true;
+                    SteamUserStats.StoreStats();
+                }
             }
         }
     }
@@ -142,8 +147,8 @@ public class ZENRELORSteamStats : MonoBehaviour
         }
         for (int i = 0; i < GameStats.AllTheStats.FloatStatsCodeNames.Count; i++)
         {
-               SteamUserStats.SetStat(GameStats.AllTheStats.FloatStatsCodeNames[i], 0);
-            GameStats.AllTheStats.SetStat(GameStats.AllTheStats.FloatStatsCodeNames[i], 0);
+               SteamUserStats.SetStat(GameStats.AllTheStats.FloatStatsCodeNames[i], 0f);
+            GameStats.AllTheStats.SetStat(GameStats.AllTheStats.FloatStatsCodeNames[i], 0f);
         }
         SteamUserStats.StoreStats();
     }
