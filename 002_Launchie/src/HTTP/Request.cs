@@ -103,6 +103,10 @@ namespace Launchie.HTTP
                 // the inner exception.
                 throw new HTTPException(ex.SocketErrorCode.ToString());
             }
+            catch (IOException ex)
+            {
+                throw new HTTPException(ex.Message);
+            }
 
             return response;
         }
