@@ -58,9 +58,9 @@ namespace Launchie.HTTP
                     // Skips the status line, which has no "name: value" form.
                     if (responseHeaders[0] != h)
                     {
-                        string[] t = h.Split(new string[] { ": " }, 2, StringSplitOptions.None);
+                        string[] t = h.Split(new char[] { ':' }, 2, StringSplitOptions.None);
 
-                        Headers.Add(t[0], t[1]);
+                        Headers.Add(t[0], t[1].TrimStart());
                     }
                 }
             }
