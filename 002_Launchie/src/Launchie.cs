@@ -783,7 +783,10 @@ namespace Launchie
 								total += bytesRead;
 								progress = System.Convert.ToDouble (total * 100) / downloadSize;
 			
-								onProgress (progress);
+								if (onProgress != null)
+								{
+									onProgress (progress);
+								}
 							}
 						}
 
@@ -796,7 +799,11 @@ namespace Launchie
 				if (downloadSize > 0)
 				{
 					progress = 100;
-					onProgress (progress);
+
+					if (onProgress != null)
+					{
+						onProgress (progress);
+					}
 				}
 				
 				patchAvailable = true;
@@ -877,7 +884,11 @@ namespace Launchie
 				{
 					downloadSize = -1.0;
 					progress = 100;
-					onProgress (progress);
+
+					if (onProgress != null)
+					{
+						onProgress (progress);
+					}
 				}
 			}
 			catch (ThreadAbortException e)
@@ -982,7 +993,11 @@ namespace Launchie
 
 						current++;
 						progress = (current * 100.0) / total;
-						onProgress (progress);
+
+						if (onProgress != null)
+						{
+							onProgress (progress);
+						}
 					}
 					// If the entry is a directory, create it.
 					else
@@ -997,7 +1012,11 @@ namespace Launchie
 				new FileInfo (info.FullName + sep + "patch.zip").Delete ();
 
 				progress = 100;
-				onProgress (progress);
+
+				if (onProgress != null)
+				{
+					onProgress (progress);
+				}
 
 				progress = 0;
 
@@ -1058,7 +1077,7 @@ namespace Launchie
 						
 						ProcessStartInfo info = new ProcessStartInfo ();
 						
-						info.Arguments = String.Format ("{0} {1} {2} {3}", args);
+						info.Arguments = String.Format ("{0} \"{1}\" {2} {3}", args);
 						info.WorkingDirectory = Environment.CurrentDirectory;
 						info.FileName = "updater.app/Contents/MacOS/updater";
 
@@ -1066,7 +1085,7 @@ namespace Launchie
 					}
 					else
 					{
-						string argument = String.Format ("-jar updater.jar {0} {1} {2} {3}", args);
+						string argument = String.Format ("-jar updater.jar {0} \"{1}\" {2} {3}", args);
 						FileStream outStream = File.Create ("updater.jar");
 
 						FileInfo finfo = new FileInfo ("updater.jar");

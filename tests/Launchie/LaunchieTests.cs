@@ -100,6 +100,19 @@ public class LaunchieTests : IDisposable
 		Assert.False(File.Exists("__patch/0/patch.zip"));
 	}
 
+	// A caller that never sets a progress handler still downloads and extracts the patch without an error.
+	[Fact]
+	public void DownloadAndExtractWorkWithoutAProgressHandler()
+	{
+		Launchie.Launchie l = Make("1.0");
+		l.setOnProgress(null);
+		l.Check();
+		l.Download();
+		l.Extract();
+		Assert.Empty(errors);
+		Assert.Equal(level, File.ReadAllText("__patch/0/data/level1.txt"));
+	}
+
 	[Fact]
 	public void ExtractRefusesAnEntryLeavingThePatchFolder()
 	{
