@@ -7,8 +7,8 @@ using System.Text.RegularExpressions;
 using System.Runtime.InteropServices;
 using System.Reflection;
 
-using CraftyCompress.Archive;
-using CraftyCompress.Archive.Zip;
+using SharpCompress.Archives;
+using SharpCompress.Archives.Zip;
 using Launchie.Exceptions;
 using Launchie.HTTP;
 
@@ -960,7 +960,7 @@ namespace Launchie
 				
 				foreach (ZipArchiveEntry entry in archive.Entries)
 				{
-					string path = entry.FilePath;
+					string path = entry.Key;
 					
 					if (!entry.IsDirectory)
 					{
