@@ -9,7 +9,7 @@ namespace Launchie
 		public static string ConnectivityUrl = "http://google.com";
 
 		/* True on a Mac (Darwin kernel), where the native updater.app is used; false on Linux (Java updater.jar). */
-		private bool amIaUnix ()
+		private bool isDarwin ()
 		{
 			IntPtr buff = Marshal.AllocHGlobal (8192);
 

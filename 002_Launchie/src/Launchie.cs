@@ -140,9 +140,9 @@ namespace Launchie
 				}
 			}
 			
-			if (mac ())
+			if (unix ())
 			{
-				if (amIaUnix ())
+				if (isDarwin ())
 				{
 					if (Directory.Exists ("updater.app"))
 					{
@@ -287,7 +287,7 @@ namespace Launchie
 		
 		private void findPatcher ()
 		{
-			if (mac () && !amIaUnix ())
+			if (unix () && !isDarwin ())
 			{
 				int version = 0;
 				string match = null;
@@ -348,7 +348,7 @@ namespace Launchie
 			return Environment.OSVersion.Platform != PlatformID.Unix && Environment.OSVersion.Platform != PlatformID.Xbox && Environment.OSVersion.Platform != PlatformID.MacOSX;
 		}
 
-		private bool mac ()
+		private bool unix ()
 		{
 			return Environment.OSVersion.Platform == PlatformID.Unix;
 		}
@@ -420,7 +420,7 @@ namespace Launchie
 		{
 			this.debug = debug;
 			this.admin = forceAdmin;
-			this.sep = mac () ? "/" : "\\";
+			this.sep = unix () ? "/" : "\\";
 			this.available = -1;
 			this.currentVersion = currentVersion;
 			this.exePath = getProcessPath ();
@@ -459,7 +459,7 @@ namespace Launchie
 
 		private string getProcessPath ()
 		{
-			if (mac ())
+			if (unix ())
 			{
 				ProcessStartInfo info = new ProcessStartInfo ("/bin/ps", "-o comm -p " + Process.GetCurrentProcess ().Id);
 
@@ -855,7 +855,7 @@ namespace Launchie
 		{
 			try
 			{
-				string constr = "";
+				string contentLength = "";
 
 				checkWebRequest ();
 
@@ -867,7 +867,7 @@ namespace Launchie
 					httpReq.Timeout = timeout;
 
 					httpReq.GetResponse ();
-					constr = httpReq.Headers ["Content-Length"];
+					contentLength = httpReq.Headers ["Content-Length"];
 				}
 				else
 				{
@@ -877,10 +877,10 @@ namespace Launchie
 					req.Headers = http;
 					req.Method = "HEAD";
 
-					constr = req.GetResponse ().Headers ["Content-Length"];
+					contentLength = req.GetResponse ().Headers ["Content-Length"];
 				}
 
-				if (!Double.TryParse (constr, out downloadSize))
+				if (!Double.TryParse (contentLength, out downloadSize))
 				{
 					downloadSize = -1.0;
 					progress = 100;
@@ -1066,9 +1066,9 @@ namespace Launchie
 			{
 				object[] args = new object[] { "CraftY", exePath, Process.GetCurrentProcess ().Id, (debug ? 1 : 0), (admin ? 1 : 0) };
 
-				if (mac ())
+				if (unix ())
 				{
-					if (amIaUnix ())
+					if (isDarwin ())
 					{
 						initializeUpdater ();
 
