@@ -72,8 +72,6 @@ namespace Launchie.HTTP
                 stream = Client.GetStream();
                 writer = new BinaryWriter(stream);
 
-                StreamReader reader = new StreamReader(stream);
-
                 // send the request
                 writer.Write(Encoding.ASCII.GetBytes(Method.ToUpper() + " " + Uri.PathAndQuery + " HTTP/1.1\r\n"));
                 // Host is required by HTTP/1.1; the port is left out, so a non-default port is not
