@@ -140,7 +140,7 @@ public class EventsController : Photon.MonoBehaviour
 		int SelExitEventId;
 		if (int.TryParse(PhotonNetwork.room.customProperties["Event"].ToString(), out SelExitEventId) && PhotonNetwork.isMasterClient)
 		{
-			if (SelExitEventId == 0)
+			if (SelExitEventId == (int)ExitEvent.None)
 			{
 				yield return new WaitForSeconds(0.0001f);
 				if (PhotonNetwork.room.customProperties["GameType"].ToString() == "5")
@@ -212,9 +212,7 @@ public class EventsController : Photon.MonoBehaviour
 
 	public bool CompletedSecondEvent()
 	{
-		bool flag = false;
-		flag = ((!SecEventOver[(int)(MySecondaryEvent - 1)]) ? (CurValueOfSecondaryEvent > 0) : (CurValueOfSecondaryEvent >= MaxValueOfSecondaryEventGone && SecEventCompleted));
-		return flag;
+		return (!SecEventOver[(int)(MySecondaryEvent - 1)]) ? (CurValueOfSecondaryEvent > 0) : (CurValueOfSecondaryEvent >= MaxValueOfSecondaryEventGone && SecEventCompleted);
 	}
 
 	[PunRPC]
@@ -226,11 +224,11 @@ public class EventsController : Photon.MonoBehaviour
 		MaxValueOfSecondaryEventGone = 0;
 		ExitEventCompleted = false;
 		SecEventCompleted = false;
-		if ((bool)CompleteExitEventImage)
+		if (CompleteExitEventImage)
 		{
 			CompleteExitEventImage.color = Color.black;
 		}
-		if ((bool)CompleteSecEventImage)
+		if (CompleteSecEventImage)
 		{
 			CompleteSecEventImage.color = Color.black;
 		}
@@ -259,7 +257,7 @@ public class EventsController : Photon.MonoBehaviour
 		int SelExitEventId;
 		if (int.TryParse(PhotonNetwork.room.customProperties["Event"].ToString(), out SelExitEventId) && PhotonNetwork.isMasterClient)
 		{
-			if (SelExitEventId == 0)
+			if (SelExitEventId == (int)ExitEvent.None)
 			{
 				if (PhotonNetwork.room.customProperties["GameType"].ToString() == "5")
 				{
@@ -288,10 +286,10 @@ public class EventsController : Photon.MonoBehaviour
 
 	public void SelectSecondaryEvent()
 	{
-		int num = (PhotonNetwork.room.maxPlayers != 1) ? Random.Range(1, 11) : Random.Range(1, 12);
-		MySecondaryEvent = (SecondaryEvents)num;
-		MaxValueOfSecondaryEventGone = SecEventAmmount[num - 1] + int.Parse(CharacterData.Data.chara.Player_Level) * SecEventAmmountByLevel[num - 1];
-		if (SecEventOver[num - 1])
+		int secondaryEventId = (PhotonNetwork.room.maxPlayers != 1) ? Random.Range(1, 11) : Random.Range(1, 12);
+		MySecondaryEvent = (SecondaryEvents)secondaryEventId;
+		MaxValueOfSecondaryEventGone = SecEventAmmount[secondaryEventId - 1] + int.Parse(CharacterData.Data.chara.Player_Level) * SecEventAmmountByLevel[secondaryEventId - 1];
+		if (SecEventOver[secondaryEventId - 1])
 		{
 			CurValueOfSecondaryEvent = 0;
 		}
@@ -299,26 +297,26 @@ public class EventsController : Photon.MonoBehaviour
 		{
 			CurValueOfSecondaryEvent = MaxValueOfSecondaryEventGone;
 		}
-		SecEventText.text = ((SecEventAmmount[num - 1] != 0) ? (SecEventDesc[num - 1] + " : " + CurValueOfSecondaryEvent + "/" + MaxValueOfSecondaryEventGone) : SecEventDesc[num - 1]);
-		ChallengeEventMissionTitle.text = SecEventTitle[num - 1];
-		if (SecEventIcons[num - 1] != null)
+		SecEventText.text = ((SecEventAmmount[secondaryEventId - 1] != 0) ? (SecEventDesc[secondaryEventId - 1] + " : " + CurValueOfSecondaryEvent + "/" + MaxValueOfSecondaryEventGone) : SecEventDesc[secondaryEventId - 1]);
+		ChallengeEventMissionTitle.text = SecEventTitle[secondaryEventId - 1];
+		if (SecEventIcons[secondaryEventId - 1] != null)
 		{
 			ChallengeMissionIcon.enabled = true;
-			ChallengeMissionIcon.sprite = SecEventIcons[num - 1];
+			ChallengeMissionIcon.sprite = SecEventIcons[secondaryEventId - 1];
 		}
 		else
 		{
 			ChallengeMissionIcon.enabled = false;
 		}
-		if (SecEventAmmountByLevel[num - 1] > 0)
+		if (SecEventAmmountByLevel[secondaryEventId - 1] > 0)
 		{
 			char[] separator = new char[1] { ',' };
-			string[] array = SecEventBigDesc[num - 1].Split(separator);
+			string[] array = SecEventBigDesc[secondaryEventId - 1].Split(separator);
 			ChallengeEventMissionDesc.text = array[0] + MaxValueOfSecondaryEventGone + array[1];
 		}
 		else
 		{
-			ChallengeEventMissionDesc.text = SecEventBigDesc[num - 1];
+			ChallengeEventMissionDesc.text = SecEventBigDesc[secondaryEventId - 1];
 		}
 	}
 
@@ -377,13 +375,13 @@ public class EventsController : Photon.MonoBehaviour
 		{
 			base.photonView.RPC("EndExitEvent", PhotonTargets.Others);
 		}
-		if ((bool)CompleteExitEventImage)
+		if (CompleteExitEventImage)
 		{
 			CompleteExitEventImage.color = Color.green;
 		}
 		TimeOfExitEventGone = TimeOfExitEvent;
 		ExitEventCompleted = true;
-		if ((MyExitEvent == ExitEvent.Escort || MyExitEvent == ExitEvent.EscortCaptain) && (bool)Follower.TheFollowerScript)
+		if ((MyExitEvent == ExitEvent.Escort || MyExitEvent == ExitEvent.EscortCaptain) && Follower.TheFollowerScript)
 		{
 			if (!Follower.TheFollowerScript.Healed)
 			{
@@ -408,16 +406,14 @@ public class EventsController : Photon.MonoBehaviour
 	{
 		if (PhotonNetwork.isMasterClient)
 		{
-			int num = 0;
+			int eventId = 0;
 			do
 			{
-				num = Random.Range(2, 8);
+				eventId = Random.Range(2, 8);
 			}
-			while (num == 3);
-			AssignExitEvent((ExitEvent)num);
-			Hashtable hashtable = new Hashtable();
-			hashtable.Add("Event", num.ToString());
-			Hashtable customProperties = hashtable;
+			while (eventId == (int)ExitEvent.DestroyTheField);
+			AssignExitEvent((ExitEvent)eventId);
+			Hashtable customProperties = new Hashtable { { "Event", eventId.ToString() } };
 			PhotonNetwork.room.SetCustomProperties(customProperties);
 		}
 	}
@@ -426,13 +422,11 @@ public class EventsController : Photon.MonoBehaviour
 	{
 		if (PhotonNetwork.isMasterClient)
 		{
-			int num = 0;
-			num = ((PointSystem.Points.MainExpsEndless.Count + 1) % DungeonStats.DunStats.SurvivalBossNum != 0 || PointSystem.Points.MainExpsEndless.Count == 0) ? 12 : 1;
+			int eventId = 0;
+			eventId = ((PointSystem.Points.MainExpsEndless.Count + 1) % DungeonStats.DunStats.SurvivalBossNum != 0 || PointSystem.Points.MainExpsEndless.Count == 0) ? 12 : 1;
 			Debug.Log("Edless Exit Event");
-			AssignExitEvent((ExitEvent)num);
-			Hashtable hashtable = new Hashtable();
-			hashtable.Add("Event", num.ToString());
-			Hashtable customProperties = hashtable;
+			AssignExitEvent((ExitEvent)eventId);
+			Hashtable customProperties = new Hashtable { { "Event", eventId.ToString() } };
 			PhotonNetwork.room.SetCustomProperties(customProperties);
 		}
 	}
@@ -441,20 +435,18 @@ public class EventsController : Photon.MonoBehaviour
 	{
 		if (PhotonNetwork.isMasterClient)
 		{
-			int num = 0;
+			int eventId = 0;
 			do
 			{
 				do
 				{
-					num = Random.Range(5, 10);
+					eventId = Random.Range(5, 10);
 				}
-				while (TypeOfDunegonOfExit[num] != 0 && TypeOfDunegonOfExit[num] != DungeonStats.DunStats.CategoryOfDungeonId + 1);
+				while (TypeOfDunegonOfExit[eventId] != 0 && TypeOfDunegonOfExit[eventId] != DungeonStats.DunStats.CategoryOfDungeonId + 1);
 			}
-			while (num == 2 || num == 4 || num == 8);
-			AssignExitEvent((ExitEvent)num);
-			Hashtable hashtable = new Hashtable();
-			hashtable.Add("Event", num.ToString());
-			Hashtable customProperties = hashtable;
+			while (eventId == (int)ExitEvent.Escort || eventId == (int)ExitEvent.EscortCaptain || eventId == (int)ExitEvent.Protect);
+			AssignExitEvent((ExitEvent)eventId);
+			Hashtable customProperties = new Hashtable { { "Event", eventId.ToString() } };
 			PhotonNetwork.room.SetCustomProperties(customProperties);
 		}
 	}
@@ -463,20 +455,18 @@ public class EventsController : Photon.MonoBehaviour
 	{
 		if (PhotonNetwork.isMasterClient)
 		{
-			int num = 0;
+			int eventId = 0;
 			do
 			{
 				do
 				{
-					num = Random.Range(2, 8);
+					eventId = Random.Range(2, 8);
 				}
-				while (TypeOfDunegonOfExit[num] != 0 && TypeOfDunegonOfExit[num] != DungeonStats.DunStats.CategoryOfDungeonId + 1);
+				while (TypeOfDunegonOfExit[eventId] != 0 && TypeOfDunegonOfExit[eventId] != DungeonStats.DunStats.CategoryOfDungeonId + 1);
 			}
-			while (num == 2 || num == 4 || num == 3);
-			AssignExitEvent((ExitEvent)num);
-			Hashtable hashtable = new Hashtable();
-			hashtable.Add("Event", num.ToString());
-			Hashtable customProperties = hashtable;
+			while (eventId == (int)ExitEvent.Escort || eventId == (int)ExitEvent.EscortCaptain || eventId == (int)ExitEvent.DestroyTheField);
+			AssignExitEvent((ExitEvent)eventId);
+			Hashtable customProperties = new Hashtable { { "Event", eventId.ToString() } };
 			PhotonNetwork.room.SetCustomProperties(customProperties);
 		}
 	}
@@ -537,25 +527,25 @@ public class EventsController : Photon.MonoBehaviour
 		TimeOfExitEventGone = 0;
 		TimeOfExitEvent = newTimeOfExitEvent;
 		MainEventText.text = Desc;
-		if ((int)MyExitEvent != EventId && (int)MyExitEvent != 0)
+		if ((int)MyExitEvent != EventId && MyExitEvent != ExitEvent.None)
 		{
 			for (int i = MainTargets.Count - 1; i >= 0; i--)
 			{
 				if (MyExitEvent == ExitEvent.DestroyTheField)
 				{
-					if ((bool)MainTargets[i].GetComponent<EnergyCrystalField>())
+					if (MainTargets[i].GetComponent<EnergyCrystalField>())
 					{
 						MainTargets.RemoveAt(i);
 					}
 				}
 				else if (MyExitEvent == ExitEvent.EnableGenerators)
 				{
-					if ((bool)MainTargets[i].GetComponent<EventPickup>() && MainTargets[i].GetComponent<EventPickup>().SelectedExitEvent == ExitEvent.EnableGenerators)
+					if (MainTargets[i].GetComponent<EventPickup>() && MainTargets[i].GetComponent<EventPickup>().SelectedExitEvent == ExitEvent.EnableGenerators)
 					{
 						MainTargets.RemoveAt(i);
 					}
 				}
-				else if (MyExitEvent == ExitEvent.DestroyGenerators && (bool)MainTargets[i].GetComponent<EventPickup>() && (MainTargets[i].GetComponent<EventPickup>().SelectedExitEvent == ExitEvent.EnableGenerators || MainTargets[i].GetComponent<EventPickup>().SelectedExitEvent == ExitEvent.DestroyGenerators))
+				else if (MyExitEvent == ExitEvent.DestroyGenerators && MainTargets[i].GetComponent<EventPickup>() && (MainTargets[i].GetComponent<EventPickup>().SelectedExitEvent == ExitEvent.EnableGenerators || MainTargets[i].GetComponent<EventPickup>().SelectedExitEvent == ExitEvent.DestroyGenerators))
 				{
 					MainTargets.RemoveAt(i);
 				}
@@ -624,7 +614,7 @@ public class EventsController : Photon.MonoBehaviour
 		{
 			for (int i = 0; i < MainTargets.Count; i++)
 			{
-				if ((bool)MainTargets[i].GetComponent<EventPickup>() && MainTargets[i].GetComponent<EventPickup>().SelectedExitEvent != MyExitEvent)
+				if (MainTargets[i].GetComponent<EventPickup>() && MainTargets[i].GetComponent<EventPickup>().SelectedExitEvent != MyExitEvent)
 				{
 					if (MainTargets[i].transform.parent != null)
 					{
@@ -639,21 +629,19 @@ public class EventsController : Photon.MonoBehaviour
 				}
 			}
 		}
-		int num = (int)newEvent;
-		Hashtable hashtable = new Hashtable();
-		hashtable.Add("Event", num.ToString());
-		Hashtable customProperties = hashtable;
+		int eventId = (int)newEvent;
+		Hashtable customProperties = new Hashtable { { "Event", eventId.ToString() } };
 		PhotonNetwork.room.SetCustomProperties(customProperties);
-		MainEventMissionTitle.text = ExitEventTitle[num];
-		MainEventMissionDesc.text = ExitEventDesc[num];
-		if (ExitEventIcons[num] == null)
+		MainEventMissionTitle.text = ExitEventTitle[eventId];
+		MainEventMissionDesc.text = ExitEventDesc[eventId];
+		if (ExitEventIcons[eventId] == null)
 		{
 			MainMissionIcon.enabled = false;
 		}
 		else
 		{
 			MainMissionIcon.enabled = true;
-			MainMissionIcon.sprite = ExitEventIcons[num];
+			MainMissionIcon.sprite = ExitEventIcons[eventId];
 		}
 		if (ExitEventMulti[(int)newEvent])
 		{
