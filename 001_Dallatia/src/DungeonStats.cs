@@ -802,9 +802,9 @@ public class DungeonStats : Photon.MonoBehaviour {
         {
             int SelExitEventId;
             int.TryParse(PhotonNetwork.room.customProperties["Event"].ToString(), out SelExitEventId);
-            // Event 8 makes no generated dungeon; CharacterSpawn treats this case as a ready
-            // level.
-            if (SelExitEventId == 8)
+            // The Protect event (8) makes no generated dungeon; CharacterSpawn treats this case as a
+            // ready level.
+            if (SelExitEventId == (int)EventsController.ExitEvent.Protect)
             {
                 yield break;
             }
@@ -1861,7 +1861,7 @@ public class DungeonStats : Photon.MonoBehaviour {
     {
         int SelExitEventId = 0;
         int.TryParse(PhotonNetwork.room.customProperties["Event"].ToString(), out SelExitEventId);
-        if (SelExitEventId == 8)
+        if (SelExitEventId == (int)EventsController.ExitEvent.Protect)
         {
             LevelReady = true;
         }
@@ -1932,7 +1932,7 @@ public class DungeonStats : Photon.MonoBehaviour {
 		// The character spawns at the entrance spawner chosen by PlayerId - 1. This needs the part
 		// named "0" to exist.
 		GameObject clone = PhotonNetwork.Instantiate( "MainCharacter", GameObject.Find( "0" ).GetComponent<Checking>().Spawners[DunStats.PlayerId - 1].transform.position, Quaternion.identity, 0 );
-        if (SelExitEventId == 8)
+        if (SelExitEventId == (int)EventsController.ExitEvent.Protect)
         {
             clone.GetComponent<PlayerScript>().SpawnPosition = GameObject.Find("0").GetComponent<Checking>().Spawners[DunStats.PlayerId - 1];
         }
@@ -2034,7 +2034,7 @@ public class DungeonStats : Photon.MonoBehaviour {
         {
             SelExitEventId = 0;
             int.TryParse(PhotonNetwork.room.customProperties["Event"].ToString(), out SelExitEventId);
-            if (SelExitEventId== 8)
+            if (SelExitEventId== (int)EventsController.ExitEvent.Protect)
             {
                 GameObject.Find("0").SendMessage("StartWaves");
             }
@@ -2047,9 +2047,9 @@ public class DungeonStats : Photon.MonoBehaviour {
         yield return new WaitForSeconds(0.3f);
 		clone.SendMessage("StartCheckEquipment");
 		SelectionRoom.SendMessage("DisableIt", SendMessageOptions.DontRequireReceiver);
-        // Only event 8 and GameType "4" run the timer; in every other mode the countdown text is
-        // hidden.
-        if (SelExitEventId == 8 || PhotonNetwork.room.customProperties["GameType"].ToString() == "4")
+        // Only the Protect event (8) and GameType "4" run the timer; in every other mode the
+        // countdown text is hidden.
+        if (SelExitEventId == (int)EventsController.ExitEvent.Protect || PhotonNetwork.room.customProperties["GameType"].ToString() == "4")
         {
             RPCManager.RPCS.AddRPC(base.transform.name, PhotonTargets.All, "SendforTimer");
         }

@@ -66,7 +66,7 @@ public class PhotonServerManager : Photon.MonoBehaviour {
                     DungeonStats.DunStats.PlayerId = 1;
                     int eventId = 0;
                     int.TryParse(PhotonNetwork.room.customProperties["Event"].ToString(), out eventId);
-                    if (eventId == 8)
+                    if (eventId == (int)EventsController.ExitEvent.Protect)
                     {
                         DungeonStats.DunStats.SendMessage("GenerateProtectDungeon");
                         StartGame();
@@ -83,7 +83,7 @@ public class PhotonServerManager : Photon.MonoBehaviour {
 
                     int eventId = 0;
                     int.TryParse(PhotonNetwork.room.customProperties["Event"].ToString(), out eventId);
-                    if (eventId != 8)
+                    if (eventId != (int)EventsController.ExitEvent.Protect)
                         DungeonStats.DunStats.SendMessage("RandomDungeon");
                 }
             }
@@ -132,7 +132,7 @@ public class PhotonServerManager : Photon.MonoBehaviour {
                     DungeonStats.DunStats.PlayerId = 1;
                     int eventId = 0;
                     int.TryParse(PhotonNetwork.room.customProperties["Event"].ToString(), out eventId);
-                    if (eventId == 8)
+                    if (eventId == (int)EventsController.ExitEvent.Protect)
                     {
                         DungeonStats.DunStats.SendMessage("GenerateProtectDungeon");
                         StartGame();
@@ -152,7 +152,7 @@ public class PhotonServerManager : Photon.MonoBehaviour {
 
                     int eventId = 0;
                     int.TryParse(PhotonNetwork.room.customProperties["Event"].ToString(), out eventId);
-                    if (eventId != 8)
+                    if (eventId != (int)EventsController.ExitEvent.Protect)
                         DungeonStats.DunStats.SendMessage("RandomDungeon");
                 }
             }
@@ -581,7 +581,7 @@ public class PhotonServerManager : Photon.MonoBehaviour {
 
         int SelExitEventId = 0;
         int.TryParse(PhotonNetwork.room.customProperties["Event"].ToString(), out SelExitEventId);
-        if (SelExitEventId == 8)
+        if (SelExitEventId == (int)EventsController.ExitEvent.Protect)
         {
             DungeonStats.DunStats.SendMessage("GenerateProtectDungeon");
             StartGame();
