@@ -80,7 +80,7 @@ public class ZENRELORSteamLeaderboard : MonoBehaviour
             yield return new WaitForSeconds(0.01f);
         }
 
-        if (SocketManagerV2.ZENRELORSockets.MyGamePlatform == 0)
+        if (SocketManagerV2.ZENRELORSockets.MyGamePlatform == SocketManagerV2.GamePlatforms.Steam)
         {
             while (!SteamManager.Initialized)
                 yield return null;

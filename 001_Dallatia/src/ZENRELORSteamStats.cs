@@ -31,7 +31,7 @@ public class ZENRELORSteamStats : MonoBehaviour
             yield return new WaitForSeconds(0.01f);
         }
 
-        if (SocketManagerV2.ZENRELORSockets.MyGamePlatform == 0)
+        if (SocketManagerV2.ZENRELORSockets.MyGamePlatform == SocketManagerV2.GamePlatforms.Steam)
         {
             while (!SteamManager.Initialized)
                 yield return null;
@@ -57,7 +57,7 @@ public class ZENRELORSteamStats : MonoBehaviour
     /// </summary>
     public void UpdateStat(string StatName, int newStaValue)
     {
-        if (SocketManagerV2.ZENRELORSockets.MyGamePlatform == 0)
+        if (SocketManagerV2.ZENRELORSockets.MyGamePlatform == SocketManagerV2.GamePlatforms.Steam)
         {
             if (!SteamManager.Initialized) { return; }
             SteamUserStats.SetStat(StatName, newStaValue);
@@ -67,7 +67,7 @@ public class ZENRELORSteamStats : MonoBehaviour
 
     public void UpdateStat(string StatName, float newStaValue)
     {
-        if (SocketManagerV2.ZENRELORSockets.MyGamePlatform == 0)
+        if (SocketManagerV2.ZENRELORSockets.MyGamePlatform == SocketManagerV2.GamePlatforms.Steam)
         {
             if (!SteamManager.Initialized) { return; }
             SteamUserStats.SetStat(StatName, newStaValue);
@@ -81,7 +81,7 @@ public class ZENRELORSteamStats : MonoBehaviour
 
         // Without braces this return applies only on platform 0. On other platforms the method
         // goes on and checks the app ID.
-        if (SocketManagerV2.ZENRELORSockets.MyGamePlatform == 0)
+        if (SocketManagerV2.ZENRELORSockets.MyGamePlatform == SocketManagerV2.GamePlatforms.Steam)
             if (!SteamManager.Initialized) { return; }
         // Only results for app 386650 are handled. Others are ignored.
         if ((ulong)pCallback.m_nGameID == 386650)

@@ -17,7 +17,7 @@ public class ZENRELORSteamVoiceChat : Photon.MonoBehaviour
     void LateUpdate ()
     {
         if (!SocketManagerV2.ZENRELORSockets){ return; }
-        if ((int)SocketManagerV2.ZENRELORSockets.MyGamePlatform != 0) { return; }
+        if (SocketManagerV2.ZENRELORSockets.MyGamePlatform != SocketManagerV2.GamePlatforms.Steam) { return; }
 
         if (Input.GetKeyDown(KeyCode.LeftShift))
         {

@@ -195,7 +195,7 @@ public class GameStats : MonoBehaviour {
 					// catch, so the exception reaches the caller. Every reached threshold is
 					// unlocked again on each call.
 					if(StatsCurValues[WhichStat] >= int.Parse(bits[d])){
-						if((int)SocketManagerV2.ZENRELORSockets.MyGamePlatform!=0){
+						if(SocketManagerV2.ZENRELORSockets.MyGamePlatform!=SocketManagerV2.GamePlatforms.Steam){
 							AchievementList.Achievements.UnlockAchievement(Stat + "Ach" + (d+1));
 						}
 					}
@@ -217,7 +217,7 @@ public class GameStats : MonoBehaviour {
 				for (int d = 0; d < bits.Length; d++){
 					// Float thresholds still go through int.Parse, so they must be whole numbers.
 					if(FloatStatsCurValues[WhichStat] >= int.Parse(bits[d])){
-						if((int)SocketManagerV2.ZENRELORSockets.MyGamePlatform!=0){
+						if(SocketManagerV2.ZENRELORSockets.MyGamePlatform!=SocketManagerV2.GamePlatforms.Steam){
 							AchievementList.Achievements.UnlockAchievement(Stat + "Ach" + (d+1));
 						}
 					}
@@ -290,7 +290,7 @@ public class GameStats : MonoBehaviour {
 					UI_NEW_CONTROLLER.MyUI.CraftWindow.GetComponent<CraftManager>().CrafterExp.fillAmount =  (float)(StatsCurValues[StatsCodeNames.IndexOf("NumOfCrafts")] - ((CrafterLvl-1)*15))*1/15;
 				}
 				
-				if((int)SocketManagerV2.ZENRELORSockets.MyGamePlatform == 0){
+				if(SocketManagerV2.ZENRELORSockets.MyGamePlatform == SocketManagerV2.GamePlatforms.Steam){
 					//steam stats
 					if(Stat == "PlayWithLightArmourTime"){
 						// On platform 0 the counter only rolls over when it lands exactly on 360.
@@ -440,7 +440,7 @@ public class GameStats : MonoBehaviour {
 					string[] bits = AchievementStatAmmount[WhichStat].Split(splitter);
 					for (int d = 0; d < bits.Length; d++){
 						if(StatsCurValues[WhichStat] >= int.Parse(bits[d])){
-							if((int)SocketManagerV2.ZENRELORSockets.MyGamePlatform!=0){
+							if(SocketManagerV2.ZENRELORSockets.MyGamePlatform!=SocketManagerV2.GamePlatforms.Steam){
 								AchievementList.Achievements.UnlockAchievement(Stat + "Ach" + (d+1));
 							}
 						}
