@@ -81,7 +81,7 @@ public class F3DPool : MonoBehaviour {
 
 	public void Spawn(Transform obj, Vector3 pos, Quaternion rot, Transform parent, float modifier = 1f)
 	{
-		float IorL = 0;
+		float energyCost = 0;
 		// pool[obj] throws if obj is not one of poolItems. The first inactive instance is used,
 		// and if every instance is active nothing spawns.
 		for (int i=0; i<pool[obj].Length; i++)
@@ -159,21 +159,21 @@ public class F3DPool : MonoBehaviour {
 						// IndexOf gives -1 when the equipped UID is not in Item_Unigue_ID, and
 						// indexing with -1 throws.
 						damage = float.Parse(CharacterData.Data.Inv_Items.Item_Base_Primary[CharacterData.Data.Inv_Items.Item_Unigue_ID.IndexOf (CharacterData.Data.chara.Equiped_L_Weapon_Item_UID)]);
-						IorL = float.Parse(CharacterData.Data.Inv_Items.Item_Base_Energy[CharacterData.Data.Inv_Items.Item_Unigue_ID.IndexOf (CharacterData.Data.chara.Equiped_L_Weapon_Item_UID)]);
+						energyCost = float.Parse(CharacterData.Data.Inv_Items.Item_Base_Energy[CharacterData.Data.Inv_Items.Item_Unigue_ID.IndexOf (CharacterData.Data.chara.Equiped_L_Weapon_Item_UID)]);
 						// Heal option 0 scales damage by PlayerAttackMod and PlayerSkillsMods[1]
 						// and energy by PlayerSkillsMods[0]. Any other option uses
 						// PlayerSkillsMods[3] and [2] instead. For example, base 30 with
 						// PlayerAttackMod 20 and PlayerSkillsMods[1] 0.1 gives 30 + 30 * 0.3 = 39.
-						if((int)Player.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsLeft == 0)
+						if(Player.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsLeft == MainCharacterSetupEquipment.HealOptions.None)
 						{
 							damage += (damage*((CharacterData.Data.chara.PlayerAttackMod/100f)+CharacterData.Data.chara.PlayerSkillsMods[1]));
 							
-							IorL += IorL * CharacterData.Data.chara.PlayerSkillsMods[0];				
+							energyCost += energyCost * CharacterData.Data.chara.PlayerSkillsMods[0];				
 						}
 						else
 						{
 							damage += damage * (CharacterData.Data.chara.PlayerSkillsMods[3]);
-							IorL += IorL * CharacterData.Data.chara.PlayerSkillsMods[2];
+							energyCost += energyCost * CharacterData.Data.chara.PlayerSkillsMods[2];
 						}
 						
 						// modifier must be nonzero. With modifier 1, 39 stays 39.
@@ -183,7 +183,7 @@ public class F3DPool : MonoBehaviour {
 						// Substring.
 						o.SendMessage ("AssignWeaponId", CharacterData.Data.chara.Equiped_L_Weapon_Item_ID.Substring (0, 3), SendMessageOptions.DontRequireReceiver);			
 						o.SendMessage ("AssignPlayer", Player, SendMessageOptions.DontRequireReceiver);
-						o.SendMessage ("AssignCost", IorL, SendMessageOptions.DontRequireReceiver);
+						o.SendMessage ("AssignCost", energyCost, SendMessageOptions.DontRequireReceiver);
 						// AssignDamage receives a third of the damage (39 becomes 13), while
 						// OnSpawned receives the full value.
 						o.SendMessage ("AssignDamage", (damage/3f), SendMessageOptions.DontRequireReceiver);
@@ -201,24 +201,24 @@ public class F3DPool : MonoBehaviour {
 							o.GetComponent<F3DFlameThrower>().isRight = true;
 						}
 						damage = float.Parse(CharacterData.Data.Inv_Items.Item_Base_Primary[CharacterData.Data.Inv_Items.Item_Unigue_ID.IndexOf (CharacterData.Data.chara.Equiped_R_Weapon_Item_UID)]);
-						IorL = float.Parse(CharacterData.Data.Inv_Items.Item_Base_Energy[CharacterData.Data.Inv_Items.Item_Unigue_ID.IndexOf (CharacterData.Data.chara.Equiped_R_Weapon_Item_UID)]);
-						if((int)Player.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsRight == 0)
+						energyCost = float.Parse(CharacterData.Data.Inv_Items.Item_Base_Energy[CharacterData.Data.Inv_Items.Item_Unigue_ID.IndexOf (CharacterData.Data.chara.Equiped_R_Weapon_Item_UID)]);
+						if(Player.GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsRight == MainCharacterSetupEquipment.HealOptions.None)
 						{
 							damage += (damage*((CharacterData.Data.chara.PlayerAttackMod/100f)+CharacterData.Data.chara.PlayerSkillsMods[1]));
 							
-							IorL += IorL * CharacterData.Data.chara.PlayerSkillsMods[0];				
+							energyCost += energyCost * CharacterData.Data.chara.PlayerSkillsMods[0];				
 						}
 						else
 						{
 							damage += damage * (CharacterData.Data.chara.PlayerSkillsMods[3]);
-							IorL += IorL * CharacterData.Data.chara.PlayerSkillsMods[2];
+							energyCost += energyCost * CharacterData.Data.chara.PlayerSkillsMods[2];
 						}
 						
 						damage = Mathf.RoundToInt (damage / modifier);
 						
 						o.SendMessage ("AssignWeaponId", CharacterData.Data.chara.Equiped_R_Weapon_Item_ID.Substring (0, 3), SendMessageOptions.DontRequireReceiver);			
 						o.SendMessage ("AssignPlayer", Player, SendMessageOptions.DontRequireReceiver);
-						o.SendMessage ("AssignCost", IorL, SendMessageOptions.DontRequireReceiver);
+						o.SendMessage ("AssignCost", energyCost, SendMessageOptions.DontRequireReceiver);
 						o.SendMessage ("AssignDamage", (damage/3f), SendMessageOptions.DontRequireReceiver);
 						o.SendMessage ("OnSpawnedDespawn", gameObject.GetComponent<F3DTime>(), SendMessageOptions.DontRequireReceiver);
 						o.SendMessage ("AssignFirerate", ((Player.GetComponent<PlayerScript> ().ShootingDelaySpeedRight)-(Player.GetComponent<PlayerScript> ().ShootingDelaySpeedRight * (CharacterData.Data.chara.PlayerFirerateMod/100f))) - Player.GetComponent<PlayerScript> ().ShootingFireRateBoostRight, SendMessageOptions.DontRequireReceiver);

@@ -1027,7 +1027,7 @@ public class PlayerScript : Photon.MonoBehaviour
 						if(isLocal)
 						{
 								LosingEnergyL = float.Parse(CharacterData.Data.Inv_Items.Item_Base_Energy[CharacterData.Data.Inv_Items.Item_Unigue_ID.IndexOf(CharacterData.Data.chara.Equiped_L_Weapon_Item_UID)]);
-							if((int)GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsLeft ==0)
+							if(GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsLeft == MainCharacterSetupEquipment.HealOptions.None)
 							{
 								LosingEnergyL += LosingEnergyL * CharacterData.Data.chara.PlayerSkillsMods[0];
 							}
@@ -1075,7 +1075,7 @@ public class PlayerScript : Photon.MonoBehaviour
 						if(isLocal)
 						{
 								LosingEnergyR = float.Parse(CharacterData.Data.Inv_Items.Item_Base_Energy[CharacterData.Data.Inv_Items.Item_Unigue_ID.IndexOf(CharacterData.Data.chara.Equiped_R_Weapon_Item_UID)]);
-							if((int)GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsRight ==0)
+							if(GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsRight == MainCharacterSetupEquipment.HealOptions.None)
 							{
 								LosingEnergyR += LosingEnergyR * CharacterData.Data.chara.PlayerSkillsMods[0];
 							}
@@ -1243,7 +1243,7 @@ public class PlayerScript : Photon.MonoBehaviour
 					
 					
 								LosingEnergyL = float.Parse(CharacterData.Data.Inv_Items.Item_Base_Energy[CharacterData.Data.Inv_Items.Item_Unigue_ID.IndexOf(CharacterData.Data.chara.Equiped_L_Weapon_Item_UID)]);
-							if((int)GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsLeft ==0)
+							if(GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsLeft == MainCharacterSetupEquipment.HealOptions.None)
 							{
 								LosingEnergyL += LosingEnergyL * CharacterData.Data.chara.PlayerSkillsMods[0];
 							}
@@ -1278,7 +1278,7 @@ public class PlayerScript : Photon.MonoBehaviour
 						}
 					RightWeapon.GetComponent<F3DFXController>().Fire((float)curValue);
 								LosingEnergyR = float.Parse(CharacterData.Data.Inv_Items.Item_Base_Energy[CharacterData.Data.Inv_Items.Item_Unigue_ID.IndexOf(CharacterData.Data.chara.Equiped_R_Weapon_Item_UID)]);
-							if((int)GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsRight ==0)
+							if(GetComponent<MainCharacterSetupEquipment>().MyHealWeaponOptionsRight == MainCharacterSetupEquipment.HealOptions.None)
 							{
 								LosingEnergyR += LosingEnergyR * CharacterData.Data.chara.PlayerSkillsMods[0];
 							}
