@@ -13,21 +13,21 @@ public class LaunchieGUI4: LaunchieGUI{
 		GUI.skin.box.wordWrap=true;
 		// Unlike LaunchieGUI3, the window shows only the text, without the state number.
 		GUI.Box(new Rect(w,h,300,200),_text);
-		if (_guistate==0){
+		if (_guistate==GUIState.WORKING){
 			// The bar is twice the percent wide, so 100% spans 200 pixels; at least 12 pixels
 			// always show.
 			GUI.Box(new Rect(w+50,h+50,(float)Math.Max(12,2*_progress),30),string.Empty);
 			GUI.Box(new Rect(w+50,h+50,200,30),Math.Round(_progress,2)+"%");
-		}else if (_guistate==1){
+		}else if (_guistate==GUIState.PATCHAVAIL){
 			bool dlPushed=GUI.Button(new Rect(w+50,h+150,200,30),"Download");
 			if (dlPushed){
 				// The download runs off the main thread, so the window keeps redrawing.
 				new Thread(llogic.DownloadPatch).Start();
 			}
-		}else if (_guistate==3 || _guistate==4){
+		}else if (_guistate==GUIState.DOWNLOADING || _guistate==GUIState.PATCHING){
 			GUI.Box(new Rect(w+50,h+150,200,30),Math.Round(_progress,2)+"%");
 			GUI.Box(new Rect(w+50,h+150,(float)Math.Max(12,2*_progress),30),string.Empty);
-		}else if (_guistate==5){
+		}else if (_guistate==GUIState.EXITING){
 			Application.Quit();
 		}
 	}
