@@ -141,9 +141,9 @@ public class UI_NEW_CONTROLLER : Photon.MonoBehaviour {
 			// Crafter level is one plus every full 15 crafts, and the bar shows progress within
 			// the current 15. For example, 37 crafts gives level 3 with the bar at 7/15. IndexOf
 			// returns -1 when the "NumOfCrafts" stat is missing.
-			int tmp = (GameStats.AllTheStats.StatsCurValues[(int)GameStats.AllTheStats.StatsCodeNames.IndexOf("NumOfCrafts")] / 15)+1;
-			MyUI.CraftWindow.GetComponent<CraftManager>().CrafterLvl.text = tmp.ToString();
-			MyUI.CraftWindow.GetComponent<CraftManager>().CrafterExp.fillAmount = ((float)(GameStats.AllTheStats.StatsCurValues[(int)GameStats.AllTheStats.StatsCodeNames.IndexOf("NumOfCrafts")] - ((tmp-1)*15)))/15f;
+			int crafterLvl = (GameStats.AllTheStats.StatsCurValues[GameStats.AllTheStats.StatsCodeNames.IndexOf("NumOfCrafts")] / 15)+1;
+			MyUI.CraftWindow.GetComponent<CraftManager>().CrafterLvl.text = crafterLvl.ToString();
+			MyUI.CraftWindow.GetComponent<CraftManager>().CrafterExp.fillAmount = ((float)(GameStats.AllTheStats.StatsCurValues[GameStats.AllTheStats.StatsCodeNames.IndexOf("NumOfCrafts")] - ((crafterLvl-1)*15)))/15f;
 
 			// int.Parse throws if Player_Level is not a whole number. Players below level 3 get a
 			// PvP button that is disabled and cannot be clicked.
