@@ -90,9 +90,8 @@ public class PlayerUI : MonoBehaviour
 				int Inc = Data.Inv_Items.Item_Base_ID.IndexOf (RE1);
 				Sprite BaseIcon = Data.RetIcon(Data.Inv_Items.Item_Base_ID[Inc]);
                 transform.FindChild("ITEM 1").GetComponent<FilledRendererUGUI>().spriteBar = BaseIcon;
-                Sprite HoldShit = null;
                 // Clearing the background sprite leaves only the item icon drawn in the slot.
-                transform.FindChild("ITEM 1").GetComponent<FilledRendererUGUI>().spritesBackground[0].sprite = HoldShit;
+                transform.FindChild("ITEM 1").GetComponent<FilledRendererUGUI>().spritesBackground[0].sprite = null;
                 transform.FindChild("ITEM 1").GetComponent<EnergyBar>().valueMin = 0;
 				// When the ID's text from index 4 on is exactly "1", the slot holds one charge.
 				// For example, "abcd1" gives a maximum and current of 1. Any other ID takes its
@@ -119,9 +118,8 @@ public class PlayerUI : MonoBehaviour
 				int Inc = Data.Inv_Items.Item_Base_ID.IndexOf (RE1);
 				Sprite BaseIcon = Data.RetIcon (Data.Inv_Items.Item_Base_ID [Inc]);
                 transform.FindChild("ITEM 2").GetComponent<FilledRendererUGUI>().spriteBar = BaseIcon;
-                Sprite HoldShit = null;
                 transform.FindChild("ITEM 2").GetComponent<EnergyBar>().valueMin = 0;
-                transform.FindChild("ITEM 2").GetComponent<FilledRendererUGUI>().spritesBackground[0].sprite = HoldShit;
+                transform.FindChild("ITEM 2").GetComponent<FilledRendererUGUI>().spritesBackground[0].sprite = null;
 				if(RE1.Substring(4)=="1") {
 					transform.FindChild("ITEM 2").GetComponent<EnergyBar>().valueMax = int.Parse(RE1.Substring(4));
 					transform.FindChild("ITEM 2").GetComponent<EnergyBar>().valueCurrent = int.Parse(RE1.Substring(4));
@@ -148,9 +146,8 @@ public class PlayerUI : MonoBehaviour
 				int Inc = Data.Inv_Items.Item_Base_ID.IndexOf (RE1);
 				Sprite BaseIcon = Data.RetIcon (Data.Inv_Items.Item_Base_ID [Inc]);
                 transform.FindChild("ITEM 3").GetComponent<FilledRendererUGUI>().spriteBar = BaseIcon;
-                Sprite HoldShit = null;
                 transform.FindChild("ITEM 3").GetComponent<EnergyBar>().valueMin = 0;
-                transform.FindChild("ITEM 3").GetComponent<FilledRendererUGUI>().spritesBackground[0].sprite = HoldShit;
+                transform.FindChild("ITEM 3").GetComponent<FilledRendererUGUI>().spritesBackground[0].sprite = null;
 				if(RE1.Substring(4)=="1") {
 					transform.FindChild("ITEM 3").GetComponent<EnergyBar>().valueMax = int.Parse(RE1.Substring(4));
 					transform.FindChild("ITEM 3").GetComponent<EnergyBar>().valueCurrent = int.Parse(RE1.Substring(4));
@@ -174,9 +171,8 @@ public class PlayerUI : MonoBehaviour
 				int Inc = Data.Inv_Items.Item_Base_ID.IndexOf (RE1);
 				Sprite BaseIcon = Data.RetIcon (Data.Inv_Items.Item_Base_ID [Inc]);
                 transform.FindChild("ITEM 4").GetComponent<FilledRendererUGUI>().spriteBar = BaseIcon;
-                Sprite HoldShit = null;
                 transform.FindChild("ITEM 4").GetComponent<EnergyBar>().valueMin = 0;
-                transform.FindChild("ITEM 4").GetComponent<FilledRendererUGUI>().spritesBackground[0].sprite = HoldShit;
+                transform.FindChild("ITEM 4").GetComponent<FilledRendererUGUI>().spritesBackground[0].sprite = null;
 				if(RE1.Substring(4)=="1") {
 					transform.FindChild("ITEM 4").GetComponent<EnergyBar>().valueMax = int.Parse(RE1.Substring(4));
 					transform.FindChild("ITEM 4").GetComponent<EnergyBar>().valueCurrent = int.Parse(RE1.Substring(4));
