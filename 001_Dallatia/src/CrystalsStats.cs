@@ -12,9 +12,7 @@ public class CrystalsStats : MonoBehaviour
 	/// </summary>
 	public string RetStat(string id)
 	{
-		string CrystalRet = "ATT";
-		CrystalRet = CrystalStat[CrystalId.IndexOf(id)];
-		return CrystalRet;
+		return CrystalStat[CrystalId.IndexOf(id)];
 
 	}
 }
