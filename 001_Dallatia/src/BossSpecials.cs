@@ -33,78 +33,77 @@ public class BossSpecials : Photon.MonoBehaviour
     /// </summary>
     private void UseSpecial()
     {
-        int num = this.MySpecial.Length;
-        int num2 = UnityEngine.Random.Range(0, num);
-        if (this.MySpecial[num2] == BossSpecials.SpecialOptions.None)
+        int slot = UnityEngine.Random.Range(0, this.MySpecial.Length);
+        if (this.MySpecial[slot] == BossSpecials.SpecialOptions.None)
         {
             return;
         }
-        if (this.MySpecial[num2] == BossSpecials.SpecialOptions.SummonCannon)
+        if (this.MySpecial[slot] == BossSpecials.SpecialOptions.SummonCannon)
         {
             this.SummonCannons();
         }
-        else if (this.MySpecial[num2] == BossSpecials.SpecialOptions.SummonKamikaze)
+        else if (this.MySpecial[slot] == BossSpecials.SpecialOptions.SummonKamikaze)
         {
             this.SummonKamikazes();
         }
-        else if (this.MySpecial[num2] == BossSpecials.SpecialOptions.SummonMagesHeavy)
+        else if (this.MySpecial[slot] == BossSpecials.SpecialOptions.SummonMagesHeavy)
         {
             this.SummonMagesHeavy();
         }
-        else if (this.MySpecial[num2] == BossSpecials.SpecialOptions.SpawnGroundCrystals)
+        else if (this.MySpecial[slot] == BossSpecials.SpecialOptions.SpawnGroundCrystals)
         {
             this.SpawnGroundCrystals();
         }
-        else if (this.MySpecial[num2] == BossSpecials.SpecialOptions.ShieldPillars)
+        else if (this.MySpecial[slot] == BossSpecials.SpecialOptions.ShieldPillars)
         {
             // Some specials rewrite their own slot, so pillars run once and later picks of that
             // slot become firestorms.
-            this.MySpecial[num2] = BossSpecials.SpecialOptions.FireStorms;
+            this.MySpecial[slot] = BossSpecials.SpecialOptions.FireStorms;
             Exit.MyExit.SendMessage("EnablePillars");
         }
-        else if (this.MySpecial[num2] == BossSpecials.SpecialOptions.ShieldPillarsMagma)
+        else if (this.MySpecial[slot] == BossSpecials.SpecialOptions.ShieldPillarsMagma)
         {
             // The magma pillar slot turns into a kamikaze summon after its first use.
-            this.MySpecial[num2] = BossSpecials.SpecialOptions.SummonKamikaze;
+            this.MySpecial[slot] = BossSpecials.SpecialOptions.SummonKamikaze;
             base.gameObject.SendMessage("IsRecharging");
             Exit.MyExit.Invoke("EnablePillars", 0.75f);
             Exit.MyExit.SendMessage("EnableTraps");
         }
-        else if (this.MySpecial[num2] == BossSpecials.SpecialOptions.FireStorms)
+        else if (this.MySpecial[slot] == BossSpecials.SpecialOptions.FireStorms)
         {
             base.StartCoroutine("SpawnFirestorms");
         }
-        else if (this.MySpecial[num2] == BossSpecials.SpecialOptions.SummonMissiles)
+        else if (this.MySpecial[slot] == BossSpecials.SpecialOptions.SummonMissiles)
         {
             this.SummonMissiles();
             // Missiles fire once; the slot then does nothing.
-            this.MySpecial[num2] = BossSpecials.SpecialOptions.None;
+            this.MySpecial[slot] = BossSpecials.SpecialOptions.None;
         }
     }
 
     private void SummonMagesHeavy()
     {
         // Summons appear at a random shield pillar; an empty pillar list throws here.
-        Transform transform = Exit.MyExit.ShieldsPillars[UnityEngine.Random.Range(0, Exit.MyExit.ShieldsPillars.Count)].transform;
-        GameObject gameObject = PhotonNetwork.InstantiateSceneObject("Fire/Flying/SpawnMages 1", transform.position, Quaternion.identity, 0, null);
-        gameObject.GetComponent<SpawnCertainEnemy>().BossSummonings = true;
-        gameObject.SendMessage("AutoSpawn");
+        Transform pillar = Exit.MyExit.ShieldsPillars[UnityEngine.Random.Range(0, Exit.MyExit.ShieldsPillars.Count)].transform;
+        GameObject spawner = PhotonNetwork.InstantiateSceneObject("Fire/Flying/SpawnMages 1", pillar.position, Quaternion.identity, 0, null);
+        spawner.GetComponent<SpawnCertainEnemy>().BossSummonings = true;
+        spawner.SendMessage("AutoSpawn");
     }
 
     private void SummonCannons()
     {
-        Transform transform = Exit.MyExit.ShieldsPillars[UnityEngine.Random.Range(0, Exit.MyExit.ShieldsPillars.Count)].transform;
-        GameObject gameObject = PhotonNetwork.InstantiateSceneObject("Fire/Light/SpawnMultipleCannon_Carrier 1", transform.position, Quaternion.identity, 0, null);
-        gameObject.GetComponent<SpawnCertainEnemy>().BossSummonings = true;
-        gameObject.SendMessage("AutoSpawn");
+        Transform pillar = Exit.MyExit.ShieldsPillars[UnityEngine.Random.Range(0, Exit.MyExit.ShieldsPillars.Count)].transform;
+        GameObject spawner = PhotonNetwork.InstantiateSceneObject("Fire/Light/SpawnMultipleCannon_Carrier 1", pillar.position, Quaternion.identity, 0, null);
+        spawner.GetComponent<SpawnCertainEnemy>().BossSummonings = true;
+        spawner.SendMessage("AutoSpawn");
     }
 
     private void SummonKamikazes()
     {
-        Transform transform = Exit.MyExit.ShieldsPillars[UnityEngine.Random.Range(0, Exit.MyExit.ShieldsPillars.Count)].transform;
-        GameObject gameObject = PhotonNetwork.InstantiateSceneObject("Fire/Light/SpawnMultipleCannon_Carrier (Explosion)", transform.position, Quaternion.identity, 0, null);
-        gameObject.GetComponent<SpawnCertainEnemy>().BossSummonings = true;
-        gameObject.SendMessage("AutoSpawn");
+        Transform pillar = Exit.MyExit.ShieldsPillars[UnityEngine.Random.Range(0, Exit.MyExit.ShieldsPillars.Count)].transform;
+        GameObject spawner = PhotonNetwork.InstantiateSceneObject("Fire/Light/SpawnMultipleCannon_Carrier (Explosion)", pillar.position, Quaternion.identity, 0, null);
+        spawner.GetComponent<SpawnCertainEnemy>().BossSummonings = true;
+        spawner.SendMessage("AutoSpawn");
     }
 
     private void SummonMissiles()
@@ -182,7 +181,7 @@ public class BossSpecials : Photon.MonoBehaviour
 
     private void SpawnGroundCrystals()
     {
-        GameObject gameObject = GameObject.Find("Boss_Ground_Crystals");
-        GameObject gameObject2 = PhotonNetwork.Instantiate("Boss_Ground_Crystals", gameObject.transform.position, Quaternion.identity, 0);
+        GameObject marker = GameObject.Find("Boss_Ground_Crystals");
+        PhotonNetwork.Instantiate("Boss_Ground_Crystals", marker.transform.position, Quaternion.identity, 0);
     }
 }

@@ -31,11 +31,11 @@ public class LaserTurretController : Photon.MonoBehaviour
 		{
 			return;
 		}
-		GameObject gameObject = GameObject.Find(name);
-		MyTarget = gameObject;
-		if ((bool)gameObject.GetComponent<PlayerScript>() && gameObject.GetPhotonView().isMine)
+		GameObject target = GameObject.Find(name);
+		MyTarget = target;
+		if (target.GetComponent<PlayerScript>() && target.GetPhotonView().isMine)
 		{
-			gameObject.SendMessage("AddLock", base.transform.name, SendMessageOptions.DontRequireReceiver);
+			target.SendMessage("AddLock", base.transform.name, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
@@ -112,7 +112,7 @@ public class LaserTurretController : Photon.MonoBehaviour
 	{
 		if (PhotonNetwork.isNonMasterClientInRoom)
 		{
-			if ((bool)MyTarget)
+			if (MyTarget)
 			{
 				Rotator.transform.LookAt(new Vector3(MyTarget.transform.position.x, base.transform.position.y, MyTarget.transform.position.z));
 			}
@@ -141,12 +141,12 @@ public class LaserTurretController : Photon.MonoBehaviour
 				photonView.RPC("SetTarget", PhotonTargets.All, RandomTarget.Targets.RetTarget("PlayerWeap", MaxRange, base.transform).name);
 			}
 		}
-		else if (MyTarget.tag == "Dead" || ((bool)MyTarget.GetComponent<Health>() && MyTarget.GetComponent<Health>().CurHealth <= 0f) || MyTarget.tag == "Invisible" || Vector3.Distance(base.transform.position, MyTarget.transform.position) > MaxRange * 1.25f)
+		else if (MyTarget.tag == "Dead" || (MyTarget.GetComponent<Health>() && MyTarget.GetComponent<Health>().CurHealth <= 0f) || MyTarget.tag == "Invisible" || Vector3.Distance(base.transform.position, MyTarget.transform.position) > MaxRange * 1.25f)
 		{
 			MyTarget.SendMessage("RemoveLock", base.transform.name, SendMessageOptions.DontRequireReceiver);
 			photonView.RPC("ReSetTarget", PhotonTargets.All);
 		}
-		if ((bool)MyTarget)
+		if (MyTarget)
 		{
 			Rotator.transform.LookAt(new Vector3(MyTarget.transform.position.x, MyTarget.transform.position.y, MyTarget.transform.position.z));
 			Vector3 v = MyTarget.transform.position - Rotator.transform.position;
