@@ -13,7 +13,7 @@ public class EnableItem : MonoBehaviour
 		}
 		// The trimmed Id needs at least three characters. Child order must match OffHandID,
 		// because the match index picks the child.
-		int num = Array.IndexOf(PlayerSetup.OffHandID, Id.Trim().Substring(0, 3));
-		base.transform.GetChild(num).gameObject.SetActive(true);
+		int offHandIndex = Array.IndexOf(PlayerSetup.OffHandID, Id.Trim().Substring(0, 3));
+		base.transform.GetChild(offHandIndex).gameObject.SetActive(true);
 	}
 }

@@ -16,7 +16,7 @@ public partial class Inventory : MonoBehaviour
     {
         // The main and glow toggles are checked on their own. HeadMain only ever writes the R/G/B
         // arrays at index 0 and never touches the glow arrays for the head.
-        if ((bool) HeadMain)
+        if (HeadMain)
         {
             // Every active piece in the array overwrites the same slot, so when several are active
             // the last one in array order wins. The heavy loop below runs afterwards and can
@@ -127,7 +127,7 @@ public partial class Inventory : MonoBehaviour
 
         // The glow block repeats the main-colour walk but writes only the REm/GEm/BEm arrays.
         // Either toggle can therefore be on without the other.
-        if ((bool)HeadEmissive)
+        if (HeadEmissive)
         {
             for (int i = 0; i < Player.GetComponent<MainCharacterSetupEquipment>().HeadLight.Length; i++)
             {
@@ -219,7 +219,7 @@ public partial class Inventory : MonoBehaviour
 
         // The body uses slot 1 and reads the single Armor array, which has no light/heavy split.
         // The last active armor piece with a renderer decides the value.
-        if ((bool)BodyMain)
+        if (BodyMain)
         {
             // This is the same Armor array that the shoulder blocks walk further down. Body and
             // shoulder differ only in whether the piece itself or its first child is read.
@@ -269,7 +269,7 @@ public partial class Inventory : MonoBehaviour
 
         // The body glow writes only slot 1 of the glow arrays and leaves the body's main colour
         // alone.
-        if ((bool)BodyEmissive)
+        if (BodyEmissive)
         {
             for (int i = 0; i < Player.GetComponent<MainCharacterSetupEquipment>().Armor.Length; i++)
             {
@@ -315,7 +315,7 @@ public partial class Inventory : MonoBehaviour
         // The shoulder has no array of its own. It is the first child of each active Armor piece
         // and is stored in slot 2. The child is not checked for being active; only the parent
         // armor piece is.
-        if ((bool)ShoulderMain)
+        if (ShoulderMain)
         {
             for (int i = 0; i < Player.GetComponent<MainCharacterSetupEquipment>().Armor.Length; i++)
             {
@@ -367,7 +367,7 @@ public partial class Inventory : MonoBehaviour
 
         // The shoulder glow follows the same child-of-armor rule and writes slot 2 of the glow
         // arrays.
-        if ((bool)ShoulderEmissive)
+        if (ShoulderEmissive)
         {
             for (int i = 0; i < Player.GetComponent<MainCharacterSetupEquipment>().Armor.Length; i++)
             {
@@ -415,7 +415,7 @@ public partial class Inventory : MonoBehaviour
 
         // The left weapon is slot 3. It is split into light and heavy arrays like the head, and
         // the heavy loop runs second.
-        if ((bool)LWeaponMain)
+        if (LWeaponMain)
         {
             // The key is the equipped left weapon's UID. Only active pieces are read, so pieces
             // for weapons that are not held are skipped.
@@ -502,7 +502,7 @@ public partial class Inventory : MonoBehaviour
 
         // The left weapon glow writes only the glow arrays at slot 3, independently of
         // LWeaponMain.
-        if ((bool)LWeaponEmissive)
+        if (LWeaponEmissive)
         {
             for (int i = 0; i < Player.GetComponent<MainCharacterSetupEquipment>().WeaponsLeftLight.Length; i++)
             {
@@ -586,7 +586,7 @@ public partial class Inventory : MonoBehaviour
         }
 
         // The right weapon is slot 4 and follows the same light-then-heavy order as the left.
-        if ((bool)RWeaponMain)
+        if (RWeaponMain)
         {
             // The key is the equipped right weapon's UID, not the left one. Mixing the two keys
             // would apply one hand's check to the other hand's pieces.
@@ -671,7 +671,7 @@ public partial class Inventory : MonoBehaviour
         }
 
         // The right weapon glow writes only the glow arrays at slot 4.
-        if ((bool)RWeaponEmissive)
+        if (RWeaponEmissive)
         {
             for (int i = 0; i < Player.GetComponent<MainCharacterSetupEquipment>().WeaponsRightLight.Length; i++)
             {

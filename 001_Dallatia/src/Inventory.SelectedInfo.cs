@@ -790,7 +790,7 @@ public partial class Inventory : MonoBehaviour {
 
                 // int.Parse on level and slot count requires plain integer strings, otherwise it
                 // throws.
-                int BobLoopEtc = int.Parse(Inv.Inv_Items.Item_Total_Slots[csd]);
+                int totalSlots = int.Parse(Inv.Inv_Items.Item_Total_Slots[csd]);
                 // Upgrade cost in crystals is (level + 1) times a rarity multiplier times 5. The
                 // multiplier is 2 for a rarity starting with 'R', 3 for 'U', 4 for 'L', and 1
                 // otherwise. Example: a level 3 "Unique" item costs (3 + 1) * 3 * 5 = 60.

@@ -180,17 +180,17 @@ public partial class Inventory : MonoBehaviour
         // ProfileId has to be 0 to 4, matching the five icons.
         this.SelectedProfileIcons[ProfileId].SetActive(true);
         this.SelectedProfileIcons[ProfileId].GetComponent<Image>().enabled = true;
-        int num = 2;
-        int num2 = 6;
+        int weightsFromEnd = 2;
+        int offhandsFromEnd = 6;
         // The old profile's weights are written back before it is left, so switching back to it
         // restores them.
-        Inv.chara.EquipedProfileUIDs[SelectedProfile][Inv.chara.EquipedProfileUIDs[SelectedProfile].Count - num] = this.WeightMax.ToString();
+        Inv.chara.EquipedProfileUIDs[SelectedProfile][Inv.chara.EquipedProfileUIDs[SelectedProfile].Count - weightsFromEnd] = this.WeightMax.ToString();
         Inv.chara.EquipedProfileUIDs[SelectedProfile][Inv.chara.EquipedProfileUIDs[SelectedProfile].Count - 1] = this.CurrentWeight.ToString();
         // The last six entries of a profile's list are four offhand UIDs followed by max weight
         // and current weight. With Count = 10, the loop covers indices 4 to 7, and weights go to 8
         // and 9.
-        int i = Inv.chara.EquipedProfileUIDs[SelectedProfile].Count - num2;
-        while (i < Inv.chara.EquipedProfileUIDs[SelectedProfile].Count - num)
+        int i = Inv.chara.EquipedProfileUIDs[SelectedProfile].Count - offhandsFromEnd;
+        while (i < Inv.chara.EquipedProfileUIDs[SelectedProfile].Count - weightsFromEnd)
         {
             // An offhand of the old profile that the new profile doesn't also use loses its
             // "Equip" marker in the item list. Shared offhands keep it. Entries of "null" are

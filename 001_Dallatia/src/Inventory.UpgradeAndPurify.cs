@@ -25,18 +25,18 @@ public partial class Inventory : MonoBehaviour
             {
                 if (this.Inv.chara.EquipedProfileUIDs[j].Contains(this.ItemsUniqueIds[this.SelectedCategory][this.SelectedSubCategory][this.SelectedItem]))
                 {
-                    int num3 = 0;
+                    int maxedCount = 0;
                     // Skips the first two entries and the last five of each profile list.
                     for (int k = 2; k < (this.Inv.chara.EquipedProfileUIDs[j].Count - 5); k++)
                     {
-                        int num4 = this.Inv.Inv_Items.Item_Unigue_ID.IndexOf(this.Inv.chara.EquipedProfileUIDs[j][k]);
-                        if ((num4 >= 0) && (this.Inv.Inv_Items.Item_Level[num4] == "10"))
+                        int itemIndex = this.Inv.Inv_Items.Item_Unigue_ID.IndexOf(this.Inv.chara.EquipedProfileUIDs[j][k]);
+                        if ((itemIndex >= 0) && (this.Inv.Inv_Items.Item_Level[itemIndex] == "10"))
                         {
-                            num3++;
+                            maxedCount++;
                         }
                     }
                     // "Uniform" unlocks only when the count reaches exactly four.
-                    if (num3 == 4)
+                    if (maxedCount == 4)
                     {
                         AchievementList.Achievements.UnlockAchievement("Uniform");
                     }
@@ -50,7 +50,7 @@ public partial class Inventory : MonoBehaviour
             UI_NEW_CONTROLLER.MyUI.Profiles.SetActive(false);
             // The number of slots to show, from 0 to 4. The S1 to S4 children exist only up to
             // four, so a larger value would make FindChild return null below.
-            int num5 = int.Parse(this.Inv.Inv_Items.Item_Total_Slots[index]);
+            int totalSlots = int.Parse(this.Inv.Inv_Items.Item_Total_Slots[index]);
             // Cost is (level + 1) × rarity factor × 5. The factor is 2 for R, 3 for U and 4 for L,
             // and any other first letter keeps 1. A Rare at level 3 costs 4 × 2 × 5 = 40. A Common
             // at level 3 costs 4 × 5 = 20.
@@ -73,112 +73,112 @@ public partial class Inventory : MonoBehaviour
             // Shown as cost/owned. The crystals are not checked here; UpdateItem does that when it
             // charges.
             GameObject.Find("Item_COST").GetComponent<Text>().text = this.CrystalCost.ToString() + "/" + this.Inv.chara.Crystals.ToString();
-            GameObject obj3 = GameObject.Find("Level_Upgrade1");
-            GameObject obj4 = GameObject.Find("Level_Upgrade2");
+            GameObject currentPanel = GameObject.Find("Level_Upgrade1");
+            GameObject nextPanel = GameObject.Find("Level_Upgrade2");
             // Sets RarityColor, which the icon frames and slot images below read, so it must run
             // before them.
             this.Rarity(this.Inv.Inv_Items.Item_Rarity[this.Inv.Inv_Items.Item_Unigue_ID.IndexOf(this.ItemsUniqueIds[this.SelectedCategory][this.SelectedSubCategory][this.SelectedItem].ToString())]);
-            obj3.transform.FindChild("Image").FindChild("IconItem").GetComponent<Image>().sprite = this.Inv.RetIcon(this.ItemsBaseIds[this.SelectedCategory][this.SelectedSubCategory][this.SelectedItem]);
-            obj3.transform.FindChild("Rarity1").GetComponent<Image>().color = this.RarityColor;
-            obj3.transform.FindChild("S1").GetComponent<Image>().color = this.RarityColor;
-            obj3.transform.FindChild("S2").GetComponent<Image>().color = this.RarityColor;
-            obj3.transform.FindChild("S3").GetComponent<Image>().color = this.RarityColor;
-            obj3.transform.FindChild("S4").GetComponent<Image>().color = this.RarityColor;
-            obj4.transform.FindChild("Image").FindChild("IconItem").GetComponent<Image>().sprite = this.Inv.RetIcon(this.ItemsBaseIds[this.SelectedCategory][this.SelectedSubCategory][this.SelectedItem]);
-            obj4.transform.FindChild("Rarity1").GetComponent<Image>().color = this.RarityColor;
-            obj4.transform.FindChild("S1").GetComponent<Image>().color = this.RarityColor;
-            obj4.transform.FindChild("S2").GetComponent<Image>().color = this.RarityColor;
-            obj4.transform.FindChild("S3").GetComponent<Image>().color = this.RarityColor;
-            obj4.transform.FindChild("S4").GetComponent<Image>().color = this.RarityColor;
+            currentPanel.transform.FindChild("Image").FindChild("IconItem").GetComponent<Image>().sprite = this.Inv.RetIcon(this.ItemsBaseIds[this.SelectedCategory][this.SelectedSubCategory][this.SelectedItem]);
+            currentPanel.transform.FindChild("Rarity1").GetComponent<Image>().color = this.RarityColor;
+            currentPanel.transform.FindChild("S1").GetComponent<Image>().color = this.RarityColor;
+            currentPanel.transform.FindChild("S2").GetComponent<Image>().color = this.RarityColor;
+            currentPanel.transform.FindChild("S3").GetComponent<Image>().color = this.RarityColor;
+            currentPanel.transform.FindChild("S4").GetComponent<Image>().color = this.RarityColor;
+            nextPanel.transform.FindChild("Image").FindChild("IconItem").GetComponent<Image>().sprite = this.Inv.RetIcon(this.ItemsBaseIds[this.SelectedCategory][this.SelectedSubCategory][this.SelectedItem]);
+            nextPanel.transform.FindChild("Rarity1").GetComponent<Image>().color = this.RarityColor;
+            nextPanel.transform.FindChild("S1").GetComponent<Image>().color = this.RarityColor;
+            nextPanel.transform.FindChild("S2").GetComponent<Image>().color = this.RarityColor;
+            nextPanel.transform.FindChild("S3").GetComponent<Image>().color = this.RarityColor;
+            nextPanel.transform.FindChild("S4").GetComponent<Image>().color = this.RarityColor;
             // All four slots are hidden first, so an item with fewer slots does not keep slots
             // left visible by a previously shown item.
             for (int i = 0; i < 4; i++)
             {
-                obj3.transform.FindChild("S" + (i + 1)).gameObject.SetActive(false);
-                obj4.transform.FindChild("S" + (i + 1)).gameObject.SetActive(false);
+                currentPanel.transform.FindChild("S" + (i + 1)).gameObject.SetActive(false);
+                nextPanel.transform.FindChild("S" + (i + 1)).gameObject.SetActive(false);
             }
             // Slots up to the total are shown empty. Lines 87 to 105 then mark the filled ones,
             // where "--" means the slot is empty.
-            for (int m = 0; m < num5; m++)
+            for (int m = 0; m < totalSlots; m++)
             {
-                obj3.transform.FindChild("S" + (m + 1)).gameObject.SetActive(true);
-                obj3.transform.FindChild("S" + (m + 1)).GetComponent<Image>().sprite = this.SlotOff;
-                obj4.transform.FindChild("S" + (m + 1)).gameObject.SetActive(true);
-                obj4.transform.FindChild("S" + (m + 1)).GetComponent<Image>().sprite = this.SlotOff;
+                currentPanel.transform.FindChild("S" + (m + 1)).gameObject.SetActive(true);
+                currentPanel.transform.FindChild("S" + (m + 1)).GetComponent<Image>().sprite = this.SlotOff;
+                nextPanel.transform.FindChild("S" + (m + 1)).gameObject.SetActive(true);
+                nextPanel.transform.FindChild("S" + (m + 1)).GetComponent<Image>().sprite = this.SlotOff;
             }
             if (this.Inv.Inv_Items.Item_Slot_1[index] != "--")
             {
-                obj3.transform.FindChild("S1").GetComponent<Image>().sprite = this.SlotOn;
-                obj4.transform.FindChild("S1").GetComponent<Image>().sprite = this.SlotOn;
+                currentPanel.transform.FindChild("S1").GetComponent<Image>().sprite = this.SlotOn;
+                nextPanel.transform.FindChild("S1").GetComponent<Image>().sprite = this.SlotOn;
             }
             if (this.Inv.Inv_Items.Item_Slot_2[index] != "--")
             {
-                obj3.transform.FindChild("S2").GetComponent<Image>().sprite = this.SlotOn;
-                obj4.transform.FindChild("S2").GetComponent<Image>().sprite = this.SlotOn;
+                currentPanel.transform.FindChild("S2").GetComponent<Image>().sprite = this.SlotOn;
+                nextPanel.transform.FindChild("S2").GetComponent<Image>().sprite = this.SlotOn;
             }
             if (this.Inv.Inv_Items.Item_Slot_3[index] != "--")
             {
-                obj3.transform.FindChild("S3").GetComponent<Image>().sprite = this.SlotOn;
-                obj4.transform.FindChild("S3").GetComponent<Image>().sprite = this.SlotOn;
+                currentPanel.transform.FindChild("S3").GetComponent<Image>().sprite = this.SlotOn;
+                nextPanel.transform.FindChild("S3").GetComponent<Image>().sprite = this.SlotOn;
             }
             if (this.Inv.Inv_Items.Item_Slot_4[index] != "--")
             {
-                obj3.transform.FindChild("S4").GetComponent<Image>().sprite = this.SlotOn;
-                obj4.transform.FindChild("S4").GetComponent<Image>().sprite = this.SlotOn;
+                currentPanel.transform.FindChild("S4").GetComponent<Image>().sprite = this.SlotOn;
+                nextPanel.transform.FindChild("S4").GetComponent<Image>().sprite = this.SlotOn;
             }
             // The left panel shows the current level and the right panel shows level + 1.
-            obj3.transform.FindChild("Level").GetComponent<Text>().text = "LEVEL " + this.Inv.Inv_Items.Item_Level[index];
-            obj4.transform.FindChild("Level").GetComponent<Text>().text = "LEVEL " + (int.Parse(this.Inv.Inv_Items.Item_Level[index]) + 1);
+            currentPanel.transform.FindChild("Level").GetComponent<Text>().text = "LEVEL " + this.Inv.Inv_Items.Item_Level[index];
+            nextPanel.transform.FindChild("Level").GetComponent<Text>().text = "LEVEL " + (int.Parse(this.Inv.Inv_Items.Item_Level[index]) + 1);
             // All six stat lines are cleared first, because each category fills only the lines it
             // uses.
-            obj3.transform.FindChild("Stat1").GetComponent<Text>().text = string.Empty;
-            obj4.transform.FindChild("Stat1").GetComponent<Text>().text = string.Empty;
-            obj3.transform.FindChild("Stat2").GetComponent<Text>().text = string.Empty;
-            obj4.transform.FindChild("Stat2").GetComponent<Text>().text = string.Empty;
-            obj3.transform.FindChild("Stat3").GetComponent<Text>().text = string.Empty;
-            obj4.transform.FindChild("Stat3").GetComponent<Text>().text = string.Empty;
-            obj3.transform.FindChild("Stat4").GetComponent<Text>().text = string.Empty;
-            obj4.transform.FindChild("Stat4").GetComponent<Text>().text = string.Empty;
-            obj3.transform.FindChild("Stat5").GetComponent<Text>().text = string.Empty;
-            obj4.transform.FindChild("Stat5").GetComponent<Text>().text = string.Empty;
-            obj3.transform.FindChild("Stat6").GetComponent<Text>().text = string.Empty;
-            obj4.transform.FindChild("Stat6").GetComponent<Text>().text = string.Empty;
+            currentPanel.transform.FindChild("Stat1").GetComponent<Text>().text = string.Empty;
+            nextPanel.transform.FindChild("Stat1").GetComponent<Text>().text = string.Empty;
+            currentPanel.transform.FindChild("Stat2").GetComponent<Text>().text = string.Empty;
+            nextPanel.transform.FindChild("Stat2").GetComponent<Text>().text = string.Empty;
+            currentPanel.transform.FindChild("Stat3").GetComponent<Text>().text = string.Empty;
+            nextPanel.transform.FindChild("Stat3").GetComponent<Text>().text = string.Empty;
+            currentPanel.transform.FindChild("Stat4").GetComponent<Text>().text = string.Empty;
+            nextPanel.transform.FindChild("Stat4").GetComponent<Text>().text = string.Empty;
+            currentPanel.transform.FindChild("Stat5").GetComponent<Text>().text = string.Empty;
+            nextPanel.transform.FindChild("Stat5").GetComponent<Text>().text = string.Empty;
+            currentPanel.transform.FindChild("Stat6").GetComponent<Text>().text = string.Empty;
+            nextPanel.transform.FindChild("Stat6").GetComponent<Text>().text = string.Empty;
             if (this.SelectedCategory == 0)
             {
                 // Defense is the rounded base plus the rounded base × (PlayerDefenceMod/100 +
                 // PlayerSkillsMods[5]). With base 20, mod 10 and skill 0, that gives 20 + 2 = 22.
-                float num7 = Mathf.RoundToInt(float.Parse(this.Inv.Inv_Items.Item_Base_Primary[index])) + Mathf.RoundToInt((float) (float.Parse(this.Inv.Inv_Items.Item_Base_Primary[index]) * ((this.Inv.chara.PlayerDefenceMod / 100f) + this.Inv.chara.PlayerSkillsMods[5])));
-                obj3.transform.FindChild("Stat1").GetComponent<Text>().text = "Base Defense : " + num7.ToString();
+                float defense = Mathf.RoundToInt(float.Parse(this.Inv.Inv_Items.Item_Base_Primary[index])) + Mathf.RoundToInt(float.Parse(this.Inv.Inv_Items.Item_Base_Primary[index]) * ((this.Inv.chara.PlayerDefenceMod / 100f) + this.Inv.chara.PlayerSkillsMods[5]));
+                currentPanel.transform.FindChild("Stat1").GetComponent<Text>().text = "Base Defense : " + defense.ToString();
                 // The next-level preview adds 5% with a minimum gain of 1. A stat of 10 gives 0.5,
                 // which is raised to 1, so the preview shows 11. A stat of 30 gives round(31.5) =
                 // 32.
-                float num8 = num7 * 0.05f;
-                if (num8 < 1f)
+                float defenseGain = defense * 0.05f;
+                if (defenseGain < 1f)
                 {
-                    num8 = 1f;
+                    defenseGain = 1f;
                 }
-                obj4.transform.FindChild("Stat1").GetComponent<Text>().text = "Base Defense : " + Mathf.Round(num7 + num8).ToString();
+                nextPanel.transform.FindChild("Stat1").GetComponent<Text>().text = "Base Defense : " + Mathf.Round(defense + defenseGain).ToString();
                 // An extra attribute is stored as a three-character code followed by its value.
                 // Strings of three characters or fewer are treated as empty.
                 if (this.Inv.Inv_Items.Item_Extra_1[index].Length > 3)
                 {
-                    obj3.transform.FindChild("Stat2").GetComponent<Text>().text = this.AttributeChange(this.Inv.Inv_Items.Item_Extra_1[index].Substring(0, 3)) + " : + " + this.Inv.Inv_Items.Item_Extra_1[index].Substring(3) + "%";
-                    obj4.transform.FindChild("Stat2").GetComponent<Text>().text = this.AttributeChange(this.Inv.Inv_Items.Item_Extra_1[index].Substring(0, 3)) + " : + " + this.Inv.Inv_Items.Item_Extra_1[index].Substring(3) + "%";
+                    currentPanel.transform.FindChild("Stat2").GetComponent<Text>().text = this.AttributeChange(this.Inv.Inv_Items.Item_Extra_1[index].Substring(0, 3)) + " : + " + this.Inv.Inv_Items.Item_Extra_1[index].Substring(3) + "%";
+                    nextPanel.transform.FindChild("Stat2").GetComponent<Text>().text = this.AttributeChange(this.Inv.Inv_Items.Item_Extra_1[index].Substring(0, 3)) + " : + " + this.Inv.Inv_Items.Item_Extra_1[index].Substring(3) + "%";
                 }
                 if (this.Inv.Inv_Items.Item_Extra_2[index].Length > 3)
                 {
-                    obj3.transform.FindChild("Stat3").GetComponent<Text>().text = this.AttributeChange(this.Inv.Inv_Items.Item_Extra_2[index].Substring(0, 3)) + " : + " + this.Inv.Inv_Items.Item_Extra_2[index].Substring(3) + "%";
-                    obj4.transform.FindChild("Stat3").GetComponent<Text>().text = this.AttributeChange(this.Inv.Inv_Items.Item_Extra_2[index].Substring(0, 3)) + " : + " + this.Inv.Inv_Items.Item_Extra_2[index].Substring(3) + "%";
+                    currentPanel.transform.FindChild("Stat3").GetComponent<Text>().text = this.AttributeChange(this.Inv.Inv_Items.Item_Extra_2[index].Substring(0, 3)) + " : + " + this.Inv.Inv_Items.Item_Extra_2[index].Substring(3) + "%";
+                    nextPanel.transform.FindChild("Stat3").GetComponent<Text>().text = this.AttributeChange(this.Inv.Inv_Items.Item_Extra_2[index].Substring(0, 3)) + " : + " + this.Inv.Inv_Items.Item_Extra_2[index].Substring(3) + "%";
                 }
                 if (this.Inv.Inv_Items.Item_Extra_3[index].Length > 3)
                 {
-                    obj3.transform.FindChild("Stat4").GetComponent<Text>().text = this.AttributeChange(this.Inv.Inv_Items.Item_Extra_3[index].Substring(0, 3)) + " : + " + this.Inv.Inv_Items.Item_Extra_3[index].Substring(3) + "%";
-                    obj4.transform.FindChild("Stat4").GetComponent<Text>().text = this.AttributeChange(this.Inv.Inv_Items.Item_Extra_3[index].Substring(0, 3)) + " : + " + this.Inv.Inv_Items.Item_Extra_3[index].Substring(3) + "%";
+                    currentPanel.transform.FindChild("Stat4").GetComponent<Text>().text = this.AttributeChange(this.Inv.Inv_Items.Item_Extra_3[index].Substring(0, 3)) + " : + " + this.Inv.Inv_Items.Item_Extra_3[index].Substring(3) + "%";
+                    nextPanel.transform.FindChild("Stat4").GetComponent<Text>().text = this.AttributeChange(this.Inv.Inv_Items.Item_Extra_3[index].Substring(0, 3)) + " : + " + this.Inv.Inv_Items.Item_Extra_3[index].Substring(3) + "%";
                 }
                 if (this.Inv.Inv_Items.Item_Extra_4[index].Length > 3)
                 {
-                    obj3.transform.FindChild("Stat5").GetComponent<Text>().text = this.AttributeChange(this.Inv.Inv_Items.Item_Extra_4[index].Substring(0, 3)) + " : + " + this.Inv.Inv_Items.Item_Extra_4[index].Substring(3) + "%";
-                    obj4.transform.FindChild("Stat5").GetComponent<Text>().text = this.AttributeChange(this.Inv.Inv_Items.Item_Extra_4[index].Substring(0, 3)) + " : + " + this.Inv.Inv_Items.Item_Extra_4[index].Substring(3) + "%";
+                    currentPanel.transform.FindChild("Stat5").GetComponent<Text>().text = this.AttributeChange(this.Inv.Inv_Items.Item_Extra_4[index].Substring(0, 3)) + " : + " + this.Inv.Inv_Items.Item_Extra_4[index].Substring(3) + "%";
+                    nextPanel.transform.FindChild("Stat5").GetComponent<Text>().text = this.AttributeChange(this.Inv.Inv_Items.Item_Extra_4[index].Substring(0, 3)) + " : + " + this.Inv.Inv_Items.Item_Extra_4[index].Substring(3) + "%";
                 }
             }
             if (this.SelectedCategory == 1)
@@ -191,60 +191,60 @@ public partial class Inventory : MonoBehaviour
                     // The damage-boost formula is base/2000 as a percent, plus that percent ×
                     // PlayerSkillsMods[3]. A base of 200 with skill 0.5 gives 10 + 5 = 15.
                     num10 = Mathf.RoundToInt(float.Parse(this.Inv.Inv_Items.Item_Base_Primary[index]) / 2000f * 100f) + Mathf.RoundToInt(float.Parse(this.Inv.Inv_Items.Item_Base_Primary[index]) / 2000f * 100f * this.Inv.chara.PlayerSkillsMods[3]);
-                    obj3.transform.FindChild("Stat1").GetComponent<Text>().text = "Boost : " + num10.ToString();
+                    currentPanel.transform.FindChild("Stat1").GetComponent<Text>().text = "Boost : " + num10.ToString();
                     float num11 = num10 * 0.05f;
                     if (num11 < 1f)
                     {
                         num11 = 1f;
                     }
-                    obj4.transform.FindChild("Stat1").GetComponent<Text>().text = "Boost : " + Mathf.Round(num10 + num11).ToString();
+                    nextPanel.transform.FindChild("Stat1").GetComponent<Text>().text = "Boost : " + Mathf.Round(num10 + num11).ToString();
                 }
                 else if (this.Player.GetComponent<MainCharacterSetupEquipment>().ReturnHealthOption(this.Inv.Inv_Items.Item_Base_ID[index].Substring(0, 3)) == MainCharacterSetupEquipment.HealOptions.None)
                 {
                     num10 = Mathf.RoundToInt(float.Parse(this.Inv.Inv_Items.Item_Base_Primary[index])) + Mathf.RoundToInt(float.Parse(this.Inv.Inv_Items.Item_Base_Primary[index]) * ((this.Inv.chara.PlayerAttackMod / 100f) + this.Inv.chara.PlayerSkillsMods[1]));
-                    obj3.transform.FindChild("Stat1").GetComponent<Text>().text = "Damage : " + num10.ToString();
+                    currentPanel.transform.FindChild("Stat1").GetComponent<Text>().text = "Damage : " + num10.ToString();
                     float num12 = num10 * 0.05f;
                     if (num12 < 1f)
                     {
                         num12 = 1f;
                     }
-                    obj4.transform.FindChild("Stat1").GetComponent<Text>().text = "Damage : " + Mathf.Round(num10 + num12).ToString();
+                    nextPanel.transform.FindChild("Stat1").GetComponent<Text>().text = "Damage : " + Mathf.Round(num10 + num12).ToString();
                 }
                 else
                 {
                     num10 = Mathf.RoundToInt(float.Parse(this.Inv.Inv_Items.Item_Base_Primary[index])) + Mathf.RoundToInt(float.Parse(this.Inv.Inv_Items.Item_Base_Primary[index]) * this.Inv.chara.PlayerSkillsMods[3]);
-                    obj3.transform.FindChild("Stat1").GetComponent<Text>().text = "Restore : " + num10.ToString();
+                    currentPanel.transform.FindChild("Stat1").GetComponent<Text>().text = "Restore : " + num10.ToString();
                     float num13 = num10 * 0.05f;
                     if (num13 < 1f)
                     {
                         num13 = 1f;
                     }
-                    obj4.transform.FindChild("Stat1").GetComponent<Text>().text = "Restore : " + Mathf.Round(num10 + num13).ToString();
+                    nextPanel.transform.FindChild("Stat1").GetComponent<Text>().text = "Restore : " + Mathf.Round(num10 + num13).ToString();
                 }
                 // The fire rate is shown unchanged on both sides because an upgrade does not alter
                 // it.
                 string str = this.Inv.Inv_Items.Item_Base_Rate[index];
-                obj3.transform.FindChild("Stat2").GetComponent<Text>().text = "Fire Rate : " + str;
-                obj4.transform.FindChild("Stat2").GetComponent<Text>().text = "Fire Rate : " + str;
+                currentPanel.transform.FindChild("Stat2").GetComponent<Text>().text = "Fire Rate : " + str;
+                nextPanel.transform.FindChild("Stat2").GetComponent<Text>().text = "Fire Rate : " + str;
                 if (this.Inv.Inv_Items.Item_Extra_1[index].Length > 3)
                 {
-                    obj3.transform.FindChild("Stat3").GetComponent<Text>().text = this.AttributeChange(this.Inv.Inv_Items.Item_Extra_1[index].Substring(0, 3)) + " : + " + this.Inv.Inv_Items.Item_Extra_1[index].Substring(3) + "%";
-                    obj4.transform.FindChild("Stat3").GetComponent<Text>().text = this.AttributeChange(this.Inv.Inv_Items.Item_Extra_1[index].Substring(0, 3)) + " : + " + this.Inv.Inv_Items.Item_Extra_1[index].Substring(3) + "%";
+                    currentPanel.transform.FindChild("Stat3").GetComponent<Text>().text = this.AttributeChange(this.Inv.Inv_Items.Item_Extra_1[index].Substring(0, 3)) + " : + " + this.Inv.Inv_Items.Item_Extra_1[index].Substring(3) + "%";
+                    nextPanel.transform.FindChild("Stat3").GetComponent<Text>().text = this.AttributeChange(this.Inv.Inv_Items.Item_Extra_1[index].Substring(0, 3)) + " : + " + this.Inv.Inv_Items.Item_Extra_1[index].Substring(3) + "%";
                 }
                 if (this.Inv.Inv_Items.Item_Extra_2[index].Length > 3)
                 {
-                    obj3.transform.FindChild("Stat4").GetComponent<Text>().text = this.AttributeChange(this.Inv.Inv_Items.Item_Extra_2[index].Substring(0, 3)) + " : + " + this.Inv.Inv_Items.Item_Extra_2[index].Substring(3) + "%";
-                    obj4.transform.FindChild("Stat4").GetComponent<Text>().text = this.AttributeChange(this.Inv.Inv_Items.Item_Extra_2[index].Substring(0, 3)) + " : + " + this.Inv.Inv_Items.Item_Extra_2[index].Substring(3) + "%";
+                    currentPanel.transform.FindChild("Stat4").GetComponent<Text>().text = this.AttributeChange(this.Inv.Inv_Items.Item_Extra_2[index].Substring(0, 3)) + " : + " + this.Inv.Inv_Items.Item_Extra_2[index].Substring(3) + "%";
+                    nextPanel.transform.FindChild("Stat4").GetComponent<Text>().text = this.AttributeChange(this.Inv.Inv_Items.Item_Extra_2[index].Substring(0, 3)) + " : + " + this.Inv.Inv_Items.Item_Extra_2[index].Substring(3) + "%";
                 }
                 if (this.Inv.Inv_Items.Item_Extra_3[index].Length > 3)
                 {
-                    obj3.transform.FindChild("Stat5").GetComponent<Text>().text = this.AttributeChange(this.Inv.Inv_Items.Item_Extra_3[index].Substring(0, 3)) + " : + " + this.Inv.Inv_Items.Item_Extra_3[index].Substring(3) + "%";
-                    obj4.transform.FindChild("Stat5").GetComponent<Text>().text = this.AttributeChange(this.Inv.Inv_Items.Item_Extra_3[index].Substring(0, 3)) + " : + " + this.Inv.Inv_Items.Item_Extra_3[index].Substring(3) + "%";
+                    currentPanel.transform.FindChild("Stat5").GetComponent<Text>().text = this.AttributeChange(this.Inv.Inv_Items.Item_Extra_3[index].Substring(0, 3)) + " : + " + this.Inv.Inv_Items.Item_Extra_3[index].Substring(3) + "%";
+                    nextPanel.transform.FindChild("Stat5").GetComponent<Text>().text = this.AttributeChange(this.Inv.Inv_Items.Item_Extra_3[index].Substring(0, 3)) + " : + " + this.Inv.Inv_Items.Item_Extra_3[index].Substring(3) + "%";
                 }
                 if (this.Inv.Inv_Items.Item_Extra_4[index].Length > 3)
                 {
-                    obj3.transform.FindChild("Stat6").GetComponent<Text>().text = this.AttributeChange(this.Inv.Inv_Items.Item_Extra_4[index].Substring(0, 3)) + " : + " + this.Inv.Inv_Items.Item_Extra_4[index].Substring(3) + "%";
-                    obj4.transform.FindChild("Stat6").GetComponent<Text>().text = this.AttributeChange(this.Inv.Inv_Items.Item_Extra_4[index].Substring(0, 3)) + " : + " + this.Inv.Inv_Items.Item_Extra_4[index].Substring(3) + "%";
+                    currentPanel.transform.FindChild("Stat6").GetComponent<Text>().text = this.AttributeChange(this.Inv.Inv_Items.Item_Extra_4[index].Substring(0, 3)) + " : + " + this.Inv.Inv_Items.Item_Extra_4[index].Substring(3) + "%";
+                    nextPanel.transform.FindChild("Stat6").GetComponent<Text>().text = this.AttributeChange(this.Inv.Inv_Items.Item_Extra_4[index].Substring(0, 3)) + " : + " + this.Inv.Inv_Items.Item_Extra_4[index].Substring(3) + "%";
                 }
             }
         }
