@@ -890,35 +890,35 @@ public class PointSystem : Photon.MonoBehaviour
 
             MainExps = (int)(val * Mathf.Pow(EnemiesStatsController.EnemiesStats.LevelId, 4) + 50);
             
-            float NumberppK;
+            float xpFactor;
             if (EnemiesStatsController.EnemiesStats.LevelId <= 10)
             {
-                NumberppK = 0.2f;
+                xpFactor = 0.2f;
             }
             else if (EnemiesStatsController.EnemiesStats.LevelId <= 20)
             {
-                NumberppK = 0.15f;
+                xpFactor = 0.15f;
             }
             else if (EnemiesStatsController.EnemiesStats.LevelId <= 30)
             {
-                NumberppK = 0.10f;
+                xpFactor = 0.10f;
             }
             else if (EnemiesStatsController.EnemiesStats.LevelId <= 39)
             {
-                NumberppK = 0.05f;
+                xpFactor = 0.05f;
             }
             else
             {
-                NumberppK = 0.01f;
+                xpFactor = 0.01f;
             }
 
-            NumberppK *= EnemiesStatsController.EnemiesStats.XPMod[int.Parse(PhotonNetwork.room.customProperties["Diff"].ToString()) - 1];
+            xpFactor *= EnemiesStatsController.EnemiesStats.XPMod[int.Parse(PhotonNetwork.room.customProperties["Diff"].ToString()) - 1];
             if (int.Parse(CharacterData.Data.chara.Player_Level) < 10)
             {
                 MainExps *= 1.8f;//un 80% more exp
             }
 
-            MainExps = MainExps * NumberppK / 8;
+            MainExps = MainExps * xpFactor / 8;
             MainExps += MainExps * (CharacterData.Data.chara.PlayerExpBoostMod / 100f);
 
             int lvlDif = EnemiesStatsController.EnemiesStats.LevelId - int.Parse(CharacterData.Data.chara.Player_Level);
@@ -934,31 +934,31 @@ public class PointSystem : Photon.MonoBehaviour
             
             if (EnemiesStatsController.EnemiesStats.LevelId <= 10)
             {
-                NumberppK = 0.2f;
+                xpFactor = 0.2f;
             }
             else if (EnemiesStatsController.EnemiesStats.LevelId <= 20)
             {
-                NumberppK = 0.15f;
+                xpFactor = 0.15f;
             }
             else if (EnemiesStatsController.EnemiesStats.LevelId <= 30)
             {
-                NumberppK = 0.10f;
+                xpFactor = 0.10f;
             }
             else if (EnemiesStatsController.EnemiesStats.LevelId <= 39)
             {
-                NumberppK = 0.05f;
+                xpFactor = 0.05f;
             }
             else
             {
-                NumberppK = 0.01f;
+                xpFactor = 0.01f;
             }
-            NumberppK *= EnemiesStatsController.EnemiesStats.XPMod[int.Parse(PhotonNetwork.room.customProperties["Diff"].ToString()) - 1];
+            xpFactor *= EnemiesStatsController.EnemiesStats.XPMod[int.Parse(PhotonNetwork.room.customProperties["Diff"].ToString()) - 1];
 
             if (int.Parse(CharacterData.Data.chara.Player_Level) < 10)
             {
                 SecExps *= 1.8f;//un 80% more exp
             }
-            SecExps = SecExps * NumberppK / PhotonNetwork.room.playerCount *0.05f;
+            SecExps = SecExps * xpFactor / PhotonNetwork.room.playerCount *0.05f;
             SecExps += SecExps * (CharacterData.Data.chara.PlayerExpBoostMod / 100f);
 
             lvlDif = EnemiesStatsController.EnemiesStats.LevelId - int.Parse(CharacterData.Data.chara.Player_Level);
@@ -986,35 +986,35 @@ public class PointSystem : Photon.MonoBehaviour
             {
                 MainExps = (int)(val * Mathf.Pow(EnemiesStatsController.EnemiesStats.LevelId, 4) + 50);
                
-                float NumberppK;
+                float xpFactor;
                 if (EnemiesStatsController.EnemiesStats.LevelId <= 10)
                 {
-                    NumberppK = 0.2f;
+                    xpFactor = 0.2f;
                 }
                 else if (EnemiesStatsController.EnemiesStats.LevelId <= 20)
                 {
-                    NumberppK = 0.15f;
+                    xpFactor = 0.15f;
                 }
                 else if (EnemiesStatsController.EnemiesStats.LevelId <= 30)
                 {
-                    NumberppK = 0.10f;
+                    xpFactor = 0.10f;
                 }
                 else if (EnemiesStatsController.EnemiesStats.LevelId <= 39)
                 {
-                    NumberppK = 0.05f;
+                    xpFactor = 0.05f;
                 }
                 else
                 {
-                    NumberppK = 0.01f;
+                    xpFactor = 0.01f;
                 }
-                NumberppK *= EnemiesStatsController.EnemiesStats.XPMod[int.Parse(PhotonNetwork.room.customProperties["Diff"].ToString()) - 1];
+                xpFactor *= EnemiesStatsController.EnemiesStats.XPMod[int.Parse(PhotonNetwork.room.customProperties["Diff"].ToString()) - 1];
                 if (int.Parse(CharacterData.Data.chara.Player_Level) < 10)
                 {
                     MainExps *= 1.8f;//un 80% more exp
 
                 }
 
-                MainExps = MainExps * NumberppK / PhotonNetwork.room.playerCount;
+                MainExps = MainExps * xpFactor / PhotonNetwork.room.playerCount;
                 MainExps += MainExps * (CharacterData.Data.chara.PlayerExpBoostMod / 100f) + (PhotonNetwork.room.playerCount - 1) * 0.1f;
 
                 int lvlDif = EnemiesStatsController.EnemiesStats.LevelId - int.Parse(CharacterData.Data.chara.Player_Level);
@@ -1033,35 +1033,35 @@ public class PointSystem : Photon.MonoBehaviour
             {
                 MainExps = (int)(val * Mathf.Pow(EnemiesStatsController.EnemiesStats.LevelId, 4) + 50);
 
-                float NumberppK;
+                float xpFactor;
                 if (EnemiesStatsController.EnemiesStats.LevelId <= 10)
                 {
-                    NumberppK = 0.2f;
+                    xpFactor = 0.2f;
                 }
                 else if (EnemiesStatsController.EnemiesStats.LevelId <= 20)
                 {
-                    NumberppK = 0.15f;
+                    xpFactor = 0.15f;
                 }
                 else if (EnemiesStatsController.EnemiesStats.LevelId <= 30)
                 {
-                    NumberppK = 0.10f;
+                    xpFactor = 0.10f;
                 }
                 else if (EnemiesStatsController.EnemiesStats.LevelId <= 39)
                 {
-                    NumberppK = 0.05f;
+                    xpFactor = 0.05f;
                 }
                 else
                 {
-                    NumberppK = 0.01f;
+                    xpFactor = 0.01f;
                 }
-                NumberppK *= EnemiesStatsController.EnemiesStats.XPMod[int.Parse(PhotonNetwork.room.customProperties["Diff"].ToString()) - 1];
+                xpFactor *= EnemiesStatsController.EnemiesStats.XPMod[int.Parse(PhotonNetwork.room.customProperties["Diff"].ToString()) - 1];
                 if (int.Parse(CharacterData.Data.chara.Player_Level) < 10)
                 {
                     MainExps *= 1.8f;//un 80% more exp
 
                 }
 
-                MainExps = MainExps * NumberppK / PhotonNetwork.room.playerCount;
+                MainExps = MainExps * xpFactor / PhotonNetwork.room.playerCount;
                 MainExps += MainExps * (CharacterData.Data.chara.PlayerExpBoostMod / 100f) + (PhotonNetwork.room.playerCount - 1) * 0.1f;
 
                 int lvlDif = EnemiesStatsController.EnemiesStats.LevelId - int.Parse(CharacterData.Data.chara.Player_Level);
@@ -1084,35 +1084,35 @@ public class PointSystem : Photon.MonoBehaviour
             {
                 SecExps = (int)(val * Mathf.Pow(EnemiesStatsController.EnemiesStats.LevelId, 4) + 50);
 
-                float NumberppK;
+                float xpFactor;
                 if (EnemiesStatsController.EnemiesStats.LevelId <= 10)
                 {
-                    NumberppK = 0.2f;
+                    xpFactor = 0.2f;
                 }
                 else if (EnemiesStatsController.EnemiesStats.LevelId <= 20)
                 {
-                    NumberppK = 0.15f;
+                    xpFactor = 0.15f;
                 }
                 else if (EnemiesStatsController.EnemiesStats.LevelId <= 30)
                 {
-                    NumberppK = 0.10f;
+                    xpFactor = 0.10f;
                 }
                 else if (EnemiesStatsController.EnemiesStats.LevelId <= 39)
                 {
-                    NumberppK = 0.05f;
+                    xpFactor = 0.05f;
                 }
                 else
                 {
-                    NumberppK = 0.01f;
+                    xpFactor = 0.01f;
                 }
-                NumberppK *= EnemiesStatsController.EnemiesStats.XPMod[int.Parse(PhotonNetwork.room.customProperties["Diff"].ToString()) - 1];
-                NumberppK += (PhotonNetwork.room.playerCount - 1) * 0.1f;
+                xpFactor *= EnemiesStatsController.EnemiesStats.XPMod[int.Parse(PhotonNetwork.room.customProperties["Diff"].ToString()) - 1];
+                xpFactor += (PhotonNetwork.room.playerCount - 1) * 0.1f;
                 if (int.Parse(CharacterData.Data.chara.Player_Level) < 10)
                 {
                     SecExps *= 1.8f;//un 80% more exp
                 }
 
-                SecExps = SecExps * NumberppK / PhotonNetwork.room.playerCount * 0.05f;
+                SecExps = SecExps * xpFactor / PhotonNetwork.room.playerCount * 0.05f;
                 SecExps += SecExps * (CharacterData.Data.chara.PlayerExpBoostMod / 100f);
 
                 int lvlDif = EnemiesStatsController.EnemiesStats.LevelId - int.Parse(CharacterData.Data.chara.Player_Level);
@@ -1437,7 +1437,7 @@ public class PointSystem : Photon.MonoBehaviour
                             //Lose rewards 1/2
                             if (CompletedDungeon)
                             {
-                                int ChairTofind = _TeamPlayerNames[0].IndexOf(CharacterData.Data.chara.Player_NickName);
+                                int myRow = _TeamPlayerNames[0].IndexOf(CharacterData.Data.chara.Player_NickName);
                                 int BestMedic = 0;
                                 int BestDamager = 0;
                                 int BestTank = 0;
@@ -1475,32 +1475,32 @@ public class PointSystem : Photon.MonoBehaviour
                                 }
 
                                 //Sort the rewards
-                                if (BestTank == ChairTofind || _TeamHealthLostByPlayer[0][ChairTofind] == BestTankValue)
+                                if (BestTank == myRow || _TeamHealthLostByPlayer[0][myRow] == BestTankValue)
                                 {
                                     FinalUIDungeon.transform.FindChild("Infos").FindChild("MenuProfiles").FindChild("Badges").FindChild("Badges 2").gameObject.SetActive(true);
                                     GameStats.AllTheStats.IncreaseStat("BadgeDefender",1);
                                 }
 
-                                if (BestDamager == ChairTofind || (_TeamDamagesByPlayer[0][ChairTofind] == BestDamagerValue && BestDamagerValue != 0))
+                                if (BestDamager == myRow || (_TeamDamagesByPlayer[0][myRow] == BestDamagerValue && BestDamagerValue != 0))
                                 {
                                     FinalUIDungeon.transform.FindChild("Infos").FindChild("MenuProfiles").FindChild("Badges").FindChild("Badges 3").gameObject.SetActive(true);
                                     GameStats.AllTheStats.IncreaseStat("BadgeDestroyer",1);
                                 }
 
-                                if (BestMedic == ChairTofind || (_TeamHealByPlayer[0][ChairTofind] + _TeamEnergyHealByPlayer[0][ChairTofind] == BestMedicValue && BestMedicValue != 0))
+                                if (BestMedic == myRow || (_TeamHealByPlayer[0][myRow] + _TeamEnergyHealByPlayer[0][myRow] == BestMedicValue && BestMedicValue != 0))
                                 {
                                     FinalUIDungeon.transform.FindChild("Infos").FindChild("MenuProfiles").FindChild("Badges").FindChild("Badges 5").gameObject.SetActive(true);
                                     GameStats.AllTheStats.IncreaseStat("BadgeSuppporter",1);
                                 }
 
-                                if (BestKiller == ChairTofind || (_TeamPlayerKills[0][ChairTofind] == BestKillerValue && BestKillerValue != 0))
+                                if (BestKiller == myRow || (_TeamPlayerKills[0][myRow] == BestKillerValue && BestKillerValue != 0))
                                 {
                                     FinalUIDungeon.transform.FindChild("Infos").FindChild("MenuProfiles").FindChild("Badges").FindChild("Badges 4").gameObject.SetActive(true);
                                     GameStats.AllTheStats.IncreaseStat("BadgeKiller",1);
                                 }
 
                                 //No deaths ribbon
-                                if (_TeamPlayerDeaths[0][ChairTofind] == 0)
+                                if (_TeamPlayerDeaths[0][myRow] == 0)
                                 {
                                     FinalUIDungeon.transform.FindChild("Infos").FindChild("MenuProfiles").FindChild("Badges").FindChild("Badges 6").gameObject.SetActive(true);
                                     GameStats.AllTheStats.IncreaseStat("Immortals",1);
@@ -1513,7 +1513,7 @@ public class PointSystem : Photon.MonoBehaviour
                                 }
 
                                 //Untouchable
-                                if (_TeamHealthLostByPlayer[0][ChairTofind] == 0)
+                                if (_TeamHealthLostByPlayer[0][myRow] == 0)
                                 {
                                     FinalUIDungeon.transform.FindChild("Infos").FindChild("MenuProfiles").FindChild("Badges").FindChild("Badges 7").gameObject.SetActive(true);
                                     GameStats.AllTheStats.IncreaseStat("Untouchable",1);
@@ -1789,7 +1789,7 @@ public class PointSystem : Photon.MonoBehaviour
                             //Lose rewards 1/2
                             if (CompletedDungeon && PhotonNetwork.room.maxPlayers > 1)
                             {
-                                int ChairTofind = _TeamPlayerNames[0].IndexOf(CharacterData.Data.chara.Player_NickName);
+                                int myRow = _TeamPlayerNames[0].IndexOf(CharacterData.Data.chara.Player_NickName);
                                 int BestMedic = 0;
                                 int BestDamager = 0;
                                 int BestTank = 0;
@@ -1827,32 +1827,32 @@ public class PointSystem : Photon.MonoBehaviour
                                 }
 
                                 //Sort the rewards
-                                if (BestTank == ChairTofind || _TeamHealthLostByPlayer[0][ChairTofind] == BestTankValue)
+                                if (BestTank == myRow || _TeamHealthLostByPlayer[0][myRow] == BestTankValue)
                                 {
                                     FinalUIDungeon.transform.FindChild("Infos").FindChild("MenuProfiles").FindChild("Badges").FindChild("Badges 2").gameObject.SetActive(true);
                                     GameStats.AllTheStats.IncreaseStat("BadgeDefender", 1);
                                 }
 
-                                if (BestDamager == ChairTofind || (_TeamDamagesByPlayer[0][ChairTofind] == BestDamagerValue && BestDamagerValue != 0))
+                                if (BestDamager == myRow || (_TeamDamagesByPlayer[0][myRow] == BestDamagerValue && BestDamagerValue != 0))
                                 {
                                     FinalUIDungeon.transform.FindChild("Infos").FindChild("MenuProfiles").FindChild("Badges").FindChild("Badges 3").gameObject.SetActive(true);
                                     GameStats.AllTheStats.IncreaseStat("BadgeDestroyer", 1);
                                 }
 
-                                if (BestMedic == ChairTofind || (_TeamHealByPlayer[0][ChairTofind] + _TeamEnergyHealByPlayer[0][ChairTofind] == BestMedicValue && BestMedicValue != 0))
+                                if (BestMedic == myRow || (_TeamHealByPlayer[0][myRow] + _TeamEnergyHealByPlayer[0][myRow] == BestMedicValue && BestMedicValue != 0))
                                 {
                                     FinalUIDungeon.transform.FindChild("Infos").FindChild("MenuProfiles").FindChild("Badges").FindChild("Badges 5").gameObject.SetActive(true);
                                     GameStats.AllTheStats.IncreaseStat("BadgeSuppporter", 1);
                                 }
 
-                                if (BestKiller == ChairTofind || (_TeamPlayerKills[0][ChairTofind] == BestKillerValue && BestKillerValue != 0))
+                                if (BestKiller == myRow || (_TeamPlayerKills[0][myRow] == BestKillerValue && BestKillerValue != 0))
                                 {
                                     FinalUIDungeon.transform.FindChild("Infos").FindChild("MenuProfiles").FindChild("Badges").FindChild("Badges 4").gameObject.SetActive(true);
                                     GameStats.AllTheStats.IncreaseStat("BadgeKiller", 1);
                                 }
 
                                 //No deaths ribbon
-                                if (_TeamPlayerDeaths[0][ChairTofind] == 0)
+                                if (_TeamPlayerDeaths[0][myRow] == 0)
                                 {
                                     FinalUIDungeon.transform.FindChild("Infos").FindChild("MenuProfiles").FindChild("Badges").FindChild("Badges 6").gameObject.SetActive(true);
                                     GameStats.AllTheStats.IncreaseStat("Immortals", 1);
@@ -1865,7 +1865,7 @@ public class PointSystem : Photon.MonoBehaviour
                                 }
 
                                 //Untouchable
-                                if (_TeamHealthLostByPlayer[0][ChairTofind] == 0)
+                                if (_TeamHealthLostByPlayer[0][myRow] == 0)
                                 {
                                     FinalUIDungeon.transform.FindChild("Infos").FindChild("MenuProfiles").FindChild("Badges").FindChild("Badges 7").gameObject.SetActive(true);
                                     GameStats.AllTheStats.IncreaseStat("Untouchable", 1);
