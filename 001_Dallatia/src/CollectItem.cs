@@ -77,8 +77,8 @@ public class CollectItem : MonoBehaviour {
 						{
 						// Range(0,10) with an int excludes 10, so the voice line plays on 1 roll
 						// in 10.
-						int vicky = Random.Range(0,10);
-							if(vicky==1){
+						int voiceRoll = Random.Range(0,10);
+							if(voiceRoll==1){
 								SoundManager.PlaySFX("Robot - This will surely Come in handy!");
 							}
 						}
@@ -169,8 +169,8 @@ public class CollectItem : MonoBehaviour {
                         {
 						// Range(0,5) excludes 5, so the voice line plays on 1 roll in 5 for auto
 						// pickups.
-						int vicky = Random.Range(0,5);
-							if(vicky==1){
+						int voiceRoll = Random.Range(0,5);
+							if(voiceRoll==1){
 								SoundManager.PlaySFX("Robot - This will surely Come in handy!");
 							}
 						}

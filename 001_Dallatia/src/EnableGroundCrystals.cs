@@ -33,7 +33,7 @@ public class EnableGroundCrystals : Photon.MonoBehaviour
 		if (AutoStart)
 		{
 			base.photonView.RPC("CallShow", PhotonTargets.All);
-			if ((bool)GetComponent<Collider>())
+			if (GetComponent<Collider>())
 			{
 				GetComponent<Collider>().enabled = false;
 			}
@@ -53,9 +53,9 @@ public class EnableGroundCrystals : Photon.MonoBehaviour
 		}
 	}
 
-	public void OnTriggerEnter(Collider Othera)
+	public void OnTriggerEnter(Collider other)
 	{
-		if (Othera.GetComponent<Collider>().tag == "Player" && !Started && PhotonNetwork.isMasterClient)
+		if (other.GetComponent<Collider>().tag == "Player" && !Started && PhotonNetwork.isMasterClient)
 		{
 			// The range is 0 to 100, so 31 of 101 rolls (about 31%) reveal the crystals. A miss
 			// still sets Started, so there is no second roll.

@@ -330,10 +330,10 @@ public class EnemyController : Photon.MonoBehaviour
 
         if (!transform.FindChild("EliteParticle") && MadeElite == false)
         {
-            GameObject Elitep = Instantiate(Resources.Load("Elite_Particle"), transform.position,
+            GameObject eliteParticle = Instantiate(Resources.Load("Elite_Particle"), transform.position,
         Quaternion.identity) as GameObject;
-        Elitep.transform.parent = transform;
-            Elitep.name = "EliteParticle";
+        eliteParticle.transform.parent = transform;
+            eliteParticle.name = "EliteParticle";
         }
 
         IsElite = true;
@@ -346,12 +346,12 @@ public class EnemyController : Photon.MonoBehaviour
         if (!GameObject.Find(name))
             return;
 
-        GameObject Tmash=GameObject.Find(name);
+        GameObject target=GameObject.Find(name);
 
-        MyTarget = Tmash.transform;
-        if (Tmash.GetComponent<PlayerScript>() && Tmash.GetPhotonView().isMine)
+        MyTarget = target.transform;
+        if (target.GetComponent<PlayerScript>() && target.GetPhotonView().isMine)
         {
-            Tmash.SendMessage("AddLock", transform.name,SendMessageOptions.DontRequireReceiver);
+            target.SendMessage("AddLock", transform.name,SendMessageOptions.DontRequireReceiver);
             
                 if (GetComponent<bl_MiniMapItem>())
                 {

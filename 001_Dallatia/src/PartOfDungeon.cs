@@ -58,7 +58,7 @@ public class PartOfDungeon : Photon.MonoBehaviour {
 	/// </summary>
 	void CreateEnding(){
 		if(!Dungeon.HasEnded){
-			int TMPN = 0;
+			int endingIndex = 0;
 			GameObject RandomPart = null;
 			string RandomPartName = string.Empty;
 
@@ -69,8 +69,8 @@ public class PartOfDungeon : Photon.MonoBehaviour {
 			if(PhotonNetwork.room.customProperties["GameType"].ToString() == "5")
 			if(((PointSystem.Points.MainExpsEndless.Count+1)%(DungeonStats.DunStats.SurvivalBossNum)) != 0 || PointSystem.Points.MainExpsEndless.Count==0)
 			{
-				TMPN = Random.Range(0,Dungeon.EndingsEndless.Length);
-				RandomPart = Dungeon.EndingsEndless[TMPN] as GameObject;
+				endingIndex = Random.Range(0,Dungeon.EndingsEndless.Length);
+				RandomPart = Dungeon.EndingsEndless[endingIndex] as GameObject;
 				RandomPartName = RandomPart.name;
 				gotEvent = true ;
 			}
@@ -81,22 +81,22 @@ public class PartOfDungeon : Photon.MonoBehaviour {
 					// Rerolls until the ending has no ProtectEventBase. Endings needs at least one
 					// such prefab, or this loop never ends.
 					do{
-						TMPN = Random.Range(0,Dungeon.Endings.Length);
-						RandomPart = Dungeon.Endings[TMPN] as GameObject;
+						endingIndex = Random.Range(0,Dungeon.Endings.Length);
+						RandomPart = Dungeon.Endings[endingIndex] as GameObject;
 					}while(RandomPart.GetComponent<ProtectEventBase>());
 				}
 				else
 				{
 					RandomPart = null;
 					do{
-						TMPN = Random.Range(0,Dungeon.Endings.Length);
-						RandomPart = Dungeon.Endings[TMPN] as GameObject;
+						endingIndex = Random.Range(0,Dungeon.Endings.Length);
+						RandomPart = Dungeon.Endings[endingIndex] as GameObject;
 					}while(RandomPart.GetComponent<ProtectEventBase>());
 				}
 
 				// Reads the same index the loop stopped on, so RandomPart stays the accepted
 				// ending.
-				RandomPart = Dungeon.Endings[TMPN] as GameObject;
+				RandomPart = Dungeon.Endings[endingIndex] as GameObject;
 				RandomPartName = RandomPart.name;
 			}
 
@@ -378,14 +378,14 @@ public class PartOfDungeon : Photon.MonoBehaviour {
 		// Tells the room's exits which joint leads back, so they can send players here.
 		SecretRoom.BroadcastMessage("AssignEntrance",this.gameObject);
 
-		string naam = string.Empty;
+		string roomName = string.Empty;
 		// Picks a name 1000..2999 not already used by any object in the scene.
 		do{
-			naam = Random.Range(1000,3000).ToString();
+			roomName = Random.Range(1000,3000).ToString();
 		}
-		while(GameObject.Find(naam));
+		while(GameObject.Find(roomName));
 
-		SecretRoom.name = naam;
+		SecretRoom.name = roomName;
 
 		//Id setting 
 		if(PhotonNetwork.isMasterClient){

@@ -291,20 +291,20 @@ public class ProtectEventBase : Photon.MonoBehaviour {
 
             RPCManager.RPCS.AddRPC(transform.name, PhotonTargets.All, "EnableSpawn", Spawners.IndexOf(SpawnersUsing[Spawner]));
 
-            GameObject Enemyy = PhotonNetwork.Instantiate(EnemiesPath[Enemy],
+            GameObject spawned = PhotonNetwork.Instantiate(EnemiesPath[Enemy],
                 SpawnersUsing[Spawner].transform.position, Quaternion.identity, 0);
 
-            Enemyy.GetComponent<EnemyController>().VisionDistance = Enemyy.GetComponent<EnemyController>().VisionDistance * 10;
+            spawned.GetComponent<EnemyController>().VisionDistance = spawned.GetComponent<EnemyController>().VisionDistance * 10;
 
-            EnemiesOut.Add(Enemyy);
+            EnemiesOut.Add(spawned);
 
             //Add the enemy stats
-            EnemiesStatsController.EnemiesStats.AssignStats(Enemyy);
+            EnemiesStatsController.EnemiesStats.AssignStats(spawned);
 
             //Send the info to the other clients
-            StartCoroutine("AddEnemy",Enemyy);
+            StartCoroutine("AddEnemy",spawned);
 
-            DungeonStats.DunStats.gameObject.SendMessage("AddEnemy", Enemyy);
+            DungeonStats.DunStats.gameObject.SendMessage("AddEnemy", spawned);
         }
     }
 

@@ -138,9 +138,9 @@ public static RandomTarget  Targets;
 		
 		for (int i=1; i<Targets.Count; i++)
 		{
-			float distancefrommeDorvovo = Vector3.Distance(MyTransform.position, Targets[i].transform.position);
-			float distancefrombestDorvovo = Vector3.Distance(MyTransform.position, nearest.transform.position);
-			if(distancefrommeDorvovo<distancefrombestDorvovo){
+			float candidateDistance = Vector3.Distance(MyTransform.position, Targets[i].transform.position);
+			float bestDistance = Vector3.Distance(MyTransform.position, nearest.transform.position);
+			if(candidateDistance<bestDistance){
 			nearest=Targets[i];
 			}
 		}

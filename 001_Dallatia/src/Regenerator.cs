@@ -116,14 +116,13 @@ public class Regenerator : Photon.MonoBehaviour {
 
     public float RetDamageDealt(float Damage)
     {
-        float DaDe = 0;
-        DaDe = Damage;
-        if (DaDe < 1)
-            DaDe = 1;
-        if (DaDe > Energy)
-            DaDe = Energy;
+        float dealt = Damage;
+        if (dealt < 1)
+            dealt = 1;
+        if (dealt > Energy)
+            dealt = Energy;
 
-        return DaDe;
+        return dealt;
     }
     
     [PunRPC]
