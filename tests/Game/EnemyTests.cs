@@ -98,7 +98,8 @@ public class EnemyTests : GameTest
 		Assert.Equal(hero.transform, boss.MyTarget);
 		Animator[] crystals = GameObject.Find("Boss_Ground_Crystals(Clone)").GetComponentsInChildren<Animator>();
 		Assert.All(crystals, c => Assert.True(c.GetBool("EnableParts")));
-		Assert.Equal(crystals.Select(c => c.gameObject), Exit.MyExit.Summonings);
+		// Each crystal raised counts among the exit's summonings (the boss may have raised a set before).
+		Assert.All(crystals, c => Assert.Contains(c.gameObject, Exit.MyExit.Summonings));
 		// The strong Blaster aimed at it kills it, a shot a second (the button let go now and then, as a player who died meanwhile must press it again).
 		for (int i = 0; i < 12000 && boss.CurHealth > 0; i++, Frames(1))
 		{
