@@ -140,30 +140,7 @@ public class PickUp : MonoBehaviour
                             SoundManager.PlaySFX("Robot - This will surely Come in handy!");
                         }
 
-                        if (SocketManagerV2.ZENRELORSockets.DatabasePickUpSystem)
-                        {
-                            if (TutorialPickUp)
-                            {
-                                SocketManagerV2.ZENRELORSockets.PickUpItemReward(ItemName, RarityId);
-                            }
-                            else
-                            {
-                                // Only non-tutorial claims count toward the stat and achievements;
-                                // tutorial claims go to a separate reward call.
-                                GameStats.AllTheStats.IncreaseStat("PickUps", 1);
-                                // Rarity 4 is the top tier an elite roll can give, and it unlocks
-                                // the legendary achievement.
-                                if (RarityId == 4)
-                                {
-                                    AchievementList.Achievements.UnlockAchievement("LegendaryFound");
-                                }
-                                SocketManagerV2.ZENRELORSockets.PickUpItem(ItemName, RarityId);
-                            }
-                        }
-                        else
-                        {
-                            MyLoot.AddSpecificItem(RandomType, RandomItem, RarityId);
-                        }
+                        GrantItem();
 
                         // The collider is disabled before the delayed destroy so no new trigger
                         // enters during the 0.2 second grace period.
@@ -279,7 +256,11 @@ public class PickUp : MonoBehaviour
             }
             else
             {
+                // Only non-tutorial claims count toward the stat and achievements; tutorial claims
+                // go to a separate reward call.
                 GameStats.AllTheStats.IncreaseStat("PickUps", 1);
+                // Rarity 4 is the top tier an elite roll can give, and it unlocks the legendary
+                // achievement.
                 if (RarityId == 4)
                 {
                     AchievementList.Achievements.UnlockAchievement("LegendaryFound");
