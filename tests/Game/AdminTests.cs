@@ -145,8 +145,8 @@ public class AdminTests : GameTest
 		Assert.Empty(errors);
 	}
 
-	[Fact]
-	public void TheLegacyConsoleLogsInListsThePlayersOnlineAndSendsAMessageToTheTickedOnes()
+	// The legacy console's server: it lists ann and bob (bob online) and answers anything else "ok".
+	private void LegacyServer()
 	{
 		server = new TcpListener(IPAddress.Loopback, 7890);
 		server.Start();
@@ -169,6 +169,12 @@ public class AdminTests : GameTest
 			{
 			}
 		}) { IsBackground = true }.Start();
+	}
+
+	[Fact]
+	public void TheLegacyConsoleLogsInListsThePlayersOnlineAndSendsAMessageToTheTickedOnes()
+	{
+		LegacyServer();
 		Admin();
 		Assert.True(Drawn("[x] LOGGED IN") && Drawn("Nann") && Drawn("7(Leader)") && Drawn("none(-)"));
 		Assert.Single(GUI.Drawn, d => d.Text == "[x] ");
@@ -188,27 +194,7 @@ public class AdminTests : GameTest
 	[Fact]
 	public void AfterAMessageTheNextPollOfTheLegacyConsoleStillAsksWhoIsOnline()
 	{
-		server = new TcpListener(IPAddress.Loopback, 7890);
-		server.Start();
-		new Thread(() =>
-		{
-			try
-			{
-				using TcpClient client = server.AcceptTcpClient();
-				StreamReader reader = new StreamReader(client.GetStream());
-				StreamWriter writer = new StreamWriter(client.GetStream()) { AutoFlush = true };
-				for (string line; (line = reader.ReadLine()) != null;)
-				{
-					lock (received)
-						received.Add(line);
-					string body = line == "GetAllRegisteredPlayers" ? "[" + Player("ann", "null", "5") + "," + Player("bob", "7", "2") + "]" : line == "GetOnlinePlayers" ? "[\"bob\"]" : "ok";
-					writer.Write(body.Length + "\n" + body + "\n");
-				}
-			}
-			catch (IOException)
-			{
-			}
-		}) { IsBackground = true }.Start();
+		LegacyServer();
 		Admin();
 		GUI.PressButton("MESSAGE WINDOW");
 		Frames(1);
