@@ -603,19 +603,19 @@ public class SkillManagerV2 : MonoBehaviour
 							{
 								SkillsAddTexts[skillId].text = Math.Round(PointsAssigned[skillId] * AddsAssigned[skillId] * 100f,0) + "%";
 								
-								CharacterData.Data.AddMod("SK16" + AddsAssigned[8],0);
+								CharacterData.Data.AddMod("SK16" + AddsAssigned[16],0);
 							}
 							else if(skillId == 17)
 							{
 								SkillsAddTexts[skillId].text = "+" + Math.Round(PointsAssigned[skillId] * AddsAssigned[skillId] * 100f,0) + "%";
 								
-								CharacterData.Data.AddMod("SK17" + AddsAssigned[5],0);
+								CharacterData.Data.AddMod("SK17" + AddsAssigned[17],0);
 							}
 							else if(skillId == 18)
 							{
 								SkillsAddTexts[skillId].text = "+" + Math.Round(PointsAssigned[skillId] * AddsAssigned[skillId] * 100f,0) + "%";
 								
-								CharacterData.Data.AddMod("SK18" + AddsAssigned[5],0);
+								CharacterData.Data.AddMod("SK18" + AddsAssigned[18],0);
 							}
 						}
 					}
