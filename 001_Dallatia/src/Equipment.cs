@@ -61,8 +61,6 @@ public class Equipment : Photon.MonoBehaviour {
 			photonView.RPC("ReduceUsesNet", PhotonTargets.Others);
 		}
 		CurrentUses--;
-		// MaxUses is never copied into CurrentUses, so the first call takes it from 0 to -1 and
-		// destroys the object.
 		if (CurrentUses <= 0){
 			Destroy(gameObject);
 		}
@@ -82,6 +80,7 @@ public class Equipment : Photon.MonoBehaviour {
 	
 	void Awake () {
 	
+		CurrentUses = MaxUses;
 		if (photonView.isMine){
 			photonView.RPC("CheckTeamTag", PhotonTargets.Others, PlayerPrefs.GetInt("PlayerTeam"));
 		}
