@@ -71,6 +71,8 @@ public class _2DRadar : MonoBehaviour
                 else
                 {_TwoDimentionalRadar.CenterObject = GameObject.FindGameObjectWithTag(_TwoDimentionalRadar.PlayerTag);}
             }
+            // With nothing to center on yet, nothing is drawn; the lookup is tried again next call.
+            if(!_TwoDimentionalRadar.CenterObject) {return;}
             #region RadarPositioning
             switch (_TwoDimentionalRadar.radarPositioning)
             {
@@ -105,10 +107,10 @@ public class _2DRadar : MonoBehaviour
                             _TwoDimentionalRadar.RadarRect = PublicVariables.ScreenRect.ToCenterRight(_TwoDimentionalRadar.RadarWidth, _TwoDimentionalRadar.RadarHeight);
                             break;
                         case SnapPosition.Center_Top:
-                            _TwoDimentionalRadar.RadarRect = PublicVariables.ScreenRect.ToCenterBottom(_TwoDimentionalRadar.RadarWidth, _TwoDimentionalRadar.RadarHeight);
+                            _TwoDimentionalRadar.RadarRect = PublicVariables.ScreenRect.ToCenterTop(_TwoDimentionalRadar.RadarWidth, _TwoDimentionalRadar.RadarHeight);
                             break;
                         case SnapPosition.Center_Bottom:
-                            _TwoDimentionalRadar.RadarRect = PublicVariables.ScreenRect.ToCenterTop(_TwoDimentionalRadar.RadarWidth, _TwoDimentionalRadar.RadarHeight);
+                            _TwoDimentionalRadar.RadarRect = PublicVariables.ScreenRect.ToCenterBottom(_TwoDimentionalRadar.RadarWidth, _TwoDimentionalRadar.RadarHeight);
                             break;
                     }
                     // Snapped placements center on the rect built from the current animated size.
