@@ -79,9 +79,8 @@ public class SpecialAttack : MonoBehaviour
                 {
                     if (AllColliders[i].gameObject.tag == LookingTag)
                     {
-                        // The method goes to this enemy, not to the collider. It runs once per
-                        // matching collider, so three players in range call it three times.
-                        gameObject.SendMessage(SpecialAttackMethod[LastUseSpecialId], SendMessageOptions.DontRequireReceiver);
+                        // The method goes to each target in range.
+                        AllColliders[i].gameObject.SendMessage(SpecialAttackMethod[LastUseSpecialId], SendMessageOptions.DontRequireReceiver);
                     }  
 
                 }
@@ -104,9 +103,8 @@ public class SpecialAttack : MonoBehaviour
                 {
                     if (AllColliders[i].gameObject.tag == LookingTag)
                     {
-                        // This reaches this object and all its children, once per matching
-                        // collider.
-                        gameObject.BroadcastMessage(SpecialAttackMethod[LastUseSpecialId], SendMessageOptions.DontRequireReceiver);
+                        // This reaches each target in range and all its children.
+                        AllColliders[i].gameObject.BroadcastMessage(SpecialAttackMethod[LastUseSpecialId], SendMessageOptions.DontRequireReceiver);
                     }
 
                 }
