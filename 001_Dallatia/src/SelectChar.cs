@@ -589,9 +589,9 @@ public class SelectChar : Photon.MonoBehaviour
             }
         }
 
-        // Comparing against the resolved nickname means a player whose name was given a suffix is
-        // not recognised here as local.
-        if (PhotonNetwork.playerName == nickname)
+        // The local player is recognised by its account name, which stays the same when its
+        // nickname is given a suffix.
+        if (PlayerData.chara.Player_Name == name)
         {
             Loading.LoadingScreen.StopLoading();
             ChangeLocalId(OtherId);
