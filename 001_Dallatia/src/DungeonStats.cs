@@ -1432,7 +1432,9 @@ public class DungeonStats : Photon.MonoBehaviour {
         }
         else
         {
-            photonView.RPC("RemovePlayerPvp", PhotonTargets.All, name, PlayerPrefs.GetInt("PlayerTeam"));
+            // The removal carries the leaving player's team: this client's own for a teammate, the
+            // other one for an enemy.
+            photonView.RPC("RemovePlayerPvp", PhotonTargets.All, name, PlayersName.Contains(name) ? PlayerPrefs.GetInt("PlayerTeam") : 3 - PlayerPrefs.GetInt("PlayerTeam"));
 
         }
     }
@@ -1511,9 +1513,9 @@ public class DungeonStats : Photon.MonoBehaviour {
             }
 
         }
-        else 
+        // Every remaining client sends the removal, so a name already removed is passed over.
+        else if (PlayersNamePVP.Contains(name))
         {
-            // IndexOf returns -1 for a name that is not listed, and indexing with -1 throws.
             int Playerid = PlayersNamePVP.IndexOf(name);
             Destroy(EnemyPlayers[Playerid]);
             EnemyPlayers.RemoveAt(Playerid);
