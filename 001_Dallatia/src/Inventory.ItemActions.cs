@@ -313,9 +313,9 @@ public partial class Inventory : MonoBehaviour {
 			ShowSpecialAbility(Inv.chara.Equiped_Body_Item_ID.Substring(0,3));
 			SelectedItemInfos.gameObject.SetActive(true);
 			SelectedButton = SpecialButton.transform.parent.gameObject;
-			// Buttons of the category being left are hidden; when already on category 4 there is
-			// none to hide.
-			if(SelectedCategory != 4)
+			// Buttons of the category being left are hidden; when already on category 4, or with a
+			// negative selection, there is none to hide.
+			if(SelectedCategory != 4 && SelectedCategory >= 0 && SelectedSubCategory >= 0)
 			{
 				for(int i = 0; i < AllButtons[SelectedCategory][SelectedSubCategory].Count; i++)
 				{
