@@ -2,6 +2,7 @@ using UnityEngine;
 using SocketIO;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 using UnityEngine.UI;
 using SimpleJSON;
 
@@ -2932,32 +2933,32 @@ public partial class SocketManagerV2 : MonoBehaviour {
 							
 							if(r2stringvals.Length > 0)
 							{
-								r1val.Add(float.Parse(r2stringvals[0]));
+								r1val.Add(float.Parse(r2stringvals[0], CultureInfo.InvariantCulture));
 							}
 							
 							if(r2stringvals.Length > 1)
 							{
-								r2val.Add(float.Parse(r2stringvals[1]));
+								r2val.Add(float.Parse(r2stringvals[1], CultureInfo.InvariantCulture));
 							}
 							
 							if(r2stringvals.Length > 2)
 							{
-								r3val.Add(float.Parse(r2stringvals[2]));
+								r3val.Add(float.Parse(r2stringvals[2], CultureInfo.InvariantCulture));
 							}
 							
 							if(r2stringvals.Length > 3)
 							{
-								r4val.Add(float.Parse(r2stringvals[3]));
+								r4val.Add(float.Parse(r2stringvals[3], CultureInfo.InvariantCulture));
 							}
 							
 							if(r2stringvals.Length > 4)
 							{
-								r5val.Add(float.Parse(r2stringvals[4]));
+								r5val.Add(float.Parse(r2stringvals[4], CultureInfo.InvariantCulture));
 							}
 							
 							if(r2stringvals.Length > 5)
 							{
-								r6val.Add(float.Parse(r2stringvals[5]));
+								r6val.Add(float.Parse(r2stringvals[5], CultureInfo.InvariantCulture));
 							}
 						}
 						
@@ -3221,32 +3222,32 @@ public partial class SocketManagerV2 : MonoBehaviour {
 							
 							if(r2stringvals.Length > 0)
 							{
-								r1val.Add(float.Parse(r2stringvals[0]));
+								r1val.Add(float.Parse(r2stringvals[0], CultureInfo.InvariantCulture));
 							}
 							
 							if(r2stringvals.Length > 1)
 							{
-								r2val.Add(float.Parse(r2stringvals[1]));
+								r2val.Add(float.Parse(r2stringvals[1], CultureInfo.InvariantCulture));
 							}
 							
 							if(r2stringvals.Length > 2)
 							{
-								r3val.Add(float.Parse(r2stringvals[2]));
+								r3val.Add(float.Parse(r2stringvals[2], CultureInfo.InvariantCulture));
 							}
 							
 							if(r2stringvals.Length > 3)
 							{
-								r4val.Add(float.Parse(r2stringvals[3]));
+								r4val.Add(float.Parse(r2stringvals[3], CultureInfo.InvariantCulture));
 							}
 							
 							if(r2stringvals.Length > 4)
 							{
-								r5val.Add(float.Parse(r2stringvals[4]));
+								r5val.Add(float.Parse(r2stringvals[4], CultureInfo.InvariantCulture));
 							}
 							
 							if(r2stringvals.Length > 5)
 							{
-								r6val.Add(float.Parse(r2stringvals[5]));
+								r6val.Add(float.Parse(r2stringvals[5], CultureInfo.InvariantCulture));
 							}
 
 						}

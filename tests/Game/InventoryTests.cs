@@ -158,6 +158,35 @@ public class InventoryTests : GameTest
 		Assert.False(inv.ColorizeWindow.activeSelf);
 	}
 
+	// Under a locale with a decimal comma (de-DE) a yellow helm's fractional channels still go out with decimal points between the commas that part them, and the server's answer, worn again after switching the profile, reads back as the same yellow.
+	[Fact]
+	public void UnderADecimalCommaLocaleTheColoursGoOutAndComeBackWhole()
+	{
+		Open();
+		Renderer helm = inv.Player.GetComponent<MainCharacterSetupEquipment>().HeadLight[0].GetComponent<Renderer>();
+		string effects = "1,0.92156863,0.015686275,300,300,300" + string.Concat(Enumerable.Repeat("|300,300,300,300,300,300", 4));
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try
+		{
+			Press("COLORS");
+			Press("HeadYellow");
+			Frames(1);
+			string[] sent = Requests().ToArray();
+			Press("CloseColorize");
+			Frames(2);
+			Assert.EndsWith("\"profile_effects\",\"" + effects + "\"]", Requests().Except(sent).Single());
+			Reply("UpdateProfile", "[{\"profile_id\":\"1\",\"profile_name\":\"Profile 1\",\"profile_head\":\"1001\",\"profile_body\":\"1002\",\"profile_rhand\":\"1003\",\"profile_lhand\":\"1004\",\"profile_ohand1\":\"1005\",\"profile_ohand2\":\"null\",\"profile_ohand3\":\"null\",\"profile_ohand4\":\"null\",\"profile_effects\":\"" + effects + "\"}]");
+			Press("Profile1");
+			Press("Profile0");
+			Assert.Equal(Color.yellow, helm.material.GetColor("_Color"));
+		}
+		finally
+		{
+			System.Globalization.CultureInfo.CurrentCulture = culture;
+		}
+	}
+
 	// In a mission PROFILES opens the profile menu, where the number keys switch the profile.
 	[Fact]
 	public void InAMissionTheOpenedProfileMenuTakesTheNumberKeys()
