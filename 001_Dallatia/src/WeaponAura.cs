@@ -565,7 +565,7 @@ public class WeaponAura : Photon.MonoBehaviour
             Aura.transform.SetParent(MCS.WeaponsLeftLight[i].transform.parent, false);
             Aura.transform.localScale = Aura.transform.localScale * ScaleMod;
             // The copy sits where the weapon sits, so the shell wraps it.
-            Aura.transform.localPosition = new Vector3(MCS.WeaponsLeftLight[i].transform.localPosition.x, MCS.WeaponsLeftLight[i].transform.localPosition.y, MCS.WeaponsLeftLight[i].transform.localPosition.z);
+            Aura.transform.localPosition = MCS.WeaponsLeftLight[i].transform.localPosition;
             Aura.transform.localRotation = MCS.WeaponsLeftLight[i].transform.localRotation;
             // Copies start hidden. Only the enable methods turn one on.
             Aura.SetActive(false);
@@ -589,7 +589,7 @@ public class WeaponAura : Photon.MonoBehaviour
             GameObject Aura = Instantiate(MCS.WeaponsRightLight[i] as GameObject, MCS.WeaponsRightLight[i].transform.position, MCS.WeaponsRightLight[i].transform.rotation) as GameObject;
             Aura.transform.SetParent(MCS.WeaponsRightLight[i].transform.parent, false);
             Aura.transform.localScale = Aura.transform.localScale * ScaleMod;
-            Aura.transform.localPosition = new Vector3(MCS.WeaponsRightLight[i].transform.localPosition.x,MCS.WeaponsRightLight[i].transform.localPosition.y, MCS.WeaponsRightLight[i].transform.localPosition.z);
+            Aura.transform.localPosition = MCS.WeaponsRightLight[i].transform.localPosition;
             Aura.transform.localRotation = MCS.WeaponsRightLight[i].transform.localRotation;
             Aura.SetActive(false);
             // back up material
@@ -607,7 +607,7 @@ public class WeaponAura : Photon.MonoBehaviour
             GameObject Aura = Instantiate(MCS.WeaponsLeftHeavy[i] as GameObject, MCS.WeaponsLeftHeavy[i].transform.position, MCS.WeaponsLeftHeavy[i].transform.rotation) as GameObject;
             Aura.transform.SetParent(MCS.WeaponsLeftHeavy[i].transform.parent, false);
             Aura.transform.localScale = Aura.transform.localScale * ScaleMod;
-            Aura.transform.localPosition = new Vector3(MCS.WeaponsLeftHeavy[i].transform.localPosition.x, MCS.WeaponsLeftHeavy[i].transform.localPosition.y, MCS.WeaponsLeftHeavy[i].transform.localPosition.z);
+            Aura.transform.localPosition = MCS.WeaponsLeftHeavy[i].transform.localPosition;
             Aura.transform.localRotation = MCS.WeaponsLeftHeavy[i].transform.localRotation;
             Aura.SetActive(false);
             // back up material
@@ -625,7 +625,7 @@ public class WeaponAura : Photon.MonoBehaviour
             GameObject Aura = Instantiate(MCS.WeaponsRightHeavy[i] as GameObject, MCS.WeaponsRightHeavy[i].transform.position, MCS.WeaponsRightHeavy[i].transform.rotation) as GameObject;
             Aura.transform.SetParent(MCS.WeaponsRightHeavy[i].transform.parent, false);
             Aura.transform.localScale = Aura.transform.localScale * ScaleMod;
-            Aura.transform.localPosition = new Vector3(MCS.WeaponsRightHeavy[i].transform.localPosition.x, MCS.WeaponsRightHeavy[i].transform.localPosition.y, MCS.WeaponsRightHeavy[i].transform.localPosition.z);
+            Aura.transform.localPosition = MCS.WeaponsRightHeavy[i].transform.localPosition;
             Aura.transform.localRotation = MCS.WeaponsRightHeavy[i].transform.localRotation;
             Aura.SetActive(false);
             // back up material
