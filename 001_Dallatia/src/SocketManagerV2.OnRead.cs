@@ -51,7 +51,7 @@ public partial class SocketManagerV2 : MonoBehaviour {
 			}
 			
 			if(e.data.list.Count > 1)
-			if(e.data.list[1].Count >= 6)
+			if(e.data.list[1].ToString().Length >= 6)
 			{
 				// Any other reply starting with "Error" keeps the request queued and resends it.
 				// The check is Substring(1, 5) because the payload starts with a quote. The

@@ -55,9 +55,8 @@ public abstract class LoginLevelTest : GameTest
 	protected static IEnumerable<string> Session => File.ReadLines(Path.Combine(AppContext.BaseDirectory, "session.txt")).Where(l => l.Length > 0 && l[0] != '#' && l != "ui");
 
 	// Answers the client as the start program's example session does, each wait taking the next such emit.
-	protected static void Serve(IEnumerable<string> lines)
+	protected static void Serve(IEnumerable<string> lines, int seen = 0)
 	{
-		int seen = 0;
 		foreach (string line in lines)
 		{
 			if (line.StartsWith("wait "))
@@ -99,5 +98,20 @@ public class LoginTests : LoginLevelTest
 		Assert.True(DungeonStats.DunStats.LevelReady && PlayerScript.LocalPlayerScript);
 		Assert.NotEmpty(WaypointPathfinder.Instance.TheWaypoints);
 		Assert.Empty(errors);
+	}
+
+	// An error answered in place of the data is not read as data: the request stays queued and is asked again, and its real answer then fills the lobby.
+	[Fact]
+	public void AnErrorAnswerIsAskedAgainInsteadOfReadAsData()
+	{
+		List<string> lines = Session.ToList();
+		int refresh = lines.FindIndex(l => l.StartsWith("response [\"RefreshPlayer\""));
+		Serve(lines.Take(refresh));
+		Link.Deliver("response", "[\"RefreshPlayer\",\"Error: try again later\"]");
+		Frames(700);
+		Assert.Equal(2, Link.Emitted.Count(e => e.name == "request" && e.data[0].str == "RefreshPlayer"));
+		Serve(lines.Skip(refresh), Link.Emitted.Count);
+		Frames(300);
+		Assert.Equal("120/1000", GameObject.Find("Exps").GetComponent<Text>().text);
 	}
 }
