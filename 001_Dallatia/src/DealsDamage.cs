@@ -137,11 +137,11 @@ public class DealsDamage : Photon.MonoBehaviour {
 				if (PhotonNetwork.isMasterClient){
 					AssignDamage(Damage);
 				}
+			}
 
 			if (AutoDestroy) {
 				//Se va a autodestruir dentro de x segundos (Utilidad para las balas)
 					Invoke ("AutoDestroyIt", DestroyAfterTime);
-			}
 			}
 		}
 
